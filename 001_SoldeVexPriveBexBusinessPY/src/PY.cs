@@ -1,0 +1,28 @@
+using SoldeVex.PriveBex.Data.Access;
+using SoldeVex.PriveBex.Core.Security;
+using SoldeVex.PriveBex.Core.Util;
+using SoldeVex.PriveBex.Data.Core;
+using SoldeVex.PriveBex.Core.MailUtility;
+
+using SoldeVex.PriveBex.Core.Application.Message;
+
+namespace SoldeVex.PriveBex.Business.PY
+{
+    public partial class PY
+    {
+        /// <summary>
+        /// Starts null; every database call fails until this field is assigned.
+        /// </summary>
+        private IDatabase db = null;
+        private string setPWSTable = "";
+        /// <summary>
+        /// Default source table for reading work schedules; only replaced if other code in the
+        /// class assigns this field.
+        /// </summary>
+        private string getPWSTable = "PHRTTMP003";
+        private bool caculateHistory = false;
+        private bool isFormTmPswTable = false;
+        private string tmPwsTable = "";
+        private string tmPwsTableWithDot = "";
+    }
+}

@@ -1,0 +1,404 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Entity = SoldeVex.PriveBex.Data.Access.Entity;
+using EnumType = SoldeVex.PriveBex.Data.Access.EnumType;
+using SoldeVex.PriveBex.Core.DataBase;
+using System.Data;
+using System.Transactions;
+using SoldeVex.PriveBex.Core.Application;
+using SoldeVex.PriveBex.Core.Application.Message;
+using SoldeVex.PriveBex.Core.Util;
+using ApplicationMessageType = SoldeVex.PriveBex.Data.Core.MessageType;
+using SoldeVex.PriveBex.Core.DataBase.Structure;
+using System.Data.SqlTypes;
+using System.Globalization;
+using System.Windows.Forms;
+using SoldeVex.PriveBex.Data.Access;
+using SoldeVex.PriveBex.Data.Access.Common;
+using SoldeVex.PriveBex.Data.Access.Entity.DataTransferObject;
+using SoldeVex.PriveBex.Data.Access.Entity.BusinessObject;
+using SoldeVex.PriveBex.Business.Common;
+using SoldeVex.PriveBex.Business.PersonnelAdministration;
+using SoldeVex.PriveBex.Business.OrganizationStructure;
+using SoldeVex.PriveBex.Core.Security;
+using SoldeVex.PriveBex.Core.Personalize;
+using SoldeVex.PriveBex.Business.Time;
+using System.Dynamic;
+using SoldeVex.PriveBex.Core.MailUtility;
+using SoldeVex.PriveBex.Core.MailUtility.Common;
+using SoldeVex.PriveBex.Data.Element.Web;
+using System.IO.Compression;
+using SoldeVex.PriveBex.Business.AuthorizationObject;
+using PY_Contract;
+
+namespace SoldeVex.PriveBex.Business.PY
+{
+    public partial class PayrollExecution
+    {
+        private void GetBenefitDanaPera(string emp_id, string startPeriod, string endPeriod, string period_type, string HiringDate, bool thereHiring, bool thereTermination, string startActiveAssignment, string endActiveAssignment,
+            List<Dictionary<string, object>> empAssignment, List<PersonalWorkShedule> personalWorkShedule, List<PersonalWorkShedule> personalWorkSheduleProrate,
+            List<PersonalWorkShedule> personalWorkSheduleAlongYear, List<PersonalWorkShedule> personalWorkSheduleAlongYearProrate, List<PersonalWorkShedule> personalWorkSheduleAlongYearProrate_base, ref List<WageType> wtData, ref PayrollLog log,
+            ref List<WageType> _PYWT)
+        {
+            Dictionary<string, object> QPHRPA0022 = new Dictionary<string, object>();
+            // Date comparisons here are ordinal string comparisons, so the dates must share a
+            // sortable fixed-width format such as yyyyMMdd. Rows overlapping the period, and rows
+            // starting on or before startPeriod, are both processed. Each matching row can add
+            // wage types again.
+            var QPHRPA0022_1 = PHRPA0022.AsParallel().Where(a => (startPeriod.CompareTo(a["EndDate"]) <= 0 && endPeriod.CompareTo(a["StartDate"]) >= 0) || startPeriod.CompareTo(a["StartDate"]) >= 0);
+            foreach (var Items in QPHRPA0022_1)
+            {
+                var QCHRPYDANAPERA = CHRPYDANAPERA.AsParallel().Where(
+                x =>
+                    (x["EmpSubgroup"].ToString()
+                    == Items["EmpSubgroup"].ToString())
+                    && (startPeriod.CompareTo(x["EndDate"]) <= 0
+                       && endPeriod.CompareTo(x["StartDate"]) >= 0)
+                    );
+                // Subgroups with no pension rule valid in the period are skipped.
+                if (QCHRPYDANAPERA.Count() == 0) continue;//kalo datanya ga ada lanjut aja
+                foreach (var items2 in QCHRPYDANAPERA)
+                {
+                    DateTime lamaKerja = new DateTime();
+                    TimeSpan date = DateConverter.Instance.DateStrDB8ToDatetime(endPeriod) -
+                        DateConverter.Instance.DateStrDB8ToDatetime(HiringDate);
+
+                    // Years of service: the span from hiring date to period end is added to
+                    // DateTime.MinValue (year 1), so .Year is whole years served plus one. For
+                    // example, 4 years and 3 months of service gives 5.
+                    decimal masakerja = (lamaKerja + date).Year;
+
+                    decimal _YearFrom = 0;
+                    decimal _YearTo = 0;
+                    decimal.TryParse(items2["YearFrom"].ToString(), out _YearFrom);
+                    decimal.TryParse(items2["YearTo"].ToString(), out _YearTo);
+                    // The lower bound is exclusive and the upper bound inclusive, so a rule with
+                    // YearFrom 0 and YearTo 5 matches masakerja values 1 through 5. Because
+                    // masakerja is already one above the whole years served, this covers up to 4
+                    // full years of service. A row whose YearFrom or YearTo does not parse is
+                    // compared as 0.
+                    if (_YearFrom < masakerja && _YearTo >= masakerja)
+                    {
+                        // The rule's wage type reference is mapped to a wage type code. The base
+                        // amount is taken from wtData, and the rule is skipped when either lookup
+                        // finds nothing.
+                        string WTCheck = wageTypesConf
+                            .AsParallel()
+                            .Where(a => a["WageTypeReference"].ToString() == items2["WageType"].ToString())
+                            .Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
+                        if (string.IsNullOrEmpty(WTCheck))
+                        {
+                            continue;
+                        }
+                        WageType WTData = wtData.AsParallel().Where(a => a.WageTypeCode == WTCheck).FirstOrDefault();
+                        if (WTData == null)
+                        {
+                            continue;
+                        }
+                        decimal AmountBaseMaster = WTData.Amount;
+                        // These are direct casts, so the percentage columns must already hold
+                        // decimals, or an InvalidCastException is thrown. For example, 4% of a
+                        // base of 5,000,000 gives 200,000.
+                        decimal EmployerPer = (decimal)items2["EmployerPercentage"];
+                        decimal EmployeePer = (decimal)items2["EmployeePercentage"];
+                        decimal AmountBaseEmployer = (EmployerPer * AmountBaseMaster) / 100;
+                        decimal AmountBaseEmployee = (EmployeePer * AmountBaseMaster) / 100;
+                        decimal EmployerWTBPJS_Amount = 0;
+                        decimal EmployeeWTBPJS_Amount = 0;
+                        string EmployerWTBPJS = items2["EmployerWTBPJS"].ToString();
+                        string EmployeeWTBPJS = items2["EmployeeWTBPJS"].ToString();
+                        // Social-security amounts already computed in _PYWT are read before the
+                        // targets are added, so they can be subtracted from the pension amounts
+                        // later.
+                        var EWTBPJS = _PYWT.AsParallel().Where(a => a.WageTypeCode == EmployerWTBPJS).FirstOrDefault();
+                        if (EWTBPJS != null) EmployerWTBPJS_Amount = EWTBPJS.Amount;
+                        var EEWTBPJS = _PYWT.AsParallel().Where(a => a.WageTypeCode == EmployeeWTBPJS).FirstOrDefault();
+                        if (EEWTBPJS != null) EmployeeWTBPJS_Amount = EEWTBPJS.Amount;
+                        string _WTTargetR = wageTypesConf.AsParallel().Where
+                            (a => a["WageTypeReference"].ToString()
+                                == items2["WTTargetR"].ToString()).Select
+                                (a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
+                        string _WTTargetE = wageTypesConf.AsParallel().Where
+                            (a => a["WageTypeReference"].ToString()
+                                == items2["WTTargetE"].ToString()).Select
+                                (a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
+                        if (!string.IsNullOrEmpty(_WTTargetR))
+                        {
+                            // The target wage type is built from configuration values, not from
+                            // the computed base amounts. When no configuration row matches, a is
+                            // null and the next line throws.
+                            WageType a = wageTypesConf.AsParallel().Where(w => w["WageTypeCode"].ToString().Equals(_WTTargetR)).Select(x => new WageType
+                            {
+                                WageTypeCode = x["WageTypeCode"].ToString(),
+                                Shortname = (x["Shortname"] != null) ? x["Shortname"].ToString() : x["WageTypeCode"].ToString(),
+                                Amount = (x["Amount"] != null) ? decimal.Parse(x["Amount"].ToString(), UtilDefine.USCultureInfo, NumberStyles.Any) : 0,
+                                WageTypeCategory = (x["WageTypeCategory"] != null) ? x["WageTypeCategory"].ToString() : "",
+                                StartDate = (x["StartDate"] != null) ? x["StartDate"].ToString() : "",
+                                EndDate = (x["EndDate"] != null) ? x["EndDate"].ToString() : "",
+                                CurrencyCode = (x["CurrencyCode"] != null) ? x["CurrencyCode"].ToString() : HR_PY_CURRENCY,
+                                Configuration = getWTConfiguration(x["WageTypeCode"].ToString())
+                            }).FirstOrDefault();
+                            // Proration applies only when the wage type is configured with
+                            // Prorate1 "Y". Otherwise the configured amount is used as is, minus
+                            // the social-security amount.
+                            if (a.Configuration.Prorate1 == "Y")
+                            {
+                                if (thereHiring && thereTermination)
+                                {
+                                    if (a.StartDate.CompareTo(startActiveAssignment) < 0) a.StartDate = startActiveAssignment;
+                                    if (a.EndDate.CompareTo(endActiveAssignment) > 0) a.EndDate = endActiveAssignment;
+                                    int WD = GetWorkingDayHiring(personalWorkShedule, personalWorkSheduleProrate, a.StartDate, a.EndDate, a.Configuration.ProrateType);
+                                    int KP = GetBaseProrateHiring(personalWorkShedule, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base, a.Configuration.ProrateType, a.Configuration.ProrateMethod, startPeriod, endPeriod);
+                                    // Hiring proration scales the rate by working days over the
+                                    // base-day count. For example, Rate 3,000,000 with WD 10 and
+                                    // KP 30 gives 1,000,000. KP of zero throws
+                                    // DivideByZeroException.
+                                    a.Rate = a.Rate * WD / KP;
+                                    a.Amount = a.Number * a.Rate;
+                                    // When both hiring and termination fall in the period, the
+                                    // amount is rounded to 0 decimals. The hiring-only and resign
+                                    // branches use HR_PY_TAX_ROUNDING_DECIMAL instead.
+                                    a.Amount = SolreraRound(a.Amount, 0, "D");
+                                    // The dates are reset to the full period after proration, so
+                                    // the stored wage type always spans startPeriod to endPeriod.
+                                    a.StartDate = startPeriod;
+                                    a.EndDate = endPeriod;
+                                }
+                                else
+                                {
+                                    if (thereHiring)
+                                    {
+                                        if (a.StartDate.CompareTo(startActiveAssignment) < 0) a.StartDate = startActiveAssignment;
+                                        if (a.EndDate.CompareTo(endPeriod) > 0) a.EndDate = endPeriod;
+
+                                        int WD = GetWorkingDayHiring(personalWorkShedule, personalWorkSheduleProrate, a.StartDate, a.EndDate, a.Configuration.ProrateType);
+                                        int KP = GetBaseProrateHiring(personalWorkShedule, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base, a.Configuration.ProrateType, a.Configuration.ProrateMethod, startPeriod, endPeriod);
+                                        a.Rate = a.Rate * WD / KP;
+                                        a.Amount = a.Number * a.Rate;
+                                        a.Amount = SolreraRound(a.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
+                                        a.StartDate = startPeriod;
+                                        a.EndDate = endPeriod;
+                                    }
+                                    // This uses the first assignment, by start date, that overlaps
+                                    // the period and belongs to an employee-status row ending on
+                                    // or after the period end. Its dates are clipped to the period
+                                    // below to give the worked span. The status EndDate must parse
+                                    // in UtilDefine.DateStringFormatYMD, or ParseExact throws.
+                                    var resultPeriod = empAssignment.SelectMany(x => PCMEPEMPSTAT, (x, y) => new { x = x, y = y }).Where(p => (startPeriod.CompareTo(p.x["StartDate"].ToString()) <= 0 && endPeriod.CompareTo(p.x["EndDate"].ToString()) >= 0) || startPeriod.CompareTo(p.x["StartDate"].ToString()) >= 0 && ((DateTime)DateTime.ParseExact(p.y["EndDate"].ToString(), UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)).CompareTo((DateTime)DateTime.ParseExact(endPeriod, UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)) >= 0
+                                        ).OrderBy(p => p.x["StartDate"].ToString())
+                                        .Select(p => new
+                                        {
+                                            StartDate = p.x["StartDate"].ToString(),
+                                            EndDate = p.x["EndDate"].ToString()
+                                        }).FirstOrDefault();
+                                    // This runs after the hiring step when an assignment matches.
+                                    // It reprorates the Rate that the hiring branch may already
+                                    // have scaled.
+                                    if (resultPeriod != null)
+                                    {
+                                        a.StartDate = startPeriod;
+                                        a.EndDate = endPeriod;
+                                        string startWorkDate = resultPeriod.StartDate;
+                                        string endWorkDate = resultPeriod.EndDate;
+                                        if (startWorkDate.CompareTo(startPeriod) < 0) startWorkDate = startPeriod;
+                                        if (endWorkDate.CompareTo(endPeriod) > 0) endWorkDate = endPeriod;
+                                        int hk = 0;
+                                        // Method "A" counts the days not worked from the actual
+                                        // schedule. Any other method uses a fixed base from
+                                        // payroll parameters.
+                                        if (a.Configuration.ProrateMethod == "A")
+                                        {
+                                            hk = GetWorkingDayResign(personalWorkSheduleProrate, startWorkDate, endWorkDate, startPeriod, a.Configuration.ProrateType);
+                                        }
+                                        else
+                                        {
+                                            string codeBaseProrateFix = "";
+                                            if (a.Configuration.ProrateType == "CD")
+                                            {
+                                                codeBaseProrateFix = GetPayrollParam(startWorkDate, endWorkDate, "BASEPRORATEFIXCD");
+                                                hk = personalWorkSheduleProrate.Where(s => s.DayType == "WORK").AsParallel().Count();
+                                            }
+                                            else
+                                            {
+                                                codeBaseProrateFix = GetPayrollParam(startWorkDate, endWorkDate, "BASEPRORATEFIXWD");
+                                                hk = personalWorkSheduleProrate.Where(s => s.DayType == "WORK").AsParallel().Count();
+                                            }
+
+                                            int BaseProrateFixWD;
+                                            if (!int.TryParse(codeBaseProrateFix, out BaseProrateFixWD)) BaseProrateFixWD = 30;
+                                            int BaseProrateWD = BaseProrateFixWD;
+                                            // For a fixed base, the days not worked are the base
+                                            // minus the WORK days in the prorate schedule. For
+                                            // example, with base 30 and 22 WORK days, hk is 8. The
+                                            // base falls back to 30 when the payroll parameter is
+                                            // missing or not an integer.
+                                            hk = BaseProrateWD - hk;
+                                        }
+                                        int KPr = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, a.Configuration.ProrateType, a.Configuration.ProrateMethod, startPeriod, endPeriod);
+                                        // Resignation proration removes the days not worked. With
+                                        // Rate 1,000,000, hk 10 and KPr 30, this gives 1,000,000 -
+                                        // 333,333.33 = 666,666.67, which is then multiplied by
+                                        // Number and rounded.
+                                        a.Rate = a.Rate - (a.Rate * hk / KPr);
+                                        a.Amount = a.Number * a.Rate;
+                                        a.Amount = SolreraRound(a.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
+                                    }
+                                }
+                            }
+                            // The matching social-security amount already in _PYWT is netted off
+                            // after proration. The result can therefore be negative when that
+                            // amount is larger than the prorated pension amount. Rate and Amount
+                            // hold the same value from here on.
+                            a.Rate = a.Amount - EmployerWTBPJS_Amount;
+                            a.Amount = a.Rate;
+                            // The wage type is appended without checking for an existing entry
+                            // with the same code. Overlapping assignment or rule rows therefore
+                            // add duplicates.
+                            _PYWT.Add(a);
+
+                        }
+                        if (!string.IsNullOrEmpty(_WTTargetE))
+                        {
+                            WageType b = wageTypesConf.AsParallel().Where(a => a["WageTypeCode"].ToString().Equals(_WTTargetE)).Select(x => new WageType
+                            {
+                                WageTypeCode = x["WageTypeCode"].ToString(),
+                                Shortname = (x["Shortname"] != null) ? x["Shortname"].ToString() : x["WageTypeCode"].ToString(),
+                                Amount = (x["Amount"] != null) ? decimal.Parse(x["Amount"].ToString(), UtilDefine.USCultureInfo, NumberStyles.Any) : 0,
+                                WageTypeCategory = (x["WageTypeCategory"] != null) ? x["WageTypeCategory"].ToString() : "",
+                                StartDate = (x["StartDate"] != null) ? x["StartDate"].ToString() : "",
+                                EndDate = (x["EndDate"] != null) ? x["EndDate"].ToString() : "",
+                                CurrencyCode = (x["CurrencyCode"] != null) ? x["CurrencyCode"].ToString() : HR_PY_CURRENCY,
+                                Configuration = getWTConfiguration(x["WageTypeCode"].ToString())
+                            }).FirstOrDefault();
+                            if (b.Configuration.Prorate1 == "Y")
+                            {
+                                if (thereHiring && thereTermination)
+                                {
+                                    if (b.StartDate.CompareTo(startActiveAssignment) < 0) b.StartDate = startActiveAssignment;
+                                    if (b.EndDate.CompareTo(endActiveAssignment) > 0) b.EndDate = endActiveAssignment;
+                                    int WD = GetWorkingDayHiring(personalWorkShedule, personalWorkSheduleProrate, b.StartDate, b.EndDate, b.Configuration.ProrateType);
+                                    int KP = GetBaseProrateHiring(personalWorkShedule, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base, b.Configuration.ProrateType, b.Configuration.ProrateMethod, startPeriod, endPeriod);
+                                    b.Rate = b.Rate * WD / KP;
+                                    b.Amount = b.Number * b.Rate;
+                                    b.Amount = SolreraRound(b.Amount, 0, "D");
+                                    b.StartDate = startPeriod;
+                                    b.EndDate = endPeriod;
+                                }
+                                else
+                                {
+                                    if (thereHiring)
+                                    {
+                                        if (b.StartDate.CompareTo(startActiveAssignment) < 0) b.StartDate = startActiveAssignment;
+                                        // Here the end is clipped to the active assignment end,
+                                        // while the employer branch clips it to endPeriod.
+                                        if (b.EndDate.CompareTo(endActiveAssignment) > 0) b.EndDate = endActiveAssignment;
+
+                                        int WD = GetWorkingDayHiring(personalWorkShedule, personalWorkSheduleProrate, b.StartDate, b.EndDate, b.Configuration.ProrateType);
+                                        int KP = GetBaseProrateHiring(personalWorkShedule, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base, b.Configuration.ProrateType, b.Configuration.ProrateMethod, startPeriod, endPeriod);
+                                        b.Rate = b.Rate * WD / KP;
+                                        b.Amount = b.Number * b.Rate;
+                                        b.Amount = SolreraRound(b.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
+                                        b.StartDate = startPeriod;
+                                        b.EndDate = endPeriod;
+                                    }
+                                    // The second alternative compares startPeriod against the
+                                    // assignment EndDate, while the employer branch compares it
+                                    // against StartDate. As a result, the two branches can pick
+                                    // different assignments.
+                                    var resultPeriod = empAssignment.SelectMany(x => PCMEPEMPSTAT, (x, y) => new { x = x, y = y }).Where(a => (startPeriod.CompareTo(a.x["StartDate"].ToString()) <= 0 && endPeriod.CompareTo(a.x["EndDate"].ToString()) >= 0) || startPeriod.CompareTo(a.x["EndDate"].ToString()) <= 0 && ((DateTime)DateTime.ParseExact(a.y["EndDate"].ToString(), UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)).CompareTo((DateTime)DateTime.ParseExact(endPeriod, UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)) >= 0
+                                    ).OrderBy(x => x.x["StartDate"].ToString())
+                                        .Select(a => new
+                                        {
+                                            StartDate = a.x["StartDate"].ToString(),
+                                            EndDate = a.x["EndDate"].ToString()
+                                        }).FirstOrDefault();
+                                    if (resultPeriod != null)
+                                    {
+                                        b.StartDate = startPeriod;
+                                        b.EndDate = endPeriod;
+                                        string startWorkDate = resultPeriod.StartDate;
+                                        string endWorkDate = resultPeriod.EndDate;
+                                        if (startWorkDate.CompareTo(startPeriod) < 0) startWorkDate = startPeriod;
+                                        if (endWorkDate.CompareTo(endPeriod) > 0) endWorkDate = endPeriod;
+                                        int hk = 0;
+                                        if (b.Configuration.ProrateMethod == "A")
+                                        {
+                                            hk = GetWorkingDayResign(personalWorkSheduleProrate, startWorkDate, endWorkDate, startPeriod, b.Configuration.ProrateType);
+                                        }
+                                        else
+                                        {
+                                            string codeBaseProrateFix = "";
+                                            if (b.Configuration.ProrateType == "CD")
+                                            {
+                                                codeBaseProrateFix = GetPayrollParam(startWorkDate, endWorkDate, "BASEPRORATEFIXCD");
+                                                hk = personalWorkSheduleProrate.Where(a => a.DayType == "WORK").AsParallel().Count();
+                                            }
+                                            else
+                                            {
+                                                codeBaseProrateFix = GetPayrollParam(startWorkDate, endWorkDate, "BASEPRORATEFIXWD");
+                                                hk = personalWorkSheduleProrate.Where(a => a.DayType == "WORK").AsParallel().Count();
+                                            }
+
+                                            int BaseProrateFixWD;
+                                            if (!int.TryParse(codeBaseProrateFix, out BaseProrateFixWD)) BaseProrateFixWD = 30;
+                                            int BaseProrateWD = BaseProrateFixWD;
+                                            hk = BaseProrateWD - hk;
+                                        }
+                                        int KPr = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, b.Configuration.ProrateType, b.Configuration.ProrateMethod, startPeriod, endPeriod);
+                                        b.Rate = b.Rate - (b.Rate * hk / KPr);
+                                        b.Amount = b.Number * b.Rate;
+                                        b.Amount = SolreraRound(b.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
+                                    }
+                                }
+                            }
+                            // The employee target is netted against the employee social-security
+                            // wage type, in the same way as the employer target.
+                            b.Rate = b.Amount - EmployeeWTBPJS_Amount;
+                            b.Amount = b.Rate;
+                            _PYWT.Add(b);
+                        }
+                    }
+
+                }
+            }
+        }
+
+        /// <summary>
+        /// This clamps BaseAmount to a limit. CType "MaxValue" caps it, and any other CType raises
+        /// it to at least the limit. When Type is null or empty, BaseAmount is left unchanged.
+        /// </summary>
+        private void CekAmountMinMax(string CType, string Type, Dictionary<string, object> DataParam, List<Dictionary<string, object>> empAssignment, ref decimal BaseAmount, string endPeriod)
+        {
+            if (!string.IsNullOrEmpty(Type))
+            {
+                decimal amount = 0;
+                switch (Type)
+                {
+                    case "F":
+                        // For a fixed limit the value comes from the DataParam column named by
+                        // CType. If it does not parse, the limit becomes 0.
+                        decimal.TryParse(DataParam[CType].ToString(), out amount);
+                        break;
+                    case "U":
+                        // For "U" the limit comes from GetUMP for the assignment at endPeriod.
+                        amount = GetUMP(empAssignment, endPeriod);
+                        break;
+
+                }
+                // An unknown Type leaves the limit at 0. That caps the amount to 0 under MaxValue,
+                // and clears negatives otherwise.
+                if (CType == "MaxValue")
+                {
+                    if (BaseAmount > amount) BaseAmount = amount;
+                }
+                else
+                {
+                    if (BaseAmount < amount) BaseAmount = amount;
+                }
+            }
+        }
+
+
+    }
+}

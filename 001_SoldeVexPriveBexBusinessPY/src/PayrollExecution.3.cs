@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using SoldeVex.PriveBex.Data.Access;
+using SoldeVex.PriveBex.Core.Application.Message;
+
+namespace SoldeVex.PriveBex.Business.PY
+{
+    /// <summary>
+    /// 建立薪資試算計算執行前主擋案
+    /// </summary>
+    public class PayrollExecution
+    {
+        //薪資查詢參數條件
+        public String period { get; set; }
+
+        //員工參數條件
+        public String employeeIDStart { get; set; }
+        public String employeeIDEnd { get; set; }
+
+        PayrollDataAccess PayrollDataAccess;
+        private SolreraMessage Message;
+
+        /// <summary>
+        /// These lists stay null until InitPayrollMD has run.
+        /// </summary>
+        public IEnumerable<Dictionary<string, object>> PHRPYCU0300, PHRPYCU0310, PHRPYCU0311, 
+                             PHRPA0001, PHRPA0002, PHRPA0003, PHRPA0015, PCMEPEMPSTAT;
+
+        /// <summary>
+        /// These lists stay null until InitPayrollPersonalMD has succeeded for an employee.
+        /// </summary>
+        public IEnumerable<Dictionary<string, object>> PHRPA0004, PHRPA0005, PHRPA0016,PHRPA0018,
+                             PHRPA0019,PHRPA0022, PHRPA0025, PHRPA0032,PHRPA0033,PHRPA0034,
+                             PHRPA0035,PHRPA0039, PHRPA0125;
+
+
+        /// <summary>
+        /// 初始化設定薪資試算會用到的主參數
+        /// </summary>
+        /// <param name="PayrollPeriodType">薪資區間類別</param>
+        public void InitPayrollMD(String PayrollPeriodType)
+        {
+            string EndDate = "", StartDate = "";
+            // period must be non-null and at least 4 characters; its first 4 characters are passed
+            // as the year, and a shorter value throws before any query runs.
+            PayrollDataAccess.GetPayrollDateYear(PayrollPeriodType, period.Substring(0, 4), out EndDate, out  StartDate);
+
+            //查詢薪資參數
+            Dictionary<string, object> GPCParams = new Dictionary<string, object>();
+            Dictionary<string, object> Params = new Dictionary<string, object>(),
+                                       OtsaltionParamsPYCU0300 = new Dictionary<string, object>(),
+                                       PayInstanceParams = new Dictionary<string, object>();
+
+            GPCParams.Add("3StartDate", StartDate);
+            GPCParams.Add("5EndDate", EndDate);
+            PayInstanceParams.Add("0Payroll", "1");
+            KeyValuePair<string, object> s;
+            foreach (var g in GPCParams)
+            {
+                s = g;
+                // Date keys are copied into a separate dictionary so that adding employee keys
+                // later leaves GPCParams holding dates only for the parameter queries.
+                OtsaltionParamsPYCU0300.Add(s.Key, s.Value);
+            }
+            // Only an empty string skips the employee filter; a null employeeIDStart still enters
+            // this branch.
+            if (employeeIDStart != "")
+            {
+                if (employeeIDEnd != "")
+                {
+                    Params.Add("3EmployeeID", employeeIDEnd);
+                    Params.Add("5EmployeeID", employeeIDStart);
+                }
+                else
+                {
+                    // With no end ID, both keys get the start ID, so only that one employee is
+                    // selected.
+                    Params.Add("3EmployeeID", employeeIDStart);
+                    Params.Add("5EmployeeID", employeeIDStart);
+                }
+
+                foreach (var g in Params)
+                {
+                    s = g;
+                    OtsaltionParamsPYCU0300.Add(s.Key, s.Value);
+                }
+            }
+
+            // Message is overwritten by each GetData call, so only the last call's message is
+            // kept.
+            PHRPYCU0300 = PayrollDataAccess.GetData("PHRPYCU0300", GPCParams, out Message).ToList();
+            PHRPYCU0310 = PayrollDataAccess.GetData("PHRPYCU0310", GPCParams, out Message).ToList();
+            PHRPYCU0311 = PayrollDataAccess.GetData("PHRPYCU0311", GPCParams, out Message).ToList();
+            
+            PCMEPEMPSTAT = PayrollDataAccess.GetData("PCMEPEMPSTAT", PayInstanceParams, out Message).ToList();
+
+            PHRPA0001 = PayrollDataAccess.GetDataSQLScript("PHRPA0001", OtsaltionParamsPYCU0300).ToList();
+            PHRPA0002 = PayrollDataAccess.GetDataSQLScript("PHRPA0002", OtsaltionParamsPYCU0300).ToList();
+            PHRPA0003 = PayrollDataAccess.GetDataSQLScript("PHRPA0003", OtsaltionParamsPYCU0300).ToList();
+            // PHRPA0015 is filtered by employee keys only, with no dates; when no employee range
+            // is given, Params is empty.
+            PHRPA0015 = PayrollDataAccess.GetDataSQLScript("PHRPA0015", Params).ToList();
+
+            GPCParams.Clear(); Params.Clear(); PayInstanceParams.Clear(); OtsaltionParamsPYCU0300.Clear();
+            GPCParams = null; Params = null; PayInstanceParams = null; OtsaltionParamsPYCU0300 = null;
+        }
+
+
+        /// <summary>
+        /// Loads one employee's personnel records for the pay period found from the period type and
+        /// year.
+        /// </summary>
+        public void InitPayrollPersonalMD(String _PayrollPeriodType,String _year,String empID)
+        {
+            SolreraResult res = new SolreraResult();
+            string EndDate = "",StartDate = "";
+            res = PayrollDataAccess.GetPayrollDate(_PayrollPeriodType,_year, out EndDate, out  StartDate);
+
+            // If the date lookup fails, the lists keep the values from the previous employee, or
+            // stay null.
+            if (!res.success) return;
+
+
+            Dictionary<string, object> OtsaltionParams = new Dictionary<string, object>();
+
+            OtsaltionParams.Add("3StartDate", StartDate);
+            OtsaltionParams.Add("5EndDate", EndDate);
+            OtsaltionParams.Add("0EmployeeID", empID);
+
+            // Every query gets the same date range and employee ID, so all lists cover the same
+            // period.
+            PHRPA0004 = PayrollDataAccess.GetDataSQLScript("PHRPA0004", OtsaltionParams).ToList();
+            PHRPA0005 = PayrollDataAccess.GetDataSQLScript("PHRPA0005", OtsaltionParams).ToList();
+            PHRPA0016 = PayrollDataAccess.GetDataSQLScript("PHRPA0016", OtsaltionParams).ToList();
+            PHRPA0018 = PayrollDataAccess.GetDataSQLScript("PHRPA0018", OtsaltionParams).ToList();
+            PHRPA0019 = PayrollDataAccess.GetDataSQLScript("PHRPA0019", OtsaltionParams).ToList();
+            PHRPA0025 = PayrollDataAccess.GetDataSQLScript("PHRPA0025", OtsaltionParams).ToList();
+            PHRPA0032 = PayrollDataAccess.GetDataSQLScript("PHRPA0032", OtsaltionParams).ToList();
+            PHRPA0033 = PayrollDataAccess.GetDataSQLScript("PHRPA0033", OtsaltionParams).ToList();
+            PHRPA0034 = PayrollDataAccess.GetDataSQLScript("PHRPA0034", OtsaltionParams).ToList();
+            PHRPA0035 = PayrollDataAccess.GetDataSQLScript("PHRPA0035", OtsaltionParams).ToList();
+            PHRPA0039 = PayrollDataAccess.GetDataSQLScript("PHRPA0039", OtsaltionParams).ToList();
+            PHRPA0125 = PayrollDataAccess.GetDataSQLScript("PHRPA0125", OtsaltionParams).ToList();
+            PHRPA0022 = PayrollDataAccess.GetDataSQLScript("PHRPA0022", OtsaltionParams).ToList();
+            OtsaltionParams.Clear(); OtsaltionParams = null;
+
+        }
+
+
+        /// <summary>
+        /// Builds one entry for the progress log tree.
+        /// </summary>
+        public PY_Contract.PayrollLog CreateLog(String text,String iconCls)
+        {
+            PY_Contract.PayrollLog log = new PY_Contract.PayrollLog();
+            log.text = text;
+            log.iconCls = iconCls;
+            // children starts as an empty list rather than null, while leaf is true, so the entry
+            // shows as a leaf until entries are added.
+            log.children = new List<PY_Contract.PayrollLog>();
+            log.leaf = true;
+            return log;
+        }
+   }
+
+}
