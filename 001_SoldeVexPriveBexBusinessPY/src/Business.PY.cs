@@ -7,11 +7,8 @@ using System.Xml.Serialization;
 
 using SoldeVex.PriveBex.Core.MailUtility;
 using SoldeVex.PriveBex.Core.Util;
-using SoldeVex.PriveBex.Data.Access;
 using SoldeVex.PriveBex.Data.Core;
-using SoldeVex.PriveBex.Data.Element;
 using PY_Contract;
-using System.Configuration;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

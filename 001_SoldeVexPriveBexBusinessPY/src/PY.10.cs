@@ -1,33 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Configuration;
-using System.Dynamic;
 using SoldeVex.PriveBex.Business.PY_Contract;
-using SoldeVex.PriveBex.Business.PY.Utility;
-using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Data.Core;
-using SoldeVex.PriveBex.Data.Core.DataGeneralAndMapping;
-using SoldeVex.PriveBex.Data.Core.DataGeneralAndMapping.Mapping;
-using SoldeVex.PriveBex.Core.Application.Message;
-using SoldeVex.PriveBex.Core.MailUtility;
-using SoldeVex.PriveBex.Core.MessageUtility;
-using SoldeVex.PriveBex.Core.Security;
 using SoldeVex.PriveBex.Core.Util;
-using SoldeVex.PriveBex.Data.Element.PriveBexIntegration;
-using SoldeVex.PriveBex.Data.Element.HR.PY;
-using SoldeVex.PriveBex.Data.Element.DataCommon;
-using SoldeVex.PriveBex.Security;
-using SoldeVex.PriveBex.Business.AuthorizationObject;
-using SoldeVex.PriveBex.Core.Util.CommonData;
-using SoldeVex.PriveBex.Core.MailUtility.Executor;
-using System.Runtime.Serialization.Formatters.Binary;
-using SoldeVex.PriveBex.Core.MessageUtility.Model.Content;
-using System.Xml.Serialization;
-using SoldeVex.PriveBex.Data.Element.DataRequest.Request.Execute;
-using SoldeVex.PriveBex.Data.Element.Metadata;
-using SoldeVex.PriveBex.Data.Element.DataRequest;
-using SoldeVex.PriveBex.Core.MessageUtility.Mapping;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SoldeVex.PriveBex.Data.Element;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

@@ -1,27 +1,6 @@
 #region Using Directive
 
-using SoldeVex.PriveBex.Business.AuthorizationObject;
-using SoldeVex.PriveBex.Business.AuthorizationObject.Entities;
-using SoldeVex.PriveBex.Core.Application.Message;
-using SoldeVex.PriveBex.Core.MailUtility;
-using SoldeVex.PriveBex.Core.Util;
-using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Data.Core;
-using SoldeVex.PriveBex.Data.Element;
-using System.Collections;
 using System.Collections.Generic;
-using SoldeVex.PriveBex.Core.Security;
-using SoldeVex.PriveBex.Core.Util.FormatString;
-using SoldeVex.PriveBex.Data.DataCustomService;
-using System.Data.SqlClient;
-using SoldeVex.PriveBex.Data.DataHelper;
-using RestSharp;
-using Newtonsoft.Json.Linq;
-using Newtonsoft.Json;
-using System.Net.Http;
-using System.Net.Http.Headers;
-using System.Xml.Serialization;
-using System.Xml.Schema;
 
 #endregion
 

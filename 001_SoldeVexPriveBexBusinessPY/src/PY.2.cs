@@ -1,14 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Security.Cryptography;
 using SoldeVex.PriveBex.Data.Access;
 using SoldeVex.PriveBex.Data.Core;
-using SoldeVex.PriveBex.Core.Util;
-using System.Security.Principal;
-using SoldeVex.PriveBex.Core.Security;
 using SoldeVex.PriveBex.Core.Application.Message;
-using SoldeVex.PriveBex.Data.Element;
-using SoldeVex.PriveBex.Core.MailUtility;
 using System.Globalization;
 
 namespace SoldeVex.PriveBex.Business.PY

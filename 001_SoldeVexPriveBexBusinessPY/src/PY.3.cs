@@ -1,15 +1,7 @@
-using SoldeVex.PriveBex.Business.PY.Configuration;
-using SoldeVex.PriveBex.Business.PY.Proxy;
-using SoldeVex.PriveBex.Core;
-using SoldeVex.PriveBex.Core.Application.Message;
-using SoldeVex.PriveBex.Core.Application.Message.ArgsMessage;
-using SoldeVex.PriveBex.Core.StateMessageInfo;
-using SoldeVex.PriveBex.Data.Access.DML;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using SoldeVex.PriveBex.Core.Security;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

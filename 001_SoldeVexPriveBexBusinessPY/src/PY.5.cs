@@ -2,20 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using System.Linq.Expressions;
 using System.Globalization;
-using System.Data.SqlClient;
 
-using System.Transactions;
 
 using System.Data;
-using SoldeVex.PriveBex.Core.Message;
-using SoldeVex.PriveBex.Data.CachingData;
-using SoldeVex.PriveBex.Core.Security;
 using SoldeVex.PriveBex.Core.Util;
 using System.Reflection;
-using SoldeVex.PriveBex.Core.MailUtility;
-using PHR.PayrollProc.Element;
 
 
 namespace SoldeVex.PriveBex.Business.PY

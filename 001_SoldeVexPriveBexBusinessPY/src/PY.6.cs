@@ -2,20 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using System.Collections;
 using System.Globalization;
-using System.Security.Cryptography;
 
-using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Data.Element;
-using SoldeVex.PriveBex.Data.Access.Common;
-using SoldeVex.PriveBex.Util.Common;
-using SoldeVex.PriveBex.Security.Common;
-using SoldeVex.PriveBex.Util.Common.ConvertTo;
-using SoldeVex.PriveBex.Data.Element.Common;
-using SoldeVex.SoldeVex.Communication.Application.Message.Common;
-using SoldeVex.PriveBex.Data.Core.Common;
-using SoldeVex.PriveBex.Core.Application.Message;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

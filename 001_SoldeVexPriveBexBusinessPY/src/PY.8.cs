@@ -2,10 +2,7 @@ using System;
 using System.Linq;
 using System.Globalization;
 using System.Collections.Generic;
-using SoldeVex.PriveBex.Core.Security;
 using SoldeVex.PriveBex.Core.Util;
-using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Data.Element;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

@@ -1,18 +1,9 @@
 #region Using Directives
-using SoldeVex.PriveBex.Business.AuthorizationObject;
-using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Data.Core;
-using SoldeVex.PriveBex.Data.Element.Constant;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using SoldeVex.PriveBex.Core.Util;
-using SoldeVex.PriveBex.Core.Security;
-using SoldeVex.PriveBex.Core.Util.Log;
-using SoldeVex.PriveBex.Core.Application.Message.Constant;
 using System.Linq;
-using SoldeVex.PriveBex.Data.Element;
-using SoldeVex.PriveBex.Core.MailUtility;
 #endregion
 
 namespace SoldeVex.PriveBex.Business.PY

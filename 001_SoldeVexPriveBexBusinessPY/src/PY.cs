@@ -1,10 +1,5 @@
 using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Core.Security;
-using SoldeVex.PriveBex.Core.Util;
-using SoldeVex.PriveBex.Data.Core;
-using SoldeVex.PriveBex.Core.MailUtility;
 
-using SoldeVex.PriveBex.Core.Application.Message;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

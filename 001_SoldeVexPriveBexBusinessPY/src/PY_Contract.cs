@@ -1,12 +1,6 @@
-using SoldeVex.PriveBex.Business.AuthorizationObject;
-using SoldeVex.PriveBex.Core.Security;
-using SoldeVex.PriveBex.Core.Util;
-using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Data.Element;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using SoldeVex.PriveBex.Data.Core;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

@@ -6,7 +6,6 @@ using System.Text;
 using SoldeVex.PriveBex.Core.Application.Message;
 using SoldeVex.PriveBex.Data.Core;
 using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Data.Element;
 using System.Configuration;
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using SoldeVex.PriveBex.Core.Application.Message;
 using SoldeVex.PriveBex.Data.Core;
-using SoldeVex.PriveBex.Data.Access;
 using SoldeVex.PriveBex.Core.Util;
 
 namespace SoldeVex.PriveBex.Business.PY

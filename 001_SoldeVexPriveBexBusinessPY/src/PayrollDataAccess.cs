@@ -4,10 +4,7 @@ using System.Linq;
 using System.Text;
 using SoldeVex.PriveBex.Data.Access;
 using SoldeVex.PriveBex.Core.Application.Message;
-using SoldeVex.PriveBex.Data.Element;
 using SoldeVex.PriveBex.Data.Core;
-using System.IO;
-using SoldeVex.PriveBex.Core.Util;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SoldeVex.PriveBex.Data.Element;
-using SoldeVex.PriveBex.Data.Access;
 using SoldeVex.PriveBex.Core.Util;
 using SoldeVex.PriveBex.Core.Application.Message;
 using SoldeVex.PriveBex.Data.Core;

@@ -1,5 +1,3 @@
-using SoldeVex.PriveBex.Core.Application.Message;
-using SoldeVex.PriveBex.Data.Access;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,35 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Entity = SoldeVex.PriveBex.Data.Access.Entity;
-using EnumType = SoldeVex.PriveBex.Data.Access.EnumType;
-using SoldeVex.PriveBex.Core.DataBase;
 using System.Data;
-using System.Transactions;
-using SoldeVex.PriveBex.Core.Application;
-using SoldeVex.PriveBex.Core.Application.Message;
 using SoldeVex.PriveBex.Core.Util;
-using ApplicationMessageType = SoldeVex.PriveBex.Data.Core.MessageType;
-using SoldeVex.PriveBex.Core.DataBase.Structure;
-using System.Data.SqlTypes;
 using System.Globalization;
-using System.Windows.Forms;
-using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Data.Access.Common;
-using SoldeVex.PriveBex.Data.Access.Entity.DataTransferObject;
-using SoldeVex.PriveBex.Data.Access.Entity.BusinessObject;
-using SoldeVex.PriveBex.Business.Common;
-using SoldeVex.PriveBex.Business.PersonnelAdministration;
-using SoldeVex.PriveBex.Business.OrganizationStructure;
-using SoldeVex.PriveBex.Core.Security;
-using SoldeVex.PriveBex.Core.Personalize;
-using SoldeVex.PriveBex.Business.Time;
-using System.Dynamic;
-using SoldeVex.PriveBex.Core.MailUtility;
-using SoldeVex.PriveBex.Core.MailUtility.Common;
-using SoldeVex.PriveBex.Data.Element.Web;
-using System.IO.Compression;
-using SoldeVex.PriveBex.Business.AuthorizationObject;
 using PY_Contract;
 
 namespace SoldeVex.PriveBex.Business.PY

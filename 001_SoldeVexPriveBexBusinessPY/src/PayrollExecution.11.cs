@@ -1,19 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Configuration;
 using System.Globalization;
 using System.Linq;
 using System.Text;
 using global::SoldeVex.PriveBex.Data.Access;
-using global::SoldeVex.PriveBex.Data.Core;
-using global::SoldeVex.PriveBex.Data.Element;
-using GlobalException = System.Exception;
-using global::SoldeVex.PriveBex.Core.Security;
 using global::SoldeVex.PriveBex.Core.Util;
-using PY_DataAccess;
-using global::SoldeVex.PriveBex.Business.AuthorizationObject;
-using System.Diagnostics;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

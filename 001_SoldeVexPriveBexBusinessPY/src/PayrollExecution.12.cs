@@ -1,16 +1,10 @@
 #region IMPORT CLASS
 using System;
 using System.Collections.Generic;
-using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Core.Security;
 #endregion
 using System.Data;
 using System.Linq;
-using SoldeVex.PriveBex.Core.MailUtility;
-using SoldeVex.PriveBex.Core.Message;
 using SoldeVex.PriveBex.Core.Util;
-using SoldeVex.PriveBex.Data.Core;
-using SoldeVex.PriveBex.Data.Element;
 using PY_Contract;
 using System.Globalization;
 namespace SoldeVex.PriveBex.Business.PY

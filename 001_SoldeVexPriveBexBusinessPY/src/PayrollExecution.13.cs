@@ -1,12 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Core.Application.Message;
-using SoldeVex.PriveBex.Data.Core;
-using SoldeVex.PriveBex.Business.PY;
-using SoldeVex.PriveBex.Data.Element;
-using SoldeVex.PriveBex.Core.Util;
 using PY_Contract = SoldeVex.PriveBex.Business.PY.Contract;
 
 namespace SoldeVex.PriveBex.Business.PY {

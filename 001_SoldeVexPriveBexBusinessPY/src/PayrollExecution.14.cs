@@ -1,18 +1,10 @@
 namespace SoldeVex.PriveBex.Business.PY
 {
-    using SoldeVex.PriveBex.Business;
     using System;
-    using SoldeVex.PriveBex.Data.Core.Sql;
-    using SoldeVex.PriveBex.Data.Core;
-    using SoldeVex.PriveBex.Data.Access.PY;
-    using SoldeVex.PriveBex.Core.Util;
     using PY_Contract = Data.Entity.PY;
     using PY = Data.Access.PY;
     using Message = Message.PY.CustomValidationMessage;
     using System.Collections.Generic;
-    using SoldeVex.PriveBex.Business.AuthorizationObject;
-    using PY_Util;
-    using SoldeVex.PriveBex.Core.MailUtility;
     using System.Linq;
     
     public partial class PayrollExecution

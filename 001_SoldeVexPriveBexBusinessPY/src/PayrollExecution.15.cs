@@ -1,16 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Data;
-using System.Data.SqlClient;
-using System.Data.Common;
 using PY_Contract;
-using SoldeVex.PriveBex.Core.Message;
-using SoldeVex.PriveBex.Core.Util;
-using SoldeVex.PriveBex.Data.Core;
-using SoldeVex.PriveBex.Core.Security;
-using SoldeVex.PriveBex.Data.Element;
-using SoldeVex.PriveBex.Core.Mail;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

@@ -1,13 +1,5 @@
-using SoldeVex.PriveBex.Business.AuthorizationObject;
-using SoldeVex.PriveBex.Core.Message.Attribute;
-using SoldeVex.PriveBex.Core.Util;
-using SoldeVex.PriveBex.Core.Util.Helper;
-using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Data.Access.Command;
-using SoldeVex.PriveBex.Data.Core;
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

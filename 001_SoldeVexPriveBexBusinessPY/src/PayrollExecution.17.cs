@@ -3,12 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Data.Core;
-using SoldeVex.PriveBex.Core.Util;
-using SoldeVex.PriveBex.Business.AuthorizationObject;
 using PY_Contract;
-using System.Data.SqlClient;
-using SoldeVex.PriveBex.Data.Element;
 
 
 namespace SoldeVex.PriveBex.Business.PY

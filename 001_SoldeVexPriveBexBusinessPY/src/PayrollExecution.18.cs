@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using SoldeVex.PriveBex.Core.Util;
 using System.Data;
-using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Data.Core;
-using SoldeVex.PriveBex.Data.Element;
 using SoldeVex.PriveBex.Data.Access.ReportingServices;
 
 namespace SoldeVex.PriveBex.Business.PY

@@ -9,11 +9,9 @@ namespace SoldeVex.PriveBex.Business.PY
     using System.Xml.Serialization;
 
     using SoldeVex.PriveBex.Core.Application.Message;
-    using SoldeVex.PriveBex.Core.Security;
     using SoldeVex.PriveBex.Core.Util;
     using SoldeVex.PriveBex.Data.Access;
     using SoldeVex.PriveBex.Data.Core;
-    using SoldeVex.PriveBex.Data.Element;
 
     using PY_Contract;
 

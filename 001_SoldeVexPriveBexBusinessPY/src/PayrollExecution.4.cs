@@ -3,15 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Reflection;
-using SoldeVex.PriveBex.Core.Exception;
 using SoldeVex.PriveBex.Core.Util;
-using SoldeVex.PriveBex.Core.Message;
-using SoldeVex.PriveBex.Core.Security;
-using SoldeVex.PriveBex.Core.MailUtility;
 using System.Data;
-using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Data.Core;
-using SoldeVex.PriveBex.Data.Element;
 using PY_Contract;
 
 

@@ -1,15 +1,8 @@
-using SoldeVex.PriveBex.Core.Application;
-using SoldeVex.PriveBex.Core.Application.Message;
-using SoldeVex.PriveBex.Core.Security;
 using SoldeVex.PriveBex.Core.Util;
-using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Data.Core;
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Linq;
 using PY_Contract;
-using SoldeVex.PriveBex.Business.AuthorizationObject;
 using System.Globalization;
 
 namespace SoldeVex.PriveBex.Business.PY

@@ -1,22 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Configuration;
 using System.Data;
 using System.Globalization;
 
-using SoldeVex.PriveBex.Core;
-using SoldeVex.PriveBex.Core.Data;
-using SoldeVex.PriveBex.Core.Application;
-using SoldeVex.PriveBex.Core.Util;
-using SoldeVex.PriveBex.Core.Security;
-using SoldeVex.PriveBex.Core.Etl;
-using SoldeVex.PriveBex.Core.Serialization;
-using SoldeVex.PriveBex.Core.Message;
-using SoldeVex.PriveBex.Business.AuthorizationObject;
 
-using SoldeVex.PriveBex.Core.Application.Message;
-using SoldeVex.PriveBex.Core.MailUtility;
 
 using PY_Contract;
 

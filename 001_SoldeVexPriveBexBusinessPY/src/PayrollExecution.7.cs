@@ -1,19 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Data.SqlClient;
-using System.Collections;
 using System.Data;
-using System.Xml.Serialization;
 using PY_Contract;
-using IS_Lib;
-using System.Net.Configuration;
-using System.Net.Mail;
-using SoldeVex.PriveBex.Core.MailUtility;
-using SoldeVex.PriveBex.Data.Interface.PY;
-using IS_Contract.Message.PY;
-using SoldeVex.PriveBex.Core.Security;
-using SoldeVex.PriveBex.Business.AuthorizationObject;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

@@ -6,7 +6,6 @@ using System.Configuration;
 
 using SoldeVex.PriveBex.Core.Util;
 using SolreraIO = SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Data.Core;
 using PY_Contract;
 
 

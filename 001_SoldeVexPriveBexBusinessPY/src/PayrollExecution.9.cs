@@ -1,19 +1,8 @@
-using SoldeVex.PriveBex.Business.AuthorizationObject;
-using SoldeVex.PriveBex.Core.MailUtility;
-using SoldeVex.PriveBex.Core.Message;
-using SoldeVex.PriveBex.Core.Security.SecurityObjectToken;
 using SoldeVex.PriveBex.Core.Util;
-using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Data.Access.DataCollection;
-using SoldeVex.PriveBex.Data.Access.ExecQuery;
-using SoldeVex.PriveBex.Data.Access.QueryObject;
-using PY.Element.PayrollExecution.Activity;
 using PY_Contract;
-using PYVariable.Entity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Resources;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

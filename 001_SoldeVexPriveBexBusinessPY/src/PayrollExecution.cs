@@ -1,9 +1,6 @@
 using System;
 using SoldeVex.PriveBex.Core.Application.Message;
-using SoldeVex.PriveBex.Core.Util;
-using PY_Contract;
 using SoldeVex.PriveBex.Data.Core;
-using SoldeVex.PriveBex.Data.Access;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

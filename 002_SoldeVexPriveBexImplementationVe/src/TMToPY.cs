@@ -1,7 +1,6 @@
 #region Using
 using System;
 using System.Collections.Generic;
-using System.Text;
 using System.Linq;
 using SoldeVex.PriveBex.Data.Access;
 using SoldeVex.PriveBex.Core.Util;
