@@ -1,1 +1,298 @@
 -- The application's own tables, procedures and function (MariaDB).
+-- Dates are yyyyMMdd text, times HHmm text; payroll amounts are stored encoded (see SDE below).
+
+-- General parameters: one value (a number, a code, a comma list or a flag) per parameter name.
+CREATE TABLE PCMEPGENPARAM (Parameter VARCHAR(100) NOT NULL, Value1 VARCHAR(255) NOT NULL DEFAULT '');
+
+-- Recurring payments (basic pay, fixed allowances) per employee and validity range; Amount encoded.
+CREATE TABLE PHRPA0004 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  WageType VARCHAR(10) NOT NULL, Amount VARCHAR(200) NOT NULL,
+  -- PY_PARAM.ExecuteMassData (PayrollMasterData = PHRPA0004): the columns a mass-data row writes.
+  Sequence VARCHAR(10) NOT NULL DEFAULT '', Number DECIMAL(18,4) NOT NULL DEFAULT 0, Currency VARCHAR(5) NOT NULL DEFAULT '',
+  Flag VARCHAR(10) NOT NULL DEFAULT '', Overwrite VARCHAR(1) NOT NULL DEFAULT '', Notes VARCHAR(255) NOT NULL DEFAULT '',
+  CreateBy VARCHAR(50) NOT NULL DEFAULT '', CreateDate VARCHAR(14) NOT NULL DEFAULT '', ChangeBy VARCHAR(50) NOT NULL DEFAULT '',
+  ChangeDate VARCHAR(14) NOT NULL DEFAULT '');
+
+-- Additional (one-off) payments per employee; Amount encoded.
+CREATE TABLE PHRPA0005 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  WageType VARCHAR(10) NOT NULL, Amount VARCHAR(200) NOT NULL);
+
+-- Absences (leave, sick, unexcused) per employee, one record per absence, which may span days.
+CREATE TABLE PHRPA0018 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  AbsenceType VARCHAR(10) NOT NULL);
+
+-- Benefit enrolment per employee.
+CREATE TABLE PHRPA0022 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  BenefitType VARCHAR(10) NOT NULL);
+
+-- The employee's own day records (personal schedule), one row per day.
+CREATE TABLE PHRPA0125 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  DayType VARCHAR(10) NOT NULL);
+
+-- Wage-type definitions; Percentage is a plain multiplier for TMToPY.
+CREATE TABLE PHRPYCU0300 (WageTypeDefinition VARCHAR(20) NOT NULL, Percentage DECIMAL(18,4) NOT NULL DEFAULT 0,
+  -- PayrollExecution.PHRPYCU0300 (THP rounding wage type): the definition's validity, active flag and settings.
+  StartDate CHAR(8) NOT NULL DEFAULT '', EndDate CHAR(8) NOT NULL DEFAULT '', IsActive VARCHAR(1) NOT NULL DEFAULT '',
+  WTDefinitionDesc VARCHAR(100) NOT NULL DEFAULT '', CalculationDescription VARCHAR(200) NOT NULL DEFAULT '',
+  Sequence VARCHAR(10) NOT NULL DEFAULT '', GrossupSequence VARCHAR(10) NOT NULL DEFAULT '', WageGroup VARCHAR(20) NOT NULL DEFAULT '',
+  Type VARCHAR(10) NOT NULL DEFAULT '', Regular VARCHAR(1) NOT NULL DEFAULT '', Taxable VARCHAR(1) NOT NULL DEFAULT '',
+  PreTax VARCHAR(1) NOT NULL DEFAULT '', Valuation VARCHAR(10) NOT NULL DEFAULT '', Overwrite VARCHAR(1) NOT NULL DEFAULT '',
+  IsPesangon VARCHAR(1) NOT NULL DEFAULT '', Base VARCHAR(20) NOT NULL DEFAULT '', MinAmount DECIMAL(18,2) NOT NULL DEFAULT 0,
+  MaxAmount DECIMAL(18,2) NOT NULL DEFAULT 0, AmountRangeMsgType VARCHAR(10) NOT NULL DEFAULT '', TaxSubsidy VARCHAR(1) NOT NULL DEFAULT '',
+  Prorate1 VARCHAR(10) NOT NULL DEFAULT '', Prorate2 VARCHAR(10) NOT NULL DEFAULT '', Prorate3 VARCHAR(10) NOT NULL DEFAULT '',
+  ProrateType VARCHAR(10) NOT NULL DEFAULT '', ProrateMethod VARCHAR(10) NOT NULL DEFAULT '', DebitAcc VARCHAR(20) NOT NULL DEFAULT '',
+  CreditAcc VARCHAR(20) NOT NULL DEFAULT '', BudgetAcc VARCHAR(20) NOT NULL DEFAULT '', IncludeToBudget VARCHAR(1) NOT NULL DEFAULT '',
+  IncludeToVacancyBudget VARCHAR(1) NOT NULL DEFAULT '', SPTNo VARCHAR(10) NOT NULL DEFAULT '', RecapNo VARCHAR(10) NOT NULL DEFAULT '',
+  Deduction VARCHAR(20) NOT NULL DEFAULT '', DeductionPercentage VARCHAR(20) NOT NULL DEFAULT '',
+  WageTypeGenerated VARCHAR(20) NOT NULL DEFAULT '', WTGeneratedPercentage DECIMAL(18,4) NOT NULL DEFAULT 0,
+  WageTypeForeign VARCHAR(20) NOT NULL DEFAULT '', WTForeignConvType VARCHAR(10) NOT NULL DEFAULT '', Notes VARCHAR(255) NOT NULL DEFAULT '',
+  CreateBy VARCHAR(50) NOT NULL DEFAULT '', CreateDate VARCHAR(14) NOT NULL DEFAULT '', ChangeBy VARCHAR(50) NOT NULL DEFAULT '',
+  ChangeDate VARCHAR(14) NOT NULL DEFAULT '');
+
+-- Cumulation rules: which wage types add up into which cumulation group.
+CREATE TABLE PHRPYCU0305 (WageType VARCHAR(10) NOT NULL, WageTypeCum VARCHAR(20) NOT NULL);
+
+-- Day types: Flag 'WORK' marks work days; StartTime/EndTime are the scheduled hours (HHmm).
+CREATE TABLE PHRTMDAYTYP (DayType VARCHAR(10) NOT NULL, Flag VARCHAR(10) NOT NULL, StartTime CHAR(4) NOT NULL DEFAULT '',
+  EndTime CHAR(4) NOT NULL DEFAULT '');
+
+-- Work-schedule calendar: the day type of each date per country and work schedule type.
+CREATE TABLE PHRTMWSCAL (Country VARCHAR(4) NOT NULL, WorkScheduleType VARCHAR(10) NOT NULL, DateSpecified CHAR(8) NOT NULL,
+  DayType VARCHAR(10) NOT NULL);
+
+-- Attendance (clock) records, one row per day worked: times in and out (HHmm) against the day type's hours.
+-- The code names no table for them; the late procedures below need them, so this plain table holds them.
+CREATE TABLE PHRTMATTEND (EmployeeID VARCHAR(20) NOT NULL, DateSpecified CHAR(8) NOT NULL, DayType VARCHAR(10) NOT NULL,
+  TimeIn CHAR(4) NOT NULL, TimeOut CHAR(4) NOT NULL);
+
+-- PayrollExecution.MagicMethodCalculationRegularTax (annual regular PPh21):
+-- The employee's salary rows: one per wage type, with the tax status and the annual amount of that wage
+-- type, which the code reads as WTGeneratedPercentage.
+CREATE TABLE PHRPYTR0201 (EmployeeID VARCHAR(20) NOT NULL, WageType VARCHAR(20) NOT NULL, TaxStatus VARCHAR(10) NOT NULL,
+  WTGeneratedPercentage DECIMAL(18,2) NOT NULL DEFAULT 0);
+-- Wage-type maintenance: description and settings of each wage type (wtmaint.* of the salary-row query).
+CREATE TABLE PHRPYMW0601 (WageTypeDefinition VARCHAR(20) NOT NULL, WTDefinitionDesc VARCHAR(100) NOT NULL DEFAULT '',
+  CalculationDescription VARCHAR(200) NOT NULL DEFAULT '', StartDate CHAR(8) NOT NULL DEFAULT '', EndDate CHAR(8) NOT NULL DEFAULT '',
+  Sequence VARCHAR(10) NOT NULL DEFAULT '', GrossupSequence VARCHAR(10) NOT NULL DEFAULT '', WageGroup VARCHAR(20) NOT NULL DEFAULT '',
+  Type VARCHAR(10) NOT NULL DEFAULT '', Regular VARCHAR(1) NOT NULL DEFAULT '', Taxable VARCHAR(1) NOT NULL DEFAULT '',
+  PreTax VARCHAR(1) NOT NULL DEFAULT '', Valuation VARCHAR(10) NOT NULL DEFAULT '', Overwrite VARCHAR(1) NOT NULL DEFAULT '',
+  IsPesangon VARCHAR(1) NOT NULL DEFAULT '', Base VARCHAR(20) NOT NULL DEFAULT '', Percentage DECIMAL(18,4) NOT NULL DEFAULT 0,
+  MinAmount DECIMAL(18,2) NOT NULL DEFAULT 0, MaxAmount DECIMAL(18,2) NOT NULL DEFAULT 0, AmountRangeMsgType VARCHAR(10) NOT NULL DEFAULT '',
+  TaxSubsidy VARCHAR(1) NOT NULL DEFAULT '', Prorate1 VARCHAR(10) NOT NULL DEFAULT '', Prorate2 VARCHAR(10) NOT NULL DEFAULT '',
+  Prorate3 VARCHAR(10) NOT NULL DEFAULT '', ProrateType VARCHAR(10) NOT NULL DEFAULT '', ProrateMethod VARCHAR(10) NOT NULL DEFAULT '',
+  DebitAcc VARCHAR(20) NOT NULL DEFAULT '', CreditAcc VARCHAR(20) NOT NULL DEFAULT '', BudgetAcc VARCHAR(20) NOT NULL DEFAULT '',
+  IncludeToBudget VARCHAR(1) NOT NULL DEFAULT '', IncludeToVacancyBudget VARCHAR(1) NOT NULL DEFAULT '', SPTNo VARCHAR(10) NOT NULL DEFAULT '',
+  RecapNo VARCHAR(10) NOT NULL DEFAULT '', IsActive VARCHAR(1) NOT NULL DEFAULT '', Deduction VARCHAR(20) NOT NULL DEFAULT '',
+  DeductionPercentage VARCHAR(20) NOT NULL DEFAULT '', WageTypeGenerated VARCHAR(20) NOT NULL DEFAULT '',
+  WageTypeForeign VARCHAR(20) NOT NULL DEFAULT '', WTForeignConvType VARCHAR(10) NOT NULL DEFAULT '', Notes VARCHAR(255) NOT NULL DEFAULT '',
+  CreateBy VARCHAR(50) NOT NULL DEFAULT '', CreateDate VARCHAR(14) NOT NULL DEFAULT '', ChangeBy VARCHAR(50) NOT NULL DEFAULT '',
+  ChangeDate VARCHAR(14) NOT NULL DEFAULT '');
+-- Generated-value headers: the value (the annual PTKP) a generation rule gives for an action reason (the tax status).
+CREATE TABLE PHRPYCU0100 (Number VARCHAR(10) NOT NULL, ActionReason VARCHAR(10) NOT NULL, WGTGeneratedValue DECIMAL(18,2) NOT NULL DEFAULT 0);
+-- Generated-value rules: which wage type a rule generates, in which sequence, for which definition ('TAX').
+CREATE TABLE PHRPYCU0200 (Number VARCHAR(10) NOT NULL, WageTypeGenerated VARCHAR(20) NOT NULL, WageTypeSequence VARCHAR(10) NOT NULL DEFAULT '',
+  WageTypeDefinition VARCHAR(20) NOT NULL);
+-- PPh21 tax brackets: Sequence 1..n, Bracket the cumulative upper limit (whole rupiah), BracketRate in percent.
+CREATE TABLE PHRPYCU0301 (Sequence INT NOT NULL, Bracket DECIMAL(18,0) NOT NULL, BracketRate DECIMAL(5,2) NOT NULL);
+-- Stands in for dbo.[PufModuleCurrentView]('ADMIN','WAGETYPE','HR'), the HR wage types of the ADMIN module:
+-- each defined wage type, under its code.
+CREATE VIEW PufModuleCurrentView AS SELECT DISTINCT WageTypeDefinition AS Code, WageTypeDefinition AS WageType FROM PHRPYCU0300;
+
+-- PY_PARAM / PY_GETDATA / PayrollDataAccess (payroll set-up and administration jobs) -----------------------
+-- Period types: DateFrom/DateTo are the days (2 digits) a pay period starts on and ends on (PY_PARAM.GeneratePayrollDate).
+CREATE TABLE PHRPYPPGRUPPERIOD (PayrollPeriod VARCHAR(20) NOT NULL PRIMARY KEY, DateFrom CHAR(2) NOT NULL DEFAULT '',
+  DateTo CHAR(2) NOT NULL DEFAULT '');
+
+-- Payroll calendar: one row per period type, year and month (PY_PARAM.GeneratePayrollDate writes it).
+CREATE TABLE PHRPYTRPAYPERIOD (PayrollPeriod VARCHAR(20) NOT NULL, Year CHAR(4) NOT NULL, Month CHAR(2) NOT NULL,
+  StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
+
+-- Payroll groups: the group's period type and pay day, valid from StartDate to EndDate.
+CREATE TABLE PHRPYPGRUP (PayrollGroup VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  PayrollGroupDescription VARCHAR(100) NOT NULL DEFAULT '', PayrollPeriod VARCHAR(20) NOT NULL DEFAULT '',
+  PayrollDate CHAR(2) NOT NULL DEFAULT '');
+
+-- Payroll control: one row per pay group; status N/S/C/H/V/F, current period and retro limit (yyyyMM).
+CREATE TABLE PHRPYPGCTRL (PayrollGroup VARCHAR(20) NOT NULL PRIMARY KEY, PayrollControlStatus VARCHAR(1) NOT NULL DEFAULT '',
+  PayrollPeriod CHAR(6) NOT NULL DEFAULT '', RetroLimitation VARCHAR(6) NOT NULL DEFAULT '', Notes VARCHAR(255) NOT NULL DEFAULT '',
+  CreateBy VARCHAR(50) NOT NULL DEFAULT '', CreateDate VARCHAR(14) NOT NULL DEFAULT '', ChangeBy VARCHAR(50) NOT NULL DEFAULT '',
+  ChangeDate VARCHAR(14) NOT NULL DEFAULT '');
+
+-- Employee statuses; Payroll '1' marks the statuses that take part in payroll.
+CREATE TABLE PCMEPEMPSTAT (EmployeeStatus VARCHAR(10) NOT NULL, Payroll VARCHAR(1) NOT NULL DEFAULT '');
+
+-- Personal data (name) per employee and validity range.
+CREATE TABLE PHRPA0001 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  FullName VARCHAR(100) NOT NULL DEFAULT '');
+
+-- Organisational assignment per employee and validity range.
+CREATE TABLE PHRPA0002 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  CompanyID VARCHAR(10) NOT NULL DEFAULT '', EmployeeArea VARCHAR(10) NOT NULL DEFAULT '', EmployeeOffice VARCHAR(10) NOT NULL DEFAULT '',
+  EmployeeType VARCHAR(10) NOT NULL DEFAULT '', EmployeeSubType VARCHAR(10) NOT NULL DEFAULT '',
+  EmployeeStatus VARCHAR(10) NOT NULL DEFAULT '', PayrollGroup VARCHAR(20) NOT NULL DEFAULT '');
+
+-- Payroll attributes (type, area, class, grade) per employee and validity range.
+CREATE TABLE PHRPA0003 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  PayrollType VARCHAR(10) NOT NULL DEFAULT '', PayrollArea VARCHAR(10) NOT NULL DEFAULT '',
+  PayrollClass VARCHAR(10) NOT NULL DEFAULT '', PayrollGrade VARCHAR(10) NOT NULL DEFAULT '');
+
+-- Payroll status per employee: CorrectStatus '1' = master data corrected since the last run; paid up to (yyyyMM).
+CREATE TABLE PHRPA0015 (EmployeeID VARCHAR(20) NOT NULL PRIMARY KEY, EmployeeStatus VARCHAR(10) NOT NULL DEFAULT '',
+  CorrectStatus VARCHAR(1) NOT NULL DEFAULT '', RetroDate VARCHAR(8) NOT NULL DEFAULT '', PaymentUpTo VARCHAR(6) NOT NULL DEFAULT '');
+
+-- Constant valuation of a wage type, valid from StartDate to EndDate (getDataAmount flag I1).
+CREATE TABLE PHRPYCU0303 (WageType VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  Amount DECIMAL(18,2) NOT NULL DEFAULT 0);
+
+-- Constant valuation of a wage type by payroll type/area/class/grade ('*' = any) (getDataAmount flag I2).
+CREATE TABLE PHRPYCU0304 (WageType VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  PayrollType VARCHAR(10) NOT NULL DEFAULT '*', PayrollArea VARCHAR(10) NOT NULL DEFAULT '*',
+  PayrollClass VARCHAR(10) NOT NULL DEFAULT '*', PayrollGrade VARCHAR(10) NOT NULL DEFAULT '*', Amount DECIMAL(18,2) NOT NULL DEFAULT 0);
+
+-- Payroll results: header, monthly lines, cumulated lines and retro lines per employee, pay period and run period.
+CREATE TABLE PHRPYTR0300 (EmployeeID VARCHAR(20) NOT NULL, PayPeriodMonth CHAR(2) NOT NULL, PayPeriodYear CHAR(4) NOT NULL,
+  RunPeriodMonth CHAR(2) NOT NULL, RunPeriodYear CHAR(4) NOT NULL, SplitIndicator VARCHAR(10) NOT NULL DEFAULT '',
+  StartDate CHAR(8) NOT NULL DEFAULT '', EndDate CHAR(8) NOT NULL DEFAULT '', DataStatus VARCHAR(10) NOT NULL DEFAULT '',
+  CompanyID VARCHAR(10) NOT NULL DEFAULT '', CostCenter VARCHAR(20) NOT NULL DEFAULT '', EmployeeArea VARCHAR(10) NOT NULL DEFAULT '',
+  EmployeeOffice VARCHAR(10) NOT NULL DEFAULT '', EmployeeStatus VARCHAR(10) NOT NULL DEFAULT '', EmployeeType VARCHAR(10) NOT NULL DEFAULT '',
+  EmployeeSubType VARCHAR(10) NOT NULL DEFAULT '', PayrollGroup VARCHAR(20) NOT NULL DEFAULT '', Organization VARCHAR(20) NOT NULL DEFAULT '',
+  Position VARCHAR(20) NOT NULL DEFAULT '', Job VARCHAR(20) NOT NULL DEFAULT '', PayrollType VARCHAR(10) NOT NULL DEFAULT '',
+  PayrollClass VARCHAR(10) NOT NULL DEFAULT '', PayrollGrade VARCHAR(10) NOT NULL DEFAULT '', PayrollArea VARCHAR(10) NOT NULL DEFAULT '',
+  PayrollCurrency VARCHAR(5) NOT NULL DEFAULT '', PayrollCurrencyRate DECIMAL(18,6) NOT NULL DEFAULT 1,
+  CreateBy VARCHAR(50) NOT NULL DEFAULT '', CreateDate VARCHAR(14) NOT NULL DEFAULT '', ChangeBy VARCHAR(50) NOT NULL DEFAULT '',
+  ChangeDate VARCHAR(14) NOT NULL DEFAULT '');
+CREATE TABLE PHRPYTR0301 (EmployeeID VARCHAR(20) NOT NULL, PayPeriodMonth CHAR(2) NOT NULL, PayPeriodYear CHAR(4) NOT NULL,
+  RunPeriodMonth CHAR(2) NOT NULL, RunPeriodYear CHAR(4) NOT NULL, SplitIndicator VARCHAR(10) NOT NULL DEFAULT '',
+  WageType VARCHAR(10) NOT NULL, Number DECIMAL(18,4) NOT NULL DEFAULT 0, Rate VARCHAR(200) NOT NULL DEFAULT '',
+  Amount VARCHAR(200) NOT NULL DEFAULT '', Currency VARCHAR(5) NOT NULL DEFAULT '', Flag VARCHAR(10) NOT NULL DEFAULT '',
+  CreateBy VARCHAR(50) NOT NULL DEFAULT '', CreateDate VARCHAR(14) NOT NULL DEFAULT '', ChangeBy VARCHAR(50) NOT NULL DEFAULT '',
+  ChangeDate VARCHAR(14) NOT NULL DEFAULT '');
+CREATE TABLE PHRPYTR0301CUM LIKE PHRPYTR0301;
+CREATE TABLE PHRPYTR0301RET LIKE PHRPYTR0301;
+
+-- Per-employee run log of a run month: RunStatus S (succeeded) or E (error), the message and the calculation log.
+CREATE TABLE PHRPYTR0302 (EmployeeID VARCHAR(20) NOT NULL, RunPeriodMonth CHAR(2) NOT NULL, RunPeriodYear CHAR(4) NOT NULL,
+  RunStatus VARCHAR(1) NOT NULL DEFAULT '', RunMessage TEXT, LogXMLFile LONGTEXT);
+
+-- Payroll run header log; the code computes ID (max + 1) itself, so it is no AUTO_INCREMENT column.
+CREATE TABLE PHRPYTR0303 (ID BIGINT NOT NULL PRIMARY KEY, UserID VARCHAR(50) NOT NULL DEFAULT '',
+  PeriodMonth CHAR(2) NOT NULL DEFAULT '', PeriodYear CHAR(4) NOT NULL DEFAULT '', RunStatus VARCHAR(1) NOT NULL DEFAULT '',
+  `Date` CHAR(8) NOT NULL DEFAULT '', PayrollGroup VARCHAR(20) NOT NULL DEFAULT '', EmployeeIDStart VARCHAR(20) NOT NULL DEFAULT '',
+  EmployeeIDEnd VARCHAR(20) NOT NULL DEFAULT '', PayrollStatus VARCHAR(1) NOT NULL DEFAULT '', PayrollAction VARCHAR(10) NOT NULL DEFAULT '',
+  Status VARCHAR(1) NOT NULL DEFAULT '', TimeStart VARCHAR(14) NOT NULL DEFAULT '', TimeEnd VARCHAR(14) NOT NULL DEFAULT '',
+  Duration VARCHAR(20) NOT NULL DEFAULT '', EmployeeTotal INT NOT NULL DEFAULT 0, EmployeeRunning INT NOT NULL DEFAULT 0,
+  EmployeeSuccess INT NOT NULL DEFAULT 0, EmployeeError INT NOT NULL DEFAULT 0);
+
+-- Payroll run detail log: one row per employee of a run.
+CREATE TABLE PHRPYTR0304 (ID BIGINT NOT NULL, EmployeeID VARCHAR(20) NOT NULL, PeriodMonth CHAR(2) NOT NULL,
+  PeriodYear CHAR(4) NOT NULL, RunStatus VARCHAR(1) NOT NULL DEFAULT '', Notes VARCHAR(1000) NOT NULL DEFAULT '',
+  TimeStart VARCHAR(14) NOT NULL DEFAULT '', TimeEnd VARCHAR(14) NOT NULL DEFAULT '', Duration VARCHAR(20) NOT NULL DEFAULT '',
+  PRIMARY KEY (ID, EmployeeID, PeriodMonth, PeriodYear));
+
+-- Log of the last mass-data run: Status 0 (queued), 1 (failed, Notes holds the error), 2 (saved).
+CREATE TABLE PHRPYMASSDATALOG (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  WageType VARCHAR(10) NOT NULL, Status VARCHAR(1) NOT NULL DEFAULT '', Notes VARCHAR(1000) NOT NULL DEFAULT '',
+  PRIMARY KEY (EmployeeID, StartDate, EndDate, WageType));
+
+-- Menus: the authorization object that guards a menu ('' = none).
+CREATE TABLE SMENU (MenuId VARCHAR(50) NOT NULL PRIMARY KEY, AuthorizationObject VARCHAR(50) NOT NULL DEFAULT '');
+-- end of PY_PARAM / PY_GETDATA / PayrollDataAccess tables ------------------------------------------------------
+
+DELIMITER //
+
+-- Decodes a stored payroll amount. The real function decrypts with a key that is a site secret not held
+-- in this repository (the key in the code is a placeholder); this stand-in pair with SQLUtil.SEN/SDE
+-- stores Base64 of the UTF-8 text and ignores the key.
+CREATE FUNCTION SDE(pValue TEXT, pKey TEXT) RETURNS TEXT DETERMINISTIC
+RETURN CONVERT(FROM_BASE64(pValue) USING utf8mb4) //
+
+-- One row per day in the period covered by an absence whose AbsenceType is in the comma list of the
+-- given PCMEPGENPARAM parameter (shared by the three unexcused-absence procedures below).
+CREATE PROCEDURE CACEHTMTOPYABSENCEDAYS(IN pEmployeeID VARCHAR(20), IN pStartDate VARCHAR(8), IN pEndDate VARCHAR(8),
+  IN pParameter VARCHAR(100))
+BEGIN
+  WITH RECURSIVE d (DateSpecified) AS (
+    SELECT pStartDate
+    UNION ALL
+    SELECT DATE_FORMAT(STR_TO_DATE(DateSpecified, '%Y%m%d') + INTERVAL 1 DAY, '%Y%m%d') FROM d WHERE DateSpecified < pEndDate)
+  SELECT DISTINCT d.DateSpecified
+    FROM d JOIN PHRPA0018 AS a ON d.DateSpecified BETWEEN a.StartDate AND a.EndDate
+   WHERE a.EmployeeID = pEmployeeID
+     AND FIND_IN_SET(a.AbsenceType, (SELECT Value1 FROM PCMEPGENPARAM WHERE Parameter = pParameter LIMIT 1)) > 0
+   ORDER BY d.DateSpecified;
+END //
+
+-- Unexcused-absence (alpa) days of the employee in the period: absence types in PHRPY_BAS_TTP_ALPACODE.
+CREATE PROCEDURE CACEHTMTOPYALPA(IN pEmployeeID VARCHAR(20), IN pStartDate VARCHAR(8), IN pEndDate VARCHAR(8))
+  CALL CACEHTMTOPYABSENCEDAYS(pEmployeeID, pStartDate, pEndDate, 'PHRPY_BAS_TTP_ALPACODE') //
+
+-- Unexcused-absence days counted for TPK: absence types in PHRPY_BAS_TTP_ALPATPKCODE.
+CREATE PROCEDURE CACEHTMTOPYALPATPK(IN pEmployeeID VARCHAR(20), IN pStartDate VARCHAR(8), IN pEndDate VARCHAR(8))
+  CALL CACEHTMTOPYABSENCEDAYS(pEmployeeID, pStartDate, pEndDate, 'PHRPY_BAS_TTP_ALPATPKCODE') //
+
+-- Unexcused-absence days counted for Jasprod: absence types in PHRPY_BAS_TTP_ALPAJASPRODCODE.
+CREATE PROCEDURE CACEHTMTOPYALPAJASPROD(IN pEmployeeID VARCHAR(20), IN pStartDate VARCHAR(8), IN pEndDate VARCHAR(8))
+  CALL CACEHTMTOPYABSENCEDAYS(pEmployeeID, pStartDate, pEndDate, 'PHRPY_BAS_TTP_ALPAJASPRODCODE') //
+
+-- One row: jamtelat = hours the employee came in after the day type's StartTime, summed over the period.
+CREATE PROCEDURE CACEHTMTOPYJAMTELAT(IN pEmployeeID VARCHAR(20), IN pStartDate VARCHAR(8), IN pEndDate VARCHAR(8))
+BEGIN
+  SELECT CAST(COALESCE(SUM(GREATEST(0, (LEFT(a.TimeIn, 2) * 60 + RIGHT(a.TimeIn, 2)) - (LEFT(t.StartTime, 2) * 60 + RIGHT(t.StartTime, 2)))), 0) / 60
+              AS DECIMAL(10,2)) AS jamtelat
+    FROM PHRTMATTEND AS a JOIN PHRTMDAYTYP AS t ON t.DayType = a.DayType
+   WHERE a.EmployeeID = pEmployeeID AND a.DateSpecified BETWEEN pStartDate AND pEndDate;
+END //
+
+-- TPK base of one cumulation group: the employee's PHRPA0004 amounts in the group valid on the date;
+-- no row when there are none. Note the argument order of the callers: date first.
+CREATE PROCEDURE CACEHTMTOPYBASETPK(IN pDate VARCHAR(8), IN pEmployeeID VARCHAR(20), IN pWageTypeCum VARCHAR(20))
+BEGIN
+  SELECT b.WageTypeCum, SUM(CAST(SDE(a.Amount, '') AS DECIMAL(18,0))) AS Amount
+    FROM PHRPA0004 AS a JOIN PHRPYCU0305 AS b ON a.WageType = b.WageType
+   WHERE a.EmployeeID = pEmployeeID AND a.StartDate <= pDate AND a.EndDate >= pDate AND b.WageTypeCum = pWageTypeCum
+   GROUP BY b.WageTypeCum;
+END //
+
+-- One row of late brackets for the employee in the period. Bracket n (1..4) is the PCMEPGENPARAM row
+-- <pPrefix>n, Value1 'from minutes,to minutes,Persen,MaxTelat'. TelatBracket n counts days come in late
+-- by minutes within bracket n; early leaves within bracket n count in CepatBracket 5-n (the callers pair
+-- TelatBracket n with CepatBracket 5-n). JumlahTelatCepat is the hours late plus hours left early.
+CREATE PROCEDURE CACEHTMTOPYLATEBRACKETROWS(IN pEmployeeID VARCHAR(20), IN pStartDate VARCHAR(8), IN pEndDate VARCHAR(8),
+  IN pPrefix VARCHAR(100))
+BEGIN
+  WITH n AS (SELECT 1 AS n UNION ALL SELECT 2 UNION ALL SELECT 3 UNION ALL SELECT 4),
+  b AS (SELECT n.n, CAST(SUBSTRING_INDEX(p.Value1, ',', 1) AS DECIMAL(10,0)) AS Lo,
+               CAST(SUBSTRING_INDEX(SUBSTRING_INDEX(p.Value1, ',', 2), ',', -1) AS DECIMAL(10,0)) AS Hi,
+               CAST(SUBSTRING_INDEX(SUBSTRING_INDEX(p.Value1, ',', 3), ',', -1) AS DECIMAL(10,2)) AS Persen,
+               CAST(SUBSTRING_INDEX(SUBSTRING_INDEX(p.Value1, ',', 4), ',', -1) AS DECIMAL(10,0)) AS MaxTelat
+          FROM n JOIN PCMEPGENPARAM AS p ON p.Parameter = CONCAT(pPrefix, n.n)),
+  x AS (SELECT GREATEST(0, (LEFT(a.TimeIn, 2) * 60 + RIGHT(a.TimeIn, 2)) - (LEFT(t.StartTime, 2) * 60 + RIGHT(t.StartTime, 2))) AS Late,
+               GREATEST(0, (LEFT(t.EndTime, 2) * 60 + RIGHT(t.EndTime, 2)) - (LEFT(a.TimeOut, 2) * 60 + RIGHT(a.TimeOut, 2))) AS Early
+          FROM PHRTMATTEND AS a JOIN PHRTMDAYTYP AS t ON t.DayType = a.DayType
+         WHERE a.EmployeeID = pEmployeeID AND a.DateSpecified BETWEEN pStartDate AND pEndDate),
+  c AS (SELECT b.*, (SELECT COUNT(*) FROM x WHERE x.Late BETWEEN b.Lo AND b.Hi) AS Telat,
+               (SELECT COUNT(*) FROM x WHERE x.Early BETWEEN b.Lo AND b.Hi) AS Cepat FROM b)
+  SELECT COALESCE(SUM(IF(n = 1, Telat, 0)), 0) AS TelatBracket1, COALESCE(SUM(IF(n = 2, Telat, 0)), 0) AS TelatBracket2,
+         COALESCE(SUM(IF(n = 3, Telat, 0)), 0) AS TelatBracket3, COALESCE(SUM(IF(n = 4, Telat, 0)), 0) AS TelatBracket4,
+         COALESCE(SUM(IF(n = 4, Cepat, 0)), 0) AS CepatBracket1, COALESCE(SUM(IF(n = 3, Cepat, 0)), 0) AS CepatBracket2,
+         COALESCE(SUM(IF(n = 2, Cepat, 0)), 0) AS CepatBracket3, COALESCE(SUM(IF(n = 1, Cepat, 0)), 0) AS CepatBracket4,
+         COALESCE(SUM(IF(n = 1, Persen, 0)), 0) AS Persen1, COALESCE(SUM(IF(n = 2, Persen, 0)), 0) AS Persen2,
+         COALESCE(SUM(IF(n = 3, Persen, 0)), 0) AS Persen3, COALESCE(SUM(IF(n = 4, Persen, 0)), 0) AS Persen4,
+         COALESCE(SUM(IF(n = 1, MaxTelat, 0)), 0) AS MaxTelat1, COALESCE(SUM(IF(n = 2, MaxTelat, 0)), 0) AS MaxTelat2,
+         COALESCE(SUM(IF(n = 3, MaxTelat, 0)), 0) AS MaxTelat3, COALESCE(SUM(IF(n = 4, MaxTelat, 0)), 0) AS MaxTelat4,
+         (SELECT CAST(COALESCE(SUM(Late + Early), 0) / 60 AS DECIMAL(10,2)) FROM x) AS JumlahTelatCepat
+    FROM c;
+END //
+
+-- Late brackets from PHRPY_BAS_TMTOPY_LATEBRACKET_1..4.
+CREATE PROCEDURE CACEHTMTOPYLATEBRACKET(IN pEmployeeID VARCHAR(20), IN pStartDate VARCHAR(8), IN pEndDate VARCHAR(8))
+  CALL CACEHTMTOPYLATEBRACKETROWS(pEmployeeID, pStartDate, pEndDate, 'PHRPY_BAS_TMTOPY_LATEBRACKET_') //
+
+-- Late brackets, second version: from PHRPY_BAS_TMTOPY_LATEBRACKETV2_<sub type>_1..4 when a sub type is
+-- given, else from PHRPY_BAS_TMTOPY_LATEBRACKETV2_1..4.
+CREATE PROCEDURE CACEHTMTOPYLATEBRACKETV2(IN pEmployeeID VARCHAR(20), IN pStartDate VARCHAR(8), IN pEndDate VARCHAR(8),
+  IN pEmployeeSubType VARCHAR(10))
+  CALL CACEHTMTOPYLATEBRACKETROWS(pEmployeeID, pStartDate, pEndDate,
+    CONCAT('PHRPY_BAS_TMTOPY_LATEBRACKETV2_', IF(pEmployeeSubType = '', '', CONCAT(pEmployeeSubType, '_')))) //
+
+DELIMITER ;

@@ -8,7 +8,7 @@ using System.Xml.Serialization;
 using SoldeVex.PriveBex.Core.MailUtility;
 using SoldeVex.PriveBex.Core.Util;
 using SoldeVex.PriveBex.Data.Core;
-using PY_Contract;
+using static SoldeVex.PriveBex.Business.PY.PY_Contract;
 
 namespace SoldeVex.PriveBex.Business.PY
 {
@@ -365,12 +365,12 @@ namespace SoldeVex.PriveBex.Business.PY
                             if (BPT.Configuration.ProrateType == "CD")
                             {
                                 configDaySuspend = GetPayrollParam(dateStatusStartDate, dateStatusEndDate, "BASEPRORATEFIXCD");
-                                workingDaySuspend = personalWorkSheduleProrate.AsParallel().Where(x => x.DayType == "CD").Count();
+                                workingDaySuspend = personalWorkSheduleProrate.AsParallel().Where(x => x.DayType.DayType == "CD").Count();
                             }
                             else
                             {
                                 configDaySuspend = GetPayrollParam(dateStatusStartDate, dateStatusEndDate, "BASEPRORATEFIXWD");
-                                workingDaySuspend = personalWorkSheduleProrate.AsParallel().Where(x => x.DayType == "WD").Count();
+                                workingDaySuspend = personalWorkSheduleProrate.AsParallel().Where(x => x.DayType.DayType == "WD").Count();
                             }
 
                             int dWork;

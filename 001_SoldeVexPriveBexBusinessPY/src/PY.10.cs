@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SoldeVex.PriveBex.Business.PY_Contract;
+using static SoldeVex.PriveBex.Business.PY.PY_Contract;
 using SoldeVex.PriveBex.Core.Util;
 
 namespace SoldeVex.PriveBex.Business.PY

@@ -10,7 +10,7 @@ using SoldeVex.PriveBex.Core.Application.Message;
 
 namespace SoldeVex.PriveBex.Business.PY
 {
-    using PY_Contract;
+    using static SoldeVex.PriveBex.Business.PY.PY_Contract;
 
     public partial class PY
     {

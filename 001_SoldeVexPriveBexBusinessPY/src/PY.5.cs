@@ -114,15 +114,15 @@ namespace SoldeVex.PriveBex.Business.PY
             }
 
             List<PY_Contract.PHRPYTR0301CUM> cumPayroll = new List<PY_Contract.PHRPYTR0301CUM>();
-            // This value is always overwritten by the out parameter below.
+            // This value is always overwritten by the ref parameter below.
             int cumPeriod = 12;
 
             string prevPaidPayPeriod = "";
             string lastPaidPayPeriod = "";
-            GetVariablePenyetahunan(item, periodRetro, period, out cumPeriod, out prevPaidPayPeriod, out lastPaidPayPeriod);
+            GetVariablePenyetahunan(item, periodRetro, period, ref cumPeriod, ref prevPaidPayPeriod, ref lastPaidPayPeriod);
 
             // The rebuilt period is the year of prevPaidPayPeriod plus the month returned in
-            // lastPaidPayPeriod. Both out values must therefore be at least four and six
+            // lastPaidPayPeriod. Both ref values must therefore be at least four and six
             // characters long, or Substring throws.
             lastPaidPayPeriod = prevPaidPayPeriod.Substring(0, 4) + lastPaidPayPeriod;
 

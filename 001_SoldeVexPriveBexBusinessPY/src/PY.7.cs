@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 
 using SoldeVex.PriveBex.Core.Util;
-using PY_Contract = SoldeVex.PriveBex.Business.Contract.Payroll;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

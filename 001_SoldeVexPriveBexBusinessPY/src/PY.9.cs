@@ -235,7 +235,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
                     // The base wage type must already be in wtData; its amount is the monthly base
                     // that gets prorated.
-                    var wtCheckEP = wtData.AsParallel().Where(a => a.WageType == _WTCheck).FirstOrDefault();
+                    var wtCheckEP = wtData.AsParallel().Where(a => a.WageType_ == _WTCheck).FirstOrDefault();
 
                     if (wtCheckEP == null)
                     {

@@ -15,11 +15,11 @@ namespace SoldeVex.PriveBex.Business.PY
     {
         public enum Action { Get = 0, Save = 1, Delete = 2, Update = 3 };
         
-        public PY_DBACCESS Instance
+        public static PY_DBACCESS Instance
         {
             get { if (instance == null) instance = new PY_DBACCESS(); return instance; }
         }
-        private PY_DBACCESS instance = null;
+        private static PY_DBACCESS instance = null;
         private IDatabase db;
 
         public PY_DBACCESS()
@@ -36,6 +36,13 @@ namespace SoldeVex.PriveBex.Business.PY
         public IEnumerable<Dictionary<string, Object>> getData(string _tablename, Dictionary<string, Object> _param, List<Dictionary<string, Object>> _data, Action _action, ref SolreraMessage _msg)
         {
             return getData(_tablename, _param, _data, null, _action, ref _msg, null);
+        }
+        /// <summary>
+        /// The 7-argument form without a user, as PY_PARAM calls it for updates.
+        /// </summary>
+        public IEnumerable<Dictionary<string, Object>> getData(string _tablename, Dictionary<string, Object> _param, List<Dictionary<string, Object>> _data, Dictionary<string, Object> _data_update, Action _action, ref SolreraMessage _msg)
+        {
+            return getData(_tablename, _param, _data, _data_update, _action, ref _msg, null);
         }
 
         public IEnumerable<Dictionary<string, Object>> getData(string _tablename, Dictionary<string, Object> _param, List<Dictionary<string, Object>> _data, Dictionary<string, Object> _data_update, Action _action, ref SolreraMessage _msg, UserData user)

@@ -82,7 +82,7 @@ namespace SoldeVex.PriveBex.Business.PY
                                               ).Select(s => new PY_Contract.WageType
                                               {
                                                   WageTypeID = s["WageTypeID"].ToString(),
-                                                  WageType = s["WageType"].ToString(),
+                                                  WageType_ = s["WageType"].ToString(),
                                                   Unit = s["Unit"].ToString(),
                                                   WorkcenterCode = s["WorkcenterCode"].ToString(),
                                                   Validity = s["validity"].ToString(),

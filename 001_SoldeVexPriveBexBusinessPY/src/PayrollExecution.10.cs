@@ -4,7 +4,7 @@ using System.Linq;
 using System.Data;
 using SoldeVex.PriveBex.Core.Util;
 using System.Globalization;
-using PY_Contract;
+using static SoldeVex.PriveBex.Business.PY.PY_Contract;
 
 namespace SoldeVex.PriveBex.Business.PY
 {
@@ -106,7 +106,7 @@ namespace SoldeVex.PriveBex.Business.PY
                             {
                                 WageTypeCode = x["WageTypeCode"].ToString(),
                                 Shortname = (x["Shortname"] != null) ? x["Shortname"].ToString() : x["WageTypeCode"].ToString(),
-                                Amount = (x["Amount"] != null) ? decimal.Parse(x["Amount"].ToString(), UtilDefine.USCultureInfo, NumberStyles.Any) : 0,
+                                Amount = (x["Amount"] != null) ? decimal.Parse(x["Amount"].ToString(), NumberStyles.Any, UtilDefine.USCultureInfo) : 0,
                                 WageTypeCategory = (x["WageTypeCategory"] != null) ? x["WageTypeCategory"].ToString() : "",
                                 StartDate = (x["StartDate"] != null) ? x["StartDate"].ToString() : "",
                                 EndDate = (x["EndDate"] != null) ? x["EndDate"].ToString() : "",
@@ -191,12 +191,12 @@ namespace SoldeVex.PriveBex.Business.PY
                                             if (a.Configuration.ProrateType == "CD")
                                             {
                                                 codeBaseProrateFix = GetPayrollParam(startWorkDate, endWorkDate, "BASEPRORATEFIXCD");
-                                                hk = personalWorkSheduleProrate.Where(s => s.DayType == "WORK").AsParallel().Count();
+                                                hk = personalWorkSheduleProrate.Where(s => s.DayType.Flag == "WORK").AsParallel().Count();
                                             }
                                             else
                                             {
                                                 codeBaseProrateFix = GetPayrollParam(startWorkDate, endWorkDate, "BASEPRORATEFIXWD");
-                                                hk = personalWorkSheduleProrate.Where(s => s.DayType == "WORK").AsParallel().Count();
+                                                hk = personalWorkSheduleProrate.Where(s => s.DayType.Flag == "WORK").AsParallel().Count();
                                             }
 
                                             int BaseProrateFixWD;
@@ -238,7 +238,7 @@ namespace SoldeVex.PriveBex.Business.PY
                             {
                                 WageTypeCode = x["WageTypeCode"].ToString(),
                                 Shortname = (x["Shortname"] != null) ? x["Shortname"].ToString() : x["WageTypeCode"].ToString(),
-                                Amount = (x["Amount"] != null) ? decimal.Parse(x["Amount"].ToString(), UtilDefine.USCultureInfo, NumberStyles.Any) : 0,
+                                Amount = (x["Amount"] != null) ? decimal.Parse(x["Amount"].ToString(), NumberStyles.Any, UtilDefine.USCultureInfo) : 0,
                                 WageTypeCategory = (x["WageTypeCategory"] != null) ? x["WageTypeCategory"].ToString() : "",
                                 StartDate = (x["StartDate"] != null) ? x["StartDate"].ToString() : "",
                                 EndDate = (x["EndDate"] != null) ? x["EndDate"].ToString() : "",
@@ -306,12 +306,12 @@ namespace SoldeVex.PriveBex.Business.PY
                                             if (b.Configuration.ProrateType == "CD")
                                             {
                                                 codeBaseProrateFix = GetPayrollParam(startWorkDate, endWorkDate, "BASEPRORATEFIXCD");
-                                                hk = personalWorkSheduleProrate.Where(a => a.DayType == "WORK").AsParallel().Count();
+                                                hk = personalWorkSheduleProrate.Where(a => a.DayType.Flag == "WORK").AsParallel().Count();
                                             }
                                             else
                                             {
                                                 codeBaseProrateFix = GetPayrollParam(startWorkDate, endWorkDate, "BASEPRORATEFIXWD");
-                                                hk = personalWorkSheduleProrate.Where(a => a.DayType == "WORK").AsParallel().Count();
+                                                hk = personalWorkSheduleProrate.Where(a => a.DayType.Flag == "WORK").AsParallel().Count();
                                             }
 
                                             int BaseProrateFixWD;

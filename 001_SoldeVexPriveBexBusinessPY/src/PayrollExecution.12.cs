@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using SoldeVex.PriveBex.Core.Util;
-using PY_Contract;
+using static SoldeVex.PriveBex.Business.PY.PY_Contract;
 using System.Globalization;
 namespace SoldeVex.PriveBex.Business.PY
 {
@@ -238,7 +238,7 @@ namespace SoldeVex.PriveBex.Business.PY
         /// Ignores the row and returns every PHRPYCU0300 row in parallel, so the caller gets a
         /// cross join.
         /// </summary>
-        private IEnumerable<Dictionary<string, object>> GetWageTypeDefinitionRows(Dictionary<string, object> row) => PHRPYCU0300.AsParallel();
+        private IEnumerable<Dictionary<string, object>> GetWageTypeDefinitionRows(Dictionary<string, object> row) => PHRPYCU0300_.AsParallel();
         private static k<Dictionary<string, object>, Dictionary<string, object>> PairWageTypeDefinition(Dictionary<string, object> first, Dictionary<string, object> second) => new k<Dictionary<string, object>, Dictionary<string, object>>(first, second);
         private static string GetStartDate3(Dictionary<string, object> row) => row["StartDate"].ToString();
         private static string GetEndDate3(Dictionary<string, object> row) => row["EndDate"].ToString();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PY_Contract = SoldeVex.PriveBex.Business.PY.Contract;
 
 namespace SoldeVex.PriveBex.Business.PY {
     public partial class PayrollExecution {

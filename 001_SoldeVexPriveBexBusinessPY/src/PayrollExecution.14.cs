@@ -1,9 +1,6 @@
 namespace SoldeVex.PriveBex.Business.PY
 {
     using System;
-    using PY_Contract = Data.Entity.PY;
-    using PY = Data.Access.PY;
-    using Message = Message.PY.CustomValidationMessage;
     using System.Collections.Generic;
     using System.Linq;
     
@@ -107,7 +104,6 @@ namespace SoldeVex.PriveBex.Business.PY
         /// </summary>
         private static decimal GetOvertimeMinimum((string workScheduleType, string dayType, string wageType, string description, string min, string max, string intervalLow, string intervalHigh, PY_Contract.PHRPYCU0300 configuration) x) => decimal.Parse(x.min, System.Globalization.CultureInfo.CreateSpecificCulture("en-US"));
 
-        private static string GetWageTypeCode(PY_Contract.WageType x) => x.Code;
 
         /// <summary>
         /// Collapses all rows that share a code into one wage type. Number and Amount are summed,
@@ -312,11 +308,6 @@ namespace SoldeVex.PriveBex.Business.PY
         private bool IsIrregularOccupationalCostDefinition(Dictionary<string, object> x) =>
             x["WageTypeDefinition"].ToString() == biayaJabIrregWTCode;
                                 
-        /// <summary>
-        /// Counts as pre-tax only for the deduction group. A PreTax "Y" flag on an income wage type
-        /// is ignored.
-        /// </summary>
-        private static bool IsPreTaxDeduction(PY_Contract.WageType x) => x.Configuration.PreTax == "Y" && x.Configuration.WageGroup == "D";
         private decimal GetRoundedPreTaxDeductionAmount(PY_Contract.WageType x) => SolreraRound(((decimal)(x.Number * x.Rate)), HR_PY_TAX_ROUNDING_DECIMAL, "D");
         private bool IsRegularTaxableIncomeDefinition(Dictionary<string, object> x) => x["WageTypeDefinition"].ToString() == regTaxInWTCode;
         private bool IsIrregularTaxableIncomeDefinition(Dictionary<string, object> x) => x["WageTypeDefinition"].ToString() == irregTaxInWTCode;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using PY_Contract;
+using static SoldeVex.PriveBex.Business.PY.PY_Contract;
 
 namespace SoldeVex.PriveBex.Business.PY
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using SoldeVex.PriveBex.Data.Access;
-using PY_Contract;
+using static SoldeVex.PriveBex.Business.PY.PY_Contract;
 
 
 namespace SoldeVex.PriveBex.Business.PY
@@ -709,11 +709,11 @@ namespace SoldeVex.PriveBex.Business.PY
             #endregion
 
             #region Calculate Annual Regular Tax
-            PHRPYMW0601 annualRegTaxCode = this.SearchPayPeriodConfiguration(annualRegTaxSiteCode);
+            PHRPYMW0601 annualRegTaxSiteConf = this.SearchPayPeriodConfiguration(annualRegTaxSiteCode);
 
             // This block depends only on its own configuration lookup. The taxable regular income
             // it uses was computed whether or not the regular taxable income code is configured.
-            if (annualRegTaxCode != null)
+            if (annualRegTaxSiteConf != null)
             {
                 // The function receives the taxable regular income unchanged, including zero or
                 // negative values. Only a positive tax adds an entry.

@@ -13,7 +13,7 @@ namespace SoldeVex.PriveBex.Business.PY
     using SoldeVex.PriveBex.Data.Access;
     using SoldeVex.PriveBex.Data.Core;
 
-    using PY_Contract;
+    using static SoldeVex.PriveBex.Business.PY.PY_Contract;
 
     public partial class PayrollExecution
     {
@@ -233,7 +233,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 payrollStatus,
                 ListEmployeeSequence.Count(),
                 user,
-                out logId);
+                ref logId);
 
             if (!Result.success)
             {
@@ -728,7 +728,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
             this.loanTypeConf = this.PayrollDataAccess.GetData("PHRBNLOANTYP", whereInit, ref Message);
 
-            this.PayrollParamConf = this.PayrollDataAccess.GetData("PHRPYCU0307", whereInit, ref Message);
+            PayrollParamConf = this.PayrollDataAccess.GetData("PHRPYCU0307", whereInit, ref Message);
 
             this.SystemParamConf = this.PayrollDataAccess.GetData("PCMEPGENPARAM", whereInit, ref Message);
             this.currency = this.PayrollDataAccess.GetData("PHRPYCURR", whereInit, ref Message);

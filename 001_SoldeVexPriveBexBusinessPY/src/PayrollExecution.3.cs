@@ -8,7 +8,7 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// 建立薪資試算計算執行前主擋案
     /// </summary>
-    public class PayrollExecution
+    public partial class PayrollExecution
     {
         //薪資查詢參數條件
         public String period { get; set; }
@@ -17,13 +17,11 @@ namespace SoldeVex.PriveBex.Business.PY
         public String employeeIDStart { get; set; }
         public String employeeIDEnd { get; set; }
 
-        PayrollDataAccess PayrollDataAccess;
-        private SolreraMessage Message;
 
         /// <summary>
         /// These lists stay null until InitPayrollMD has run.
         /// </summary>
-        public IEnumerable<Dictionary<string, object>> PHRPYCU0300, PHRPYCU0310, PHRPYCU0311, 
+        public IEnumerable<Dictionary<string, object>> PHRPYCU0300_, PHRPYCU0310, PHRPYCU0311, 
                              PHRPA0001, PHRPA0002, PHRPA0003, PHRPA0015, PCMEPEMPSTAT;
 
         /// <summary>
@@ -43,7 +41,7 @@ namespace SoldeVex.PriveBex.Business.PY
             string EndDate = "", StartDate = "";
             // period must be non-null and at least 4 characters; its first 4 characters are passed
             // as the year, and a shorter value throws before any query runs.
-            PayrollDataAccess.GetPayrollDateYear(PayrollPeriodType, period.Substring(0, 4), out EndDate, out  StartDate);
+            PayrollDataAccess.GetPayrollDateYear(PayrollPeriodType, period.Substring(0, 4), ref EndDate, ref  StartDate);
 
             //查詢薪資參數
             Dictionary<string, object> GPCParams = new Dictionary<string, object>();
@@ -88,11 +86,11 @@ namespace SoldeVex.PriveBex.Business.PY
 
             // Message is overwritten by each GetData call, so only the last call's message is
             // kept.
-            PHRPYCU0300 = PayrollDataAccess.GetData("PHRPYCU0300", GPCParams, out Message).ToList();
-            PHRPYCU0310 = PayrollDataAccess.GetData("PHRPYCU0310", GPCParams, out Message).ToList();
-            PHRPYCU0311 = PayrollDataAccess.GetData("PHRPYCU0311", GPCParams, out Message).ToList();
+            PHRPYCU0300_ = PayrollDataAccess.GetData("PHRPYCU0300", GPCParams, ref Message).ToList();
+            PHRPYCU0310 = PayrollDataAccess.GetData("PHRPYCU0310", GPCParams, ref Message).ToList();
+            PHRPYCU0311 = PayrollDataAccess.GetData("PHRPYCU0311", GPCParams, ref Message).ToList();
             
-            PCMEPEMPSTAT = PayrollDataAccess.GetData("PCMEPEMPSTAT", PayInstanceParams, out Message).ToList();
+            PCMEPEMPSTAT = PayrollDataAccess.GetData("PCMEPEMPSTAT", PayInstanceParams, ref Message).ToList();
 
             PHRPA0001 = PayrollDataAccess.GetDataSQLScript("PHRPA0001", OtsaltionParamsPYCU0300).ToList();
             PHRPA0002 = PayrollDataAccess.GetDataSQLScript("PHRPA0002", OtsaltionParamsPYCU0300).ToList();
@@ -114,7 +112,7 @@ namespace SoldeVex.PriveBex.Business.PY
         {
             SolreraResult res = new SolreraResult();
             string EndDate = "",StartDate = "";
-            res = PayrollDataAccess.GetPayrollDate(_PayrollPeriodType,_year, out EndDate, out  StartDate);
+            res = PayrollDataAccess.GetPayrollDate(_PayrollPeriodType,_year, ref EndDate, ref  StartDate);
 
             // If the date lookup fails, the lists keep the values from the previous employee, or
             // stay null.

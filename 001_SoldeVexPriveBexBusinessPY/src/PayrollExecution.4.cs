@@ -5,7 +5,7 @@ using System.Text;
 using System.Reflection;
 using SoldeVex.PriveBex.Core.Util;
 using System.Data;
-using PY_Contract;
+using static SoldeVex.PriveBex.Business.PY.PY_Contract;
 
 
 namespace SoldeVex.PriveBex.Business.PY
@@ -173,7 +173,7 @@ namespace SoldeVex.PriveBex.Business.PY
             if (PayrollParamConf == null || PayrollParamConf.ToList().Count == 0)
             {
                 param = new Dictionary<string, object>();
-                PayrollParamConf = PayrollDataAccess.GetData("PHRPYCU0307", param, out Message);
+                PayrollParamConf = PayrollDataAccess.GetData("PHRPYCU0307", param, ref Message);
             }
             var parIDMultiValue = PayrollParamConf.Where(cof => cof["PayParamName"].ToString() == payParam).Select(a => a).FirstOrDefault();
             if (parIDMultiValue != null)
@@ -225,7 +225,7 @@ namespace SoldeVex.PriveBex.Business.PY
             paramPHRPYTR0300.Add("0RunPeriodYear", _year);
 
             //Header
-            var RetPHRPYTR0300 = PayrollDataAccess.GetData("PHRPYTR0300", paramPHRPYTR0300, out Message);
+            var RetPHRPYTR0300 = PayrollDataAccess.GetData("PHRPYTR0300", paramPHRPYTR0300, ref Message);
 
             if (RetPHRPYTR0300.Count() > 0)
             {
@@ -268,7 +268,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
 
             // The monthly query uses the same filter as the header query.
-            var RetPHRPYTR0301 = PayrollDataAccess.GetData("PHRPYTR0301", paramPHRPYTR0300, out Message);
+            var RetPHRPYTR0301 = PayrollDataAccess.GetData("PHRPYTR0301", paramPHRPYTR0300, ref Message);
 
             //wt monthly
             if (RetPHRPYTR0301.Count() > 0)

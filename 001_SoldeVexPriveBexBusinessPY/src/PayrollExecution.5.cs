@@ -2,7 +2,7 @@ using SoldeVex.PriveBex.Core.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PY_Contract;
+using static SoldeVex.PriveBex.Business.PY.PY_Contract;
 using System.Globalization;
 
 namespace SoldeVex.PriveBex.Business.PY

@@ -6,7 +6,7 @@ using System.Globalization;
 
 
 
-using PY_Contract;
+using static SoldeVex.PriveBex.Business.PY.PY_Contract;
 
 
 namespace SoldeVex.PriveBex.Business.PY

@@ -6,7 +6,7 @@ using System.Configuration;
 
 using SoldeVex.PriveBex.Core.Util;
 using SolreraIO = SoldeVex.PriveBex.Data.Access;
-using PY_Contract;
+using static SoldeVex.PriveBex.Business.PY.PY_Contract;
 
 
 namespace SoldeVex.PriveBex.Business.PY
@@ -203,7 +203,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 {
                     // Number is fixed at 1, so Amount equals Rate before rounding.
                     item.Amount = item.Number * item.Rate;
-                    item.Amount = this.SolreraRound(item.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
+                    item.Amount = SolreraRound(item.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
                     wtDataNew.Add(item);
 
                     // MasterLog
@@ -299,7 +299,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 foreach (WageType item in distinctOrders.Distinct())
                 {
                     item.Amount = item.Number * item.Rate;
-                    item.Amount = this.SolreraRound(item.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
+                    item.Amount = SolreraRound(item.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
                     wtDataNew.Add(item);
 
                     // MasterLog
@@ -367,7 +367,7 @@ namespace SoldeVex.PriveBex.Business.PY
                     item.Amount = item.Number * item.Rate;
                     // Indirect amounts are rounded to whole units, unlike I1 and I2, which use
                     // HR_PY_TAX_ROUNDING_DECIMAL.
-                    item.Amount = this.SolreraRound(item.Amount, 0, "D"); // round to 0 decimal
+                    item.Amount = SolreraRound(item.Amount, 0, "D"); // round to 0 decimal
                     // Every entry whose code equals the base cumulation code is removed before the
                     // derived row is added. A cumulation type whose code is the base for two "I3"
                     // types is therefore removed only once, and both derived rows are kept.
@@ -447,8 +447,8 @@ namespace SoldeVex.PriveBex.Business.PY
                     Code = xx.x["WageTypeDefinition"].ToString(),
                     Description = xx.x["WTDefinitionDesc"].ToString(),
                     Number = 1,
-                    Rate = this.SolreraRound(xx.y.amount * (decimal)(xx.x["Percentage"]) / 100, 0, "D"),
-                    Amount = this.SolreraRound(xx.y.amount * (decimal)(xx.x["Percentage"]) / 100, 0, "D"),
+                    Rate = SolreraRound(xx.y.amount * (decimal)(xx.x["Percentage"]) / 100, 0, "D"),
+                    Amount = SolreraRound(xx.y.amount * (decimal)(xx.x["Percentage"]) / 100, 0, "D"),
                     Flag = "",
                     Configuration = new PHRPYCU0300
                     {

@@ -1,5 +1,5 @@
 using SoldeVex.PriveBex.Core.Util;
-using PY_Contract;
+using static SoldeVex.PriveBex.Business.PY.PY_Contract;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -378,7 +378,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         inClauseBuilder1.Append(Query1);
                         setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
 
-                        totalizin = setting1.Count();
+                        totalizin += setting1.Count();
                     }
 
 
@@ -831,7 +831,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         inClauseBuilder1.Append(Query1);
                         setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
 
-                        totalsakit = setting1.Count();
+                        totalsakit += setting1.Count();
                     }
 
 

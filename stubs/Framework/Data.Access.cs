@@ -405,6 +405,7 @@ namespace SoldeVex.PriveBex.Data.Access
     {
         internal static string ConnectionString(string server, string database, string user, string password)
         {
+            // PRIVEBEX_DB_PORT, which stubs/mariadb/start also reads, points every connection at that server.
             string host = server;
             uint port = 3306;
             int colon = server.LastIndexOf(':');
@@ -412,6 +413,11 @@ namespace SoldeVex.PriveBex.Data.Access
             {
                 host = server.Substring(0, colon);
                 port = uint.Parse(server.Substring(colon + 1));
+            }
+            string portSetting = Environment.GetEnvironmentVariable("PRIVEBEX_DB_PORT");
+            if (!string.IsNullOrEmpty(portSetting))
+            {
+                port = uint.Parse(portSetting);
             }
             var builder = new MySqlConnectionStringBuilder
             {
