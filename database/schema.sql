@@ -23,7 +23,12 @@ CREATE TABLE PHRPA0018 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT N
 
 -- Benefit enrolment per employee.
 CREATE TABLE PHRPA0022 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
-  BenefitType VARCHAR(10) NOT NULL);
+  BenefitType VARCHAR(10) NOT NULL,
+  -- PY.PayrollExecution (RunningPayroll): inactive / basic-pay-benefit flags and the benefit (AEBEN) of PHRPYBENCAL;
+  -- the Dana Pera rule keys.
+  InactiveEmployee VARCHAR(1) NOT NULL DEFAULT '', BasicPayBenefit VARCHAR(1) NOT NULL DEFAULT '', AEBEN VARCHAR(10) NOT NULL DEFAULT '',
+  EffectiveStartDate CHAR(8) NOT NULL DEFAULT '', EffectiveEndDate CHAR(8) NOT NULL DEFAULT '', PayrollPath VARCHAR(10) NOT NULL DEFAULT '',
+  GradeStepID VARCHAR(10) NOT NULL DEFAULT '', EmployeePositionID VARCHAR(10) NOT NULL DEFAULT '');
 
 -- The employee's own day records (personal schedule), one row per day.
 CREATE TABLE PHRPA0125 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
@@ -47,10 +52,29 @@ CREATE TABLE PHRPYCU0300 (WageTypeDefinition VARCHAR(20) NOT NULL, Percentage DE
   WageTypeGenerated VARCHAR(20) NOT NULL DEFAULT '', WTGeneratedPercentage DECIMAL(18,4) NOT NULL DEFAULT 0,
   WageTypeForeign VARCHAR(20) NOT NULL DEFAULT '', WTForeignConvType VARCHAR(10) NOT NULL DEFAULT '', Notes VARCHAR(255) NOT NULL DEFAULT '',
   CreateBy VARCHAR(50) NOT NULL DEFAULT '', CreateDate VARCHAR(14) NOT NULL DEFAULT '', ChangeBy VARCHAR(50) NOT NULL DEFAULT '',
-  ChangeDate VARCHAR(14) NOT NULL DEFAULT '');
+  ChangeDate VARCHAR(14) NOT NULL DEFAULT '',
+  -- PY.PayrollExecution (RunningPayroll): TmpKey and WageTypeCode name the wage type to the benefit steps; ConstantNumber and CumulativeTax
+  -- are read into the tax header wage types (HitungPajak); the rest fill the benefit wage type's configuration.
+  TmpKey VARCHAR(20) NOT NULL DEFAULT '', WageTypeCode VARCHAR(20) NOT NULL DEFAULT '', ConstantNumber DECIMAL(18,4) NOT NULL DEFAULT 1,
+  CumulativeTax VARCHAR(1) NOT NULL DEFAULT '', Description VARCHAR(100) NOT NULL DEFAULT '',
+  WageTypeDescription VARCHAR(100) NOT NULL DEFAULT '', CalculationCodeType VARCHAR(10) NOT NULL DEFAULT '',
+  ShortName VARCHAR(20) NOT NULL DEFAULT '', WTCStartDate CHAR(8) NOT NULL DEFAULT '', WTCEndDate CHAR(8) NOT NULL DEFAULT '',
+  AccountingReport1234 VARCHAR(10) NOT NULL DEFAULT '', AccountingCurrency VARCHAR(5) NOT NULL DEFAULT '',
+  AmountWageTypeOnInformationTax VARCHAR(10) NOT NULL DEFAULT '', CasuallyReducingBase VARCHAR(10) NOT NULL DEFAULT '',
+  Category VARCHAR(10) NOT NULL DEFAULT '', ConfirmationCode VARCHAR(10) NOT NULL DEFAULT '', Deductible VARCHAR(10) NOT NULL DEFAULT '',
+  ReducingBaseTax VARCHAR(10) NOT NULL DEFAULT '', IDSync2BPJS VARCHAR(10) NOT NULL DEFAULT '',
+  NotationWageTypeonInformationTax VARCHAR(10) NOT NULL DEFAULT '', RedAssessment VARCHAR(10) NOT NULL DEFAULT '',
+  ReducingBase4Method2 VARCHAR(10) NOT NULL DEFAULT '', ReductionCode VARCHAR(10) NOT NULL DEFAULT '',
+  ReductionDate CHAR(8) NOT NULL DEFAULT '', ReductionMonth VARCHAR(2) NOT NULL DEFAULT '', Rounding VARCHAR(1) NOT NULL DEFAULT '',
+  TaxableWages VARCHAR(10) NOT NULL DEFAULT '', WageTypeEvaluationClass VARCHAR(10) NOT NULL DEFAULT '',
+  WageTypeEvaluationType VARCHAR(10) NOT NULL DEFAULT '', WageTypeReport1 VARCHAR(10) NOT NULL DEFAULT '',
+  WageTypeReport2 VARCHAR(10) NOT NULL DEFAULT '', WageTypeReport3 VARCHAR(10) NOT NULL DEFAULT '',
+  WageTypeReport4 VARCHAR(10) NOT NULL DEFAULT '', Note VARCHAR(255) NOT NULL DEFAULT '', LastSync VARCHAR(14) NOT NULL DEFAULT '');
 
 -- Cumulation rules: which wage types add up into which cumulation group.
-CREATE TABLE PHRPYCU0305 (WageType VARCHAR(10) NOT NULL, WageTypeCum VARCHAR(20) NOT NULL);
+CREATE TABLE PHRPYCU0305 (WageType VARCHAR(10) NOT NULL, WageTypeCum VARCHAR(20) NOT NULL,
+  -- PY.PayrollExecution (RunningPayroll): the percentage of the wage type's amount that goes into the cumulation.
+  Percentage DECIMAL(9,4) NOT NULL DEFAULT 100);
 
 -- Day types: Flag 'WORK' marks work days; StartTime/EndTime are the scheduled hours (HHmm).
 CREATE TABLE PHRTMDAYTYP (DayType VARCHAR(10) NOT NULL, Flag VARCHAR(10) NOT NULL, StartTime CHAR(4) NOT NULL DEFAULT '',
@@ -105,7 +129,10 @@ CREATE TABLE PHRPYPPGRUPPERIOD (PayrollPeriod VARCHAR(20) NOT NULL PRIMARY KEY, 
 
 -- Payroll calendar: one row per period type, year and month (PY_PARAM.GeneratePayrollDate writes it).
 CREATE TABLE PHRPYTRPAYPERIOD (PayrollPeriod VARCHAR(20) NOT NULL, Year CHAR(4) NOT NULL, Month CHAR(2) NOT NULL,
-  StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
+  StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  -- PY.PayrollExecution (RunningPayroll): the run starts at the StartDate of the period's row flagged BeginCutoff
+  -- and ends at the EndDate of its row flagged EndCutoff; a row is its whole period unless flagged otherwise.
+  BeginCutoff VARCHAR(1) NOT NULL DEFAULT '1', EndCutoff VARCHAR(1) NOT NULL DEFAULT '1');
 
 -- Payroll groups: the group's period type and pay day, valid from StartDate to EndDate.
 CREATE TABLE PHRPYPGRUP (PayrollGroup VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
@@ -119,7 +146,11 @@ CREATE TABLE PHRPYPGCTRL (PayrollGroup VARCHAR(20) NOT NULL PRIMARY KEY, Payroll
   ChangeDate VARCHAR(14) NOT NULL DEFAULT '');
 
 -- Employee statuses; Payroll '1' marks the statuses that take part in payroll.
-CREATE TABLE PCMEPEMPSTAT (EmployeeStatus VARCHAR(10) NOT NULL, Payroll VARCHAR(1) NOT NULL DEFAULT '');
+CREATE TABLE PCMEPEMPSTAT (EmployeeStatus VARCHAR(10) NOT NULL, Payroll VARCHAR(1) NOT NULL DEFAULT '',
+  -- PY.PayrollExecution (RunningPayroll): nature of employment (A active, C on leave); the benefit proration also
+  -- reads status rows per employee and validity.
+  NatureOfEmployment VARCHAR(1) NOT NULL DEFAULT '', EmployeeID VARCHAR(20) NOT NULL DEFAULT '',
+  StartDate CHAR(8) NOT NULL DEFAULT '', EndDate CHAR(8) NOT NULL DEFAULT '');
 
 -- Personal data (name) per employee and validity range.
 CREATE TABLE PHRPA0001 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
@@ -129,12 +160,18 @@ CREATE TABLE PHRPA0001 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT N
 CREATE TABLE PHRPA0002 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
   CompanyID VARCHAR(10) NOT NULL DEFAULT '', EmployeeArea VARCHAR(10) NOT NULL DEFAULT '', EmployeeOffice VARCHAR(10) NOT NULL DEFAULT '',
   EmployeeType VARCHAR(10) NOT NULL DEFAULT '', EmployeeSubType VARCHAR(10) NOT NULL DEFAULT '',
-  EmployeeStatus VARCHAR(10) NOT NULL DEFAULT '', PayrollGroup VARCHAR(20) NOT NULL DEFAULT '');
+  EmployeeStatus VARCHAR(10) NOT NULL DEFAULT '', PayrollGroup VARCHAR(20) NOT NULL DEFAULT '',
+  -- PY.PayrollExecution (RunningPayroll): tax office, employment type (PCMEPEMPTYP.TmpKey) and movement reason
+  -- (PCMEPMOVR.TmpKey) of the assignment.
+  TaxOffice VARCHAR(10) NOT NULL DEFAULT '', EmploymentTypeKey VARCHAR(10) NOT NULL DEFAULT '',
+  ReasonForMovement VARCHAR(10) NOT NULL DEFAULT '');
 
 -- Payroll attributes (type, area, class, grade) per employee and validity range.
 CREATE TABLE PHRPA0003 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
   PayrollType VARCHAR(10) NOT NULL DEFAULT '', PayrollArea VARCHAR(10) NOT NULL DEFAULT '',
-  PayrollClass VARCHAR(10) NOT NULL DEFAULT '', PayrollGrade VARCHAR(10) NOT NULL DEFAULT '');
+  PayrollClass VARCHAR(10) NOT NULL DEFAULT '', PayrollGrade VARCHAR(10) NOT NULL DEFAULT '',
+  -- PY.PayrollExecution (RunningPayroll): tax status (PHRPYCU0302) and pay-scale grade type and grade (PHRPYCU0304).
+  TaxStatus VARCHAR(10) NOT NULL DEFAULT '', GradeType VARCHAR(10) NOT NULL DEFAULT '', Grade VARCHAR(10) NOT NULL DEFAULT '');
 
 -- Payroll status per employee: CorrectStatus '1' = master data corrected since the last run; paid up to (yyyyMM).
 CREATE TABLE PHRPA0015 (EmployeeID VARCHAR(20) NOT NULL PRIMARY KEY, EmployeeStatus VARCHAR(10) NOT NULL DEFAULT '',
@@ -142,12 +179,22 @@ CREATE TABLE PHRPA0015 (EmployeeID VARCHAR(20) NOT NULL PRIMARY KEY, EmployeeSta
 
 -- Constant valuation of a wage type, valid from StartDate to EndDate (getDataAmount flag I1).
 CREATE TABLE PHRPYCU0303 (WageType VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
-  Amount DECIMAL(18,2) NOT NULL DEFAULT 0);
+  Amount DECIMAL(18,2) NOT NULL DEFAULT 0,
+  -- PY.PayrollExecution (RunningPayroll): the constant of a wage type valued I1: active 'Y', ValuationType 'WT', effective
+  -- from EffectiveDate to EndEffectiveDate, for the wage types whose Type is this Type as a number.
+  IsActive VARCHAR(1) NOT NULL DEFAULT '', ValuationType VARCHAR(5) NOT NULL DEFAULT '', EffectiveDate CHAR(8) NOT NULL DEFAULT '',
+  EndEffectiveDate CHAR(8) NOT NULL DEFAULT '', Type VARCHAR(4) NOT NULL DEFAULT '0');
 
 -- Constant valuation of a wage type by payroll type/area/class/grade ('*' = any) (getDataAmount flag I2).
 CREATE TABLE PHRPYCU0304 (WageType VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
   PayrollType VARCHAR(10) NOT NULL DEFAULT '*', PayrollArea VARCHAR(10) NOT NULL DEFAULT '*',
-  PayrollClass VARCHAR(10) NOT NULL DEFAULT '*', PayrollGrade VARCHAR(10) NOT NULL DEFAULT '*', Amount DECIMAL(18,2) NOT NULL DEFAULT 0);
+  PayrollClass VARCHAR(10) NOT NULL DEFAULT '*', PayrollGrade VARCHAR(10) NOT NULL DEFAULT '*', Amount DECIMAL(18,2) NOT NULL DEFAULT 0,
+  -- PY.PayrollExecution (RunningPayroll): the pay-scale constant of a wage type valued I2, by the employee's grade type
+  -- (TarifGroup) and grade (TarifLevel): active 'Y', ValuationType 'WT', EValGroup 'W', effective from
+  -- EffectiveDate to EndEffectiveDate.
+  TarifGroup VARCHAR(10) NOT NULL DEFAULT '', TarifLevel VARCHAR(10) NOT NULL DEFAULT '', IsActive VARCHAR(1) NOT NULL DEFAULT '',
+  ValuationType VARCHAR(5) NOT NULL DEFAULT '', EValGroup VARCHAR(1) NOT NULL DEFAULT '', EffectiveDate CHAR(8) NOT NULL DEFAULT '',
+  EndEffectiveDate CHAR(8) NOT NULL DEFAULT '');
 
 -- Payroll results: header, monthly lines, cumulated lines and retro lines per employee, pay period and run period.
 CREATE TABLE PHRPYTR0300 (EmployeeID VARCHAR(20) NOT NULL, PayPeriodMonth CHAR(2) NOT NULL, PayPeriodYear CHAR(4) NOT NULL,
@@ -197,6 +244,93 @@ CREATE TABLE PHRPYMASSDATALOG (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8
 -- Menus: the authorization object that guards a menu ('' = none).
 CREATE TABLE SMENU (MenuId VARCHAR(50) NOT NULL PRIMARY KEY, AuthorizationObject VARCHAR(50) NOT NULL DEFAULT '');
 -- end of PY_PARAM / PY_GETDATA / PayrollDataAccess tables ------------------------------------------------------
+
+
+-- PY.PayrollExecution (run and simulate payroll: InitPayroll, InitPayrollMD, InitPayrollPersonalMD, RunningPayroll,
+-- SendEmail) -------------------------------------------------------------------------------------------------
+-- Payroll parameters: PayrollParam is the parameter name, stored in lower case (GetPayrollParam compares it with
+-- the lower-cased name); Value its text. EMAILSUBJECT/EMAILBODY (SendEmail) are read newest EndDate first.
+CREATE TABLE PHRPYCU0307 (PayrollParam VARCHAR(100) NOT NULL, Value VARCHAR(1000) NOT NULL DEFAULT '',
+  StartDate CHAR(8) NOT NULL DEFAULT '', EndDate CHAR(8) NOT NULL DEFAULT '');
+-- Non-taxable income (PTKP) per tax status, a year's amount.
+CREATE TABLE PHRPYCU0302 (TaxStatus VARCHAR(10) NOT NULL, PTKP DECIMAL(18,2) NOT NULL DEFAULT 0);
+-- Severance (pesangon) tax brackets, laid out as PHRPYCU0301.
+CREATE TABLE PHRPYCU0301_01 (Sequence INT NOT NULL, Bracket DECIMAL(18,0) NOT NULL, BracketRate DECIMAL(5,2) NOT NULL);
+-- Wage-type settings by period (loaded for the payroll year with PHRPYCU0300).
+CREATE TABLE PHRPYCU0310 (WageType VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
+CREATE TABLE PHRPYCU0311 (WageType VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
+-- Overtime brackets: the wage type paying the hours from OvertimeMinimum to OvertimeMaximum (whole hours, en-US
+-- text) of an overtime day; IntervalLow/IntervalHigh (HHmm) move the start of type A or the end of type B.
+CREATE TABLE PHRPYOTBRACKET (WageType VARCHAR(10) NOT NULL, WorkScheduleType VARCHAR(10) NOT NULL DEFAULT '',
+  DayType VARCHAR(10) NOT NULL DEFAULT '', OvertimeMinimum VARCHAR(10) NOT NULL, OvertimeMaximum VARCHAR(10) NOT NULL,
+  IntervalLow CHAR(4) NOT NULL DEFAULT '', IntervalHigh CHAR(4) NOT NULL DEFAULT '');
+-- Public holidays: Date is yyyyMMdd, or MMdd when Fixed is '1'.
+CREATE TABLE PHRTMPUBHOL (PublicHoliday VARCHAR(10) NOT NULL, PublicHolidayDesc VARCHAR(100) NOT NULL DEFAULT '',
+  Fixed VARCHAR(1) NOT NULL DEFAULT '', `Date` CHAR(8) NOT NULL DEFAULT '', StartDate CHAR(8) NOT NULL DEFAULT '',
+  EndDate CHAR(8) NOT NULL DEFAULT '', CreateBy VARCHAR(50) NOT NULL DEFAULT '', CreateDate VARCHAR(14) NOT NULL DEFAULT '',
+  ChangeBy VARCHAR(50) NOT NULL DEFAULT '', ChangeDate VARCHAR(14) NOT NULL DEFAULT '');
+-- Loan types, currencies, currency conversion types and exchange rates (rate = Currency2 / Currency1 of a row
+-- of ConvRateType, GetCurrRate); benefit types and levels.
+CREATE TABLE PHRBNLOANTYP (LoanType VARCHAR(10) NOT NULL, Description VARCHAR(100) NOT NULL DEFAULT '');
+CREATE TABLE PHRPYCURR (CurrencyCode VARCHAR(5) NOT NULL, CurrencyDescription VARCHAR(50) NOT NULL DEFAULT '');
+CREATE TABLE PHRPYCURRCONTYP (ConvRateType VARCHAR(10) NOT NULL, Description VARCHAR(100) NOT NULL DEFAULT '');
+CREATE TABLE PHRPYCURRATE (ConvRateType VARCHAR(10) NOT NULL, Currency1 VARCHAR(20) NOT NULL, Currency2 VARCHAR(20) NOT NULL,
+  DateRate CHAR(8) NOT NULL);
+CREATE TABLE PHRPYBENTYPE (AEBEN VARCHAR(10) NOT NULL, Description VARCHAR(100) NOT NULL DEFAULT '');
+CREATE TABLE PHRPYBENLEVEL (AEBEN VARCHAR(10) NOT NULL, BenefitLevel VARCHAR(10) NOT NULL DEFAULT '',
+  Description VARCHAR(100) NOT NULL DEFAULT '');
+-- Benefit calculation (BPJS) per benefit AEBEN: the base wage type (NWTPeranusahaan), the employer's and the
+-- employee's wage types (NWTPsrhaan, NWTKaryawan), each named by PHRPYCU0300.TmpKey, their percentages of the
+-- base, a cap and a floor on the base (MaxType/MinType 'F' = MaxValue/MinValue, 'U' = regional minimum wage)
+-- and the rounding of the amount (D down, U up, else nearest).
+CREATE TABLE PHRPYBENCAL (AEBEN VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  NoPayroll VARCHAR(1) NOT NULL DEFAULT '', CancelPayroll VARCHAR(1) NOT NULL DEFAULT '',
+  NWTPeranusahaan VARCHAR(20) NOT NULL DEFAULT '', NWTPsrhaan VARCHAR(20) NOT NULL DEFAULT '', NWTKaryawan VARCHAR(20) NOT NULL DEFAULT '',
+  EmployerPercentage DECIMAL(9,4) NOT NULL DEFAULT 0, EmployeePercentage DECIMAL(9,4) NOT NULL DEFAULT 0,
+  MaxType VARCHAR(1) NOT NULL DEFAULT '', `MaxValue` DECIMAL(18,2) NOT NULL DEFAULT 0, MinType VARCHAR(1) NOT NULL DEFAULT '',
+  MinValue DECIMAL(18,2) NOT NULL DEFAULT 0, Rounding VARCHAR(1) NOT NULL DEFAULT '');
+-- Pension fund (Dana Pera) rules per pay path, grade step and position, by years of service.
+CREATE TABLE CHRPYDANAPERA (EffectiveStartDate CHAR(8) NOT NULL, PayrollPath VARCHAR(10) NOT NULL DEFAULT '',
+  GradeStepID VARCHAR(10) NOT NULL DEFAULT '', EmployeePositionID VARCHAR(10) NOT NULL DEFAULT '',
+  YearFrom VARCHAR(5) NOT NULL DEFAULT '', YearTo VARCHAR(5) NOT NULL DEFAULT '', WageType VARCHAR(10) NOT NULL DEFAULT '',
+  EmployerPercentage DECIMAL(9,4) NOT NULL DEFAULT 0, EmployeePercentage DECIMAL(9,4) NOT NULL DEFAULT 0,
+  EmployerWTBPJS VARCHAR(10) NOT NULL DEFAULT '', EmployeeWTBPJS VARCHAR(10) NOT NULL DEFAULT '',
+  WageTypeTargetBPJSR VARCHAR(10) NOT NULL DEFAULT '', WageTypeTargetBPJSE VARCHAR(10) NOT NULL DEFAULT '');
+-- Employee offices: tax office and regional minimum wage; employment types (SCHKZ '5': taxed over a full year)
+-- and movement reasons (MASSG '01' hiring, '02' termination), keyed by TmpKey.
+CREATE TABLE PCMEPEMPOFF (OfficeID VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  TaxOffice VARCHAR(10) NOT NULL DEFAULT '', MinimumWageRegional VARCHAR(10) NOT NULL DEFAULT '');
+CREATE TABLE PCMEPEMPTYP (TmpKey VARCHAR(10) NOT NULL, EmployeeType VARCHAR(10) NOT NULL DEFAULT '',
+  SCHKZ VARCHAR(2) NOT NULL DEFAULT '', Description VARCHAR(100) NOT NULL DEFAULT '');
+CREATE TABLE PCMEPMOVR (TmpKey VARCHAR(10) NOT NULL, MASSG VARCHAR(2) NOT NULL DEFAULT '', Description VARCHAR(100) NOT NULL DEFAULT '');
+-- Regional minimum wages.
+CREATE TABLE PHRPYMWR (MinimumWageRegional VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL DEFAULT '',
+  EndDate CHAR(8) NOT NULL DEFAULT '', MinWageRegionalAmount DECIMAL(18,2) NOT NULL DEFAULT 0);
+-- Communication (e-mail addresses and the like) per employee: CommunicationType as in EMAILCODEPA0012.
+CREATE TABLE PHRPA0012 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  CommunicationType VARCHAR(10) NOT NULL);
+-- Overtime records: one per day and type (A before, B after the schedule), times HHmm; DayBeforeFlag '1' when the
+-- overtime ends on the next day.
+CREATE TABLE PHRPA0016 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  OvertimeType VARCHAR(1) NOT NULL DEFAULT '', StartTime CHAR(4) NOT NULL DEFAULT '', EndTime CHAR(4) NOT NULL DEFAULT '',
+  DayType VARCHAR(10) NOT NULL DEFAULT '', Duration VARCHAR(10) NOT NULL DEFAULT '', DayBeforeFlag VARCHAR(1) NOT NULL DEFAULT '',
+  PlanDuration VARCHAR(10) NOT NULL DEFAULT '', StartPlan CHAR(4) NOT NULL DEFAULT '', EndPlan CHAR(4) NOT NULL DEFAULT '',
+  Notes VARCHAR(255) NOT NULL DEFAULT '', CreateBy VARCHAR(50) NOT NULL DEFAULT '', CreateDate VARCHAR(14) NOT NULL DEFAULT '',
+  ChangeBy VARCHAR(50) NOT NULL DEFAULT '', ChangeDate VARCHAR(14) NOT NULL DEFAULT '');
+-- Attendances and work-schedule assignments (WorkScheduleType of PHRTMWSCAL) per employee and validity range;
+-- loans (PHRPA0032, 0033, 0035) and date specifications (PHRPA0039) are loaded per employee, no column read.
+CREATE TABLE PHRPA0019 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  AttendanceType VARCHAR(10) NOT NULL DEFAULT '');
+CREATE TABLE PHRPA0025 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  WorkScheduleType VARCHAR(10) NOT NULL DEFAULT '', IWSC VARCHAR(10) NOT NULL DEFAULT '');
+CREATE TABLE PHRPA0032 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
+CREATE TABLE PHRPA0033 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
+CREATE TABLE PHRPA0035 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
+CREATE TABLE PHRPA0039 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
+-- Users' general data: the e-mail address the payroll notice goes to, and the user's employee.
+CREATE TABLE SUSERGENERALDATA (UserName VARCHAR(50) NOT NULL PRIMARY KEY, Email VARCHAR(255) NOT NULL DEFAULT '',
+  EmployeeID VARCHAR(20) NOT NULL DEFAULT '');
+-- end of PY.PayrollExecution tables -------------------------------------------------------------------------------
 
 DELIMITER //
 
@@ -296,3 +430,9 @@ CREATE PROCEDURE CACEHTMTOPYLATEBRACKETV2(IN pEmployeeID VARCHAR(20), IN pStartD
     CONCAT('PHRPY_BAS_TMTOPY_LATEBRACKETV2_', IF(pEmployeeSubType = '', '', CONCAT(pEmployeeSubType, '_')))) //
 
 DELIMITER ;
+
+-- PayrollCalculation.GetFormulaValue: the formula of each wage type per formula group (FormulaGroup holds the
+-- pyFormulaGroupTypeEnum member's name, e.g. 'Eligibility'); Formula is a System.Data (DataTable.Compute) expression
+-- over payroll variable names, e.g. IIF(daytype = 'WD', 1, 0).
+CREATE TABLE PHRPYFORMULA (WageType VARCHAR(20) NOT NULL, FormulaGroup VARCHAR(20) NOT NULL, Formula VARCHAR(1000) NOT NULL,
+  PRIMARY KEY (WageType, FormulaGroup));

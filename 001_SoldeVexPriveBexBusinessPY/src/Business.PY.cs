@@ -9,6 +9,7 @@ using SoldeVex.PriveBex.Core.MailUtility;
 using SoldeVex.PriveBex.Core.Util;
 using SoldeVex.PriveBex.Data.Core;
 using static SoldeVex.PriveBex.Business.PY.PY_Contract;
+using static SoldeVex.PriveBex.Business.PY.PY_Contract.WageType;
 
 namespace SoldeVex.PriveBex.Business.PY
 {
@@ -49,11 +50,11 @@ namespace SoldeVex.PriveBex.Business.PY
             if (EmpEmail != "")
             {
                 DataParam.Clear();
-                DataParam.Add("0PayrollParameter", "EMAILSUBJECT");
+                DataParam.Add("0PayrollParam", "EMAILSUBJECT");
                 IEnumerable<Dictionary<string, object>> ParamSubject = PY_DBACCESS.getData("PHRPYCU0307", DataParam);
 
                 DataParam.Clear();
-                DataParam.Add("0PayrollParameter", "EMAILBODY");
+                DataParam.Add("0PayrollParam", "EMAILBODY");
                 IEnumerable<Dictionary<string, object>> ParamContent = PY_DBACCESS.getData("PHRPYCU0307", DataParam);
                 if (ParamContent.Count() > 0)
                 {
@@ -242,7 +243,7 @@ namespace SoldeVex.PriveBex.Business.PY
             WageType BPT = wageTypesConf.AsParallel().Where(wage => wage["WageTypeCode"].ToString() == WTTarget)
                 .Select(wage => new WageType()
                 {
-                    WageTypeCode = wage["WageTypeCode"].ToString(),
+                    Code = wage["WageTypeCode"].ToString(),
                     Description = wage["Description"].ToString(),
                     WageTypeDescription = wage["WageTypeDescription"].ToString(),
                     CalculationCodeType = wage["CalculationCodeType"].ToString(),
@@ -252,7 +253,7 @@ namespace SoldeVex.PriveBex.Business.PY
                     EndDate = endPeriod,
 
                     Amount = 0,
-                    Number = 0,
+                    Number = Percentage / 100,
                     Unit = "",
 
                     Configuration = new WageTypeConfiguration()
@@ -412,8 +413,7 @@ namespace SoldeVex.PriveBex.Business.PY
             BPT.StartDate = startPeriod;
             BPT.EndDate = endPeriod;
             BPT.Rate = BaseAmount;
-            // Amount is Number × Rate. Number is initialised to 0 above and is not changed in
-            // between.
+            // Amount is Number × Rate: the benefit's percentage of the limited base amount.
             BPT.Amount = BPT.Number * BPT.Rate;
 
             // "D" always rounds down and "U" always rounds up. Any other code, including empty,

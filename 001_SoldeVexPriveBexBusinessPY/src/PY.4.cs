@@ -179,7 +179,7 @@ namespace SoldeVex.PriveBex.Business.PY
                         // The run starts at the StartDate of the calendar row flagged BeginCutoff
                         // "1". It ends at the EndDate of the row flagged EndCutoff "1". A missing
                         // flag on either side stops the run with PY0013.
-                        var _periods = PHRPYTRPAYPERIOD.Where(x => x["PayrollPeriod"].ToString() == period && x["BeginCutoff"].ToString() == "1").Select(a => a).FirstOrDefault();
+                        var _periods = PHRPYTRPAYPERIOD.Where(x => x["Year"].ToString() + x["Month"].ToString() == period && x["BeginCutoff"].ToString() == "1").Select(a => a).FirstOrDefault();
                         if (_periods == null)
                         {
                             msg = GetMessage.Get("PY0013", _pgmod.LangId);
@@ -189,7 +189,7 @@ namespace SoldeVex.PriveBex.Business.PY
                         else
                         {
                             periodRunAwal = _periods["StartDate"].ToString();
-                            var _period2 = PHRPYTRPAYPERIOD.Where(x => x["PayrollPeriod"].ToString() == period && x["EndCutoff"].ToString() == "1").Select(a => a).FirstOrDefault();
+                            var _period2 = PHRPYTRPAYPERIOD.Where(x => x["Year"].ToString() + x["Month"].ToString() == period && x["EndCutoff"].ToString() == "1").Select(a => a).FirstOrDefault();
                             if (_period2 == null)
                             {
                                 msg = GetMessage.Get("PY0013", _pgmod.LangId);

@@ -203,7 +203,7 @@ namespace SoldeVex.PriveBex.Business.PY
             // Note : fungsi ini akan mengambil WT yang perlu di prorate (benapen)
 
             // cari benefit pada tabel BENCAL
-            var empBenefit = PHRPA0022.AsParallel().Where(x => x["InactiveEmployee"] != "X" && x["BasicPayBenefit"] == "X" &&
+            var empBenefit = PHRPA0022.AsParallel().Where(x => x["InactiveEmployee"].ToString() != "X" && x["BasicPayBenefit"].ToString() == "X" &&
             string.Compare(x["EndDate"].ToString(), startPeriod) >= 0 && string.Compare(x["StartDate"].ToString(), endPeriod) <= 0);
 
             // Active benefits marked as basic-pay benefits that overlap the period.
@@ -214,7 +214,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 var benefit = PHRPYBENCAL.AsParallel().Where(x =>
                     x["NoPayroll"] != "X" && x["CancelPayroll"] != "X" &&
                     string.Compare(x["EndDate"].ToString(), _items["StartDate"].ToString()) >= 0 && string.Compare(x["StartDate"].ToString(), _items["EndDate"].ToString()) <= 0 &&
-                    x["AEBEN"] == _items["AEBEN"]);
+                    x["AEBEN"].ToString() == _items["AEBEN"].ToString());
 
                 if (benefit.Count() == 0) // tidak ada benefit pada BENCAL
                 {
@@ -235,7 +235,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
                     // The base wage type must already be in wtData; its amount is the monthly base
                     // that gets prorated.
-                    var wtCheckEP = wtData.AsParallel().Where(a => a.WageType_ == _WTCheck).FirstOrDefault();
+                    var wtCheckEP = wtData.AsParallel().Where(a => a.Code == _WTCheck).FirstOrDefault();
 
                     if (wtCheckEP == null)
                     {

@@ -296,6 +296,7 @@ namespace SoldeVex.PriveBex.Business.PY
         /// one.
         /// </summary>
         [Serializable]
+        [System.Xml.Serialization.XmlInclude(typeof(WageType.WageTypeConfiguration))]
         public class PHRPYCU0300
         {
             private string startDate;
@@ -812,6 +813,27 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
+        /// <summary>
+        /// The wage-type maintenance row (PHRPYMW0601): a wage type's definition code, its
+        /// description and its calculation description.
+        /// </summary>
+        [Serializable]
+        public class PHRPYMW0601
+        {
+            /// <summary>
+            /// Wage Type Definition
+            /// </summary>
+            public string WageTypeDefinition { get; set; }
+            /// <summary>
+            /// Wage Type Definition Description
+            /// </summary>
+            public string WTDefinitionDesc { get; set; }
+            /// <summary>
+            /// Calculation Description
+            /// </summary>
+            public string CalculationDescription { get; set; }
+        }
+
 
         /// <summary>
         /// This is the payroll header for one employee. The fields employeeID, pay and run period
@@ -1153,6 +1175,26 @@ namespace SoldeVex.PriveBex.Business.PY
                 get { return this.changeDate; }
                 set { this.changeDate = value; }
             }
+            /// <summary>
+            /// PayrollGroup under the name PayrollExecution uses
+            /// </summary>
+            public string payGroup { get { return PayrollGroup; } set { PayrollGroup = value; } }
+            /// <summary>
+            /// PayPeriodMonth under the name PayrollExecution uses
+            /// </summary>
+            public string periode { get { return PayPeriodMonth; } set { PayPeriodMonth = value; } }
+            /// <summary>
+            /// Pay period as yyyyMM (PayPeriodYear followed by PayPeriodMonth)
+            /// </summary>
+            public string payMonth { get { return PayPeriodYear + PayPeriodMonth; } }
+            /// <summary>
+            /// Date part (yyyyMMdd) of the DB14 ChangeDate
+            /// </summary>
+            public string changedOnDate { get { return ChangeDate == null || ChangeDate.Length < 8 ? ChangeDate : ChangeDate.Substring(0, 8); } }
+            /// <summary>
+            /// Time part (HHmmss) of the DB14 ChangeDate
+            /// </summary>
+            public string changedOnTime { get { return ChangeDate == null || ChangeDate.Length < 8 ? string.Empty : ChangeDate.Substring(8); } }
         }
 
 
@@ -1678,6 +1720,22 @@ namespace SoldeVex.PriveBex.Business.PY
                 get { return this.changeDate; }
                 set { this.changeDate = value; }
             }
+            /// <summary>
+            /// Pay period as yyyyMM (PayPeriodYear followed by PayPeriodMonth)
+            /// </summary>
+            public string period { get { return PayPeriodYear + PayPeriodMonth; } }
+            /// <summary>
+            /// Run number of the payroll run that wrote the line
+            /// </summary>
+            public string runNo { get; set; }
+            /// <summary>
+            /// Counter of the line within its run
+            /// </summary>
+            public string counter { get; set; }
+            /// <summary>
+            /// Regular tax of the run
+            /// </summary>
+            public string taxReg { get; set; }
         }
 
 
@@ -1860,6 +1918,58 @@ namespace SoldeVex.PriveBex.Business.PY
                 get { return this.changeDate; }
                 set { this.changeDate = value; }
             }
+            /// <summary>
+            /// PayPeriodMonth under the name PayrollExecution uses
+            /// </summary>
+            public string periode { get { return PayPeriodMonth; } set { PayPeriodMonth = value; } }
+            /// <summary>
+            /// PayPeriodYear, the tax year, under the name PayrollExecution uses
+            /// </summary>
+            public string taxYear { get { return PayPeriodYear; } set { PayPeriodYear = value; } }
+            /// <summary>
+            /// Run number of the payroll run that wrote the line
+            /// </summary>
+            public string runNo { get; set; }
+            /// <summary>
+            /// Counter of the line within its run
+            /// </summary>
+            public string counter { get; set; }
+            /// <summary>
+            /// Employee status at the run
+            /// </summary>
+            public string employeeStatus { get; set; }
+            /// <summary>
+            /// Cumulated regular tax
+            /// </summary>
+            public string taxReg { get; set; }
+            /// <summary>
+            /// Cumulated regular functional cost (FCR)
+            /// </summary>
+            public string prFCR { get; set; }
+            /// <summary>
+            /// Cumulated irregular functional cost (FCI)
+            /// </summary>
+            public string prFCI { get; set; }
+            /// <summary>
+            /// Cumulated regular gross income (RGI)
+            /// </summary>
+            public string prRGI { get; set; }
+            /// <summary>
+            /// Cumulated irregular gross income (IGI)
+            /// </summary>
+            public string prIGI { get; set; }
+            /// <summary>
+            /// Cumulated total gross income (TGI)
+            /// </summary>
+            public string prTGI { get; set; }
+            /// <summary>
+            /// Cumulated regular tax (RGT)
+            /// </summary>
+            public string prRGT { get; set; }
+            /// <summary>
+            /// Cumulated irregular tax (IGT)
+            /// </summary>
+            public string prIGT { get; set; }
         }
 
         /// <summary>
@@ -2438,6 +2548,154 @@ namespace SoldeVex.PriveBex.Business.PY
                 get { return this.publicHoliday; }
                 set { this.publicHoliday = value; }
             }
+            /// <summary>
+            /// Date of the schedule row (yyyyMMdd)
+            /// </summary>
+            public string Date { get; set; }
+            /// <summary>
+            /// Adjustment of the schedule row; empty when the day is not adjusted
+            /// </summary>
+            public string Adjustment { get; set; }
+            /// <summary>
+            /// Column 1 of the schedule row
+            /// </summary>
+            public string Col1 { get; set; }
+            /// <summary>
+            /// Column 2 of the schedule row
+            /// </summary>
+            public string Col2 { get; set; }
+            /// <summary>
+            /// Column 3 of the schedule row
+            /// </summary>
+            public string Col3 { get; set; }
+            /// <summary>
+            /// Column 4 of the schedule row
+            /// </summary>
+            public string Col4 { get; set; }
+            /// <summary>
+            /// Column 5 of the schedule row
+            /// </summary>
+            public string Col5 { get; set; }
+            /// <summary>
+            /// Column 6 of the schedule row
+            /// </summary>
+            public string Col6 { get; set; }
+            /// <summary>
+            /// Column 7 of the schedule row
+            /// </summary>
+            public string Col7 { get; set; }
+            /// <summary>
+            /// Column 8 of the schedule row
+            /// </summary>
+            public string Col8 { get; set; }
+            /// <summary>
+            /// Column 9 of the schedule row
+            /// </summary>
+            public string Col9 { get; set; }
+            /// <summary>
+            /// Column 10 of the schedule row
+            /// </summary>
+            public string Col10 { get; set; }
+            /// <summary>
+            /// Column 11 of the schedule row
+            /// </summary>
+            public string Col11 { get; set; }
+            /// <summary>
+            /// Column 12 of the schedule row
+            /// </summary>
+            public string Col12 { get; set; }
+            /// <summary>
+            /// Column 13 of the schedule row
+            /// </summary>
+            public string Col13 { get; set; }
+            /// <summary>
+            /// Column 14 of the schedule row
+            /// </summary>
+            public string Col14 { get; set; }
+            /// <summary>
+            /// Column 15 of the schedule row
+            /// </summary>
+            public string Col15 { get; set; }
+            /// <summary>
+            /// Column 16 of the schedule row
+            /// </summary>
+            public string Col16 { get; set; }
+            /// <summary>
+            /// Column 17 of the schedule row
+            /// </summary>
+            public string Col17 { get; set; }
+            /// <summary>
+            /// Column 18 of the schedule row
+            /// </summary>
+            public string Col18 { get; set; }
+            /// <summary>
+            /// Column 19 of the schedule row
+            /// </summary>
+            public string Col19 { get; set; }
+            /// <summary>
+            /// Column 20 of the schedule row
+            /// </summary>
+            public string Col20 { get; set; }
+            /// <summary>
+            /// Column 21 of the schedule row
+            /// </summary>
+            public string Col21 { get; set; }
+            /// <summary>
+            /// Column 22 of the schedule row
+            /// </summary>
+            public string Col22 { get; set; }
+            /// <summary>
+            /// Column 23 of the schedule row
+            /// </summary>
+            public string Col23 { get; set; }
+            /// <summary>
+            /// Column 24 of the schedule row
+            /// </summary>
+            public string Col24 { get; set; }
+            /// <summary>
+            /// Column 25 of the schedule row
+            /// </summary>
+            public string Col25 { get; set; }
+            /// <summary>
+            /// Column 26 of the schedule row
+            /// </summary>
+            public string Col26 { get; set; }
+            /// <summary>
+            /// Column 27 of the schedule row
+            /// </summary>
+            public string Col27 { get; set; }
+            /// <summary>
+            /// Column 28 of the schedule row
+            /// </summary>
+            public string Col28 { get; set; }
+            /// <summary>
+            /// Column 29 of the schedule row
+            /// </summary>
+            public string Col29 { get; set; }
+            /// <summary>
+            /// Column 30 of the schedule row
+            /// </summary>
+            public string Col30 { get; set; }
+            /// <summary>
+            /// Column 31 of the schedule row
+            /// </summary>
+            public string Col31 { get; set; }
+            /// <summary>
+            /// Attendance the schedule asks for on the day
+            /// </summary>
+            public int ShouldAttend { get; set; }
+            /// <summary>
+            /// Scheduled work of the day, compared with ShouldAttend
+            /// </summary>
+            public int WorkShedule { get; set; }
+            /// <summary>
+            /// Work description of the day ("W" for a work day)
+            /// </summary>
+            public string WorkDescription { get; set; }
+            /// <summary>
+            /// Work schedule class of the day
+            /// </summary>
+            public string WorkScheduleClass { get; set; }
         }
 
 
@@ -2584,9 +2842,288 @@ namespace SoldeVex.PriveBex.Business.PY
             public string Curr { get; set; }
             public string Flag { get; set; }
             public PHRPYCU0300 Configuration { get; set; }
+            /// <summary>
+            /// Wage type code as the configuration row names it (WageTypeCode).
+            /// </summary>
+            public string WageTypeCode { get; set; }
+            /// <summary>
+            /// Wage type description from the configuration row.
+            /// </summary>
+            public string WageTypeDescription { get; set; }
+            /// <summary>
+            /// Income code the BPJS benefit wage types are looked up by.
+            /// </summary>
+            public string WageTypeIncomeCode { get; set; }
+            /// <summary>
+            /// Wage type ID of the configuration row.
+            /// </summary>
+            public string WageTypeID { get; set; }
+            /// <summary>
+            /// The configuration's WageType column; the member cannot be named like its class.
+            /// </summary>
+            public string WageType_ { get; set; }
+            /// <summary>
+            /// Wage type category from the configuration row.
+            /// </summary>
+            public string WageTypeCategory { get; set; }
+            /// <summary>
+            /// Calculation code type from the configuration row.
+            /// </summary>
+            public string CalculationCodeType { get; set; }
+            /// <summary>
+            /// Short name of the wage type.
+            /// </summary>
+            public string ShortName { get; set; }
+            /// <summary>
+            /// The same short name under the spelling PayrollExecution uses.
+            /// </summary>
+            [System.Xml.Serialization.XmlIgnore]
+            public string Shortname { get { return ShortName; } set { ShortName = value; } }
+            /// <summary>
+            /// Unit of Number.
+            /// </summary>
+            public string Unit { get; set; }
+            /// <summary>
+            /// How Number was obtained.
+            /// </summary>
+            public string NumberType { get; set; }
+            /// <summary>
+            /// Rate as first set, before proration.
+            /// </summary>
+            public decimal _rate { get; set; }
+            /// <summary>
+            /// Work schedule the wage type was computed on.
+            /// </summary>
+            public string WorkShedule { get; set; }
+            /// <summary>
+            /// Start marker copied along with the wage type.
+            /// </summary>
+            public string Start { get; set; }
+            /// <summary>
+            /// Valuation type of the wage type, compared with the constant-valuation Type column.
+            /// </summary>
+            public string Type { get; set; }
+            /// <summary>
+            /// Currency code of the amount.
+            /// </summary>
+            public string CurrencyCode { get; set; }
+            /// <summary>
+            /// Work center code from the configuration row.
+            /// </summary>
+            public string WorkcenterCode { get; set; }
+            /// <summary>
+            /// Validity from the configuration row.
+            /// </summary>
+            public string Validity { get; set; }
+            /// <summary>
+            /// Participant code of the benefit.
+            /// </summary>
+            public string ParticipantCode { get; set; }
+            /// <summary>
+            /// Base amount times the percentage, over 100.
+            /// </summary>
+            public decimal BaseRate { get; set; }
+            /// <summary>
+            /// Base type from the configuration row.
+            /// </summary>
+            public string BaseType { get; set; }
+            /// <summary>
+            /// Percentage the rate was taken at.
+            /// </summary>
+            public decimal RatePercentage { get; set; }
+            /// <summary>
+            /// Accounting group from the configuration row.
+            /// </summary>
+            public string AccountingGroup { get; set; }
+            /// <summary>
+            /// System wage type group (wt_group).
+            /// </summary>
+            public string SysGroup { get; set; }
+            /// <summary>
+            /// The same group under the name the income-group filters use.
+            /// </summary>
+            [System.Xml.Serialization.XmlIgnore]
+            public string IG_WT_Group { get { return SysGroup; } set { SysGroup = value; } }
+            /// <summary>
+            /// 0 regular, 1 irregular (IG_regIrreg).
+            /// </summary>
+            public int RegIrreg { get; set; }
+            /// <summary>
+            /// RegIrreg under its income-group column name.
+            /// </summary>
+            [System.Xml.Serialization.XmlIgnore]
+            public int IG_regIrreg { get { return RegIrreg; } set { RegIrreg = value; } }
+            /// <summary>
+            /// Income-group senin flag (IG_senin).
+            /// </summary>
+            public int Senin { get; set; }
+            /// <summary>
+            /// Senin under its income-group column name.
+            /// </summary>
+            [System.Xml.Serialization.XmlIgnore]
+            public int IG_senin { get { return Senin; } set { Senin = value; } }
+            /// <summary>
+            /// 1 when the item counts for the tax allowance (IG_alasanPajak).
+            /// </summary>
+            public int AlasanPajak { get; set; }
+            /// <summary>
+            /// AlasanPajak under its income-group column name.
+            /// </summary>
+            [System.Xml.Serialization.XmlIgnore]
+            public int IG_alasanPajak { get { return AlasanPajak; } set { AlasanPajak = value; } }
+            /// <summary>
+            /// 1 when the item is itself a tax result (IG_taxCalc).
+            /// </summary>
+            public int TaxCalc { get; set; }
+            /// <summary>
+            /// TaxCalc under its income-group column name.
+            /// </summary>
+            [System.Xml.Serialization.XmlIgnore]
+            public int IG_taxCalc { get { return TaxCalc; } set { TaxCalc = value; } }
+            /// <summary>
+            /// Postable flag of the wage type.
+            /// </summary>
+            public int Postable { get; set; }
+            /// <summary>
+            /// Source number of the item; "n/a" when it has none.
+            /// </summary>
+            public string SourceNo { get; set; }
+            /// <summary>
+            /// True when the item comes from a retro calculation.
+            /// </summary>
+            public bool SourceRetro { get; set; }
+            /// <summary>
+            /// 1 when the item is kept as a source for retro calculation.
+            /// </summary>
+            public int SourceForRetro { get; set; }
+            /// <summary>
+            /// Effective date (yyyyMMdd) of a retro item.
+            /// </summary>
+            public string EffectiveDate { get; set; }
+            /// <summary>
+            /// Period the item was recalculated for.
+            /// </summary>
+            public string RecalculatedPeriod { get; set; }
+            /// <summary>
+            /// The configuration row the wage type was built from.
+            /// </summary>
+            [System.Xml.Serialization.XmlIgnore]
+            public Dictionary<string, object> OriginalData { get; set; }
             public void Dispose()
             {
 
+            }
+
+            /// <summary>
+            /// The wage type configuration with the columns of the extended wage type model.
+            /// </summary>
+            [Serializable]
+            public class WageTypeConfiguration : PHRPYCU0300
+            {
+                /// <summary>
+                /// Cumulative Tax
+                /// </summary>
+                public string CumulativeTax { get; set; }
+                /// <summary>
+                /// Accounting Report 1234
+                /// </summary>
+                public string AccountingReport1234 { get; set; }
+                /// <summary>
+                /// Accounting Currency
+                /// </summary>
+                public string AccountingCurrency { get; set; }
+                /// <summary>
+                /// Amount Wage Type On Information Tax
+                /// </summary>
+                public string AmountWageTypeOnInformationTax { get; set; }
+                /// <summary>
+                /// Casually Reducing Base
+                /// </summary>
+                public string CasuallyReducingBase { get; set; }
+                /// <summary>
+                /// Category
+                /// </summary>
+                public string Category { get; set; }
+                /// <summary>
+                /// Confirmation Code
+                /// </summary>
+                public string ConfirmationCode { get; set; }
+                /// <summary>
+                /// Deductible
+                /// </summary>
+                public string Deductible { get; set; }
+                /// <summary>
+                /// Reducing Base Tax
+                /// </summary>
+                public string ReducingBaseTax { get; set; }
+                /// <summary>
+                /// ID Sync to BPJS
+                /// </summary>
+                public string IDSync2BPJS { get; set; }
+                /// <summary>
+                /// Notation Wage Type on Information Tax
+                /// </summary>
+                public string NotationWageTypeonInformationTax { get; set; }
+                /// <summary>
+                /// Red Assessment
+                /// </summary>
+                public string RedAssessment { get; set; }
+                /// <summary>
+                /// Reducing Base 4 Method 2
+                /// </summary>
+                public string ReducingBase4Method2 { get; set; }
+                /// <summary>
+                /// Reduction Code
+                /// </summary>
+                public string ReductionCode { get; set; }
+                /// <summary>
+                /// Reduction Date
+                /// </summary>
+                public string ReductionDate { get; set; }
+                /// <summary>
+                /// Reduction Month
+                /// </summary>
+                public string ReductionMonth { get; set; }
+                /// <summary>
+                /// Rounding
+                /// </summary>
+                public string Rounding { get; set; }
+                /// <summary>
+                /// Taxable Wages
+                /// </summary>
+                public string TaxableWages { get; set; }
+                /// <summary>
+                /// Wage Type Evaluation Class
+                /// </summary>
+                public string WageTypeEvaluationClass { get; set; }
+                /// <summary>
+                /// Wage Type Evaluation Type
+                /// </summary>
+                public string WageTypeEvaluationType { get; set; }
+                /// <summary>
+                /// Wage Type Report 1
+                /// </summary>
+                public string WageTypeReport1 { get; set; }
+                /// <summary>
+                /// Wage Type Report 2
+                /// </summary>
+                public string WageTypeReport2 { get; set; }
+                /// <summary>
+                /// Wage Type Report 3
+                /// </summary>
+                public string WageTypeReport3 { get; set; }
+                /// <summary>
+                /// Wage Type Report 4
+                /// </summary>
+                public string WageTypeReport4 { get; set; }
+                /// <summary>
+                /// Note
+                /// </summary>
+                public string Note { get; set; }
+                /// <summary>
+                /// Last Sync
+                /// </summary>
+                public string LastSync { get; set; }
             }
         }
 
@@ -2631,6 +3168,31 @@ namespace SoldeVex.PriveBex.Business.PY
                 cumPayroll = null;
                 this.BPJSCap = null;
             }
+            /// <summary>
+            /// EmpID under the spelling PayrollExecution uses
+            /// </summary>
+            [System.Xml.Serialization.XmlIgnore]
+            public string empID { get { return EmpID; } set { EmpID = value; } }
+            /// <summary>
+            /// Person the employee belongs to
+            /// </summary>
+            public string PersonID { get; set; }
+            /// <summary>
+            /// Assignment of the employee in the run
+            /// </summary>
+            public string AssignmentID { get; set; }
+            /// <summary>
+            /// True when the employee joined in the run period
+            /// </summary>
+            public bool IsNewEmployee { get; set; }
+            /// <summary>
+            /// System date of the run
+            /// </summary>
+            public DateTime SystemDate { get; set; }
+            /// <summary>
+            /// Payroll configuration the employee is run under
+            /// </summary>
+            public PayrollConfig.PayrollConfig PayrollConfiguration { get; set; }
         }
 
         /// <summary>

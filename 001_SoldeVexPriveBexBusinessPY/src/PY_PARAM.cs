@@ -527,6 +527,23 @@ namespace SoldeVex.PriveBex.Business.PY
             employeeIDEnd = paramValues[1];
             employeeArea = paramValues[3];
 
+            Dictionary<string, object> param = new Dictionary<string, object>();
+            if (employeeIDStart != "")
+                param.Add("5EmployeeIDStart", employeeIDStart);
+            if (employeeIDEnd != "")
+                param.Add("3EmployeeIDEnd", employeeIDEnd);
+            resultLists = PY_DBACCESS.Instance.getData("PHRPYTR0303", param).ToList();
+
+            if (employeeArea != "")
+            {
+                param.Clear();
+                param.Add("0EmployeeArea", employeeArea);
+                List<string> areaEmployees = PY_DBACCESS.Instance.getData("PHRPA0002", param).Select(x => x["EmployeeID"].ToString()).ToList();
+                List<string> areaRuns = PY_DBACCESS.Instance.getData("PHRPYTR0304", new Dictionary<string, object>())
+                    .Where(x => areaEmployees.Contains(x["EmployeeID"].ToString())).Select(x => x["ID"].ToString()).ToList();
+                resultLists = resultLists.Where(x => areaRuns.Contains(x["ID"].ToString())).ToList();
+            }
+
             return resultLists;
         }
         #endregion

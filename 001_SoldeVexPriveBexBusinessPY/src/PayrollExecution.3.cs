@@ -84,8 +84,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 }
             }
 
-            // Message is overwritten by each GetData call, so only the last call's message is
-            // kept.
+            // The same Message is passed by reference to each GetData call.
             PHRPYCU0300_ = PayrollDataAccess.GetData("PHRPYCU0300", GPCParams, ref Message).ToList();
             PHRPYCU0310 = PayrollDataAccess.GetData("PHRPYCU0310", GPCParams, ref Message).ToList();
             PHRPYCU0311 = PayrollDataAccess.GetData("PHRPYCU0311", GPCParams, ref Message).ToList();

@@ -175,7 +175,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 param = new Dictionary<string, object>();
                 PayrollParamConf = PayrollDataAccess.GetData("PHRPYCU0307", param, ref Message);
             }
-            var parIDMultiValue = PayrollParamConf.Where(cof => cof["PayParamName"].ToString() == payParam).Select(a => a).FirstOrDefault();
+            var parIDMultiValue = PayrollParamConf.Where(cof => cof["PayrollParam"].ToString() == payParam).Select(a => a).FirstOrDefault();
             if (parIDMultiValue != null)
                 value = parIDMultiValue["Value"].ToString();
 

@@ -135,7 +135,8 @@ INSERT INTO PHRPYTRPAYPERIOD (PayrollPeriod, Year, Month, StartDate, EndDate) VA
 
 INSERT INTO PHRPYPGRUP (PayrollGroup, StartDate, EndDate, PayrollGroupDescription, PayrollPeriod, PayrollDate) VALUES
 ('PG01', '20000101', '99991231', 'Head office staff', 'period_01', '25'),
-('PG02', '20000101', '99991231', 'Branch staff', 'period_02', '25');
+('PG02', '20000101', '99991231', 'Branch staff', 'period_02', '25'),
+('PG03', '20000101', '99991231', 'Expatriates', 'period_01', '28');
 
 INSERT INTO PHRPYPGCTRL (PayrollGroup, PayrollControlStatus, PayrollPeriod, RetroLimitation, Notes, CreateBy, CreateDate, ChangeBy, ChangeDate) VALUES
 ('PG01', 'S', '202401', '202401', '', 'ADMIN', '20240101080000', 'ADMIN', '20240101080000'),
@@ -189,5 +190,158 @@ INSERT INTO PHRPYTR0304 (ID, EmployeeID, PeriodMonth, PeriodYear, RunStatus, Not
 (1, '10000001', '01', '2024', 'S', '', '20240126090000', '20240126090002', '2'),
 (1, '10000002', '01', '2024', 'S', '', '20240126090002', '20240126090004', '2');
 
--- Menu of the deletion list, guarded by no authorization object.
-INSERT INTO SMENU (MenuId, AuthorizationObject) VALUES ('PYDELETE', '');
+-- Menus of the deletion list: one guarded by no authorization object, one by an authorization object.
+INSERT INTO SMENU (MenuId, AuthorizationObject) VALUES ('PYDELETE', ''), ('PYDELETEAO', 'PY_DELETE');
+
+-- PY.PayrollExecution (RunningPayroll, SendEmail): pay group MONTHLY (calendar months, period_01), at period 202401 in
+-- status S, retro limit 202401. Employees 20000001 (K/1, grade G1/3, overtime on 10 January), 20000002 (TK/0,
+-- grade G1/2) and 20000003 (TK/0, grade G1/1, hired on 15 January: basic pay and position allowance prorated by
+-- calendar days, 17/31). Wage types: 1001 basic pay (PHRPA0004), 1201 transport (I1: 35,000 a day for the days
+-- in PHRPA0004.Number), 1202 position allowance (I2: by grade), 1301/1302 overtime (I3: 0.8671% / 1.1561% of the
+-- base 8001 an hour, i.e. 1.5 and 2 times 1/173 of it), 8001 the base (cumulation of 1001 and 1202), 1401/1402
+-- BPJS Kesehatan (4% / 1% of 8001, capped at 12,000,000); 9010..9072 the tax and net wage types of HitungPajak.
+-- Amounts of PHRPA0004 are stored encoded (ENCRYPTPAYROLL 1). Run it with the employee range 20000001..20000003.
+INSERT INTO PHRPYCU0300 (WageTypeDefinition, StartDate, EndDate, IsActive, WTDefinitionDesc, Description, Sequence, WageGroup, Type, Regular, Taxable, PreTax, Valuation, Overwrite, IsPesangon, Base, Percentage, Prorate1, ProrateType, ProrateMethod, TmpKey, WageTypeCode) VALUES
+('1001', '20000101', '99991231', 'Y', 'Basic pay', 'Basic pay', '010', 'I', 'G', 'Y', 'Y', 'N', 'M', 'N', 'N', '', 0, 'Y', 'CD', 'A', '1001', '1001'),
+('1201', '20000101', '99991231', 'Y', 'Transport allowance', 'Transport allowance', '020', 'I', 'G', 'Y', 'Y', 'N', 'I1', 'N', 'N', '', 0, 'N', '', '', '1201', '1201'),
+('1202', '20000101', '99991231', 'Y', 'Position allowance', 'Position allowance', '030', 'I', 'G', 'Y', 'Y', 'N', 'I2', 'N', 'N', '', 0, 'Y', 'CD', 'A', '1202', '1202'),
+('1301', '20000101', '99991231', 'Y', 'Overtime, first hour', 'Overtime, first hour', '040', 'I', 'C', 'Y', 'N', 'N', 'I3', 'N', 'N', '8001', 0.8671, 'N', '', '', '1301', '1301'),
+('1302', '20000101', '99991231', 'Y', 'Overtime, further hours', 'Overtime, further hours', '041', 'I', 'C', 'Y', 'N', 'N', 'I3', 'N', 'N', '8001', 1.1561, 'N', '', '', '1302', '1302'),
+('1401', '20000101', '99991231', 'Y', 'BPJS Kesehatan allowance', 'BPJS Kesehatan allowance', '050', 'I', 'G', 'Y', 'Y', 'N', 'B', 'N', 'N', '', 0, 'N', '', '', '1401', '1401'),
+('1402', '20000101', '99991231', 'Y', 'BPJS Kesehatan contribution', 'BPJS Kesehatan contribution', '060', 'D', 'N', 'Y', 'N', 'N', 'B', 'N', 'N', '', 0, 'N', '', '', '1402', '1402'),
+('8001', '20000101', '99991231', 'Y', 'Base of BPJS and overtime', 'Base of BPJS and overtime', '080', 'B', 'S', 'N', 'N', 'N', 'C', 'N', 'N', '', 100, 'N', '', '', '8001', '8001'),
+('9010', '20000101', '99991231', 'Y', 'Regular gross (RG)', 'Regular gross (RG)', '910', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9010', '9010'),
+('9011', '20000101', '99991231', 'Y', 'Regular net (RN)', 'Regular net (RN)', '911', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9011', '9011'),
+('9012', '20000101', '99991231', 'Y', 'Irregular gross (IG)', 'Irregular gross (IG)', '912', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9012', '9012'),
+('9013', '20000101', '99991231', 'Y', 'Irregular net (IN)', 'Irregular net (IN)', '913', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9013', '9013'),
+('9014', '20000101', '99991231', 'Y', 'Non-taxable income (NTI)', 'Non-taxable income (NTI)', '914', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9014', '9014'),
+('9015', '20000101', '99991231', 'Y', 'Total income (TI)', 'Total income (TI)', '915', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9015', '9015'),
+('9016', '20000101', '99991231', 'Y', 'Regular gross income (RGI)', 'Regular gross income (RGI)', '916', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9016', '9016'),
+('9017', '20000101', '99991231', 'Y', 'Irregular gross income (IGI)', 'Irregular gross income (IGI)', '917', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9017', '9017'),
+('9018', '20000101', '99991231', 'Y', 'Total gross income (TGI)', 'Total gross income (TGI)', '918', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9018', '9018'),
+('9020', '20000101', '99991231', 'Y', 'Regular income before the tax year (APRI)', 'Regular income before the tax year (APRI)', '920', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9020', '9020'),
+('9021', '20000101', '99991231', 'Y', 'Irregular income before the tax year (APII)', 'Irregular income before the tax year (APII)', '921', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9021', '9021'),
+('9022', '20000101', '99991231', 'Y', 'Previous regular income (PRI)', 'Previous regular income (PRI)', '922', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9022', '9022'),
+('9023', '20000101', '99991231', 'Y', 'Previous irregular income (PII)', 'Previous irregular income (PII)', '923', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9023', '9023'),
+('9030', '20000101', '99991231', 'Y', 'Functional cost, regular (FCR)', 'Functional cost, regular (FCR)', '930', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9030', '9030'),
+('9031', '20000101', '99991231', 'Y', 'Functional cost, irregular (FCI)', 'Functional cost, irregular (FCI)', '931', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9031', '9031'),
+('9032', '20000101', '99991231', 'Y', 'Regular taxable income (RTI)', 'Regular taxable income (RTI)', '932', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9032', '9032'),
+('9033', '20000101', '99991231', 'Y', 'Irregular taxable income (ITI)', 'Irregular taxable income (ITI)', '933', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9033', '9033'),
+('9040', '20000101', '99991231', 'Y', 'Annual regular income (ARI)', 'Annual regular income (ARI)', '940', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9040', '9040'),
+('9041', '20000101', '99991231', 'Y', 'Annual gross income (AGI)', 'Annual gross income (AGI)', '941', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9041', '9041'),
+('9042', '20000101', '99991231', 'Y', 'PTKP', 'PTKP', '942', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9042', '9042'),
+('9043', '20000101', '99991231', 'Y', 'Annual taxable income, total (ATIT)', 'Annual taxable income, total (ATIT)', '943', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9043', '9043'),
+('9044', '20000101', '99991231', 'Y', 'Annual taxable income, regular (ATIR)', 'Annual taxable income, regular (ATIR)', '944', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9044', '9044'),
+('9050', '20000101', '99991231', 'Y', 'Annual PPh21, total (ATT)', 'Annual PPh21, total (ATT)', '950', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9050', '9050'),
+('9051', '20000101', '99991231', 'Y', 'Annual PPh21, regular (ART)', 'Annual PPh21, regular (ART)', '951', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9051', '9051'),
+('9052', '20000101', '99991231', 'Y', 'Regular PPh21 before the tax year (APRT)', 'Regular PPh21 before the tax year (APRT)', '952', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9052', '9052'),
+('9053', '20000101', '99991231', 'Y', 'Irregular PPh21 before the tax year (APIT)', 'Irregular PPh21 before the tax year (APIT)', '953', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9053', '9053'),
+('9054', '20000101', '99991231', 'Y', 'Previous regular PPh21 (PRT)', 'Previous regular PPh21 (PRT)', '954', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9054', '9054'),
+('9055', '20000101', '99991231', 'Y', 'Previous irregular PPh21 (PIT)', 'Previous irregular PPh21 (PIT)', '955', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9055', '9055'),
+('9060', '20000101', '99991231', 'Y', 'PPh21 irregular this month (MIT)', 'PPh21 irregular this month (MIT)', '960', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9060', '9060'),
+('9061', '20000101', '99991231', 'Y', 'PPh21 regular this month (MRT)', 'PPh21 regular this month (MRT)', '961', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9061', '9061'),
+('9062', '20000101', '99991231', 'Y', 'PPh21 this month (MT)', 'PPh21 this month (MT)', '962', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9062', '9062'),
+('9070', '20000101', '99991231', 'Y', 'Net income (NI)', 'Net income (NI)', '970', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9070', '9070'),
+('9071', '20000101', '99991231', 'Y', 'Other deductions (TD)', 'Other deductions (TD)', '971', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9071', '9071'),
+('9072', '20000101', '99991231', 'Y', 'Take-home pay (THP)', 'Take-home pay (THP)', '972', 'S', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9072', '9072');
+INSERT INTO PHRPYCU0305 (WageType, WageTypeCum, Percentage) VALUES ('1001', '8001', 100), ('1202', '8001', 100);
+INSERT INTO PHRPYCU0303 (WageType, StartDate, EndDate, Amount, IsActive, ValuationType, EffectiveDate, EndEffectiveDate, Type) VALUES
+('1201', '20000101', '99991231', 35000.00, 'Y', 'WT', '20000101', '99991231', '0004');
+INSERT INTO PHRPYCU0304 (WageType, StartDate, EndDate, Amount, TarifGroup, TarifLevel, IsActive, ValuationType, EValGroup, EffectiveDate, EndEffectiveDate) VALUES
+('1202', '20000101', '99991231', 1000000.00, 'G1', '1', 'Y', 'WT', 'W', '20000101', '99991231'),
+('1202', '20000101', '99991231', 1500000.00, 'G1', '2', 'Y', 'WT', 'W', '20000101', '99991231'),
+('1202', '20000101', '99991231', 2500000.00, 'G1', '3', 'Y', 'WT', 'W', '20000101', '99991231');
+INSERT INTO PHRPYOTBRACKET (WageType, WorkScheduleType, DayType, OvertimeMinimum, OvertimeMaximum, IntervalLow, IntervalHigh) VALUES
+('1301', 'NORM', 'WD', '1', '1', '', ''), ('1302', 'NORM', 'WD', '2', '99', '', '');
+INSERT INTO PHRPYBENTYPE (AEBEN, Description) VALUES ('KES', 'BPJS Kesehatan');
+INSERT INTO PHRPYBENCAL (AEBEN, StartDate, EndDate, NoPayroll, CancelPayroll, NWTPeranusahaan, NWTPsrhaan, NWTKaryawan,
+  EmployerPercentage, EmployeePercentage, MaxType, `MaxValue`, MinType, MinValue, Rounding) VALUES
+('KES', '20000101', '99991231', '', '', '8001', '1401', '1402', 4, 1, 'F', 12000000, '', 0, 'D');
+INSERT INTO PHRPYCU0302 (TaxStatus, PTKP) VALUES ('TK/0', 54000000), ('TK/1', 58500000), ('TK/2', 63000000), ('TK/3', 67500000),
+('K/0', 58500000), ('K/1', 63000000), ('K/2', 67500000), ('K/3', 72000000);
+INSERT INTO PCMEPEMPTYP (TmpKey, EmployeeType, SCHKZ, Description) VALUES ('PERM', '1', '5', 'Permanent employee');
+INSERT INTO PCMEPMOVR (TmpKey, MASSG, Description) VALUES ('01', '01', 'Hiring'), ('02', '02', 'Termination');
+INSERT INTO PCMEPEMPOFF (OfficeID, StartDate, EndDate, TaxOffice, MinimumWageRegional) VALUES ('HQ', '20000101', '99991231', 'KPP01', 'JKT');
+INSERT INTO PHRPYCURR (CurrencyCode, CurrencyDescription) VALUES ('IDR', 'Rupiah');
+INSERT INTO PHRPYCURRCONTYP (ConvRateType, Description) VALUES ('M', 'Average rate');
+INSERT INTO PHRPYCU0307 (PayrollParam, Value, StartDate, EndDate) VALUES
+('reggrs', '9010', '20000101', '99991231'),
+('regnet', '9011', '20000101', '99991231'),
+('ireggrs', '9012', '20000101', '99991231'),
+('iregnet', '9013', '20000101', '99991231'),
+('nontaxableincome', '9014', '20000101', '99991231'),
+('totincome', '9015', '20000101', '99991231'),
+('reggrsincome', '9016', '20000101', '99991231'),
+('ireggrsincome', '9017', '20000101', '99991231'),
+('totgrsincome', '9018', '20000101', '99991231'),
+('prevawalthnregularincome', '9020', '20000101', '99991231'),
+('prevawalthnirregularincome', '9021', '20000101', '99991231'),
+('previousregularincome', '9022', '20000101', '99991231'),
+('previousirregularincome', '9023', '20000101', '99991231'),
+('biayajabatanreg', '9030', '20000101', '99991231'),
+('biayajabatanirreg', '9031', '20000101', '99991231'),
+('regtaxableincome', '9032', '20000101', '99991231'),
+('irregtaxableincome', '9033', '20000101', '99991231'),
+('annregincome', '9040', '20000101', '99991231'),
+('anntotincome', '9041', '20000101', '99991231'),
+('ptkp', '9042', '20000101', '99991231'),
+('anntaxablencometot', '9043', '20000101', '99991231'),
+('anntaxableincomereg', '9044', '20000101', '99991231'),
+('anntottax', '9050', '20000101', '99991231'),
+('annregtax', '9051', '20000101', '99991231'),
+('prevawalthnregulartax', '9052', '20000101', '99991231'),
+('prevawalthnirregulartax', '9053', '20000101', '99991231'),
+('previousregulartax', '9054', '20000101', '99991231'),
+('previousirregulartax', '9055', '20000101', '99991231'),
+('monthiregtax', '9060', '20000101', '99991231'),
+('monthregtax', '9061', '20000101', '99991231'),
+('monthtax', '9062', '20000101', '99991231'),
+('netincome', '9070', '20000101', '99991231'),
+('othdeducttot', '9071', '20000101', '99991231'),
+('takehomepay', '9072', '20000101', '99991231'),
+('encryptpayroll', '1', '20000101', '99991231'), ('convtypecurrhrpay', 'M', '20000101', '99991231'),
+('defcurrpayroll', 'IDR', '20000101', '99991231'), ('hr_py_tax_rounding_decimal', '0', '20000101', '99991231'),
+('hr_py_tax_rounding_direction', 'D', '20000101', '99991231'), ('taxroundingdecimal', '3', '20000101', '99991231'),
+('taxroundingdirection', 'D', '20000101', '99991231'), ('wdayflag', 'WORK', '20000101', '99991231'),
+('empstatterminatecode', '9', '20000101', '99991231'), ('baseproratefixcd', '30', '20000101', '99991231'),
+('baseproratefixwd', '22', '20000101', '99991231'), ('emailcodepa0012', '0010', '20000101', '99991231'),
+('emailparam', '1', '20000101', '99991231'), ('emailsubject', 'Payroll processed', '20000101', '99991231'),
+('emailbody', 'The payroll of @PayrollGroup for period @Period has been processed by @User.', '20000101', '99991231');
+INSERT INTO SUSERGENERALDATA (UserName, Email, EmployeeID) VALUES ('ADMIN', 'payroll.admin@example.com', '');
+
+INSERT INTO PHRPYPGRUP (PayrollGroup, StartDate, EndDate, PayrollGroupDescription, PayrollPeriod, PayrollDate) VALUES
+('MONTHLY', '20000101', '99991231', 'Monthly staff', 'period_01', '25');
+INSERT INTO PHRPYPGCTRL (PayrollGroup, PayrollControlStatus, PayrollPeriod, RetroLimitation, Notes, CreateBy, CreateDate, ChangeBy, ChangeDate) VALUES
+('MONTHLY', 'S', '202401', '202401', '', 'ADMIN', '20240101080000', 'ADMIN', '20240101080000');
+INSERT INTO PHRPA0001 (EmployeeID, StartDate, EndDate, FullName) VALUES
+('20000001', '20200101', '99991231', 'Andi Pratama'), ('20000002', '20200101', '99991231', 'Dewi Lestari'),
+('20000003', '20240115', '99991231', 'Rudi Hartono');
+INSERT INTO PHRPA0002 (EmployeeID, StartDate, EndDate, CompanyID, EmployeeArea, EmployeeOffice, EmployeeType, EmployeeSubType,
+  EmployeeStatus, PayrollGroup, TaxOffice, EmploymentTypeKey, ReasonForMovement) VALUES
+('20000001', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000002', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000003', '20240115', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', '01');
+INSERT INTO PHRPA0003 (EmployeeID, StartDate, EndDate, PayrollType, PayrollArea, PayrollClass, PayrollGrade, TaxStatus, GradeType, Grade) VALUES
+('20000001', '20200101', '99991231', '01', 'JKT', 'A', '03', 'K/1', 'G1', '3'),
+('20000002', '20200101', '99991231', '01', 'JKT', 'A', '02', 'TK/0', 'G1', '2'),
+('20000003', '20240115', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1');
+INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus, CorrectStatus, RetroDate, PaymentUpTo) VALUES
+('20000001', '1', '', '', '202312'), ('20000002', '1', '', '', '202312'), ('20000003', '1', '', '', '');
+INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency) VALUES
+('20000001', '20200101', '99991231', '1001', TO_BASE64('10000000'), 1, 'IDR'),
+('20000001', '20200101', '99991231', '1201', TO_BASE64('0'), 20, 'IDR'),
+('20000001', '20200101', '99991231', '1202', TO_BASE64('0'), 1, 'IDR'),
+('20000002', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR'),
+('20000002', '20200101', '99991231', '1201', TO_BASE64('0'), 20, 'IDR'),
+('20000002', '20200101', '99991231', '1202', TO_BASE64('0'), 1, 'IDR'),
+('20000003', '20240115', '99991231', '1001', TO_BASE64('8000000'), 1, 'IDR'),
+('20000003', '20240115', '99991231', '1201', TO_BASE64('0'), 12, 'IDR'),
+('20000003', '20240115', '99991231', '1202', TO_BASE64('0'), 1, 'IDR');
+INSERT INTO PHRPA0016 (EmployeeID, StartDate, EndDate, OvertimeType, StartTime, EndTime, DayType, Duration) VALUES
+('20000001', '20240110', '20240110', 'A', '1700', '2000', 'WD', '3');
+INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType) VALUES
+('20000001', '20200101', '99991231', 'NORM'), ('20000002', '20200101', '99991231', 'NORM'), ('20000003', '20240115', '99991231', 'NORM');
+INSERT INTO PHRPA0022 (EmployeeID, StartDate, EndDate, BenefitType, InactiveEmployee, BasicPayBenefit, AEBEN) VALUES
+('20000001', '20200101', '99991231', 'BPJSKES', '', 'X', 'KES'), ('20000002', '20200101', '99991231', 'BPJSKES', '', 'X', 'KES'),
+('20000003', '20240115', '99991231', 'BPJSKES', '', 'X', 'KES');
+-- end of PY.PayrollExecution sample data

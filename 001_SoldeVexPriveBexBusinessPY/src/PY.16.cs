@@ -1,0 +1,539 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using SoldeVex.PriveBex.Core.Application.Message;
+using SoldeVex.PriveBex.Core.Util;
+using SoldeVex.PriveBex.Data.Core;
+
+namespace SoldeVex.PriveBex.Business.PY
+{
+    public partial class PY
+    {
+        /// <summary>
+        /// Backing fields of _landscape, _userId, _sessionAuthenticated, _forceRetro,
+        /// _forceRetroMonth and _forceRetroYear (PY.2.cs).
+        /// </summary>
+        private string aqh;
+        private string aqi;
+        private bool aqj;
+        private bool aqk;
+        private string aql;
+        private string aqm;
+
+        /// <summary>
+        /// Column names of the wage type configuration rows (PHRPYCU0300, wageTypesConf) that the
+        /// header wage types are built from.
+        /// </summary>
+        private const string WT_ID = "WageTypeDefinition";
+        private const string WT_DESC = "WTDefinitionDesc";
+        private const string WT_NUM = "ConstantNumber";
+        private const string WT_TYPE = "Type";
+        private const string WT_REGULAR = "Regular";
+        private const string WT_TAXABLE = "Taxable";
+        private const string WT_CUMULATIVETAX = "CumulativeTax";
+        private const string WT_PERC = "Percentage";
+        private const string WT_BASE = "Base";
+        private const string WT_WAGEGROUP = "WageGroup";
+        private const string WT_ISPESANGON = "IsPesangon";
+        private const string WT_PRETAX = "PreTax";
+
+        /// <summary>
+        /// Runs the payroll of one employee for payUser.PeriodRun. The steps follow what each needs:
+        /// the payroll parameters, the period and the employee's assignment, the history of the tax
+        /// year, the recurring pay, overtime, the constant and pay-scale valuations, the proration of a
+        /// hire or leave within the period, the cumulations and the indirect valuation on them, the
+        /// benefits, and the tax up to take-home pay. The wage types end up in payUser.WTData and each
+        /// step and wage type line in log; a real run saves them with SavePayrollData, a simulation
+        /// stores none. It throws when the employee cannot be calculated, so that the caller counts a
+        /// failure.
+        /// </summary>
+        public void RunningPayroll(PY_Contract.PayrollDataUser payUser, UserData user, bool simulate, ref PY_Contract.PayrollLog log)
+        {
+            // The caller adds its error entry to log.children when this throws, so the tree is set first.
+            log.text = payUser.EmpID + " - " + payUser.EmpName;
+            log.emp_id = payUser.EmpID;
+            log.iconCls = "icon-user";
+            log.children = new List<PY_Contract.PayrollLog>();
+            PY_Contract.PayrollLog stepLog = log;
+            Func<string, PY_Contract.PayrollLog> step = text =>
+            {
+                payUser.Process = text;
+                PY_Contract.PayrollLog node = CreateLog(text, "icon-folder");
+                node.leaf = false;
+                stepLog.children.Add(node);
+                return node;
+            };
+            Action<PY_Contract.PayrollLog, IEnumerable<PY_Contract.WageType>> logWageTypes = (node, wageTypes) =>
+            {
+                foreach (PY_Contract.WageType wt in wageTypes)
+                    node.children.Add(CreateLog(LogFromWageType(wt), "icon-report_link"));
+            };
+
+            string period = payUser.PeriodRun;
+            payUser.Process = "Set Param";
+            SetParamsValue(period, period);
+
+            // The pay period of the calendar and the employee's assignment and basic pay in it.
+            PY_Contract.PayrollLog periodLog = step("Period");
+            var calendar = PHRPYTRPAYPERIOD.Where(x => x["Year"].ToString() + x["Month"].ToString() == period).ToList();
+            if (calendar.Count == 0)
+                throw new Exception("No payroll calendar for period " + period);
+            string stStartPeriod = calendar.Min(x => x["StartDate"].ToString());
+            string stEndPeriod = calendar.Max(x => x["EndDate"].ToString());
+            string tglPayroll = stStartPeriod.Substring(0, 6) + pyDate;
+
+            EmployeePeriodFilter periodFilter = new EmployeePeriodFilter { payroll = this, emp_id = payUser.EmpID, startPeriod = stStartPeriod, endPeriod = stEndPeriod };
+            List<Dictionary<string, object>> empAssignment = PHRPA0002.Where(periodFilter.IsEmployeeInPeriod).OrderBy(x => x["StartDate"].ToString()).ToList();
+            List<Dictionary<string, object>> payBasic = PHRPA0003.Where(periodFilter.IsEmployeeInPeriod).OrderBy(x => x["StartDate"].ToString()).ToList();
+            if (empAssignment.Count == 0)
+                throw new Exception("No assignment in period " + period);
+
+            // Hired or leaving within the period: the assignments start after the period start or end
+            // before its end.
+            string startActiveAssignment = empAssignment.First()["StartDate"].ToString();
+            string endActiveAssignment = empAssignment.Max(x => x["EndDate"].ToString());
+            bool thereHiring = string.Compare(startActiveAssignment, stStartPeriod) > 0;
+            bool thereTermination = string.Compare(endActiveAssignment, stEndPeriod) < 0;
+            if (!thereHiring) startActiveAssignment = stStartPeriod;
+            if (!thereTermination) endActiveAssignment = stEndPeriod;
+            string hiringDate = PHRPA0002.Where(x => x["EmployeeID"].ToString() == payUser.EmpID).Min(x => x["StartDate"].ToString());
+            periodLog.children.Add(CreateLog(string.Format("Period {0} - {1}, active {2} - {3}", stStartPeriod, stEndPeriod, startActiveAssignment, endActiveAssignment), "icon-report_link"));
+
+            // The work days of the period in the employee's work schedule, for the working-day counts.
+            string workScheduleType = PHRPA0025.Where(x => x["EmployeeID"].ToString() == payUser.EmpID).Select(x => x["WorkScheduleType"].ToString()).FirstOrDefault();
+            WorkDayFilter workDayFilter = new WorkDayFilter { payroll = this, stDate = stStartPeriod, eDate = stEndPeriod };
+            List<PY_Contract.PersonalWorkShedule> personalWorkShedule = wsCalConf.Where(x => x["WorkScheduleType"].ToString() == workScheduleType)
+                .Select(x => new PY_Contract.PersonalWorkShedule
+                {
+                    WorkSheduleType = workScheduleType,
+                    DateSpecified = x["DateSpecified"].ToString(),
+                    Date = x["DateSpecified"].ToString(),
+                    Adjustment = "",
+                    DayType = dayTypeConf.Where(d => d["DayType"].ToString() == x["DayType"].ToString()).Select(d => new PY_Contract.PHRTMDAYTYP { DayType = d["DayType"].ToString(), Flag = d["Flag"].ToString() }).FirstOrDefault() ?? new PY_Contract.PHRTMDAYTYP()
+                })
+                .Where(workDayFilter.IsWorkDayInRange).ToList();
+
+            // The employee's earlier results of the tax year.
+            payUser.Process = "History";
+            string periodRetro = _forceRetro ? _forceRetroYear + _forceRetroMonth : _payControl["RetroLimitation"].ToString();
+            GetHistPayrollEmployee(payUser, periodRetro, period);
+
+            // Recurring pay, in the payroll currency. Type names the infotype a wage type comes from
+            // (4: recurring payments), which the constant valuation matches with PHRPYCU0303.Type.
+            PY_Contract.PayrollLog regularLog = step("Regular Pay");
+            List<PY_Contract.WageType> wtData = GetRegularPayMD(payUser.EmpID, _landscape, stStartPeriod, stEndPeriod, payUser.PeriodType);
+            foreach (PY_Contract.WageType wt in wtData)
+                wt.Type = "4";
+            GenerateForeignWT(ref wtData, true, convTypeCurrHRPayroll, tglPayroll, defaultCurrPayroll, defaultCurrPayroll);
+            logWageTypes(regularLog, wtData);
+
+            // Overtime hours by bracket; their rate comes with the valuation.
+            PY_Contract.PayrollLog overtimeLog = step("Overtime");
+            List<PY_Contract.PersonalOvertime> personalOvertime = PHRPA0016.Where(periodFilter.IsEmployeeInPeriod).Select(x => new PY_Contract.PersonalOvertime
+            {
+                wstype = workScheduleType,
+                daytype = x["DayType"].ToString(),
+                overtime_data = new PY_Contract.PHRPA0016
+                {
+                    StartDate = x["StartDate"].ToString(),
+                    EndDate = x["EndDate"].ToString(),
+                    EmployeeID = x["EmployeeID"].ToString(),
+                    OvertimeType = x["OvertimeType"].ToString(),
+                    StartTime = x["StartTime"].ToString(),
+                    EndTime = x["EndTime"].ToString(),
+                    DayType = x["DayType"].ToString(),
+                    Duration = x["Duration"].ToString(),
+                    DayBeforeFlag = x["DayBeforeFlag"].ToString()
+                }
+            }).ToList();
+            List<PY_Contract.WageType> overtimeWT = GetOvertimeDataWT(stStartPeriod, stEndPeriod, overtimeBracketConf, wageTypesConf, personalOvertime, false).ToList();
+            logWageTypes(overtimeLog, overtimeWT);
+            wtData.AddRange(overtimeWT);
+
+            // Constant (I1) and pay-scale (I2) valuation.
+            PY_Contract.PayrollLog valuationLog = step("Valuation");
+            BacaTarifWageTypeI1(stStartPeriod, stEndPeriod, ref wtData, ref valuationLog);
+            BacaTarifWageTypeI2(stStartPeriod, stEndPeriod, payBasic, ref wtData, ref valuationLog);
+
+            // A hire or leave within the period pays the wage types flagged Prorate1 for the days of
+            // the active assignment only.
+            if (thereHiring || thereTermination)
+            {
+                PY_Contract.PayrollLog prorateLog = step("Prorate");
+                foreach (PY_Contract.WageType wt in wtData.Where(x => x.Configuration.Prorate1 == "Y"))
+                {
+                    string stDate = string.Compare(wt.StartDate, startActiveAssignment) > 0 ? wt.StartDate : startActiveAssignment;
+                    string eDate = string.Compare(wt.EndDate, endActiveAssignment) < 0 ? wt.EndDate : endActiveAssignment;
+                    int workingDay = GetWorkingDay(personalWorkShedule, stDate, eDate, wt.Configuration.ProrateType);
+                    int baseProrate = GetBaseProrate(personalWorkShedule, wt.Configuration.ProrateType, wt.Configuration.ProrateMethod, stStartPeriod, stEndPeriod);
+                    wt.Rate = wt.Rate * workingDay / baseProrate;
+                    wt.Amount = SolreraRound(wt.Number * wt.Rate, HR_PY_TAX_ROUNDING_DECIMAL, "D");
+                    prorateLog.children.Add(CreateLog(LogFromWageType(wt) + " ==> " + workingDay + " / " + baseProrate, "icon-report_link"));
+                }
+            }
+
+            // Cumulations, the indirect valuation (I3) on them, and the cumulations as wage types.
+            PY_Contract.PayrollLog cumulationLog = step("Cumulation");
+            List<PY_Contract.WageType> cumulationWT = GetCumulationWT(wtData, stStartPeriod, stEndPeriod);
+            logWageTypes(cumulationLog, cumulationWT);
+            BacaTarifWageTypeI3(cumulationWT, ref wtData, ref cumulationLog);
+            wtData.AddRange(cumulationWT);
+
+            // Benefits (BPJS) and pension fund on their base wage types. A benefit wage type takes the
+            // configuration of its own code, which the tax reads.
+            PY_Contract.PayrollLog benefitLog = step("Benefit");
+            List<PY_Contract.WageType> benefitWT = new List<PY_Contract.WageType>();
+            GetBenefitDataWT(payUser, stStartPeriod, stEndPeriod, thereHiring, thereTermination, startActiveAssignment, endActiveAssignment, empAssignment,
+                personalWorkShedule, personalWorkShedule, personalWorkShedule, personalWorkShedule, personalWorkShedule, ref wtData, ref benefitLog, ref benefitWT);
+            GetBenefitDanaPera(payUser.EmpID, stStartPeriod, stEndPeriod, payUser.PeriodType, hiringDate, thereHiring, thereTermination, startActiveAssignment, endActiveAssignment, empAssignment,
+                personalWorkShedule, personalWorkShedule, personalWorkShedule, personalWorkShedule, personalWorkShedule, ref wtData, ref benefitLog, ref benefitWT);
+            foreach (PY_Contract.WageType wt in benefitWT)
+            {
+                WageTypeCodeFilter codeFilter = new WageTypeCodeFilter { item = wt.Code };
+                wt.Configuration = wageTypesConf.Where(codeFilter.MatchesConfiguration).Select(ToWageTypeRow).FirstOrDefault() ?? wt.Configuration;
+            }
+            logWageTypes(benefitLog, benefitWT);
+            wtData.AddRange(benefitWT);
+
+            // PPh21 up to take-home pay.
+            PY_Contract.PayrollLog taxLog = step("Hitung Pajak");
+            payUser.WTData = HitungPajak(payUser, period, period, false, empAssignment, payBasic, wtData, new List<PY_Contract.WageType>(), ref taxLog, true);
+            payUser.Process = "Result";
+
+            // The results of the period: the header, a line per wage type and its cumulation over the
+            // tax year (the latest cumulation up to the previous pay month plus this period).
+            string periodMonth = period.Substring(4, 2);
+            string periodYear = period.Substring(0, 4);
+            string now = DateConverter.Instance.DatetimeToDateStrDB14(DateTime.Now);
+            Dictionary<string, object> assignment = empAssignment.Last();
+            Dictionary<string, object> basic = payBasic.LastOrDefault() ?? new Dictionary<string, object> { { "PayrollType", "" }, { "PayrollClass", "" }, { "PayrollGrade", "" }, { "PayrollArea", "" } };
+            payUser.payHeaderData.Add(new PY_Contract.PHRPYTR0300
+            {
+                EmployeeID = payUser.EmpID, PayPeriodMonth = periodMonth, PayPeriodYear = periodYear, RunPeriodMonth = periodMonth, RunPeriodYear = periodYear,
+                SplitIndicator = "", StartDate = stStartPeriod, EndDate = stEndPeriod, DataStatus = "",
+                CompanyID = assignment["CompanyID"].ToString(), CostCenter = "", EmployeeArea = assignment["EmployeeArea"].ToString(),
+                EmployeeOffice = assignment["EmployeeOffice"].ToString(), EmployeeStatus = assignment["EmployeeStatus"].ToString(),
+                EmployeeType = assignment["EmployeeType"].ToString(), EmployeeSubType = assignment["EmployeeSubType"].ToString(),
+                PayrollGroup = assignment["PayrollGroup"].ToString(), Organization = "", Position = "", Job = "",
+                PayrollType = basic["PayrollType"].ToString(), PayrollClass = basic["PayrollClass"].ToString(),
+                PayrollGrade = basic["PayrollGrade"].ToString(), PayrollArea = basic["PayrollArea"].ToString(),
+                PayrollCurrency = defaultCurrPayroll, PayrollCurrencyRate = 1,
+                CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
+            });
+            es payrollScope = new es { prevPayMonth = (int.Parse(periodMonth) - 1).ToString("00") };
+            er periodScope = new er { periodPay = period, periodRun = period };
+            foreach (PY_Contract.WageType wt in payUser.WTData)
+            {
+                payUser.monthlyPayroll.Add(new PY_Contract.PHRPYTR0301
+                {
+                    EmployeeID = payUser.EmpID, PayPeriodMonth = periodMonth, PayPeriodYear = periodYear, RunPeriodMonth = periodMonth, RunPeriodYear = periodYear,
+                    SplitIndicator = "", WageType = wt.Code, Number = wt.Number, Rate = wt.Rate.ToString(CultureInfo.InvariantCulture),
+                    Amount = wt.Amount.ToString(CultureInfo.InvariantCulture), Currency = wt.Curr ?? defaultCurrPayroll, Flag = wt.Flag ?? "",
+                    CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
+                });
+
+                PreviousCumulationFilter previousFilter = new PreviousCumulationFilter { payrollScope = payrollScope, periodScope = periodScope, item = wt };
+                PY_Contract.PHRPYTR0301CUM previous = payUser.cumPayroll.Where(previousFilter.IsUpToPreviousMonth).OrderByDescending(PayPeriodMonthKey).ThenByDescending(RunPeriodMonthKey).FirstOrDefault();
+                decimal previousAmount = previous == null ? 0 : decimal.Parse(CumulativeAmount(previous), CultureInfo.InvariantCulture);
+                payUser.cumPayroll.Add(new PY_Contract.PHRPYTR0301CUM
+                {
+                    EmployeeID = payUser.EmpID, PayPeriodMonth = periodMonth, PayPeriodYear = periodYear, RunPeriodMonth = periodMonth, RunPeriodYear = periodYear,
+                    SplitIndicator = "", WageType = wt.Code, Number = (previous == null ? 0 : previous.Number) + wt.Number,
+                    Rate = wt.Rate.ToString(CultureInfo.InvariantCulture), Amount = (previousAmount + wt.Amount).ToString(CultureInfo.InvariantCulture),
+                    Currency = wt.Curr ?? defaultCurrPayroll, Flag = wt.Flag ?? "",
+                    CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
+                });
+            }
+
+            if (!simulate)
+            {
+                payUser.Process = "Save";
+                SolreraMessage saved = SavePayrollData(payUser, new List<PY_Contract.PHRPYTR0301RET>(), user);
+                // SavePayrollData leaves the text empty when all four tables are saved.
+                if (saved.text != null)
+                    throw new Exception(saved.text);
+            }
+        }
+
+        /// <summary>
+        /// True when the period startPeriod–endPeriod and the validity rangeStart–rangeEnd overlap,
+        /// both ends inclusive. The dates are fixed-width text compared ordinally; a periodType of
+        /// "Y" or "M" compares only their year or year-and-month part.
+        /// </summary>
+        private static bool PeriodRangeFilter(string startPeriod, string endPeriod, string rangeStart, string rangeEnd, string periodType = null)
+        {
+            int length = periodType == "Y" ? 4 : periodType == "M" ? 6 : int.MaxValue;
+            Func<string, string> part = date => date.Length > length ? date.Substring(0, length) : date;
+            return string.CompareOrdinal(part(rangeStart), part(endPeriod)) <= 0 && string.CompareOrdinal(part(rangeEnd), part(startPeriod)) >= 0;
+        }
+
+        /// <summary>
+        /// The pay and run periods (yyyyMM) the cumulation filters of PY.14.cs compare with.
+        /// </summary>
+        private sealed class er
+        {
+            public string periodPay;
+            public string periodRun;
+        }
+
+        /// <summary>
+        /// The previous pay month (MM) the cumulation filters of PY.14.cs compare with.
+        /// </summary>
+        private sealed class es
+        {
+            public string prevPayMonth;
+        }
+
+        /// <summary>
+        /// The closure fw reads its period from; the decompiled name of this class is not in the
+        /// sources.
+        /// </summary>
+        private sealed class fv
+        {
+            public string stStartPeriod;
+            public string stEndPeriod;
+        }
+
+        /// <summary>
+        /// The captured severance tax amount and the period of the severance-tax wage type.
+        /// </summary>
+        private sealed partial class fw
+        {
+            public decimal taxPesangonAmount;
+            public fv dfc;
+        }
+
+        /// <summary>
+        /// The PY whose wage type codes the tax filters of PY.15.cs read.
+        /// </summary>
+        private sealed partial class gy
+        {
+            public PY dic;
+        }
+    }
+
+    /// <summary>
+    /// The configuration period that the wage type configuration rows are picked for: the open end
+    /// date (yyyyMMdd) a current configuration row carries, compared by day.
+    /// </summary>
+    public static class PayrollConstants
+    {
+        public const string CONF_Period = "99991231";
+        public const string CONF_PeriodType = "D";
+    }
+
+    /// <summary>
+    /// Nature-of-employment codes (PCMEPEMPSTAT.NatureOfEmployment) of an assignment, as characters.
+    /// </summary>
+    public enum EmployeeAssignmentStatus
+    {
+        Aktif = 'A',
+        Cuti = 'C'
+    }
+
+    /// <summary>
+    /// A pair of values (decompiled anonymous type).
+    /// </summary>
+    internal sealed class j<T1, T2>
+    {
+        public T1 x { get; private set; }
+        public T2 y { get; private set; }
+
+        public j(T1 x, T2 y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+    }
+
+    /// <summary>
+    /// A customizing row paired with a status row (decompiled anonymous type).
+    /// </summary>
+    internal sealed class u<T1, T2>
+    {
+        public T1 a { get; private set; }
+        public T2 y { get; private set; }
+
+        public u(T1 a, T2 y)
+        {
+            this.a = a;
+            this.y = y;
+        }
+    }
+
+    /// <summary>
+    /// A validity period (decompiled anonymous type).
+    /// </summary>
+    internal sealed class v<T1, T2>
+    {
+        public T1 StartDate { get; private set; }
+        public T2 EndDate { get; private set; }
+
+        public v(T1 StartDate, T2 EndDate)
+        {
+            this.StartDate = StartDate;
+            this.EndDate = EndDate;
+        }
+    }
+
+    /// <summary>
+    /// A loan header row (decompiled anonymous type).
+    /// </summary>
+    internal sealed class w<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11>
+    {
+        public T1 StartDate { get; private set; }
+        public T2 EndDate { get; private set; }
+        public T3 EmployeeID { get; private set; }
+        public T4 HeaderSequence { get; private set; }
+        public T5 RepaymentType { get; private set; }
+        public T6 Notes { get; private set; }
+        public T7 LoanType { get; private set; }
+        public T8 AgreementNumber { get; private set; }
+        public T9 ApprovalDate { get; private set; }
+        public T10 Currency { get; private set; }
+        public T11 Amount { get; private set; }
+
+        public w(T1 StartDate, T2 EndDate, T3 EmployeeID, T4 HeaderSequence, T5 RepaymentType, T6 Notes, T7 LoanType, T8 AgreementNumber, T9 ApprovalDate, T10 Currency, T11 Amount)
+        {
+            this.StartDate = StartDate;
+            this.EndDate = EndDate;
+            this.EmployeeID = EmployeeID;
+            this.HeaderSequence = HeaderSequence;
+            this.RepaymentType = RepaymentType;
+            this.Notes = Notes;
+            this.LoanType = LoanType;
+            this.AgreementNumber = AgreementNumber;
+            this.ApprovalDate = ApprovalDate;
+            this.Currency = Currency;
+            this.Amount = Amount;
+        }
+    }
+
+    /// <summary>
+    /// A loan payment row (decompiled anonymous type).
+    /// </summary>
+    internal sealed class ab<T1, T2, T3, T4, T5, T6, T7, T8, T9>
+    {
+        public T1 StartDate { get; private set; }
+        public T2 EndDate { get; private set; }
+        public T3 EmployeeID { get; private set; }
+        public T4 HeaderSequence { get; private set; }
+        public T5 Sequence { get; private set; }
+        public T6 PaymentType { get; private set; }
+        public T7 Currency { get; private set; }
+        public T8 Amount { get; private set; }
+        public T9 Notes { get; private set; }
+
+        public ab(T1 StartDate, T2 EndDate, T3 EmployeeID, T4 HeaderSequence, T5 Sequence, T6 PaymentType, T7 Currency, T8 Amount, T9 Notes)
+        {
+            this.StartDate = StartDate;
+            this.EndDate = EndDate;
+            this.EmployeeID = EmployeeID;
+            this.HeaderSequence = HeaderSequence;
+            this.Sequence = Sequence;
+            this.PaymentType = PaymentType;
+            this.Currency = Currency;
+            this.Amount = Amount;
+            this.Notes = Notes;
+        }
+    }
+
+    /// <summary>
+    /// A payment total per loan type (decompiled anonymous type).
+    /// </summary>
+    internal sealed class ae<T>
+    {
+        public T Amount { get; private set; }
+
+        public ae(T Amount)
+        {
+            this.Amount = Amount;
+        }
+    }
+
+    /// <summary>
+    /// A loan repayment row (decompiled anonymous type).
+    /// </summary>
+    internal sealed class ep<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10>
+    {
+        public T1 StartDate { get; private set; }
+        public T2 EndDate { get; private set; }
+        public T3 EmployeeID { get; private set; }
+        public T4 HeaderSequence { get; private set; }
+        public T5 Sequence { get; private set; }
+        public T6 Period { get; private set; }
+        public T7 Principal { get; private set; }
+        public T8 Interest { get; private set; }
+        public T9 Repayment { get; private set; }
+        public T10 Balance { get; private set; }
+
+        public ep(T1 StartDate, T2 EndDate, T3 EmployeeID, T4 HeaderSequence, T5 Sequence, T6 Period, T7 Principal, T8 Interest, T9 Repayment, T10 Balance)
+        {
+            this.StartDate = StartDate;
+            this.EndDate = EndDate;
+            this.EmployeeID = EmployeeID;
+            this.HeaderSequence = HeaderSequence;
+            this.Sequence = Sequence;
+            this.Period = Period;
+            this.Principal = Principal;
+            this.Interest = Interest;
+            this.Repayment = Repayment;
+            this.Balance = Balance;
+        }
+    }
+
+    /// <summary>
+    /// Repayment totals per loan type (decompiled anonymous type).
+    /// </summary>
+    internal sealed class eq<T1, T2, T3>
+    {
+        public T1 Principal { get; private set; }
+        public T2 Interest { get; private set; }
+        public T3 Balance { get; private set; }
+
+        public eq(T1 Principal, T2 Interest, T3 Balance)
+        {
+            this.Principal = Principal;
+            this.Interest = Interest;
+            this.Balance = Balance;
+        }
+    }
+
+    /// <summary>
+    /// A joined row pair with the wage type it is matched to (decompiled anonymous type); dgx() is its first member.
+    /// </summary>
+    internal sealed class gl<T1, T2>
+    {
+        private readonly T1 x;
+        public T2 z { get; private set; }
+
+        public gl(T1 x, T2 z)
+        {
+            this.x = x;
+            this.z = z;
+        }
+
+        public T1 dgx()
+        {
+            return x;
+        }
+    }
+
+    /// <summary>
+    /// An overtime rule row with its day type and work schedule type (decompiled anonymous type).
+    /// </summary>
+    internal sealed class cg<T1, T2, T3, T4, T5, T6, T7, T8, T9>
+    {
+        public T1 day_type { get; set; }
+        public T2 ws_type { get; set; }
+    }
+
+    /// <summary>
+    /// A cumulation base entry, keyed by its cumulated wage type (decompiled anonymous type).
+    /// </summary>
+    internal sealed class cv<T1, T2>
+    {
+        public T1 cum_wt { get; set; }
+    }
+}

@@ -1,0 +1,261 @@
+using System.Collections.Generic;
+
+namespace SoldeVex.PriveBex.Business.PY
+{
+    #region part 2
+
+    /// <summary>
+    /// The decompiled closure and anonymous-type carriers that PayrollExecution.12, .13 and .16 use and that no
+    /// part declared: each holds just the members those files read.
+    /// </summary>
+    public partial class PayrollExecution
+    {
+        // Closure of the per-employee run (part 1 in PayrollExecution.16.cs): the locals its lambdas read.
+        private sealed partial class ai
+        {
+            // The closure that captured the PayrollExecution instance.
+            public ag cgk;
+            // The employee's assignment row (PHRPA0002) in force in the pay period.
+            public Dictionary<string, object> empAssignmentEffPayPeriod;
+            // The employee's basic pay row (PHRPA0004) in force in the pay period.
+            public Dictionary<string, object> payBasicEffPayPeriod;
+            // The last month before the annualisation start, compared with PHRPYTR0301CUM.PayPeriodMonth.
+            public string monthBeforeAwalPeriodPay;
+            // First and last day of the pay period (yyyyMMdd).
+            public string stStartPeriod;
+            public string stEndPeriod;
+        }
+
+        // Closure holding the PayrollExecution instance that the lambdas of ai..ax reach through cfw.
+        private sealed class ag
+        {
+            // The captured PayrollExecution instance.
+            public PayrollExecution cfw;
+        }
+
+        // Anonymous-type stand-in for a salary row paired with its wage type definition row (PairWageTypeDefinition).
+        private sealed class k<T1, T2>
+        {
+            public readonly T1 x;
+            public readonly T2 y;
+            // Builds the pair from its two rows.
+            public k(T1 x, T2 y)
+            {
+                this.x = x;
+                this.y = y;
+            }
+        }
+
+        // Anonymous-type stand-in for a schedule pair with its day type row (PairDayType1): cdf() the pair, z the day type.
+        private sealed class m<T1, T2>
+        {
+            private readonly T1 first;
+            public readonly T2 z;
+            // Builds the carrier from the schedule pair and the day type row.
+            public m(T1 first, T2 z)
+            {
+                this.first = first;
+                this.z = z;
+            }
+            // The schedule pair.
+            public T1 cdf()
+            {
+                return first;
+            }
+        }
+
+        // Anonymous-type stand-in for a schedule pair with its day type row (PairDayType2): cdi() the pair, z the day type.
+        private sealed class n<T1, T2>
+        {
+            private readonly T1 first;
+            public readonly T2 z;
+            // Builds the carrier from the schedule pair and the day type row.
+            public n(T1 first, T2 z)
+            {
+                this.first = first;
+                this.z = z;
+            }
+            // The schedule pair.
+            public T1 cdi()
+            {
+                return first;
+            }
+        }
+
+        // Anonymous-type stand-in for a schedule pair with its day type row (PairDayType3): cdl() the pair, z the day type.
+        private sealed class o<T1, T2>
+        {
+            private readonly T1 first;
+            public readonly T2 z;
+            // Builds the carrier from the schedule pair and the day type row.
+            public o(T1 first, T2 z)
+            {
+                this.first = first;
+                this.z = z;
+            }
+            // The schedule pair.
+            public T1 cdl()
+            {
+                return first;
+            }
+        }
+
+        // Anonymous-type stand-in for a schedule pair with its day type row (PairDayType4).
+        private sealed class p<T1, T2>
+        {
+            public readonly T1 x;
+            public readonly T2 z;
+            // Builds the carrier from the schedule pair and the day type row.
+            public p(T1 x, T2 z)
+            {
+                this.x = x;
+                this.z = z;
+            }
+        }
+
+        // Anonymous-type stand-in for a pair (PayrollExecution.13.cs, .16.cs): x the first value, y the second.
+        private sealed class Pair<T1, T2>
+        {
+            public readonly T1 x;
+            public readonly T2 y;
+            // Builds the pair from its two values.
+            public Pair(T1 x, T2 y)
+            {
+                this.x = x;
+                this.y = y;
+            }
+        }
+
+        // Anonymous-type stand-in for a wage type or row with its configuration row (ai.cid): x and y.
+        private sealed class Duo<T1, T2>
+        {
+            public readonly T1 x;
+            public readonly T2 y;
+            // Builds the pair from its two values.
+            public Duo(T1 x, T2 y)
+            {
+                this.x = x;
+                this.y = y;
+            }
+        }
+
+        // Anonymous-type stand-in for a time-management rule row (y) with its wage type definition row (z).
+        private sealed class Trio<T1, T2>
+        {
+            public readonly T1 y;
+            public readonly T2 z;
+            // Builds the carrier from the rule row and the definition row.
+            public Trio(T1 y, T2 z)
+            {
+                this.y = y;
+                this.z = z;
+            }
+        }
+
+        // Anonymous-type stand-in for a schedule pair with its holiday row (am.cir): cdf() the pair, z the row.
+        private sealed class Triple<T1, T2>
+        {
+            private readonly T1 first;
+            public readonly T2 z;
+            // Builds the carrier from the schedule pair and the row.
+            public Triple(T1 first, T2 z)
+            {
+                this.first = first;
+                this.z = z;
+            }
+            // The schedule pair.
+            public T1 cdf()
+            {
+                return first;
+            }
+        }
+
+        // Anonymous-type stand-in for a schedule pair with its holiday row (an.cit): cdi() the pair, z the row.
+        private sealed class Quad<T1, T2>
+        {
+            private readonly T1 first;
+            public readonly T2 z;
+            // Builds the carrier from the schedule pair and the row.
+            public Quad(T1 first, T2 z)
+            {
+                this.first = first;
+                this.z = z;
+            }
+            // The schedule pair.
+            public T1 cdi()
+            {
+                return first;
+            }
+        }
+
+        // Anonymous-type stand-in for a schedule pair with its holiday row (ao.civ): cdl() the pair, z the row.
+        private sealed class Quin<T1, T2>
+        {
+            private readonly T1 first;
+            public readonly T2 z;
+            // Builds the carrier from the schedule pair and the row.
+            public Quin(T1 first, T2 z)
+            {
+                this.first = first;
+                this.z = z;
+            }
+            // The schedule pair.
+            public T1 cdl()
+            {
+                return first;
+            }
+        }
+
+        // Anonymous-type stand-in for a schedule pair with its holiday row (ap.cix): cdo() the pair, z the row.
+        private sealed class Sen<T1, T2>
+        {
+            private readonly T1 first;
+            public readonly T2 z;
+            // Builds the carrier from the schedule pair and the row.
+            public Sen(T1 first, T2 z)
+            {
+                this.first = first;
+                this.z = z;
+            }
+            // The schedule pair.
+            public T1 cdo()
+            {
+                return first;
+            }
+        }
+
+        // Anonymous-type stand-in for a schedule pair with its holiday row (aq.ciz): cdr() the pair, z the row.
+        private sealed class Set<T1, T2>
+        {
+            private readonly T1 first;
+            public readonly T2 z;
+            // Builds the carrier from the schedule pair and the row.
+            public Set(T1 first, T2 z)
+            {
+                this.first = first;
+                this.z = z;
+            }
+            // The schedule pair.
+            public T1 cdr()
+            {
+                return first;
+            }
+        }
+
+        // Anonymous-type stand-in for a schedule pair with its holiday row (ar.cjb): doh the pair, z the row.
+        private sealed class Ok<T1, T2>
+        {
+            // The schedule pair.
+            public T1 doh { get; private set; }
+            public readonly T2 z;
+            // Builds the carrier from the schedule pair and the row.
+            public Ok(T1 doh, T2 z)
+            {
+                this.doh = doh;
+                this.z = z;
+            }
+        }
+    }
+
+    #endregion
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using SoldeVex.PriveBex.Business.PY;
+using SoldeVex.PriveBex.Data.Access.ReportingServices;
+using Xunit;
+using static SoldeVex.PriveBex.Business.PY.PY_Contract;
+
+namespace PriveBex.Tests
+{
+    /// <summary>
+    /// PayrollExecution's two standalone jobs on tests/data/sample.sql. Salary rows (annual amounts): E001, K/1,
+    /// ARI 120,000,000 and AGI 150,000,000; E002, TK/0 (PTKP 54,000,000), ARI 80,000,000 and AGI 90,000,000; each
+    /// first row is APTKP, from which every result line takes its code. Brackets 5% to 60,000,000, 15% to 250,000,000.
+    /// THPR, the THP rounding wage type, is active from 20240101 to 20241231.
+    /// </summary>
+    [Collection("Database")]
+    public class RegularTaxTests
+    {
+        private static List<WageType> RegularTax(string empID, bool isNewEmployee)
+        {
+            var payUser = new PayrollDataUser { EmpID = empID, IsNewEmployee = isNewEmployee, SystemDate = new DateTime(2024, 12, 31),
+                PayrollConfiguration = SoldeVex.PriveBex.Business.PY.PayrollConfig.PayrollConfig.PPh21 };
+            decimal remainIrregWT;
+            List<WageType> result = new PayrollExecution().MagicMethodCalculationRegularTax(payUser, "", "", "ARI", "AGI", "APTKP",
+                "ATIT", "ATIR", "", "ART", "", "", "", new List<PHRPYTR0301CUM>(), out remainIrregWT);
+            Assert.Equal(0, remainIrregWT);
+            return result;
+        }
+
+        [Fact]
+        public void RegularTaxOfExistingEmployee()
+        {
+            // Taxable total and regular income in full, then the regular tax: 60,000,000 × 5% + 60,000,000 × 15%.
+            Assert.Equal(new[] { 150000000m, 120000000m, 12000000m }, RegularTax("E001", false).Select(w => w.Amount));
+        }
+
+        [Fact]
+        public void NewEmployeeGetsThePTKPLine()
+        {
+            // PTKP of TK/0 first, deducted from both incomes; tax 26,000,000 × 5%.
+            List<WageType> result = RegularTax("E002", true);
+            Assert.Equal(new[] { 54000000m, 36000000m, 26000000m, 1300000m }, result.Select(w => w.Amount));
+            Assert.All(result, w => Assert.Equal("APTKP", w.Code));
+        }
+
+        private static WageType THPRounding(string period)
+        {
+            return new PayrollExecution().PHRPYCU0300(new SMEPayrollContext(), new TR_Table(), "E001", period, "THPR", 250000m);
+        }
+
+        [Fact]
+        public void THPRoundingWageType()
+        {
+            WageType wt = THPRounding("20240615");
+            Assert.Equal(("THPR", 1m, 250000m, 250000m), (wt.Code, wt.Number, wt.Rate, wt.Amount));
+            Assert.Equal(("20240101", "20241231"), (wt.Configuration.StartDate, wt.Configuration.EndDate));
+        }
+
+        [Fact]
+        public void NoTHPRoundingWageTypeOutsideTheDefinition()
+        {
+            Assert.Null(THPRounding("20250115"));
+            Assert.Null(THPRounding("20230615")); // the 2023 definition is inactive
+        }
+    }
+}
