@@ -28,7 +28,12 @@ CREATE TABLE PHRPA0022 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT N
   -- the Dana Pera rule keys.
   InactiveEmployee VARCHAR(1) NOT NULL DEFAULT '', BasicPayBenefit VARCHAR(1) NOT NULL DEFAULT '', AEBEN VARCHAR(10) NOT NULL DEFAULT '',
   EffectiveStartDate CHAR(8) NOT NULL DEFAULT '', EffectiveEndDate CHAR(8) NOT NULL DEFAULT '', PayrollPath VARCHAR(10) NOT NULL DEFAULT '',
-  GradeStepID VARCHAR(10) NOT NULL DEFAULT '', EmployeePositionID VARCHAR(10) NOT NULL DEFAULT '');
+  GradeStepID VARCHAR(10) NOT NULL DEFAULT '', EmployeePositionID VARCHAR(10) NOT NULL DEFAULT '',
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the enrolment as GetBenefitDataWT reads it (date, employee,
+  -- flag 'X', plan = benefit type and benefit), and the employee subgroup of the pension-fund rules.
+  DateSpecified CHAR(8) AS (StartDate) VIRTUAL, Pernr VARCHAR(20) AS (EmployeeID) VIRTUAL,
+  PHPCOBRAGENBNF VARCHAR(1) AS (BasicPayBenefit) VIRTUAL, PHSDCODE VARCHAR(10) AS (BenefitType) VIRTUAL,
+  PHBCODE VARCHAR(10) AS (AEBEN) VIRTUAL, EmpSubgroup VARCHAR(10) NOT NULL DEFAULT '');
 
 -- The employee's own day records (personal schedule), one row per day.
 CREATE TABLE PHRPA0125 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
@@ -69,20 +74,42 @@ CREATE TABLE PHRPYCU0300 (WageTypeDefinition VARCHAR(20) NOT NULL, Percentage DE
   TaxableWages VARCHAR(10) NOT NULL DEFAULT '', WageTypeEvaluationClass VARCHAR(10) NOT NULL DEFAULT '',
   WageTypeEvaluationType VARCHAR(10) NOT NULL DEFAULT '', WageTypeReport1 VARCHAR(10) NOT NULL DEFAULT '',
   WageTypeReport2 VARCHAR(10) NOT NULL DEFAULT '', WageTypeReport3 VARCHAR(10) NOT NULL DEFAULT '',
-  WageTypeReport4 VARCHAR(10) NOT NULL DEFAULT '', Note VARCHAR(255) NOT NULL DEFAULT '', LastSync VARCHAR(14) NOT NULL DEFAULT '');
+  WageTypeReport4 VARCHAR(10) NOT NULL DEFAULT '', Note VARCHAR(255) NOT NULL DEFAULT '', LastSync VARCHAR(14) NOT NULL DEFAULT '',
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): read through PHRPYCU0300REG as wageTypesConf. The tax group of the
+  -- wage type (wt_group '5' income, '7' non-taxable income, '2' deduction, '' in no sum; IG_regIrreg 0 regular, 1
+  -- irregular; IG_senin 1 counted as paid; IG_alasanPajak 1 net or tax-relevant deduction; IG_taxCalc 1 a tax result;
+  -- postable), the benefit code of a benefit base (PHBECODE), the base wage type a benefit wage type is computed on
+  -- (WageType) and its settings, the pension-fund reference and fixed amount, and the overtime rule keys.
+  wt_group VARCHAR(2) NOT NULL DEFAULT '', IG_regIrreg INT NOT NULL DEFAULT 0, IG_senin INT NOT NULL DEFAULT 0,
+  IG_alasanPajak INT NOT NULL DEFAULT 0, IG_taxCalc INT NOT NULL DEFAULT 0, postable INT NOT NULL DEFAULT 0,
+  PHBECODE VARCHAR(10) NOT NULL DEFAULT '', WageType VARCHAR(20) NOT NULL DEFAULT '', WageTypeID VARCHAR(20) NOT NULL DEFAULT '',
+  Unit VARCHAR(10) NOT NULL DEFAULT '', WorkcenterCode VARCHAR(10) NOT NULL DEFAULT '', validity VARCHAR(10) NOT NULL DEFAULT '',
+  participantCode VARCHAR(10) NOT NULL DEFAULT '', BaseType VARCHAR(10) NOT NULL DEFAULT '', AccountingGroup VARCHAR(10) NOT NULL DEFAULT '',
+  WageTypeReference VARCHAR(20) NOT NULL DEFAULT '', Amount DECIMAL(18,2) NOT NULL DEFAULT 0, WageTypeCategory VARCHAR(10) NOT NULL DEFAULT '',
+  CurrencyCode VARCHAR(5) NOT NULL DEFAULT '', OvertimeType VARCHAR(1) NOT NULL DEFAULT '', DayType VARCHAR(10) NOT NULL DEFAULT '',
+  WorkScheduleType VARCHAR(10) NOT NULL DEFAULT '');
 
 -- Cumulation rules: which wage types add up into which cumulation group.
 CREATE TABLE PHRPYCU0305 (WageType VARCHAR(10) NOT NULL, WageTypeCum VARCHAR(20) NOT NULL,
   -- PY.PayrollExecution (RunningPayroll): the percentage of the wage type's amount that goes into the cumulation.
-  Percentage DECIMAL(9,4) NOT NULL DEFAULT 100);
+  Percentage DECIMAL(9,4) NOT NULL DEFAULT 100,
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): validity of the rule (GetCumulationWT).
+  StartDate CHAR(8) NOT NULL DEFAULT '', EndDate CHAR(8) NOT NULL DEFAULT '');
 
 -- Day types: Flag 'WORK' marks work days; StartTime/EndTime are the scheduled hours (HHmm).
 CREATE TABLE PHRTMDAYTYP (DayType VARCHAR(10) NOT NULL, Flag VARCHAR(10) NOT NULL, StartTime CHAR(4) NOT NULL DEFAULT '',
-  EndTime CHAR(4) NOT NULL DEFAULT '');
+  EndTime CHAR(4) NOT NULL DEFAULT '',
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the rest of the day type (the work schedules).
+  DayTypeDescription VARCHAR(100) NOT NULL DEFAULT '', StartDate CHAR(8) NOT NULL DEFAULT '', EndDate CHAR(8) NOT NULL DEFAULT '',
+  StartBreak CHAR(4) NOT NULL DEFAULT '', EndBreak CHAR(4) NOT NULL DEFAULT '', DailyWorkHour VARCHAR(5) NOT NULL DEFAULT '',
+  Notes VARCHAR(255) NOT NULL DEFAULT '', IWSC VARCHAR(10) NOT NULL DEFAULT '', CreateBy VARCHAR(50) NOT NULL DEFAULT '',
+  CreateDate VARCHAR(14) NOT NULL DEFAULT '', ChangeBy VARCHAR(50) NOT NULL DEFAULT '', ChangeDate VARCHAR(14) NOT NULL DEFAULT '');
 
 -- Work-schedule calendar: the day type of each date per country and work schedule type.
 CREATE TABLE PHRTMWSCAL (Country VARCHAR(4) NOT NULL, WorkScheduleType VARCHAR(10) NOT NULL, DateSpecified CHAR(8) NOT NULL,
-  DayType VARCHAR(10) NOT NULL);
+  DayType VARCHAR(10) NOT NULL,
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the calendar's validity in years (GetBaseProrate).
+  D1 INT NOT NULL DEFAULT 0, D2 INT NOT NULL DEFAULT 0, IWSCYEAR VARCHAR(4) NOT NULL DEFAULT '');
 
 -- Attendance (clock) records, one row per day worked: times in and out (HHmm) against the day type's hours.
 -- The code names no table for them; the late procedures below need them, so this plain table holds them.
@@ -164,18 +191,31 @@ CREATE TABLE PHRPA0002 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT N
   -- PY.PayrollExecution (RunningPayroll): tax office, employment type (PCMEPEMPTYP.TmpKey) and movement reason
   -- (PCMEPMOVR.TmpKey) of the assignment.
   TaxOffice VARCHAR(10) NOT NULL DEFAULT '', EmploymentTypeKey VARCHAR(10) NOT NULL DEFAULT '',
-  ReasonForMovement VARCHAR(10) NOT NULL DEFAULT '');
+  ReasonForMovement VARCHAR(10) NOT NULL DEFAULT '',
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the same columns under the names this class reads (one person and
+  -- one assignment chain per employee), and the order of assignments starting on the same day.
+  EmpID VARCHAR(20) AS (EmployeeID) VIRTUAL, PersonID VARCHAR(20) AS (EmployeeID) VIRTUAL,
+  AssignmentID VARCHAR(20) AS (EmployeeID) VIRTUAL, EmploymentStatus VARCHAR(10) AS (EmployeeStatus) VIRTUAL,
+  ETKS VARCHAR(10) AS (EmploymentTypeKey) VIRTUAL, MovementReason VARCHAR(10) AS (ReasonForMovement) VIRTUAL,
+  Idx VARCHAR(10) NOT NULL DEFAULT '');
 
 -- Payroll attributes (type, area, class, grade) per employee and validity range.
 CREATE TABLE PHRPA0003 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
   PayrollType VARCHAR(10) NOT NULL DEFAULT '', PayrollArea VARCHAR(10) NOT NULL DEFAULT '',
   PayrollClass VARCHAR(10) NOT NULL DEFAULT '', PayrollGrade VARCHAR(10) NOT NULL DEFAULT '',
   -- PY.PayrollExecution (RunningPayroll): tax status (PHRPYCU0302) and pay-scale grade type and grade (PHRPYCU0304).
-  TaxStatus VARCHAR(10) NOT NULL DEFAULT '', GradeType VARCHAR(10) NOT NULL DEFAULT '', Grade VARCHAR(10) NOT NULL DEFAULT '');
+  TaxStatus VARCHAR(10) NOT NULL DEFAULT '', GradeType VARCHAR(10) NOT NULL DEFAULT '', Grade VARCHAR(10) NOT NULL DEFAULT '',
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the employee, and the pay scale (type, group = grade type,
+  -- level = grade) that PHRPYCU0304 is matched on (BacaTarifWageTypeI2).
+  EmpID VARCHAR(20) AS (EmployeeID) VIRTUAL, PayScaleType VARCHAR(10) NOT NULL DEFAULT '',
+  PayScaleGroup VARCHAR(10) AS (GradeType) VIRTUAL, PayScaleLevel VARCHAR(10) AS (Grade) VIRTUAL);
 
 -- Payroll status per employee: CorrectStatus '1' = master data corrected since the last run; paid up to (yyyyMM).
 CREATE TABLE PHRPA0015 (EmployeeID VARCHAR(20) NOT NULL PRIMARY KEY, EmployeeStatus VARCHAR(10) NOT NULL DEFAULT '',
-  CorrectStatus VARCHAR(1) NOT NULL DEFAULT '', RetroDate VARCHAR(8) NOT NULL DEFAULT '', PaymentUpTo VARCHAR(6) NOT NULL DEFAULT '');
+  CorrectStatus VARCHAR(1) NOT NULL DEFAULT '', RetroDate VARCHAR(8) NOT NULL DEFAULT '', PaymentUpTo VARCHAR(6) NOT NULL DEFAULT '',
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the employee and the view of the status row the tax reads
+  -- (ViewIdx '4', ViewCount '1', HitungPajak).
+  EmpID VARCHAR(20) AS (EmployeeID) VIRTUAL, ViewIdx VARCHAR(2) NOT NULL DEFAULT '', ViewCount VARCHAR(2) NOT NULL DEFAULT '');
 
 -- Constant valuation of a wage type, valid from StartDate to EndDate (getDataAmount flag I1).
 CREATE TABLE PHRPYCU0303 (WageType VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
@@ -194,7 +234,11 @@ CREATE TABLE PHRPYCU0304 (WageType VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT N
   -- EffectiveDate to EndEffectiveDate.
   TarifGroup VARCHAR(10) NOT NULL DEFAULT '', TarifLevel VARCHAR(10) NOT NULL DEFAULT '', IsActive VARCHAR(1) NOT NULL DEFAULT '',
   ValuationType VARCHAR(5) NOT NULL DEFAULT '', EValGroup VARCHAR(1) NOT NULL DEFAULT '', EffectiveDate CHAR(8) NOT NULL DEFAULT '',
-  EndEffectiveDate CHAR(8) NOT NULL DEFAULT '');
+  EndEffectiveDate CHAR(8) NOT NULL DEFAULT '',
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the pay scale of the constant: type, group (TarifGroup) and
+  -- level (TarifLevel) (BacaTarifWageTypeI2).
+  PayScaleType VARCHAR(10) NOT NULL DEFAULT '', PayScaleGroup VARCHAR(10) AS (TarifGroup) VIRTUAL,
+  PayScaleLevel VARCHAR(10) AS (TarifLevel) VIRTUAL);
 
 -- Payroll results: header, monthly lines, cumulated lines and retro lines per employee, pay period and run period.
 CREATE TABLE PHRPYTR0300 (EmployeeID VARCHAR(20) NOT NULL, PayPeriodMonth CHAR(2) NOT NULL, PayPeriodYear CHAR(4) NOT NULL,
@@ -253,7 +297,10 @@ CREATE TABLE SMENU (MenuId VARCHAR(50) NOT NULL PRIMARY KEY, AuthorizationObject
 CREATE TABLE PHRPYCU0307 (PayrollParam VARCHAR(100) NOT NULL, Value VARCHAR(1000) NOT NULL DEFAULT '',
   StartDate CHAR(8) NOT NULL DEFAULT '', EndDate CHAR(8) NOT NULL DEFAULT '');
 -- Non-taxable income (PTKP) per tax status, a year's amount.
-CREATE TABLE PHRPYCU0302 (TaxStatus VARCHAR(10) NOT NULL, PTKP DECIMAL(18,2) NOT NULL DEFAULT 0);
+CREATE TABLE PHRPYCU0302 (TaxStatus VARCHAR(10) NOT NULL, PTKP DECIMAL(18,2) NOT NULL DEFAULT 0,
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the PTKP as HitungPajak reads it, and the category (A, B, C)
+  -- of the tax status in the 2024 monthly rates (PHRPYTAXPERCENTAGE2024).
+  Amount DECIMAL(18,2) AS (PTKP) VIRTUAL, TaxCategory CHAR(1) NOT NULL DEFAULT '');
 -- Severance (pesangon) tax brackets, laid out as PHRPYCU0301.
 CREATE TABLE PHRPYCU0301_01 (Sequence INT NOT NULL, Bracket DECIMAL(18,0) NOT NULL, BracketRate DECIMAL(5,2) NOT NULL);
 -- Wage-type settings by period (loaded for the payroll year with PHRPYCU0300).
@@ -272,10 +319,16 @@ CREATE TABLE PHRTMPUBHOL (PublicHoliday VARCHAR(10) NOT NULL, PublicHolidayDesc 
 -- Loan types, currencies, currency conversion types and exchange rates (rate = Currency2 / Currency1 of a row
 -- of ConvRateType, GetCurrRate); benefit types and levels.
 CREATE TABLE PHRBNLOANTYP (LoanType VARCHAR(10) NOT NULL, Description VARCHAR(100) NOT NULL DEFAULT '');
-CREATE TABLE PHRPYCURR (CurrencyCode VARCHAR(5) NOT NULL, CurrencyDescription VARCHAR(50) NOT NULL DEFAULT '');
+CREATE TABLE PHRPYCURR (CurrencyCode VARCHAR(5) NOT NULL, CurrencyDescription VARCHAR(50) NOT NULL DEFAULT '',
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the currency code as LogFromWageType reads it.
+  CurrencyKey VARCHAR(5) AS (CurrencyCode) VIRTUAL);
 CREATE TABLE PHRPYCURRCONTYP (ConvRateType VARCHAR(10) NOT NULL, Description VARCHAR(100) NOT NULL DEFAULT '');
 CREATE TABLE PHRPYCURRATE (ConvRateType VARCHAR(10) NOT NULL, Currency1 VARCHAR(20) NOT NULL, Currency2 VARCHAR(20) NOT NULL,
-  DateRate CHAR(8) NOT NULL);
+  DateRate CHAR(8) NOT NULL,
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the rate read as GetCurrRate reads it: Amount2 / Amount1 of
+  -- currency FromCurr in currency ToCurr.
+  CurrencyRateType VARCHAR(10) AS (ConvRateType) VIRTUAL, FromCurr VARCHAR(5) NOT NULL DEFAULT '', ToCurr VARCHAR(5) NOT NULL DEFAULT '',
+  Amount1 VARCHAR(20) AS (Currency1) VIRTUAL, Amount2 VARCHAR(20) AS (Currency2) VIRTUAL);
 CREATE TABLE PHRPYBENTYPE (AEBEN VARCHAR(10) NOT NULL, Description VARCHAR(100) NOT NULL DEFAULT '');
 CREATE TABLE PHRPYBENLEVEL (AEBEN VARCHAR(10) NOT NULL, BenefitLevel VARCHAR(10) NOT NULL DEFAULT '',
   Description VARCHAR(100) NOT NULL DEFAULT '');
@@ -288,24 +341,42 @@ CREATE TABLE PHRPYBENCAL (AEBEN VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL
   NWTPeranusahaan VARCHAR(20) NOT NULL DEFAULT '', NWTPsrhaan VARCHAR(20) NOT NULL DEFAULT '', NWTKaryawan VARCHAR(20) NOT NULL DEFAULT '',
   EmployerPercentage DECIMAL(9,4) NOT NULL DEFAULT 0, EmployeePercentage DECIMAL(9,4) NOT NULL DEFAULT 0,
   MaxType VARCHAR(1) NOT NULL DEFAULT '', `MaxValue` DECIMAL(18,2) NOT NULL DEFAULT 0, MinType VARCHAR(1) NOT NULL DEFAULT '',
-  MinValue DECIMAL(18,2) NOT NULL DEFAULT 0, Rounding VARCHAR(1) NOT NULL DEFAULT '');
+  MinValue DECIMAL(18,2) NOT NULL DEFAULT 0, Rounding VARCHAR(1) NOT NULL DEFAULT '',
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): a row per employee (Pernr) and enrolment date (ADate = PHRPA0022
+  -- DateSpecified) of a benefit plan (PHSDCODE, PHBCODE), whose base is the wage type of PHRPYCU0300.PHBECODE.
+  Pernr VARCHAR(20) NOT NULL DEFAULT '', ADate CHAR(8) NOT NULL DEFAULT '', PHSDCODE VARCHAR(10) NOT NULL DEFAULT '',
+  PHBCODE VARCHAR(10) NOT NULL DEFAULT '', PHBECODE VARCHAR(10) NOT NULL DEFAULT '');
 -- Pension fund (Dana Pera) rules per pay path, grade step and position, by years of service.
 CREATE TABLE CHRPYDANAPERA (EffectiveStartDate CHAR(8) NOT NULL, PayrollPath VARCHAR(10) NOT NULL DEFAULT '',
   GradeStepID VARCHAR(10) NOT NULL DEFAULT '', EmployeePositionID VARCHAR(10) NOT NULL DEFAULT '',
   YearFrom VARCHAR(5) NOT NULL DEFAULT '', YearTo VARCHAR(5) NOT NULL DEFAULT '', WageType VARCHAR(10) NOT NULL DEFAULT '',
   EmployerPercentage DECIMAL(9,4) NOT NULL DEFAULT 0, EmployeePercentage DECIMAL(9,4) NOT NULL DEFAULT 0,
   EmployerWTBPJS VARCHAR(10) NOT NULL DEFAULT '', EmployeeWTBPJS VARCHAR(10) NOT NULL DEFAULT '',
-  WageTypeTargetBPJSR VARCHAR(10) NOT NULL DEFAULT '', WageTypeTargetBPJSE VARCHAR(10) NOT NULL DEFAULT '');
+  WageTypeTargetBPJSR VARCHAR(10) NOT NULL DEFAULT '', WageTypeTargetBPJSE VARCHAR(10) NOT NULL DEFAULT '',
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): rules per employee subgroup and validity, with their target wage
+  -- types (PHRPYCU0300.WageTypeReference) (GetBenefitDanaPera).
+  EmpSubgroup VARCHAR(10) NOT NULL DEFAULT '', StartDate CHAR(8) NOT NULL DEFAULT '', EndDate CHAR(8) NOT NULL DEFAULT '',
+  WTTargetR VARCHAR(20) NOT NULL DEFAULT '', WTTargetE VARCHAR(20) NOT NULL DEFAULT '');
 -- Employee offices: tax office and regional minimum wage; employment types (SCHKZ '5': taxed over a full year)
 -- and movement reasons (MASSG '01' hiring, '02' termination), keyed by TmpKey.
 CREATE TABLE PCMEPEMPOFF (OfficeID VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
-  TaxOffice VARCHAR(10) NOT NULL DEFAULT '', MinimumWageRegional VARCHAR(10) NOT NULL DEFAULT '');
+  TaxOffice VARCHAR(10) NOT NULL DEFAULT '', MinimumWageRegional VARCHAR(10) NOT NULL DEFAULT '',
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the office as GetUMP reads it.
+  EmployeeOffice VARCHAR(10) AS (OfficeID) VIRTUAL);
 CREATE TABLE PCMEPEMPTYP (TmpKey VARCHAR(10) NOT NULL, EmployeeType VARCHAR(10) NOT NULL DEFAULT '',
-  SCHKZ VARCHAR(2) NOT NULL DEFAULT '', Description VARCHAR(100) NOT NULL DEFAULT '');
-CREATE TABLE PCMEPMOVR (TmpKey VARCHAR(10) NOT NULL, MASSG VARCHAR(2) NOT NULL DEFAULT '', Description VARCHAR(100) NOT NULL DEFAULT '');
+  SCHKZ VARCHAR(2) NOT NULL DEFAULT '', Description VARCHAR(100) NOT NULL DEFAULT '',
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the key as GetVariablePenyetahunan reads it, and the tax
+  -- treatment of the type (HitungPajak: '0' functional cost deducted, '2' half the taxable income taxed).
+  Code1 VARCHAR(10) AS (TmpKey) VIRTUAL, TaxTreatment VARCHAR(1) NOT NULL DEFAULT '');
+CREATE TABLE PCMEPMOVR (TmpKey VARCHAR(10) NOT NULL, MASSG VARCHAR(2) NOT NULL DEFAULT '', Description VARCHAR(100) NOT NULL DEFAULT '',
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the key as GetVariablePenyetahunan reads it.
+  Code1 VARCHAR(10) AS (TmpKey) VIRTUAL);
 -- Regional minimum wages.
 CREATE TABLE PHRPYMWR (MinimumWageRegional VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL DEFAULT '',
-  EndDate CHAR(8) NOT NULL DEFAULT '', MinWageRegionalAmount DECIMAL(18,2) NOT NULL DEFAULT 0);
+  EndDate CHAR(8) NOT NULL DEFAULT '', MinWageRegionalAmount DECIMAL(18,2) NOT NULL DEFAULT 0,
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the region as GetUMP reads it, and the work status the
+  -- amount is for ('01').
+  MinWgReg VARCHAR(10) AS (MinimumWageRegional) VIRTUAL, WorkStatus VARCHAR(2) NOT NULL DEFAULT '');
 -- Communication (e-mail addresses and the like) per employee: CommunicationType as in EMAILCODEPA0012.
 CREATE TABLE PHRPA0012 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
   CommunicationType VARCHAR(10) NOT NULL);
@@ -436,3 +507,44 @@ DELIMITER ;
 -- over payroll variable names, e.g. IIF(daytype = 'WD', 1, 0).
 CREATE TABLE PHRPYFORMULA (WageType VARCHAR(20) NOT NULL, FormulaGroup VARCHAR(20) NOT NULL, Formula VARCHAR(1000) NOT NULL,
   PRIMARY KEY (WageType, FormulaGroup));
+
+-- PayrollExecution.PayrollRunExecution (run and simulate payroll: InitPayroll, RunningPayroll) ---------------------
+-- Overtime time rules: a session of OvertimeType on a DayType of a WorkScheduleType counts its hours, or one unit
+-- when FixedNumber is 'Y' (GenerateWTBracketTimeOvertime); the wage type is the PHRPYCU0300 row whose Base,
+-- Regular and Taxable hold the same three keys. Valid from StartDate to EndDate (yyyyMMdd).
+CREATE TABLE PHRPYCUPROD0001 (OvertimeType VARCHAR(1) NOT NULL, DayType VARCHAR(10) NOT NULL, WorkScheduleType VARCHAR(10) NOT NULL,
+  StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL, FixedNumber VARCHAR(1) NOT NULL DEFAULT '');
+-- Overtime duration rules: a session of at least MinimalDuration hours counts one unit, and when Repeatable is 1
+-- one more for each full RepeatableDuration beyond it (GenerateWTDurationOfOvertime).
+CREATE TABLE PHRPYCUPROD0002 (OvertimeType VARCHAR(1) NOT NULL, DayType VARCHAR(10) NOT NULL, WorkScheduleType VARCHAR(10) NOT NULL,
+  StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL, MinimalDuration VARCHAR(10) NOT NULL DEFAULT '',
+  Repeatable VARCHAR(1) NOT NULL DEFAULT '0', RepeatableDuration VARCHAR(10) NOT NULL DEFAULT '0');
+-- Monthly PPh21 rates of 2024 (tarif efektif rata-rata): the percentage of a month's gross above GrossFrom up to
+-- GrossTo for the tax statuses of TaxCategory (PHRPYCU0302.TaxCategory), valid from StartDate to EndDate.
+-- The code names no table for them; PHRPYTAXPERCENTAGE2024 needs them, so this plain table holds them.
+CREATE TABLE PHRPYTAXPERCENTAGE (TaxCategory CHAR(1) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  GrossFrom DECIMAL(18,2) NOT NULL, GrossTo DECIMAL(18,2) NOT NULL, TaxPercentage DECIMAL(5,2) NOT NULL);
+
+DELIMITER //
+
+-- The wage types of the payroll (wageTypesConf of PayrollExecution): the active PHRPYCU0300 rows, with the code and
+-- description also under the names the tax steps read (wage_type, wage_type_name).
+CREATE PROCEDURE PHRPYCU0300REG()
+BEGIN
+  SELECT c.*, c.WageTypeDefinition AS wage_type, c.WTDefinitionDesc AS wage_type_name
+    FROM PHRPYCU0300 AS c
+   WHERE c.IsActive IN ('1', 'Y');
+END //
+
+-- The monthly PPh21 percentage of a gross income for a tax status on a date: one row, TaxPercentage in percent
+-- (HitungPajak, pay months 1 to 11); no row when the status or the amount is not covered.
+CREATE PROCEDURE PHRPYTAXPERCENTAGE2024(IN pGross DECIMAL(18,2), IN pTaxStatus VARCHAR(10), IN pDate VARCHAR(8))
+BEGIN
+  SELECT t.TaxPercentage
+    FROM PHRPYTAXPERCENTAGE AS t JOIN PHRPYCU0302 AS s ON s.TaxCategory = t.TaxCategory
+   WHERE s.TaxStatus = pTaxStatus AND pDate BETWEEN t.StartDate AND t.EndDate AND pGross > t.GrossFrom AND pGross <= t.GrossTo
+   LIMIT 1;
+END //
+
+DELIMITER ;
+-- end of PayrollExecution.PayrollRunExecution ----------------------------------------------------------------------

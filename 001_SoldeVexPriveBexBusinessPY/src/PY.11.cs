@@ -12,7 +12,7 @@ namespace SoldeVex.PriveBex.Business.PY
 {
     public partial class PY
     {
-        private SolreraMessage SavePayrollData(PayrollDataUser PayrollDataUser, List<PHRPYTR0301RET> PayrollRetroData, UserData User) 
+        internal SolreraMessage SavePayrollData(PayrollDataUser PayrollDataUser, List<PHRPYTR0301RET> PayrollRetroData, UserData User) 
         {
             // The message starts as an Error. The catch block and every failed Save replace it,
             // and it is returned as it is when all four tables succeed.

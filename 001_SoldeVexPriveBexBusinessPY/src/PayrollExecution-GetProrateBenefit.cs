@@ -75,8 +75,8 @@ namespace SoldeVex.PriveBex.Business.PY
             List<PY_Contract.PersonalWorkShedule> personalWorkSheduleAlongYearProrate,
             List<PY_Contract.PersonalWorkShedule> personalWorkSheduleAlongYearProrate_base)
         {
-            // Rate is the base amount scaled by a percentage. For example, a base of 5,000,000 at
-            // 10 gives 500,000.
+            // Rate is the base amount and Number the percentage as a fraction, so Amount = Number x
+            // Rate. For example, a base of 5,000,000 at 10 gives 500,000.
             PY_Contract.WageType dataResult = wageTypesConf.AsParallel().Where(x =>
                                               x["WageType"].ToString().Equals(WTTarget)
                                               ).Select(s => new PY_Contract.WageType
@@ -89,7 +89,11 @@ namespace SoldeVex.PriveBex.Business.PY
                                                   ParticipantCode = s["participantCode"].ToString(),
                                                   BaseRate = BaseAmount * Percentage / 100,
                                                   BaseType = s["BaseType"].ToString(),
-                                                  Rate = BaseAmount * Percentage / 100,
+                                                  Rate = BaseAmount,
+                                                  Number = Percentage / 100,
+                                                  StartDate = startPeriod,
+                                                  EndDate = endPeriod,
+                                                  Configuration = getWTConfiguration(s["WageTypeDefinition"].ToString()),
                                                   RatePercentage = Percentage,
                                                   AccountingGroup = s["AccountingGroup"].ToString()
                                               }).FirstOrDefault();

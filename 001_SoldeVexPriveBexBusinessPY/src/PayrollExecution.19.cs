@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using SoldeVex.PriveBex.Core.Application.Message;
+using SoldeVex.PriveBex.Core.Util;
 using SoldeVex.PriveBex.Data.Access;
 using SoldeVex.PriveBex.Data.Core;
 using static SoldeVex.PriveBex.Business.PY.PY_Contract;
@@ -135,41 +138,42 @@ namespace SoldeVex.PriveBex.Business.PY
         private string periodRunAwal;
         private string periodRunAkhir;
 
-        // Wage type codes of the summary wage types that HitungPajak builds (rows of wageTypesConf keyed by wage_type).
-        public string IG_Sum_Reguler_Gross = "";
-        public string IG_Sum_Reguler_Net = "";
-        public string IG_Sum_Irregular_Gross = "";
-        public string IG_Sum_Irregular_Net = "";
-        public string IG_Sum_Non_Taxable_Income = "";
-        public string IG_Sum_Income = "";
-        public string IG_Sum_RGI = "";
-        public string IG_Sum_IGI = "";
-        public string IG_Sum_TGI = "";
-        public string IG_Sum_TGI_BEOY = "";
-        public string IG_Sum_TII_BEOY = "";
-        public string IG_Sum_TAGI_BP = "";
-        public string IG_Sum_IAGI_BP = "";
-        public string IG_Sum_FCR = "";
-        public string IG_Sum_FCI = "";
-        public string IG_Sum_RTI = "";
-        public string IG_Sum_ITI = "";
-        public string IG_Sum_ARI = "";
-        public string IG_Sum_AGI = "";
-        public string IG_Sum_PTKP = "";
-        public string IG_Sum_ATIT = "";
-        public string IG_Sum_ATIR = "";
-        public string IG_Sum_ATT = "";
-        public string IG_Sum_ART = "";
-        public string IG_Sum_AdditionalArtBefOY_Heutung = "";
-        public string IG_Sum_AdditionalInArtBefOY_Heutung = "";
-        public string IG_Sum_ArtPerBln_Heutung = "";
-        public string IG_Sum_ArtPerBln_Irreg_Heutung = "";
-        public string IG_Sum_Tax_Month_Irreg_3Utj = "";
-        public string IG_Sum_ArtPerBln_Heutung_result = "";
-        public string IG_Sum_Month_Tax = "";
-        public string IG_Sum_Net_Income = "";
-        public string IG_Sum_Total_Deduction = "";
-        public string IG_Sum_THP = "";
+        // Wage type codes of the summary wage types that HitungPajak builds (rows of wageTypesConf keyed by wage_type): the
+        // codes SetParamsValue reads from the payroll parameters, under the names HitungPajak reads them.
+        public string IG_Sum_Reguler_Gross => regGrossWTCode;
+        public string IG_Sum_Reguler_Net => regNetWTCode;
+        public string IG_Sum_Irregular_Gross => irregGrossWTCode;
+        public string IG_Sum_Irregular_Net => irregNetWTCode;
+        public string IG_Sum_Non_Taxable_Income => nonTaxableIncomeWTCode;
+        public string IG_Sum_Income => totInWTCode;
+        public string IG_Sum_RGI => regGrossInWTCode;
+        public string IG_Sum_IGI => irregGrossInWTCode;
+        public string IG_Sum_TGI => totGrossInWTCode;
+        public string IG_Sum_TGI_BEOY => prevAwalTahunRegInWTCode;
+        public string IG_Sum_TII_BEOY => prevAwalTahunIrregInWTCode;
+        public string IG_Sum_TAGI_BP => prevRegInWTCode;
+        public string IG_Sum_IAGI_BP => prevIrregInWTCode;
+        public string IG_Sum_FCR => biayaJabRegWTCode;
+        public string IG_Sum_FCI => biayaJabIrregWTCode;
+        public string IG_Sum_RTI => regTaxInWTCode;
+        public string IG_Sum_ITI => irregTaxInWTCode;
+        public string IG_Sum_ARI => annualRegInWTCode;
+        public string IG_Sum_AGI => annualGrossInWTCode;
+        public string IG_Sum_PTKP => ptkpWTCode;
+        public string IG_Sum_ATIT => annualTaxInTotWTCode;
+        public string IG_Sum_ATIR => annualTaxInRegWTCode;
+        public string IG_Sum_ATT => annualTotTaxWTCode;
+        public string IG_Sum_ART => annualRegTaxWTCode;
+        public string IG_Sum_AdditionalArtBefOY_Heutung => prevAwalTahunRegTaxWTCode;
+        public string IG_Sum_AdditionalInArtBefOY_Heutung => prevAwalTahunIrregTaxWTCode;
+        public string IG_Sum_ArtPerBln_Heutung => prevRegTaxWTCode;
+        public string IG_Sum_ArtPerBln_Irreg_Heutung => prevIrregTaxWTCode;
+        public string IG_Sum_Tax_Month_Irreg_3Utj => monthIrregTaxCode;
+        public string IG_Sum_ArtPerBln_Heutung_result => monthRegTaxCode;
+        public string IG_Sum_Month_Tax => monthTaxCode;
+        public string IG_Sum_Net_Income => netInWTCode;
+        public string IG_Sum_Total_Deduction => othDeductWTCode;
+        public string IG_Sum_THP => thpWTCode;
         // Wage type system groups that HitungPajak sums for the retro recalculation.
         public string IG_WTGROUP_GROSS = "";
         public string IG_WTGROUP_ALLOWANCE = "";
@@ -185,10 +189,263 @@ namespace SoldeVex.PriveBex.Business.PY
 
         #region METHODS
 
-        // The per-employee payroll calculation that PayrollRunExecution calls for each employee; written in its own issue.
+        /// <summary>
+        /// Runs the payroll of one employee for the run period, the per-employee step of PayrollRunExecution. The steps
+        /// follow what each needs: the payroll parameters, the employee's assignment and work schedule in the period,
+        /// the history of the tax year, the recurring pay, overtime, the constant and pay-scale valuations, the
+        /// proration of a hire or leave within the period, the cumulations and the indirect valuation on them, the
+        /// benefits and pension fund, and the tax up to take-home pay. The wage types end up in PayrollDataUser.WTData
+        /// and each step and wage type line in log; a real run stores them as the run in PY does (PY.SavePayrollData),
+        /// a simulation stores none. It throws when the employee cannot be calculated, so that the caller counts an
+        /// error; PayrollDataUser.Process then names the step reached.
+        /// </summary>
         private void RunningPayroll(PayrollDataUser PayrollDataUser, UserData user, bool simulate, ref PayrollLog log)
         {
-            throw new NotImplementedException("RunningPayroll of PayrollExecution: issue 'Run and simulate payroll with PayrollExecution.PayrollRunExecution'");
+            // The caller inserts its error line into log.children when this throws, so the tree is set up first.
+            log.text = PayrollDataUser.EmpID + " - " + PayrollDataUser.EmpName;
+            log.emp_id = PayrollDataUser.EmpID;
+            log.iconCls = "icon-user";
+            log.children = new List<PayrollLog>();
+            PayrollLog employeeLog = log;
+            PayrollLog stepLog;
+            // Each step is a folder of the employee's log and the step the error text names.
+            PayrollLog Step(string text)
+            {
+                PayrollDataUser.Process = text;
+                PayrollLog node = CreateLog(text, "icon-folder");
+                node.leaf = false;
+                employeeLog.children.Add(node);
+                return node;
+            }
+            void LogWageTypes(PayrollLog node, IEnumerable<WageType> wageTypes)
+            {
+                foreach (WageType wt in wageTypes)
+                    node.children.Add(CreateLog(LogFromWageType(wt), "icon-report_link"));
+            }
+            // Wage types that the valuation steps build without a configuration and currency take those of their code
+            // and of the payroll.
+            void RestoreConfiguration(List<WageType> wageTypes)
+            {
+                foreach (WageType wt in wageTypes.Where(x => x.Configuration == null))
+                {
+                    wt.Configuration = getWTConfiguration(wt.Code);
+                    wt.Curr = wt.Curr ?? defaultCurrPayroll;
+                }
+            }
+
+            // The run period's first and last day are those of the calendar row PayrollGeneralValidation found.
+            string stStartPeriod = periodRunAwal;
+            string stEndPeriod = periodRunAkhir;
+            string tglPayroll = stStartPeriod.Substring(0, 6) + pyDate;
+
+            PayrollDataUser.Process = "Set Param";
+            SetParamsValue(stStartPeriod, stEndPeriod);
+
+            // The employee's assignments and payroll attributes in the period, oldest first. The assignments whose
+            // status takes part in payroll are the active ones; a hire or leave within the period starts or ends them.
+            stepLog = Step("Period");
+            List<Dictionary<string, object>> empAssignment = PHRPA0002.Where(x => x["EmployeeID"].ToString() == PayrollDataUser.EmpID
+                && GetStartDate1(x).CompareTo(stEndPeriod) <= 0 && GetEndDate1(x).CompareTo(stStartPeriod) >= 0).OrderBy(GetStartDate1).ToList();
+            List<Dictionary<string, object>> payBasic = PHRPA0003.Where(x => x["EmployeeID"].ToString() == PayrollDataUser.EmpID
+                && GetStartDate2(x).CompareTo(stEndPeriod) <= 0 && GetEndDate2(x).CompareTo(stStartPeriod) >= 0).OrderBy(GetStartDate2).ToList();
+            List<Dictionary<string, object>> activeAssignment = empAssignment.SelectMany(GetEmployeeStatusRows, PairEmployeeStatus)
+                .Where(IsSameEmployeeStatus).Select(pair => pair.x).Distinct().OrderBy(GetStartDate1).ToList();
+            if (activeAssignment.Count == 0)
+                throw new Exception("No assignment in payroll for period " + stStartPeriod + " - " + stEndPeriod);
+            string startActiveAssignment = GetStartDate1(activeAssignment.First());
+            string endActiveAssignment = activeAssignment.Max(GetEndDate1);
+            bool thereHiring = startActiveAssignment.CompareTo(stStartPeriod) > 0;
+            bool thereTermination = endActiveAssignment.CompareTo(stEndPeriod) < 0;
+            if (!thereHiring) startActiveAssignment = stStartPeriod;
+            if (!thereTermination) endActiveAssignment = stEndPeriod;
+            string hiringDate = PHRPA0002.Where(x => x["EmployeeID"].ToString() == PayrollDataUser.EmpID).Min(GetStartDate1);
+            PayrollDataUser.PersonID = activeAssignment.Last()["PersonID"].ToString();
+            PayrollDataUser.AssignmentID = activeAssignment.Last()["AssignmentID"].ToString();
+            stepLog.children.Add(CreateLog(string.Format("Period {0} - {1}, active {2} - {3}", stStartPeriod, stEndPeriod, startActiveAssignment, endActiveAssignment), "icon-report_link"));
+
+            // The personal day records (PHRPA0125) and the calendar of the employee's work schedule (PHRTMWSCAL) in the
+            // period, each day with its day type; the calendar days of the active assignment are the prorated ones.
+            List<PersonalWorkShedule> personalWorkShedule = PHRPA0125.Where(x => GetStartDate3(x).CompareTo(stStartPeriod) >= 0 && GetStartDate3(x).CompareTo(stEndPeriod) <= 0)
+                .SelectMany(x => PHRPA0025, PairWorkSchedule1).SelectMany(GetDayTypeRows1, PairDayType1).Where(IsMatchingDayType1).Select(ToPersonalWorkSchedule1).ToList();
+            List<PersonalWorkShedule> workShedule = wsCalConf.Where(x => x["DateSpecified"].ToString().CompareTo(stStartPeriod) >= 0 && x["DateSpecified"].ToString().CompareTo(stEndPeriod) <= 0)
+                .SelectMany(x => PHRPA0025, PairWorkSchedule3)
+                .Where(pair => pair.x["WorkScheduleType"].ToString() == pair.y["WorkScheduleType"].ToString()
+                    && GetStartDate4(pair.y).CompareTo(pair.x["DateSpecified"].ToString()) <= 0 && GetEndDate4(pair.y).CompareTo(pair.x["DateSpecified"].ToString()) >= 0)
+                .SelectMany(GetDayTypeRows3, PairDayType3).Where(item => item.cdl().x["DayType"].ToString() == item.z["DayType"].ToString())
+                .Select(ToPersonalWorkSchedule3).OrderBy(x => x.DateSpecified).ToList();
+            List<PersonalWorkShedule> workSheduleProrate = workShedule.Where(x => x.DateSpecified.CompareTo(startActiveAssignment) >= 0 && x.DateSpecified.CompareTo(endActiveAssignment) <= 0).ToList();
+
+            // The employee's earlier results of the tax year, from the forced retro period when one is given.
+            PayrollDataUser.Process = "History";
+            string periodRetro = _forceRetro ? PHRPYTRPAYPERIOD.Where(IsForcedRetroPeriod).Select(x => x["Year"].ToString() + x["Month"].ToString()).DefaultIfEmpty(period).First() : period;
+            GetHistPayrollEmployee(PayrollDataUser, periodRetro, period);
+
+            // Recurring pay, in the payroll currency.
+            stepLog = Step("Regular Pay");
+            List<WageType> wtData = GetRegularPayMD(PayrollDataUser.EmpID, stStartPeriod, stEndPeriod, PayrollDataUser.PeriodType);
+            GenerateForeignWT(ref wtData, true, convTypeCurrHRPayroll, tglPayroll, defaultCurrPayroll, defaultCurrPayroll);
+            LogWageTypes(stepLog, wtData);
+
+            // Overtime of the period by bracket (the whole day's hours), by time rule and by duration rule; the
+            // indirect valuation prices the hours.
+            stepLog = Step("Overtime");
+            List<PersonalOvertime> personalOvertime = PHRPA0016.Where(x => GetStartDate3(x).CompareTo(stStartPeriod) >= 0 && GetStartDate3(x).CompareTo(stEndPeriod) <= 0)
+                .Select(x => new PersonalOvertime
+                {
+                    wstype = PHRPA0025.Where(y => GetStartDate4(y).CompareTo(GetStartDate3(x)) <= 0 && GetEndDate4(y).CompareTo(GetStartDate3(x)) >= 0)
+                        .Select(y => y["WorkScheduleType"].ToString()).FirstOrDefault(),
+                    daytype = x["DayType"].ToString(),
+                    overtime_data = new PHRPA0016
+                    {
+                        StartDate = x["StartDate"].ToString(), EndDate = x["EndDate"].ToString(), EmployeeID = x["EmployeeID"].ToString(),
+                        OvertimeType = x["OvertimeType"].ToString(), StartTime = x["StartTime"].ToString(), EndTime = x["EndTime"].ToString(),
+                        DayType = x["DayType"].ToString(), Duration = x["Duration"].ToString(), DayBeforeFlag = x["DayBeforeFlag"].ToString()
+                    }
+                }).ToList();
+            List<WageType> overtimeWT = GetOvertimeDataWT(stStartPeriod, stEndPeriod, overtimeBracketConf, wageTypesConf, personalOvertime, true).ToList();
+            overtimeWT.AddRange(GenerateWTBracketTimeOvertime(stStartPeriod, stEndPeriod, PHRPYCUPROD0001, wageTypesConf, personalOvertime, empAssignment, payBasic));
+            overtimeWT.AddRange(GenerateWTDurationOfOvertime(stStartPeriod, stEndPeriod, PHRPYCUPROD0002, wageTypesConf, personalOvertime, empAssignment, payBasic));
+            LogWageTypes(stepLog, overtimeWT);
+            wtData.AddRange(overtimeWT);
+
+            // Constant (I1) and pay-scale (I2) valuation of the wage types in wtList.
+            stepLog = Step("Valuation");
+            wtList = new List<WageType>(wtData);
+            BacaTarifWageTypeI1(stStartPeriod, stEndPeriod, ref wtData, ref stepLog);
+            RestoreConfiguration(wtData);
+            wtList = new List<WageType>(wtData);
+            BacaTarifWageTypeI2(stStartPeriod, stEndPeriod, payBasic, ref wtData, ref stepLog);
+            RestoreConfiguration(wtData);
+
+            // A hire or leave within the period pays the wage types flagged Prorate1 for the days of the active
+            // assignment only: working days over the base days of the period.
+            if (thereHiring || thereTermination)
+            {
+                stepLog = Step("Prorate");
+                foreach (WageType wt in wtData.Where(x => x.Configuration.Prorate1 == "Y"))
+                {
+                    int workingDay = thereHiring
+                        ? GetWorkingDayHiring(personalWorkShedule, workSheduleProrate, startActiveAssignment, endActiveAssignment, wt.Configuration.ProrateType)
+                        : GetWorkingDayResign(workSheduleProrate, startActiveAssignment, endActiveAssignment, stStartPeriod, wt.Configuration.ProrateType);
+                    int baseProrate = thereHiring
+                        ? GetBaseProrateHiring(personalWorkShedule, workShedule, workShedule, wt.Configuration.ProrateType, wt.Configuration.ProrateMethod, stStartPeriod, stEndPeriod)
+                        : GetBaseProrateResign(personalWorkShedule, workShedule, wt.Configuration.ProrateType, wt.Configuration.ProrateMethod, stStartPeriod, stEndPeriod);
+                    wt.Rate = wt.Rate * workingDay / baseProrate;
+                    wt.Amount = SolreraRound(wt.Number * wt.Rate, HR_PY_TAX_ROUNDING_DECIMAL, "D");
+                    stepLog.children.Add(CreateLog(LogFromWageType(wt) + " ==> " + workingDay + " / " + baseProrate, "icon-report_link"));
+                }
+            }
+
+            // The cumulations, the indirect valuation (I3) on them, which replaces the I3 wage types it prices, and
+            // the cumulations as wage types.
+            stepLog = Step("Cumulation");
+            List<WageType> cumulationWT = GetCumulationWT(wtData, stStartPeriod, stEndPeriod);
+            LogWageTypes(stepLog, cumulationWT);
+            List<WageType> indirectWT = wtData.Where(x => x.Configuration.Valuation == "I3").ToList();
+            BacaTarifWageTypeI3(cumulationWT, ref wtData, ref stepLog);
+            List<WageType> pricedWT = indirectWT.Where(x => wtData.Where(new aj { _wtCode = x.Code }.cih).Any(y => !indirectWT.Contains(y))).ToList();
+            wtData.RemoveAll(pricedWT.Contains);
+            wtData.AddRange(cumulationWT);
+
+            // Benefits (BPJS) and pension fund on their base wage types, which the benefit steps find under
+            // WageType_ and WageTypeCode. A benefit wage type is named by its configuration.
+            stepLog = Step("Benefit");
+            foreach (WageType wt in wtData)
+            {
+                wt.WageType_ = wt.Code;
+                wt.WageTypeCode = wt.Code;
+            }
+            List<WageType> benefitWT = new List<WageType>();
+            GetBenefitDataWT(PayrollDataUser, stStartPeriod, stEndPeriod, thereHiring, thereTermination, startActiveAssignment, endActiveAssignment, empAssignment,
+                personalWorkShedule, workSheduleProrate, workShedule, workShedule, workShedule, ref wtData, ref stepLog, ref benefitWT);
+            GetBenefitDanaPera(PayrollDataUser.EmpID, stStartPeriod, stEndPeriod, PayrollDataUser.PeriodType, hiringDate, thereHiring, thereTermination, startActiveAssignment, endActiveAssignment,
+                empAssignment, personalWorkShedule, workSheduleProrate, workShedule, workShedule, workShedule, ref wtData, ref stepLog, ref benefitWT);
+            foreach (WageType wt in benefitWT)
+            {
+                wt.Code = wt.Code ?? (wt.Configuration != null ? wt.Configuration.WageTypeDefinition : wt.WageTypeCode);
+                wt.Description = wt.Description ?? (wt.Configuration != null ? wt.Configuration.WTDefinitionDesc : wt.Shortname);
+                wt.Curr = wt.Curr ?? wt.CurrencyCode ?? defaultCurrPayroll;
+            }
+            LogWageTypes(stepLog, benefitWT);
+            wtData.AddRange(benefitWT);
+
+            // PPh21 up to take-home pay. The tax sums a wage type by the tax group of its configuration row.
+            stepLog = Step("Hitung Pajak");
+            foreach (WageType wt in wtData)
+            {
+                Dictionary<string, object> taxGroup = wageTypesConf.Where(o => o["wage_type"].ToString().Equals(wt.Code)).FirstOrDefault();
+                wt.SourceNo = "n/a";
+                if (taxGroup == null) continue;
+                wt.SysGroup = taxGroup["wt_group"].ToString();
+                wt.RegIrreg = Convert.ToInt32(taxGroup["IG_regIrreg"].ToString());
+                wt.Senin = Convert.ToInt32(taxGroup["IG_senin"].ToString());
+                wt.AlasanPajak = Convert.ToInt32(taxGroup["IG_alasanPajak"].ToString());
+                wt.TaxCalc = Convert.ToInt32(taxGroup["IG_taxCalc"].ToString());
+                wt.Postable = Convert.ToInt32(taxGroup["postable"].ToString());
+            }
+            wtData = HitungPajak(PayrollDataUser, period, period, false, empAssignment, payBasic, wtData, new List<WageType>(), ref stepLog, true);
+
+            PayrollDataUser.Process = "Result";
+            foreach (WageType wt in wtData)
+            {
+                wt.Configuration = wt.Configuration ?? getWTConfiguration(wt.Code) ?? new PHRPYCU0300();
+                wt.Description = wt.Description ?? wt.Configuration.WTDefinitionDesc;
+                wt.StartDate = wt.StartDate ?? stStartPeriod;
+                wt.EndDate = wt.EndDate ?? stEndPeriod;
+                wt.Curr = wt.Curr ?? wt.CurrencyCode ?? defaultCurrPayroll;
+                wt.Flag = wt.Flag ?? "";
+            }
+            PayrollDataUser.WTData = wtData;
+
+            if (!simulate)
+            {
+                // The results of the period as the run in PY stores them: the header, a line per wage type, and its
+                // cumulation over the tax year (the latest earlier cumulation of the year plus this period).
+                PayrollDataUser.Process = "Save";
+                string periodMonth = period.Substring(4, 2);
+                string periodYear = period.Substring(0, 4);
+                string now = DateConverter.Instance.DatetimeToDateStrDB14(DateTime.Now);
+                Dictionary<string, object> assignment = activeAssignment.Last();
+                Dictionary<string, object> basic = payBasic.LastOrDefault();
+                PayrollDataUser.payHeaderData.Add(new PHRPYTR0300
+                {
+                    EmployeeID = PayrollDataUser.EmpID, PayPeriodMonth = periodMonth, PayPeriodYear = periodYear, RunPeriodMonth = periodMonth, RunPeriodYear = periodYear,
+                    SplitIndicator = "", StartDate = stStartPeriod, EndDate = stEndPeriod, DataStatus = "",
+                    CompanyID = assignment["CompanyID"].ToString(), CostCenter = "", EmployeeArea = assignment["EmployeeArea"].ToString(),
+                    EmployeeOffice = assignment["EmployeeOffice"].ToString(), EmployeeStatus = assignment["EmployeeStatus"].ToString(),
+                    EmployeeType = assignment["EmployeeType"].ToString(), EmployeeSubType = assignment["EmployeeSubType"].ToString(),
+                    PayrollGroup = assignment["PayrollGroup"].ToString(), Organization = "", Position = "", Job = "",
+                    PayrollType = basic == null ? "" : basic["PayrollType"].ToString(), PayrollClass = basic == null ? "" : basic["PayrollClass"].ToString(),
+                    PayrollGrade = basic == null ? "" : basic["PayrollGrade"].ToString(), PayrollArea = basic == null ? "" : basic["PayrollArea"].ToString(),
+                    PayrollCurrency = defaultCurrPayroll, PayrollCurrencyRate = 1,
+                    CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
+                });
+                foreach (WageType wt in wtData)
+                {
+                    PayrollDataUser.monthlyPayroll.Add(new PHRPYTR0301
+                    {
+                        EmployeeID = PayrollDataUser.EmpID, PayPeriodMonth = periodMonth, PayPeriodYear = periodYear, RunPeriodMonth = periodMonth, RunPeriodYear = periodYear,
+                        SplitIndicator = "", WageType = wt.Code, Number = wt.Number, Rate = wt.Rate.ToString(CultureInfo.InvariantCulture),
+                        Amount = wt.Amount.ToString(CultureInfo.InvariantCulture), Currency = wt.Curr, Flag = wt.Flag,
+                        CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
+                    });
+                    PHRPYTR0301CUM previous = PayrollDataUser.cumPayroll.Where(x => x.WageType == wt.Code && x.PayPeriodYear == periodYear && GetPayPeriodMonth1(x).CompareTo(periodMonth) < 0)
+                        .OrderByDescending(GetPayPeriodMonth1).ThenByDescending(GetRunPeriodMonth1).FirstOrDefault();
+                    PayrollDataUser.cumPayroll.Add(new PHRPYTR0301CUM
+                    {
+                        EmployeeID = PayrollDataUser.EmpID, PayPeriodMonth = periodMonth, PayPeriodYear = periodYear, RunPeriodMonth = periodMonth, RunPeriodYear = periodYear,
+                        SplitIndicator = "", WageType = wt.Code, Number = (previous == null ? 0 : previous.Number) + wt.Number, Rate = wt.Rate.ToString(CultureInfo.InvariantCulture),
+                        Amount = ((previous == null ? 0 : decimal.Parse(GetCumulativeAmount(previous), CultureInfo.InvariantCulture)) + wt.Amount).ToString(CultureInfo.InvariantCulture),
+                        Currency = wt.Curr, Flag = wt.Flag, CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
+                    });
+                }
+                // PY's save encodes the amounts by its own payroll parameter, which is this run's.
+                PY.isEncrypted = isEncrypted;
+                SolreraMessage saved = new PY().SavePayrollData(PayrollDataUser, new List<PHRPYTR0301RET>(), user);
+                // SavePayrollData leaves the text empty when all four tables are saved.
+                if (saved.text != null)
+                    throw new Exception(saved.text);
+            }
         }
 
         // The wage type maintenance row (PHRPYMW0601) of a wage type code, or null when the code is not set up there.

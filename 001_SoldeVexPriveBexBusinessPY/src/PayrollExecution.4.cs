@@ -160,7 +160,7 @@ namespace SoldeVex.PriveBex.Business.PY
             GetVariable(ref variablePayroll);
         }
         /// <summary>
-        /// Returns the value of the first configured row whose PayParamName matches, or "" when
+        /// Returns the value of the first configured row whose PayrollParam is the name in lower case, or "" when
         /// none matches. sPeriod and ePeriod are not used in the lookup.
         /// </summary>
         public string GetPayrollParam(string sPeriod, string ePeriod, string payParam)
@@ -175,7 +175,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 param = new Dictionary<string, object>();
                 PayrollParamConf = PayrollDataAccess.GetData("PHRPYCU0307", param, ref Message);
             }
-            var parIDMultiValue = PayrollParamConf.Where(cof => cof["PayrollParam"].ToString() == payParam).Select(a => a).FirstOrDefault();
+            var parIDMultiValue = PayrollParamConf.Where(cof => cof["PayrollParam"].ToString() == payParam.ToLower()).Select(a => a).FirstOrDefault();
             if (parIDMultiValue != null)
                 value = parIDMultiValue["Value"].ToString();
 
@@ -383,10 +383,10 @@ namespace SoldeVex.PriveBex.Business.PY
                 .Where(item => item["EmploymentStatus"].ToString() == employee_status_code_termination).FirstOrDefault();
 
             string awalTahun = periodRun.Substring(0, 4) + "0101";
-            // Keeps only assignments starting in the run year, newest first. First() throws if
+            // Keeps only assignments reaching into the run year, newest first. First() throws if
             // there are none, so at least one such assignment is required.
             dataAssignmentReverseAwalToPeriod = dataAssignmentReverseAwalToPeriod.AsParallel()
-                .Where(item => string.Compare(item["StartDate"].ToString(), awalTahun) >= 0).OrderByDescending(x => x["StartDate"].ToString()).ToList();
+                .Where(item => string.Compare(item["EndDate"].ToString(), awalTahun) >= 0).OrderByDescending(x => x["StartDate"].ToString()).ToList();
             Dictionary<string, object> dataAssignmentLastStartTaxOffice = dataAssignmentReverseAwalToPeriod.First();
             // An assignment with a blank tax office falls back to the first employee office whose
             // dates overlap the pay month, skipping "*".

@@ -157,7 +157,7 @@ namespace SoldeVex.PriveBex.Business.PY
             wtDataNew.AddRange(wtData);
 
             // The payroll date is the first six characters of stDate followed by pyDate. This only
-            // parses when the combined string is in "MMddyy" form, which is the format the date
+            // parses when the combined string is in "yyyyMMdd" form, which is the format the date
             // checks below use.
             string tglPayroll = stDate.Substring(0, 6) + pyDate;
 
@@ -168,8 +168,8 @@ namespace SoldeVex.PriveBex.Business.PY
                     x,
                     y
                 })
-                .Where(h => DateTime.ParseExact(h.y.StartDate, "MMddyy", null) <= DateTime.ParseExact(tglPayroll, "MMddyy", null) 
-                    && DateTime.ParseExact(h.y.EndDate, "MMddyy", null) >= DateTime.ParseExact(tglPayroll, "MMddyy", null)
+                .Where(h => DateTime.ParseExact(h.y.StartDate, "yyyyMMdd", null) <= DateTime.ParseExact(tglPayroll, "yyyyMMdd", null) 
+                    && DateTime.ParseExact(h.y.EndDate, "yyyyMMdd", null) >= DateTime.ParseExact(tglPayroll, "yyyyMMdd", null)
                     && (decimal)h.x["Amount"] > 0)
                 .Select(z => new WageType()
                 {
@@ -226,7 +226,7 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// Prices wage types that have a pay-scale constant valuation ("I2"). A payBasic row
         /// matches on PayScaleType, PayScaleGroup and PayScaleLevel. Its "yyyyMMdd" validity range
-        /// must cover the wage type's "MMddyy" range, and the wage type must be valid on the
+        /// must cover the wage type's "yyyyMMdd" range, and the wage type must be valid on the
         /// payroll date.
         /// </summary>
         public void BacaTarifWageTypeI2(string stDate, string eDate, List<Dictionary<string, object>> payBasic, ref List<WageType> wtData, ref PayrollLog log)
@@ -252,10 +252,10 @@ namespace SoldeVex.PriveBex.Business.PY
                         y
                     })
                                where (decimal)a.x.x["Amount"] > 0 && 
-                                     DateTime.ParseExact(a.x.y["StartDate"].ToString(), "yyyyMMdd", null) <= DateTime.ParseExact(a.y.StartDate, "MMddyy", null) && 
-                                     DateTime.ParseExact(a.x.y["EndDate"].ToString(), "yyyyMMdd", null) >= DateTime.ParseExact(a.y.EndDate, "MMddyy", null) && 
-                               DateTime.ParseExact(a.y.StartDate, "MMddyy", null) <= DateTime.ParseExact(tglPayroll, "MMddyy", null)
-                               && DateTime.ParseExact(a.y.EndDate, "MMddyy", null) >= DateTime.ParseExact(tglPayroll, "MMddyy", null)
+                                     DateTime.ParseExact(a.x.y["StartDate"].ToString(), "yyyyMMdd", null) <= DateTime.ParseExact(a.y.StartDate, "yyyyMMdd", null) && 
+                                     DateTime.ParseExact(a.x.y["EndDate"].ToString(), "yyyyMMdd", null) >= DateTime.ParseExact(a.y.EndDate, "yyyyMMdd", null) && 
+                               DateTime.ParseExact(a.y.StartDate, "yyyyMMdd", null) <= DateTime.ParseExact(tglPayroll, "yyyyMMdd", null)
+                               && DateTime.ParseExact(a.y.EndDate, "yyyyMMdd", null) >= DateTime.ParseExact(tglPayroll, "yyyyMMdd", null)
                                select new WageType()
                                {
                                    StartDate = a.y.StartDate,
@@ -404,8 +404,8 @@ namespace SoldeVex.PriveBex.Business.PY
              && DateTime.ParseExact(endPeriod, "yyyyMMdd", null) <= DateTime.ParseExact(x["EndDate"].ToString(), "yyyyMMdd", null)
             ).ToList();
 
-            // "MMddyy" strings sort by month first, so a descending order on EndDate is by
-            // month/day, not by year. That choice decides which row per Code counts as the latest.
+            // "yyyyMMdd" strings sort by date, so a descending order on EndDate puts the latest
+            // ending row first. That choice decides which row per Code counts as the latest.
             var wtListCum = wtList.OrderByDescending(a => a.EndDate).GroupBy(x => x.Code).Select(g => g.FirstOrDefault()).ToList();
            
             var wtListCumSum = from a in cumulationConf.SelectMany(x => wtListCum.Where(y => (string)x["WageType"] == y.Code)

@@ -116,6 +116,7 @@ INSERT INTO PHRPYCU0301 (Sequence, Bracket, BracketRate) VALUES
 -- Pay group PG01 (calendar months, period_01) is at period 202401 and can be closed: both its employees
 -- 10000001 and 10000002 ran successfully in 01/2024 with no pending correction. Pay group PG02 (21st to 20th,
 -- period_02) cannot: 10000003's January run ended in error and its master data was corrected since.
+-- Pay group PG03 (period_01) has no employees and no control row yet.
 -- The 2024 calendar of both period types is there; 2025 is not (closing 202501 has no calendar row).
 INSERT INTO PHRPYPPGRUPPERIOD (PayrollPeriod, DateFrom, DateTo) VALUES ('period_01', '01', '31'), ('period_02', '21', '20');
 
@@ -345,3 +346,59 @@ INSERT INTO PHRPA0022 (EmployeeID, StartDate, EndDate, BenefitType, InactiveEmpl
 ('20000001', '20200101', '99991231', 'BPJSKES', '', 'X', 'KES'), ('20000002', '20200101', '99991231', 'BPJSKES', '', 'X', 'KES'),
 ('20000003', '20240115', '99991231', 'BPJSKES', '', 'X', 'KES');
 -- end of PY.PayrollExecution sample data
+
+-- PayrollExecution.PayrollRunExecution (RunningPayroll) on pay group MONTHLY above: what this class reads besides.
+-- Take-home pay is rounded to 1,000 (THPR). 1001..1302 count as regular gross income in the tax; 1401 takes both
+-- BPJS Kesehatan shares the class computes on base 8001 (PHBECODE KES) and counts in no tax sum. The benefit rows,
+-- one per employee and enrolment: 4% employer and 1% employee of 8001, the base capped at 12,000,000 (F) and raised
+-- to the regional minimum wage of the office (U: JKT 5,067,381), rounded down. Employee type 1 deducts functional
+-- cost (tax treatment 0). The 2024 monthly rates by tax category, an excerpt up to 26,000,000 a month. The overtime
+-- brackets apply on work days (eligibility formulas).
+UPDATE PHRPYCU0300 SET wt_group = '5', IG_senin = 1 WHERE WageTypeDefinition IN ('1001', '1201', '1202', '1301', '1302');
+UPDATE PHRPYCU0300 SET PHBECODE = 'KES' WHERE WageTypeDefinition = '8001';
+UPDATE PHRPYCU0300 SET WageType = '8001' WHERE WageTypeDefinition = '1401';
+UPDATE PHRPYCU0305 SET StartDate = '20000101', EndDate = '99991231' WHERE WageTypeCum = '8001';
+INSERT INTO PHRPYCU0307 (PayrollParam, Value, StartDate, EndDate) VALUES
+('takehomepayrounding', 'THPR', '20000101', '99991231'), ('takehomepayroundingamount', '1000', '20000101', '99991231');
+UPDATE PCMEPEMPTYP SET TaxTreatment = '0' WHERE TmpKey = 'PERM';
+UPDATE PHRPA0015 SET ViewIdx = '4', ViewCount = '1' WHERE EmployeeID IN ('20000001', '20000002', '20000003');
+INSERT INTO PHRPYBENCAL (AEBEN, StartDate, EndDate, Pernr, ADate, PHSDCODE, PHBCODE, PHBECODE, EmployerPercentage,
+  EmployeePercentage, MaxType, `MaxValue`, MinType, MinValue, Rounding) VALUES
+('', '20000101', '99991231', '20000001', '20200101', 'BPJSKES', 'KES', 'KES', 4, 1, 'F', 12000000, 'U', 0, 'D'),
+('', '20000101', '99991231', '20000002', '20200101', 'BPJSKES', 'KES', 'KES', 4, 1, 'F', 12000000, 'U', 0, 'D'),
+('', '20000101', '99991231', '20000003', '20240115', 'BPJSKES', 'KES', 'KES', 4, 1, 'F', 12000000, 'U', 0, 'D');
+INSERT INTO PHRPYMWR (MinimumWageRegional, StartDate, EndDate, MinWageRegionalAmount, WorkStatus) VALUES
+('JKT', '20240101', '99991231', 5067381, '01');
+UPDATE PHRPYCU0302 SET TaxCategory = 'A' WHERE TaxStatus IN ('TK/0', 'TK/1', 'K/0');
+UPDATE PHRPYCU0302 SET TaxCategory = 'B' WHERE TaxStatus IN ('TK/2', 'TK/3', 'K/1', 'K/2');
+UPDATE PHRPYCU0302 SET TaxCategory = 'C' WHERE TaxStatus = 'K/3';
+INSERT INTO PHRPYTAXPERCENTAGE (TaxCategory, StartDate, EndDate, GrossFrom, GrossTo, TaxPercentage) VALUES
+('A', '20240101', '99991231', -1, 5400000, 0), ('A', '20240101', '99991231', 5400000, 5650000, 0.25),
+('A', '20240101', '99991231', 5650000, 5950000, 0.5), ('A', '20240101', '99991231', 5950000, 6300000, 0.75),
+('A', '20240101', '99991231', 6300000, 6750000, 1), ('A', '20240101', '99991231', 6750000, 7500000, 1.25),
+('A', '20240101', '99991231', 7500000, 8550000, 1.5), ('A', '20240101', '99991231', 8550000, 9650000, 1.75),
+('A', '20240101', '99991231', 9650000, 10050000, 2), ('A', '20240101', '99991231', 10050000, 10350000, 2.25),
+('A', '20240101', '99991231', 10350000, 10700000, 2.5), ('A', '20240101', '99991231', 10700000, 11050000, 3),
+('A', '20240101', '99991231', 11050000, 11600000, 3.5), ('A', '20240101', '99991231', 11600000, 12500000, 4),
+('A', '20240101', '99991231', 12500000, 13750000, 5), ('A', '20240101', '99991231', 13750000, 15100000, 6),
+('A', '20240101', '99991231', 15100000, 16950000, 7), ('A', '20240101', '99991231', 16950000, 19750000, 8),
+('A', '20240101', '99991231', 19750000, 24150000, 9), ('A', '20240101', '99991231', 24150000, 26450000, 10),
+('B', '20240101', '99991231', -1, 6200000, 0), ('B', '20240101', '99991231', 6200000, 6500000, 0.25),
+('B', '20240101', '99991231', 6500000, 6850000, 0.5), ('B', '20240101', '99991231', 6850000, 7300000, 0.75),
+('B', '20240101', '99991231', 7300000, 9200000, 1), ('B', '20240101', '99991231', 9200000, 10750000, 1.5),
+('B', '20240101', '99991231', 10750000, 11250000, 2), ('B', '20240101', '99991231', 11250000, 11600000, 2.5),
+('B', '20240101', '99991231', 11600000, 12600000, 3), ('B', '20240101', '99991231', 12600000, 13600000, 4),
+('B', '20240101', '99991231', 13600000, 14950000, 5), ('B', '20240101', '99991231', 14950000, 16400000, 6),
+('B', '20240101', '99991231', 16400000, 18450000, 7), ('B', '20240101', '99991231', 18450000, 21850000, 8),
+('B', '20240101', '99991231', 21850000, 26000000, 9),
+('C', '20240101', '99991231', -1, 6600000, 0), ('C', '20240101', '99991231', 6600000, 6950000, 0.25),
+('C', '20240101', '99991231', 6950000, 7350000, 0.5), ('C', '20240101', '99991231', 7350000, 7800000, 0.75),
+('C', '20240101', '99991231', 7800000, 8850000, 1), ('C', '20240101', '99991231', 8850000, 9800000, 1.25),
+('C', '20240101', '99991231', 9800000, 10950000, 1.5), ('C', '20240101', '99991231', 10950000, 11200000, 1.75),
+('C', '20240101', '99991231', 11200000, 12050000, 2), ('C', '20240101', '99991231', 12050000, 12950000, 3),
+('C', '20240101', '99991231', 12950000, 14150000, 4), ('C', '20240101', '99991231', 14150000, 15550000, 5),
+('C', '20240101', '99991231', 15550000, 17050000, 6), ('C', '20240101', '99991231', 17050000, 19500000, 7),
+('C', '20240101', '99991231', 19500000, 22700000, 8), ('C', '20240101', '99991231', 22700000, 26600000, 9);
+INSERT INTO PHRPYFORMULA (WageType, FormulaGroup, Formula) VALUES
+('1301', 'Eligibility', 'IIF(daytype = ''WD'', 1, 0)'), ('1302', 'Eligibility', 'IIF(daytype = ''WD'', 1, 0)');
+-- end of PayrollExecution.PayrollRunExecution sample data
