@@ -279,6 +279,28 @@ namespace SoldeVex.PriveBex.Business.PY
             PayrollDataUser.Process = "History";
             string periodRetro = _forceRetro ? PHRPYTRPAYPERIOD.Where(IsForcedRetroPeriod).Select(x => x["Year"].ToString() + x["Month"].ToString()).DefaultIfEmpty(period).First() : period;
             GetHistPayrollEmployee(PayrollDataUser, periodRetro, period);
+            // The tax reads a month's totals of the tax year from any cumulation row of that month, under names of its
+            // own: the cumulated tax wage types of the month (regular, irregular and total gross income, functional
+            // cost, regular and irregular tax), and the run and status of the month.
+            foreach (IGrouping<string, PHRPYTR0301CUM> month in PayrollDataUser.cumPayroll.GroupBy(x => x.PayPeriodYear + GetPayPeriodMonth2(x)))
+            {
+                string CumulatedAmount(string code) => month.Where(x => x.WageType == code).Select(GetCumulativeAmount).FirstOrDefault();
+                string monthStatus = PayrollDataUser.payHeaderData.Where(x => x.PayPeriodYear + GetHeaderPayPeriod(x) == month.Key).Select(x => x.EmployeeStatus).FirstOrDefault();
+                foreach (PHRPYTR0301CUM cumulation in month)
+                {
+                    cumulation.runNo = "";
+                    cumulation.counter = "";
+                    cumulation.employeeStatus = monthStatus ?? "";
+                    cumulation.prRGI = CumulatedAmount(regGrossInWTCode);
+                    cumulation.prIGI = CumulatedAmount(irregGrossInWTCode);
+                    cumulation.prTGI = CumulatedAmount(totGrossInWTCode);
+                    cumulation.prFCR = CumulatedAmount(biayaJabRegWTCode);
+                    cumulation.prFCI = CumulatedAmount(biayaJabIrregWTCode);
+                    cumulation.prRGT = CumulatedAmount(monthRegTaxCode);
+                    cumulation.prIGT = CumulatedAmount(monthIrregTaxCode);
+                    cumulation.taxReg = cumulation.prRGT;
+                }
+            }
 
             // Recurring pay, in the payroll currency.
             stepLog = Step("Regular Pay");
