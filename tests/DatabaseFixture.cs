@@ -46,6 +46,26 @@ namespace PriveBex.Tests
             }
         }
 
+        /// <summary>The rows of a query with values as parameters @p0, @p1, ...</summary>
+        public static List<object[]> Query(string sql, params object[] values)
+        {
+            var rows = new List<object[]>();
+            using (var connection = new MySqlConnection(ConnectionString))
+            using (var command = new MySqlCommand(sql, connection))
+            {
+                for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
+                connection.Open();
+                using (var reader = command.ExecuteReader())
+                    while (reader.Read())
+                    {
+                        var row = new object[reader.FieldCount];
+                        reader.GetValues(row);
+                        rows.Add(row);
+                    }
+            }
+            return rows;
+        }
+
         /// <summary>Runs one statement with values as parameters @p0, @p1, ...</summary>
         public static void Execute(string sql, params object[] values)
         {

@@ -32,7 +32,7 @@ namespace PriveBex.Tests
             // The host signs the running user in before any run.
             private readonly UserData signedIn = User;
             public readonly SolreraResult Result = Run(Param());
-            public readonly object[] Header = Query("SELECT Status, PayrollStatus, EmployeeTotal, EmployeeSuccess, EmployeeError FROM PHRPYTR0303" +
+            public readonly object[] Header = DatabaseFixture.Query("SELECT Status, PayrollStatus, EmployeeTotal, EmployeeSuccess, EmployeeError FROM PHRPYTR0303" +
                 " WHERE PayrollGroup = 'MONTHLY' ORDER BY ID DESC").First();
         }
 
@@ -61,29 +61,10 @@ namespace PriveBex.Tests
             return result;
         }
 
-        private static List<object[]> Query(string sql, params object[] values)
-        {
-            var rows = new List<object[]>();
-            using (var connection = new MySqlConnection(DatabaseFixture.ConnectionString))
-            using (var command = new MySqlCommand(sql, connection))
-            {
-                for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
-                connection.Open();
-                using (var reader = command.ExecuteReader())
-                    while (reader.Read())
-                    {
-                        var row = new object[reader.FieldCount];
-                        reader.GetValues(row);
-                        rows.Add(row);
-                    }
-            }
-            return rows;
-        }
-
         /// <summary>The employee's stored 01/2024 amounts of the wage type (decoded), in stored order.</summary>
         private static decimal[] Amounts(string empID, string wageType)
         {
-            return Query("SELECT FROM_BASE64(Amount) FROM PHRPYTR0301 WHERE EmployeeID = @p0 AND WageType = @p1 AND PayPeriodMonth = '01'" +
+            return DatabaseFixture.Query("SELECT FROM_BASE64(Amount) FROM PHRPYTR0301 WHERE EmployeeID = @p0 AND WageType = @p1 AND PayPeriodMonth = '01'" +
                 " AND PayPeriodYear = '2024' AND RunPeriodMonth = '01' AND RunPeriodYear = '2024'", empID, wageType)
                 .Select(r => decimal.Parse(Encoding.UTF8.GetString((byte[])r[0]), CultureInfo.InvariantCulture)).ToArray();
         }
@@ -93,7 +74,7 @@ namespace PriveBex.Tests
         /// <summary>The employee's calculation log of 01/2024, as stored (base64 of the XML).</summary>
         private static string Log(string empID)
         {
-            object[] row = Query("SELECT RunStatus, LogXMLFile FROM PHRPYTR0302 WHERE EmployeeID = @p0 AND RunPeriodMonth = '01' AND RunPeriodYear = '2024'", empID).Single();
+            object[] row = DatabaseFixture.Query("SELECT RunStatus, LogXMLFile FROM PHRPYTR0302 WHERE EmployeeID = @p0 AND RunPeriodMonth = '01' AND RunPeriodYear = '2024'", empID).Single();
             return (string)row[0] + " " + Encoding.UTF8.GetString(Convert.FromBase64String((string)row[1]));
         }
 
@@ -103,7 +84,7 @@ namespace PriveBex.Tests
             Assert.True(realRun.Result.success);
             Assert.Equal("PY0000", realRun.Result.message.id);
             Assert.Equal(new object[] { "F", "1", 3, 3, 0 }, realRun.Header);
-            Assert.Equal(3, Query("SELECT * FROM PHRPYTR0300 WHERE EmployeeID LIKE '2000000_' AND PayPeriodMonth = '01' AND PayPeriodYear = '2024'").Count);
+            Assert.Equal(3, DatabaseFixture.Query("SELECT * FROM PHRPYTR0300 WHERE EmployeeID LIKE '2000000_' AND PayPeriodMonth = '01' AND PayPeriodYear = '2024'").Count);
             // 20000001: basic pay, transport (I1, the constant once), position allowance (I2, grade G1/3), overtime of 1 and
             // 2 hours at 0.8671% and 1.1561% of the base 8001 (I3), the base, BPJS Kesehatan 4% and 1% of the base capped
             // at 12,000,000, PPh21 and take-home pay.
@@ -113,7 +94,7 @@ namespace PriveBex.Tests
             // 20000003, hired on 15 January: basic pay and position allowance for 17 of 31 days, rounded down.
             Assert.Equal(new[] { 4387096m, 548387m, 4935483m }, new[] { "1001", "1202", "8001" }.Select(w => Amount("20000003", w)));
             // The cumulation of the tax year starts with this month, and each employee's calculation log is stored.
-            Assert.Equal("12500000", Encoding.UTF8.GetString((byte[])Query("SELECT FROM_BASE64(Amount) FROM PHRPYTR0301CUM WHERE EmployeeID = '20000001'" +
+            Assert.Equal("12500000", Encoding.UTF8.GetString((byte[])DatabaseFixture.Query("SELECT FROM_BASE64(Amount) FROM PHRPYTR0301CUM WHERE EmployeeID = '20000001'" +
                 " AND WageType = '8001' AND PayPeriodMonth = '01' AND PayPeriodYear = '2024'").Single()[0]));
             Assert.StartsWith("S ", Log("20000002"));
             Assert.Contains("<text>Hitung Pajak</text>", Log("20000002"));
@@ -127,9 +108,9 @@ namespace PriveBex.Tests
             {
                 SolreraResult result = Run(Param(simulate: true, empIDStart: "20000002", empIDEnd: "20000002"));
                 Assert.Equal("PY0000", result.message.id);
-                Assert.Empty(Query("SELECT * FROM PHRPYTR0301 WHERE EmployeeID = '20000002'"));
+                Assert.Empty(DatabaseFixture.Query("SELECT * FROM PHRPYTR0301 WHERE EmployeeID = '20000002'"));
                 // The run header is marked as a simulation; the log holds the calculation down to the rounded take-home pay.
-                Assert.Equal("0", Query("SELECT PayrollStatus FROM PHRPYTR0303 WHERE PayrollGroup = 'MONTHLY' ORDER BY ID DESC").First()[0]);
+                Assert.Equal("0", DatabaseFixture.Query("SELECT PayrollStatus FROM PHRPYTR0303 WHERE PayrollGroup = 'MONTHLY' ORDER BY ID DESC").First()[0]);
                 Assert.Contains("WT: 9062 - PPh21 this month (MT) - 0.0000 - 0.00 - 113,025.00", Log("20000002"));
                 Assert.Contains("WT: THPR - THP rounding - 0.0000 - 0.00 - 7,422,000.00", Log("20000002"));
             }

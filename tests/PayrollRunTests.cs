@@ -36,7 +36,7 @@ namespace PriveBex.Tests
         public sealed class RealRun
         {
             public readonly SolreraResult Result = Run();
-            public readonly object[] Header = Query("SELECT Status, EmployeeTotal, EmployeeSuccess, EmployeeError FROM PHRPYTR0303 ORDER BY ID DESC").First();
+            public readonly object[] Header = DatabaseFixture.Query("SELECT Status, EmployeeTotal, EmployeeSuccess, EmployeeError FROM PHRPYTR0303 ORDER BY ID DESC").First();
         }
 
         private readonly RealRun realRun;
@@ -54,29 +54,10 @@ namespace PriveBex.Tests
             return result;
         }
 
-        private static List<object[]> Query(string sql, params object[] values)
-        {
-            var rows = new List<object[]>();
-            using (var connection = new MySqlConnection(DatabaseFixture.ConnectionString))
-            using (var command = new MySqlCommand(sql, connection))
-            {
-                for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
-                connection.Open();
-                using (var reader = command.ExecuteReader())
-                    while (reader.Read())
-                    {
-                        var row = new object[reader.FieldCount];
-                        reader.GetValues(row);
-                        rows.Add(row);
-                    }
-            }
-            return rows;
-        }
-
         /// <summary>Number, rate and amount of the employee's stored 01/2024 line of the wage type (rate and amount decoded).</summary>
         private static (decimal Number, decimal Rate, decimal Amount) Line(string empID, string wageType)
         {
-            object[] row = Query("SELECT Number, FROM_BASE64(Rate), FROM_BASE64(Amount) FROM PHRPYTR0301 WHERE EmployeeID = @p0 AND WageType = @p1" +
+            object[] row = DatabaseFixture.Query("SELECT Number, FROM_BASE64(Rate), FROM_BASE64(Amount) FROM PHRPYTR0301 WHERE EmployeeID = @p0 AND WageType = @p1" +
                 " AND PayPeriodMonth = '01' AND PayPeriodYear = '2024' AND RunPeriodMonth = '01' AND RunPeriodYear = '2024'", empID, wageType).Single();
             Func<object, decimal> text = v => decimal.Parse(System.Text.Encoding.UTF8.GetString((byte[])v), CultureInfo.InvariantCulture);
             return ((decimal)row[0], text(row[1]), text(row[2]));
@@ -91,9 +72,9 @@ namespace PriveBex.Tests
             Assert.Equal("PY0000", realRun.Result.message.id);
             // Take-home pay: net income (total income less this month's PPh21) less the BPJS contribution.
             Assert.Equal(new[] { 13267912m, 8246250m, 5464786m }, new[] { "20000001", "20000002", "20000003" }.Select(e => Amount(e, "9072")));
-            Assert.Equal(3, Query("SELECT * FROM PHRPYTR0300 WHERE EmployeeID LIKE '2000000_' AND PayrollGroup = 'MONTHLY' AND PayPeriodMonth = '01'").Count);
+            Assert.Equal(3, DatabaseFixture.Query("SELECT * FROM PHRPYTR0300 WHERE EmployeeID LIKE '2000000_' AND PayrollGroup = 'MONTHLY' AND PayPeriodMonth = '01'").Count);
             // The cumulation of the tax year starts with this first month.
-            Assert.Equal("10000000", Query("SELECT FROM_BASE64(Amount) FROM PHRPYTR0301CUM WHERE EmployeeID = '20000001' AND WageType = '1001'" +
+            Assert.Equal("10000000", DatabaseFixture.Query("SELECT FROM_BASE64(Amount) FROM PHRPYTR0301CUM WHERE EmployeeID = '20000001' AND WageType = '1001'" +
                 " AND PayPeriodMonth = '01' AND PayPeriodYear = '2024'").Select(r => System.Text.Encoding.UTF8.GetString((byte[])r[0])).Single());
             Assert.Equal(new object[] { "F", 3, 3, 0 }, realRun.Header);
         }
@@ -106,11 +87,11 @@ namespace PriveBex.Tests
             {
                 SolreraResult result = Run(simulate: true, empIDStart: "20000002", empIDEnd: "20000002");
                 Assert.Equal("PY0000", result.message.id);
-                Assert.Empty(Query("SELECT * FROM PHRPYTR0301 WHERE EmployeeID = '20000002'"));
+                Assert.Empty(DatabaseFixture.Query("SELECT * FROM PHRPYTR0301 WHERE EmployeeID = '20000002'"));
                 // The run header, the detail row and the log row are written, the log itself is left empty.
-                Assert.Equal(new object[] { "S", "" }, Query("SELECT RunStatus, LogXMLFile FROM PHRPYTR0302 WHERE EmployeeID = '20000002'" +
+                Assert.Equal(new object[] { "S", "" }, DatabaseFixture.Query("SELECT RunStatus, LogXMLFile FROM PHRPYTR0302 WHERE EmployeeID = '20000002'" +
                     " AND RunPeriodMonth = '01' AND RunPeriodYear = '2024'").Single());
-                Assert.Equal(new object[] { "0", "S" }, Query("SELECT h.PayrollStatus, d.RunStatus FROM PHRPYTR0303 AS h JOIN PHRPYTR0304 AS d" +
+                Assert.Equal(new object[] { "0", "S" }, DatabaseFixture.Query("SELECT h.PayrollStatus, d.RunStatus FROM PHRPYTR0303 AS h JOIN PHRPYTR0304 AS d" +
                     " ON d.ID = h.ID AND d.EmployeeID = '20000002' ORDER BY h.ID DESC").First());
             }
             finally
@@ -200,12 +181,12 @@ namespace PriveBex.Tests
             try
             {
                 Assert.Equal("PY0000", Run(empIDEnd: "20000004").message.id);
-                Assert.Equal(new[] { "S", "S", "S", "E" }, Query("SELECT RunStatus FROM PHRPYTR0302 WHERE EmployeeID LIKE '2000000_'" +
+                Assert.Equal(new[] { "S", "S", "S", "E" }, DatabaseFixture.Query("SELECT RunStatus FROM PHRPYTR0302 WHERE EmployeeID LIKE '2000000_'" +
                     " AND RunPeriodMonth = '01' AND RunPeriodYear = '2024' ORDER BY EmployeeID").Select(r => (string)r[0]));
-                Assert.Empty(Query("SELECT * FROM PHRPYTR0301 WHERE EmployeeID = '20000004'"));
+                Assert.Empty(DatabaseFixture.Query("SELECT * FROM PHRPYTR0301 WHERE EmployeeID = '20000004'"));
                 Assert.Equal(13267912m, Amount("20000001", "9072"));
                 // The run counts the failure, except on the 25th of a month, when PY.4.cs counts it as a success.
-                object[] header = Query("SELECT EmployeeSuccess, EmployeeError FROM PHRPYTR0303 ORDER BY ID DESC").First();
+                object[] header = DatabaseFixture.Query("SELECT EmployeeSuccess, EmployeeError FROM PHRPYTR0303 ORDER BY ID DESC").First();
                 Assert.Equal(DateTime.Now.Day == 25 ? new object[] { 4, 0 } : new object[] { 3, 1 }, header);
             }
             finally
