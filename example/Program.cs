@@ -50,7 +50,7 @@ public static class Program
         string[] given = args.Skip(2).ToArray();
         MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
             .Where(m => m.Name == args[1] && m.GetParameters().Count(p => !Hosted(p.ParameterType) && !p.IsOut) == given.Length)
-            .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
+            .OrderByDescending(m => m.GetParameters().Length).FirstOrDefault();
         if (method == null)
         {
             Console.Error.WriteLine("no public method " + args[0] + "." + args[1] + " taking " + given.Length + " argument(s)");
@@ -93,6 +93,7 @@ public static class Program
     private static object Convert(string text, Type type)
     {
         if (type == typeof(string)) return text;
+        if (text == "null" && !type.IsValueType) return null;
         if (type == typeof(object)) return Plain(JsonDocument.Parse(text).RootElement);
         if (type.IsPrimitive || type == typeof(decimal) || type.IsEnum)
         {
