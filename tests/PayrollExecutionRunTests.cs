@@ -88,7 +88,7 @@ namespace PriveBex.Tests
             // 20000001: basic pay, transport (I1, the constant once), position allowance (I2, grade G1/3), overtime of 1 and
             // 2 hours at 0.8671% and 1.1561% of the base 8001 (I3), the base, BPJS Kesehatan 4% and 1% of the base capped
             // at 12,000,000, PPh21 and take-home pay.
-            Assert.Equal(new[] { 10000000m, 35000m, 2500000m, 108387m, 289025m, 12500000m, 517296m, 12415116m },
+            Assert.Equal(new[] { 10000000m, 35000m, 2500000m, 108387m, 289025m, 12500000m, 525400m, 13007012m },
                 new[] { "1001", "1201", "1202", "1301", "1302", "8001", "9062", "9072" }.Select(w => Amount("20000001", w)));
             Assert.Equal(new[] { 120000m, 480000m }, Amounts("20000001", "1401").OrderBy(a => a));
             // 20000003, hired on 15 January: basic pay and position allowance for 17 of 31 days, rounded down.
@@ -111,8 +111,8 @@ namespace PriveBex.Tests
                 Assert.Empty(DatabaseFixture.Query("SELECT * FROM PHRPYTR0301 WHERE EmployeeID = '20000002'"));
                 // The run header is marked as a simulation; the log holds the calculation down to the rounded take-home pay.
                 Assert.Equal("0", DatabaseFixture.Query("SELECT PayrollStatus FROM PHRPYTR0303 WHERE PayrollGroup = 'MONTHLY' ORDER BY ID DESC").First()[0]);
-                Assert.Contains("WT: 9062 - PPh21 this month (MT) - 0.0000 - 0.00 - 113,025.00", Log("20000002"));
-                Assert.Contains("WT: THPR - THP rounding - 0.0000 - 0.00 - 7,422,000.00", Log("20000002"));
+                Assert.Contains("WT: 9062 - PPh21 this month (MT) - 0.0000 - 0.00 - 118,650.00", Log("20000002"));
+                Assert.Contains("WT: THPR - THP rounding - 0.0000 - 0.00 - 7,791,000.00", Log("20000002"));
             }
             finally
             {
@@ -185,24 +185,24 @@ namespace PriveBex.Tests
         public void MonthsOneToElevenTakeTheFlat2024PercentageOfGross()
         {
             // Gross (9018) times the rate of the month's gross in the category of the tax status, rounded down:
-            // 20000001 K/1 (B) 12,932,412 at 4%, 20000002 TK/0 (A) 7,535,000 at 1.5%, 20000003 TK/0 4,970,483 at 0%.
-            Assert.Equal(new[] { 12932412m, 7535000m, 4970483m }, new[] { "20000001", "20000002", "20000003" }.Select(e => Amount(e, "9018")));
-            Assert.Equal(new[] { 517296m, 113025m, 0m }, new[] { "20000001", "20000002", "20000003" }.Select(e => Amount(e, "9062")));
-            // Not the annualised tax: a twelfth of 20000001's annual tax would be 577,350.
-            Assert.Equal(6928200m, Amount("20000001", "9050"));
+            // 20000001 K/1 (B) 13,135,000 at 4%, 20000002 TK/0 (A) 7,910,000 at 1.5%, 20000003 TK/0 5,223,851 at 0%.
+            Assert.Equal(new[] { 13135000m, 7910000m, 5223851m }, new[] { "20000001", "20000002", "20000003" }.Select(e => Amount(e, "9018")));
+            Assert.Equal(new[] { 525400m, 118650m, 0m }, new[] { "20000001", "20000002", "20000003" }.Select(e => Amount(e, "9062")));
+            // Not the annualised tax: a twelfth of 20000001's annual tax would be 607,750.
+            Assert.Equal(7293000m, Amount("20000001", "9050"));
         }
 
         [Fact]
         public void TakeHomePayIsRoundedToTheRoundingAmount()
         {
-            // To the nearest 1,000: 12,415,116 down, 7,421,975 up, 4,970,483 down.
-            Assert.Equal(new[] { 12415000m, 7422000m, 4970000m }, new[] { "20000001", "20000002", "20000003" }.Select(e => Amount(e, "THPR")));
-            // A half is rounded to the even multiple: 12,415,116 / 24 = 517,296.5 gives 517,296 x 24.
-            DatabaseFixture.Execute("UPDATE PHRPYCU0307 SET Value = '24' WHERE PayrollParam = 'takehomepayroundingamount'");
+            // To the nearest 1,000: 13,007,012 down, 7,791,350 down, 5,223,851 up.
+            Assert.Equal(new[] { 13007000m, 7791000m, 5224000m }, new[] { "20000001", "20000002", "20000003" }.Select(e => Amount(e, "THPR")));
+            // A half is rounded to the even multiple: 13,007,012 / 8 = 1,625,876.5 gives 1,625,876 x 8.
+            DatabaseFixture.Execute("UPDATE PHRPYCU0307 SET Value = '8' WHERE PayrollParam = 'takehomepayroundingamount'");
             try
             {
                 Run(Param(empIDStart: "20000001", empIDEnd: "20000001"));
-                Assert.Equal(12415104m, Amount("20000001", "THPR"));
+                Assert.Equal(13007008m, Amount("20000001", "THPR"));
             }
             finally
             {

@@ -348,13 +348,15 @@ INSERT INTO PHRPA0022 (EmployeeID, StartDate, EndDate, BenefitType, InactiveEmpl
 -- end of PY.PayrollExecution sample data
 
 -- PayrollExecution.PayrollRunExecution (RunningPayroll) on pay group MONTHLY above: what this class reads besides.
--- Take-home pay is rounded to 1,000 (THPR). 1001..1302 count as regular gross income in the tax; 1401 takes both
--- BPJS Kesehatan shares the class computes on base 8001 (PHBECODE KES) and counts in no tax sum. The benefit rows,
+-- Take-home pay is rounded to 1,000 (THPR). The tax groups follow the Taxable flags above: 1001, 1201, 1202 and 1401
+-- count as regular gross income, the overtime 1301/1302 as non-taxable income (in the net pay, not in the gross); 1401
+-- takes both BPJS Kesehatan shares the class computes on base 8001 (PHBECODE KES). The benefit rows,
 -- one per employee and enrolment: 4% employer and 1% employee of 8001, the base capped at 12,000,000 (F) and raised
 -- to the regional minimum wage of the office (U: JKT 5,067,381), rounded down. Employee type 1 deducts functional
 -- cost (tax treatment 0). The 2024 monthly rates by tax category, an excerpt up to 26,000,000 a month. The overtime
 -- brackets apply on work days (eligibility formulas).
-UPDATE PHRPYCU0300 SET wt_group = '5', IG_senin = 1 WHERE WageTypeDefinition IN ('1001', '1201', '1202', '1301', '1302');
+UPDATE PHRPYCU0300 SET wt_group = '5', IG_senin = 1 WHERE WageTypeDefinition IN ('1001', '1201', '1202', '1401');
+UPDATE PHRPYCU0300 SET wt_group = '7', IG_senin = 1 WHERE WageTypeDefinition IN ('1301', '1302');
 UPDATE PHRPYCU0300 SET PHBECODE = 'KES' WHERE WageTypeDefinition = '8001';
 UPDATE PHRPYCU0300 SET WageType = '8001' WHERE WageTypeDefinition = '1401';
 UPDATE PHRPYCU0305 SET StartDate = '20000101', EndDate = '99991231' WHERE WageTypeCum = '8001';
