@@ -201,13 +201,32 @@ namespace SoldeVex.PriveBex.Business.PY
             payUser.WTData = HitungPajak(payUser, period, period, false, empAssignment, payBasic, wtData, new List<PY_Contract.WageType>(), ref taxLog, true);
             payUser.Process = "Result";
 
-            // The results of the period: the header, a line per wage type and its cumulation over the
-            // tax year (the latest cumulation up to the previous pay month plus this period).
+            // The results of the period: the header, a line per wage type and its cumulation over the tax year.
+            AddPeriodResults(payUser, period, stStartPeriod, stEndPeriod, empAssignment.Last(), payBasic.LastOrDefault(), defaultCurrPayroll, user);
+
+            if (!simulate)
+            {
+                payUser.Process = "Save";
+                SolreraMessage saved = SavePayrollData(payUser, new List<PY_Contract.PHRPYTR0301RET>(), user);
+                // SavePayrollData leaves the text empty when all four tables are saved.
+                if (saved.text != null)
+                    throw new Exception(saved.text);
+            }
+        }
+
+        /// <summary>
+        /// Adds the results of the period to payUser for SavePayrollData: the header (from the last
+        /// assignment and payroll attributes; none gives empty attributes), a line per wage type of
+        /// payUser.WTData and its cumulation over the tax year (the latest cumulation up to the previous
+        /// pay month plus this period). Both payroll runs, PY's and PayrollExecution's, store through it.
+        /// </summary>
+        internal void AddPeriodResults(PY_Contract.PayrollDataUser payUser, string period, string stStartPeriod, string stEndPeriod,
+            Dictionary<string, object> assignment, Dictionary<string, object> basic, string currency, UserData user)
+        {
             string periodMonth = period.Substring(4, 2);
             string periodYear = period.Substring(0, 4);
             string now = DateConverter.Instance.DatetimeToDateStrDB14(DateTime.Now);
-            Dictionary<string, object> assignment = empAssignment.Last();
-            Dictionary<string, object> basic = payBasic.LastOrDefault() ?? new Dictionary<string, object> { { "PayrollType", "" }, { "PayrollClass", "" }, { "PayrollGrade", "" }, { "PayrollArea", "" } };
+            basic = basic ?? new Dictionary<string, object> { { "PayrollType", "" }, { "PayrollClass", "" }, { "PayrollGrade", "" }, { "PayrollArea", "" } };
             payUser.payHeaderData.Add(new PY_Contract.PHRPYTR0300
             {
                 EmployeeID = payUser.EmpID, PayPeriodMonth = periodMonth, PayPeriodYear = periodYear, RunPeriodMonth = periodMonth, RunPeriodYear = periodYear,
@@ -218,7 +237,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 PayrollGroup = assignment["PayrollGroup"].ToString(), Organization = "", Position = "", Job = "",
                 PayrollType = basic["PayrollType"].ToString(), PayrollClass = basic["PayrollClass"].ToString(),
                 PayrollGrade = basic["PayrollGrade"].ToString(), PayrollArea = basic["PayrollArea"].ToString(),
-                PayrollCurrency = defaultCurrPayroll, PayrollCurrencyRate = 1,
+                PayrollCurrency = currency, PayrollCurrencyRate = 1,
                 CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
             });
             es payrollScope = new es { prevPayMonth = (int.Parse(periodMonth) - 1).ToString("00") };
@@ -229,7 +248,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 {
                     EmployeeID = payUser.EmpID, PayPeriodMonth = periodMonth, PayPeriodYear = periodYear, RunPeriodMonth = periodMonth, RunPeriodYear = periodYear,
                     SplitIndicator = "", WageType = wt.Code, Number = wt.Number, Rate = wt.Rate.ToString(CultureInfo.InvariantCulture),
-                    Amount = wt.Amount.ToString(CultureInfo.InvariantCulture), Currency = wt.Curr ?? defaultCurrPayroll, Flag = wt.Flag ?? "",
+                    Amount = wt.Amount.ToString(CultureInfo.InvariantCulture), Currency = wt.Curr ?? currency, Flag = wt.Flag ?? "",
                     CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
                 });
 
@@ -241,18 +260,9 @@ namespace SoldeVex.PriveBex.Business.PY
                     EmployeeID = payUser.EmpID, PayPeriodMonth = periodMonth, PayPeriodYear = periodYear, RunPeriodMonth = periodMonth, RunPeriodYear = periodYear,
                     SplitIndicator = "", WageType = wt.Code, Number = (previous == null ? 0 : previous.Number) + wt.Number,
                     Rate = wt.Rate.ToString(CultureInfo.InvariantCulture), Amount = (previousAmount + wt.Amount).ToString(CultureInfo.InvariantCulture),
-                    Currency = wt.Curr ?? defaultCurrPayroll, Flag = wt.Flag ?? "",
+                    Currency = wt.Curr ?? currency, Flag = wt.Flag ?? "",
                     CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
                 });
-            }
-
-            if (!simulate)
-            {
-                payUser.Process = "Save";
-                SolreraMessage saved = SavePayrollData(payUser, new List<PY_Contract.PHRPYTR0301RET>(), user);
-                // SavePayrollData leaves the text empty when all four tables are saved.
-                if (saved.text != null)
-                    throw new Exception(saved.text);
             }
         }
 

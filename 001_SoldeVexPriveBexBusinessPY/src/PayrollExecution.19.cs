@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using SoldeVex.PriveBex.Core.Application.Message;
-using SoldeVex.PriveBex.Core.Util;
 using SoldeVex.PriveBex.Data.Access;
 using SoldeVex.PriveBex.Data.Core;
 using static SoldeVex.PriveBex.Business.PY.PY_Contract;
@@ -421,49 +419,14 @@ namespace SoldeVex.PriveBex.Business.PY
 
             if (!simulate)
             {
-                // The results of the period as the run in PY stores them: the header, a line per wage type, and its
-                // cumulation over the tax year (the latest earlier cumulation of the year plus this period).
+                // The results of the period, stored as the run in PY stores them: the header, a line per wage type, and
+                // its cumulation over the tax year.
                 PayrollDataUser.Process = "Save";
-                string periodMonth = period.Substring(4, 2);
-                string periodYear = period.Substring(0, 4);
-                string now = DateConverter.Instance.DatetimeToDateStrDB14(DateTime.Now);
-                Dictionary<string, object> assignment = activeAssignment.Last();
-                Dictionary<string, object> basic = payBasic.LastOrDefault();
-                PayrollDataUser.payHeaderData.Add(new PHRPYTR0300
-                {
-                    EmployeeID = PayrollDataUser.EmpID, PayPeriodMonth = periodMonth, PayPeriodYear = periodYear, RunPeriodMonth = periodMonth, RunPeriodYear = periodYear,
-                    SplitIndicator = "", StartDate = stStartPeriod, EndDate = stEndPeriod, DataStatus = "",
-                    CompanyID = assignment["CompanyID"].ToString(), CostCenter = "", EmployeeArea = assignment["EmployeeArea"].ToString(),
-                    EmployeeOffice = assignment["EmployeeOffice"].ToString(), EmployeeStatus = assignment["EmployeeStatus"].ToString(),
-                    EmployeeType = assignment["EmployeeType"].ToString(), EmployeeSubType = assignment["EmployeeSubType"].ToString(),
-                    PayrollGroup = assignment["PayrollGroup"].ToString(), Organization = "", Position = "", Job = "",
-                    PayrollType = basic == null ? "" : basic["PayrollType"].ToString(), PayrollClass = basic == null ? "" : basic["PayrollClass"].ToString(),
-                    PayrollGrade = basic == null ? "" : basic["PayrollGrade"].ToString(), PayrollArea = basic == null ? "" : basic["PayrollArea"].ToString(),
-                    PayrollCurrency = defaultCurrPayroll, PayrollCurrencyRate = 1,
-                    CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
-                });
-                foreach (WageType wt in wtData)
-                {
-                    PayrollDataUser.monthlyPayroll.Add(new PHRPYTR0301
-                    {
-                        EmployeeID = PayrollDataUser.EmpID, PayPeriodMonth = periodMonth, PayPeriodYear = periodYear, RunPeriodMonth = periodMonth, RunPeriodYear = periodYear,
-                        SplitIndicator = "", WageType = wt.Code, Number = wt.Number, Rate = wt.Rate.ToString(CultureInfo.InvariantCulture),
-                        Amount = wt.Amount.ToString(CultureInfo.InvariantCulture), Currency = wt.Curr, Flag = wt.Flag,
-                        CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
-                    });
-                    PHRPYTR0301CUM previous = PayrollDataUser.cumPayroll.Where(x => x.WageType == wt.Code && x.PayPeriodYear == periodYear && GetPayPeriodMonth1(x).CompareTo(periodMonth) < 0)
-                        .OrderByDescending(GetPayPeriodMonth1).ThenByDescending(GetRunPeriodMonth1).FirstOrDefault();
-                    PayrollDataUser.cumPayroll.Add(new PHRPYTR0301CUM
-                    {
-                        EmployeeID = PayrollDataUser.EmpID, PayPeriodMonth = periodMonth, PayPeriodYear = periodYear, RunPeriodMonth = periodMonth, RunPeriodYear = periodYear,
-                        SplitIndicator = "", WageType = wt.Code, Number = (previous == null ? 0 : previous.Number) + wt.Number, Rate = wt.Rate.ToString(CultureInfo.InvariantCulture),
-                        Amount = ((previous == null ? 0 : decimal.Parse(GetCumulativeAmount(previous), CultureInfo.InvariantCulture)) + wt.Amount).ToString(CultureInfo.InvariantCulture),
-                        Currency = wt.Curr, Flag = wt.Flag, CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
-                    });
-                }
+                PY py = new PY();
+                py.AddPeriodResults(PayrollDataUser, period, stStartPeriod, stEndPeriod, activeAssignment.Last(), payBasic.LastOrDefault(), defaultCurrPayroll, user);
                 // PY's save encodes the amounts by its own payroll parameter, which is this run's.
                 PY.isEncrypted = isEncrypted;
-                SolreraMessage saved = new PY().SavePayrollData(PayrollDataUser, new List<PHRPYTR0301RET>(), user);
+                SolreraMessage saved = py.SavePayrollData(PayrollDataUser, new List<PHRPYTR0301RET>(), user);
                 // SavePayrollData leaves the text empty when all four tables are saved.
                 if (saved.text != null)
                     throw new Exception(saved.text);
