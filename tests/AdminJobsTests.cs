@@ -385,9 +385,9 @@ namespace PriveBex.Tests
             var msg = new SolreraMessage();
             var readers = new[]
             {
-                PY_DBACCESS.Instance.getData("PHRPYTRPAYPERIOD", param),
-                PY_DBACCESS.Instance.getDataAccess("PHRPYTRPAYPERIOD", param, UserData.GetByToken(Token), ref msg),
-                PY_DBACCESS.Instance.getData_SQL("PHRPYTRPAYPERIOD", param),
+                new PY_DBACCESS().Instance.getData("PHRPYTRPAYPERIOD", param),
+                new PY_DBACCESS().Instance.getDataAccess("PHRPYTRPAYPERIOD", param, UserData.GetByToken(Token), ref msg),
+                new PY_DBACCESS().Instance.getData_SQL("PHRPYTRPAYPERIOD", param),
                 new PayrollDataAccess().GetData("PHRPYTRPAYPERIOD", param, ref msg),
                 new PayrollDataAccess().GetDataSQLScript("PHRPYTRPAYPERIOD", param)
             };
@@ -399,7 +399,7 @@ namespace PriveBex.Tests
         {
             Restoring(new[] { "SMENU", "PHRPYTR0303" }, () =>
             {
-                var db = PY_DBACCESS.Instance;
+                var db = new PY_DBACCESS().Instance;
                 var user = UserData.GetByToken(Token);
                 var msg = new SolreraMessage();
                 Func<string> ao = () => string.Join(",", Rows("SELECT MenuId, AuthorizationObject FROM SMENU WHERE MenuId LIKE 'T%' ORDER BY MenuId").Select(r => r["MenuId"] + "=" + r["AuthorizationObject"]));

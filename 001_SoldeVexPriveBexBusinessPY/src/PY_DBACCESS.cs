@@ -15,11 +15,11 @@ namespace SoldeVex.PriveBex.Business.PY
     {
         public enum Action { Get = 0, Save = 1, Delete = 2, Update = 3 };
         
-        public static PY_DBACCESS Instance
+        public PY_DBACCESS Instance
         {
             get { if (instance == null) instance = new PY_DBACCESS(); return instance; }
         }
-        private static PY_DBACCESS instance = null;
+        private PY_DBACCESS instance = null;
         private IDatabase db;
 
         public PY_DBACCESS()
