@@ -15,7 +15,9 @@ CREATE TABLE PHRPA0004 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT N
 
 -- Additional (one-off) payments per employee; Amount encoded.
 CREATE TABLE PHRPA0005 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
-  WageType VARCHAR(10) NOT NULL, Amount VARCHAR(200) NOT NULL);
+  WageType VARCHAR(10) NOT NULL, Amount VARCHAR(200) NOT NULL,
+  -- PY.PayrollExecution (RunningPayroll): the payment's number (once by default) and currency, as PHRPA0004's.
+  Number DECIMAL(18,4) NOT NULL DEFAULT 1, Currency VARCHAR(5) NOT NULL DEFAULT '');
 
 -- Absences (leave, sick, unexcused) per employee, one record per absence, which may span days.
 CREATE TABLE PHRPA0018 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
@@ -48,7 +50,7 @@ CREATE TABLE PHRPYCU0300 (WageTypeDefinition VARCHAR(20) NOT NULL, Percentage DE
   Type VARCHAR(10) NOT NULL DEFAULT '', Regular VARCHAR(1) NOT NULL DEFAULT '', Taxable VARCHAR(1) NOT NULL DEFAULT '',
   PreTax VARCHAR(1) NOT NULL DEFAULT '', Valuation VARCHAR(10) NOT NULL DEFAULT '', Overwrite VARCHAR(1) NOT NULL DEFAULT '',
   IsPesangon VARCHAR(1) NOT NULL DEFAULT '', Base VARCHAR(20) NOT NULL DEFAULT '', MinAmount DECIMAL(18,2) NOT NULL DEFAULT 0,
-  MaxAmount DECIMAL(18,2) NOT NULL DEFAULT 0, AmountRangeMsgType VARCHAR(10) NOT NULL DEFAULT '', TaxSubsidy VARCHAR(1) NOT NULL DEFAULT '',
+  MaxAmount DECIMAL(18,2) NOT NULL DEFAULT 0, AmountRangeMsgType VARCHAR(10) NOT NULL DEFAULT '', TaxSubsidy VARCHAR(20) NOT NULL DEFAULT '',
   Prorate1 VARCHAR(10) NOT NULL DEFAULT '', Prorate2 VARCHAR(10) NOT NULL DEFAULT '', Prorate3 VARCHAR(10) NOT NULL DEFAULT '',
   ProrateType VARCHAR(10) NOT NULL DEFAULT '', ProrateMethod VARCHAR(10) NOT NULL DEFAULT '', DebitAcc VARCHAR(20) NOT NULL DEFAULT '',
   CreditAcc VARCHAR(20) NOT NULL DEFAULT '', BudgetAcc VARCHAR(20) NOT NULL DEFAULT '', IncludeToBudget VARCHAR(1) NOT NULL DEFAULT '',

@@ -125,6 +125,12 @@ namespace SoldeVex.PriveBex.Business.PY
             List<PY_Contract.WageType> wtData = GetRegularPayMD(payUser.EmpID, _landscape, stStartPeriod, stEndPeriod, payUser.PeriodType);
             foreach (PY_Contract.WageType wt in wtData)
                 wt.Type = "4";
+            // The one-off payments of the period (PHRPA0005), valued as the recurring ones: GetRegularPayMD
+            // reads them in place of PHRPA0004. Their configuration (Regular "N") makes them irregular income.
+            IEnumerable<Dictionary<string, object>> recurringPay = PHRPA0004;
+            PHRPA0004 = PHRPA0005;
+            wtData.AddRange(GetRegularPayMD(payUser.EmpID, _landscape, stStartPeriod, stEndPeriod, payUser.PeriodType));
+            PHRPA0004 = recurringPay;
             GenerateForeignWT(ref wtData, true, convTypeCurrHRPayroll, tglPayroll, defaultCurrPayroll, defaultCurrPayroll);
             logWageTypes(regularLog, wtData);
 
@@ -196,9 +202,58 @@ namespace SoldeVex.PriveBex.Business.PY
             logWageTypes(benefitLog, benefitWT);
             wtData.AddRange(benefitWT);
 
+            // Generated wage types: a configuration naming a WageTypeGenerated adds that wage type to each line of
+            // its own, at WTGeneratedPercentage % of the line's amount (Number 1, Rate = Amount).
+            List<PY_Contract.WageType> generatedWT = new List<PY_Contract.WageType>();
+            foreach (PY_Contract.PHRPYCU0300 generating in wageTypesConf.Where(HasGeneratedWageType).Select(ToGeneratedWageTypeRow).ToList())
+            {
+                WageTypeCodeFilter sourceFilter = new WageTypeCodeFilter { item = generating.WageTypeDefinition };
+                WageTypeCodeFilter generatedFilter = new WageTypeCodeFilter { item = generating.WageTypeGenerated };
+                PY_Contract.PHRPYCU0300 configuration = wageTypesConf.Where(generatedFilter.MatchesConfiguration).Select(ToWageTypeRow).First();
+                foreach (PY_Contract.WageType source in wtData.Where(sourceFilter.MatchesWageType))
+                {
+                    decimal amount = SolreraRound(source.Amount * generating.WTGeneratedPercentage / 100, HR_PY_TAX_ROUNDING_DECIMAL, HR_PY_TAX_ROUNDING_DIRECTION);
+                    generatedWT.Add(new PY_Contract.WageType { Code = configuration.WageTypeDefinition, Description = configuration.WTDefinitionDesc, Number = 1, Rate = amount, Amount = amount,
+                        StartDate = source.StartDate, EndDate = source.EndDate, Curr = source.Curr, Configuration = configuration });
+                }
+            }
+            if (generatedWT.Count > 0)
+                logWageTypes(step("Generated Wage Types"), generatedWT);
+            wtData.AddRange(generatedWT);
+
+            // Deductions: a wage type whose configuration names a Deduction source takes DeductionPercentage %
+            // of the source's amount as its rate.
+            List<PY_Contract.WageType> deductionWT = wtData.Where(x => !string.IsNullOrWhiteSpace(x.Configuration.Deduction)).ToList();
+            foreach (PY_Contract.WageType potongan in deductionWT)
+            {
+                DeductionFilter deductionFilter = new DeductionFilter { potongan = potongan };
+                potongan.Rate = wtData.Where(deductionFilter.IsDeductionSource).Sum(x => x.Amount) * decimal.Parse(potongan.Configuration.DeductionPercentage, CultureInfo.InvariantCulture) / 100;
+                potongan.Amount = SolreraRound(potongan.Number * potongan.Rate, HR_PY_TAX_ROUNDING_DECIMAL, HR_PY_TAX_ROUNDING_DIRECTION);
+            }
+            if (deductionWT.Count > 0)
+                logWageTypes(step("Deduction"), deductionWT);
+
+            // Tax subsidy: a net taxable income wage type whose TaxSubsidy names a wage type definition carries
+            // that wage type of the tax. In GrossupSequence order each is grossed up: the tax up to the month tax
+            // (wtUntilMonthTax) is calculated again with the subsidy at the amount it gave, until it stays.
+            List<j<PY_Contract.WageType, Dictionary<string, object>>> subsidies = wtData.SelectMany(SelectWageTypeConfigs, PairWageTypeWithConfig).Where(IsTaxSubsidyMatch).OrderBy(GrossupSequenceKey).ToList();
+            List<PY_Contract.WageType> taxSubsidyWT = subsidies.Select(x => x.x).ToList();
+            foreach (j<PY_Contract.WageType, Dictionary<string, object>> subsidy in subsidies)
+            {
+                WageTypeCodeFilter taxFilter = new WageTypeCodeFilter { item = subsidy.y["WageTypeDefinition"].ToString() };
+                PY_Contract.PayrollLog passLog = step("Tax Subsidy " + subsidy.x.Code);
+                decimal tax;
+                while ((tax = HitungPajak(payUser, period, period, true, empAssignment, payBasic, wtData, taxSubsidyWT, ref passLog, false).Where(taxFilter.MatchesWageType).Select(RegularAmount).FirstOrDefault()) != subsidy.x.Amount)
+                {
+                    subsidy.x.Number = 1;
+                    subsidy.x.Rate = subsidy.x.Amount = tax;
+                    passLog.children.Add(CreateLog(LogFromWageType(subsidy.x) + " ==> " + taxFilter.item, "icon-report_link"));
+                }
+            }
+
             // PPh21 up to take-home pay.
             PY_Contract.PayrollLog taxLog = step("Hitung Pajak");
-            payUser.WTData = HitungPajak(payUser, period, period, false, empAssignment, payBasic, wtData, new List<PY_Contract.WageType>(), ref taxLog, true);
+            payUser.WTData = HitungPajak(payUser, period, period, false, empAssignment, payBasic, wtData, taxSubsidyWT, ref taxLog, true);
             payUser.Process = "Result";
 
             // The results of the period: the header, a line per wage type and its cumulation over the tax year.

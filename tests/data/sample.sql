@@ -404,3 +404,37 @@ INSERT INTO PHRPYTAXPERCENTAGE (TaxCategory, StartDate, EndDate, GrossFrom, Gros
 INSERT INTO PHRPYFORMULA (WageType, FormulaGroup, Formula) VALUES
 ('1301', 'Eligibility', 'IIF(daytype = ''WD'', 1, 0)'), ('1302', 'Eligibility', 'IIF(daytype = ''WD'', 1, 0)');
 -- end of PayrollExecution.PayrollRunExecution sample data
+
+-- issue 11: PY.PayrollExecution (RunningPayroll) on pay group MONTHLY, 202401: one-off payment, generated wage type,
+-- deduction and tax subsidy, each on an employee of its own (all TK/0, basic pay 1001 since 2020). 20000021 gets a
+-- one-off bonus 5201 of 5,000,000 (PHRPA0005, irregular income); 20000022 a shift allowance 5202 of 1,000,000 that
+-- generates 5203 at 25%; 20000023 the cooperative dues 5204, 2% of the basic pay; 20000024 the PPh21 allowance 5205,
+-- a net income wage type whose TaxSubsidy is the regular tax of the month (9061), grossed up.
+INSERT INTO PHRPYCU0300 (WageTypeDefinition, StartDate, EndDate, IsActive, WTDefinitionDesc, Description, Sequence, GrossupSequence, WageGroup, Type, Regular,
+  Taxable, PreTax, Valuation, Overwrite, IsPesangon, TaxSubsidy, Deduction, DeductionPercentage, WageTypeGenerated, WTGeneratedPercentage, TmpKey, WageTypeCode) VALUES
+('5201', '20000101', '99991231', 'Y', 'One-off bonus', 'One-off bonus', '015', '', 'I', 'G', 'N', 'Y', 'N', 'M', 'N', 'N', '', '', '', '', 0, '5201', '5201'),
+('5202', '20000101', '99991231', 'Y', 'Shift allowance', 'Shift allowance', '016', '', 'I', 'G', 'Y', 'Y', 'N', 'M', 'N', 'N', '', '', '', '5203', 25, '5202', '5202'),
+('5203', '20000101', '99991231', 'Y', 'Shift meal supplement', 'Shift meal supplement', '017', '', 'I', 'G', 'Y', 'Y', 'N', 'M', 'N', 'N', '', '', '', '', 0, '5203', '5203'),
+('5204', '20000101', '99991231', 'Y', 'Cooperative dues', 'Cooperative dues', '061', '', 'D', 'N', 'Y', 'N', 'N', 'M', 'N', 'N', '', '1001', '2', '', 0, '5204', '5204'),
+('5205', '20000101', '99991231', 'Y', 'PPh21 allowance', 'PPh21 allowance', '018', '01', 'I', 'N', 'Y', 'Y', 'N', 'M', 'N', 'N', '9061', '', '', '', 0, '5205', '5205');
+INSERT INTO PHRPA0001 (EmployeeID, StartDate, EndDate, FullName) VALUES
+('20000021', '20200101', '99991231', 'Bayu Saputra'), ('20000022', '20200101', '99991231', 'Citra Kirana'),
+('20000023', '20200101', '99991231', 'Dimas Anggara'), ('20000024', '20200101', '99991231', 'Eka Wulandari');
+INSERT INTO PHRPA0002 (EmployeeID, StartDate, EndDate, CompanyID, EmployeeArea, EmployeeOffice, EmployeeType, EmployeeSubType,
+  EmployeeStatus, PayrollGroup, TaxOffice, EmploymentTypeKey, ReasonForMovement) VALUES
+('20000021', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000022', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000023', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000024', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', '');
+INSERT INTO PHRPA0003 (EmployeeID, StartDate, EndDate, PayrollType, PayrollArea, PayrollClass, PayrollGrade, TaxStatus, GradeType, Grade) VALUES
+('20000021', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'), ('20000022', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'),
+('20000023', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'), ('20000024', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1');
+INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus, CorrectStatus, RetroDate, PaymentUpTo) VALUES
+('20000021', '1', '', '', '202312'), ('20000022', '1', '', '', '202312'), ('20000023', '1', '', '', '202312'), ('20000024', '1', '', '', '202312');
+INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency) VALUES
+('20000021', '20200101', '99991231', '1001', TO_BASE64('8000000'), 1, 'IDR'),
+('20000022', '20200101', '99991231', '1001', TO_BASE64('7000000'), 1, 'IDR'), ('20000022', '20200101', '99991231', '5202', TO_BASE64('1000000'), 1, 'IDR'),
+('20000023', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR'), ('20000023', '20200101', '99991231', '5204', TO_BASE64('0'), 1, 'IDR'),
+('20000024', '20200101', '99991231', '1001', TO_BASE64('10000000'), 1, 'IDR'), ('20000024', '20200101', '99991231', '5205', TO_BASE64('0'), 1, 'IDR');
+INSERT INTO PHRPA0005 (EmployeeID, StartDate, EndDate, WageType, Amount, Currency) VALUES
+('20000021', '20240120', '20240120', '5201', TO_BASE64('5000000'), 'IDR');
