@@ -350,8 +350,8 @@ namespace SoldeVex.PriveBex.Business.PY
                     addRow.Add("SplitIndicator", item.SplitIndicator);
                     addRow.Add("WageType", item.WageType);
                     addRow.Add("Number", item.Number);
-                    addRow.Add("Rate", item.Rate);
-                    addRow.Add("Amount", item.Amount);
+                    addRow.Add("Rate", _tempRate);
+                    addRow.Add("Amount", _tempAmount);
                     addRow.Add("Currency", item.Currency);
                     addRow.Add("Flag", item.Flag);
                     addRow.Add("CreateBy", item.CreateBy);

@@ -47,6 +47,9 @@ namespace SoldeVex.PriveBex.Business.PY
         /// step and wage type line in log; a real run saves them with SavePayrollData, a simulation
         /// stores none. It throws when the employee cannot be calculated, so that the caller counts a
         /// failure.
+        /// Loans are paid before the cumulations and severance is taxed before the tax; a real run
+        /// whose retro period lies before the period first calculates the earlier pay months again,
+        /// and SavePayrollData stores their differences.
         /// </summary>
         public void RunningPayroll(PY_Contract.PayrollDataUser payUser, UserData user, bool simulate, ref PY_Contract.PayrollLog log)
         {
@@ -119,6 +122,54 @@ namespace SoldeVex.PriveBex.Business.PY
             string periodRetro = _forceRetro ? _forceRetroYear + _forceRetroMonth : _payControl["RetroLimitation"].ToString();
             GetHistPayrollEmployee(payUser, periodRetro, period);
 
+            // Retro: a real run whose retro period lies before the period calculates each earlier pay month again (as
+            // a simulation of that month) and keeps, per configured wage type, the difference to the month's earlier
+            // runs (PHRPYTR0301RET) and the month's cumulation in this run, which the later months cumulate on.
+            List<PY_Contract.PHRPYTR0301RET> retroData = new List<PY_Contract.PHRPYTR0301RET>();
+            for (string periodPay = periodRetro; !simulate && string.CompareOrdinal(periodPay, period) < 0;
+                periodPay = DateConverter.Instance.DatetimeToDateStrDB8(DateConverter.Instance.DateStrDB8ToDatetime(periodPay + "01").AddMonths(1)).Substring(0, 6))
+            {
+                PY_Contract.PayrollLog retroLog = step("Retro " + periodPay);
+                PY_Contract.PayrollDataUser retroUser = new PY_Contract.PayrollDataUser
+                {
+                    EmpID = payUser.EmpID, EmpName = payUser.EmpName, PeriodRun = periodPay, PeriodType = payUser.PeriodType,
+                    payHeaderData = new List<PY_Contract.PHRPYTR0300>(), monthlyPayroll = new List<PY_Contract.PHRPYTR0301>(), cumPayroll = new List<PY_Contract.PHRPYTR0301CUM>()
+                };
+                RunningPayroll(retroUser, user, true, ref retroLog);
+                retroLog.text = "Retro " + periodPay;
+                string now = DateConverter.Instance.DatetimeToDateStrDB14(DateTime.Now);
+                es payrollScope = new es { prevPayMonth = (int.Parse(periodPay.Substring(4, 2)) - 1).ToString("00") };
+                er periodScope = new er { periodPay = periodPay, periodRun = period };
+                foreach (PY_Contract.PHRPYCU0300 item in wageTypesConf.Select(ToWageTypeRow).ToList())
+                {
+                    ConfigurationEarlierRunFilter earlierFilter = new ConfigurationEarlierRunFilter { payrollScope = payrollScope, periodScope = periodScope, item = item };
+                    ConfigurationCumulationFilter cumulationFilter = new ConfigurationCumulationFilter { payrollScope = payrollScope, periodScope = periodScope, item = item };
+                    List<PY_Contract.WageType> recalculated = retroUser.WTData.Where(earlierFilter.MatchesWageType).ToList();
+                    List<PY_Contract.PHRPYTR0301> earlier = payUser.monthlyPayroll.Where(earlierFilter.IsEarlierRunInPayMonth).ToList();
+                    if (recalculated.Count == 0 && earlier.Count == 0)
+                        continue;
+                    decimal amount = recalculated.Sum(x => x.Amount);
+                    decimal difference = amount - earlier.Sum(x => decimal.Parse(x.Amount, CultureInfo.InvariantCulture));
+                    PY_Contract.PHRPYTR0301CUM previous = payUser.cumPayroll.Where(cumulationFilter.IsUpToPreviousMonth).OrderByDescending(PayPeriodMonthKey).ThenByDescending(RunPeriodMonthKey).FirstOrDefault();
+                    payUser.cumPayroll.Add(new PY_Contract.PHRPYTR0301CUM
+                    {
+                        EmployeeID = payUser.EmpID, PayPeriodMonth = periodPay.Substring(4, 2), PayPeriodYear = periodPay.Substring(0, 4), RunPeriodMonth = period.Substring(4, 2),
+                        RunPeriodYear = period.Substring(0, 4), WageType = item.WageTypeDefinition, Number = (previous == null ? 0 : previous.Number) + recalculated.Sum(x => x.Number),
+                        Amount = ((previous == null ? 0 : decimal.Parse(CumulativeAmount(previous), CultureInfo.InvariantCulture)) + amount).ToString(CultureInfo.InvariantCulture)
+                    });
+                    if (difference == 0)
+                        continue;
+                    retroData.Add(new PY_Contract.PHRPYTR0301RET
+                    {
+                        EmployeeID = payUser.EmpID, PayPeriodMonth = periodPay.Substring(4, 2), PayPeriodYear = periodPay.Substring(0, 4), RunPeriodMonth = period.Substring(4, 2),
+                        RunPeriodYear = period.Substring(0, 4), SplitIndicator = "", WageType = item.WageTypeDefinition, Number = 1,
+                        Rate = difference.ToString(CultureInfo.InvariantCulture), Amount = difference.ToString(CultureInfo.InvariantCulture), Currency = defaultCurrPayroll, Flag = "",
+                        CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
+                    });
+                    retroLog.children.Add(CreateLog("WT: " + item.WageTypeDefinition + " - " + item.WTDefinitionDesc + " ==> Retro difference " + difference.ToString("###,##0.00"), "icon-report_link"));
+                }
+            }
+
             // Recurring pay, in the payroll currency. Type names the infotype a wage type comes from
             // (4: recurring payments), which the constant valuation matches with PHRPYCU0303.Type.
             PY_Contract.PayrollLog regularLog = step("Regular Pay");
@@ -173,6 +224,32 @@ namespace SoldeVex.PriveBex.Business.PY
                 }
             }
 
+            // Loans of the active period: per loan type of the headers (PHRPA0032), the payments to the employee
+            // (PHRPA0033) and the principal, interest and balance of the repayments due (PHRPA0035), each as its
+            // accumulation wage type (Number 1, Rate = Amount = the total).
+            EmployeePeriodFilter loanFilter = new EmployeePeriodFilter { payroll = this, emp_id = payUser.EmpID, startPeriod = startActiveAssignment, endPeriod = endActiveAssignment };
+            var loanHeaders = PHRPA0032.Where(loanFilter.IsEmployeeInPeriod).Select(ToLoanHeader).ToList();
+            if (loanHeaders.Count > 0)
+            {
+                PY_Contract.PayrollLog loanLog = step("Loan");
+                var payments = PHRPA0033.Where(loanFilter.IsEmployeeInPeriod).Select(ToLoanPayment).Join(loanHeaders, x => x.HeaderSequence, y => y.HeaderSequence, JoinPaymentWithHeader)
+                    .GroupBy(PaymentLoanTypeKey, SelectPayment).Select(SumPaymentAmount).ToList();
+                var repayments = PHRPA0035.Where(loanFilter.IsEmployeeInPeriod).Select(ToLoanRepayment).Join(loanHeaders, x => x.HeaderSequence, y => y.HeaderSequence, JoinRepaymentWithHeader)
+                    .GroupBy(RepaymentLoanTypeKey, SelectRepayment).Select(SumRepayment).ToList();
+                List<PY_Contract.PHRPYCU0300> configuration = wageTypesConf.Select(ToWageTypeRow).ToList();
+                Func<Func<PY_Contract.PHRPYCU0300, bool>, IEnumerable<decimal>, IEnumerable<PY_Contract.WageType>> accumulation = (isAccum, totals) =>
+                    configuration.Where(isAccum).SelectMany(c => totals, (c, total) => new PY_Contract.WageType
+                    {
+                        Code = c.WageTypeDefinition, Description = c.WTDefinitionDesc, Number = 1, Rate = total, Amount = total, StartDate = stStartPeriod, EndDate = stEndPeriod, Configuration = c
+                    });
+                List<PY_Contract.WageType> loanWT = accumulation(IsLoanPaymentAccum, payments.Select(x => x.Amount))
+                    .Concat(accumulation(IsLoanRepaymentPrincipalAccum, repayments.Select(x => x.Principal)))
+                    .Concat(accumulation(IsLoanRepaymentInterestAccum, repayments.Select(x => x.Interest)))
+                    .Concat(accumulation(IsLoanBalanceAccum, repayments.Select(x => x.Balance))).ToList();
+                logWageTypes(loanLog, loanWT);
+                wtData.AddRange(loanWT);
+            }
+
             // Cumulations, the indirect valuation (I3) on them, and the cumulations as wage types.
             PY_Contract.PayrollLog cumulationLog = step("Cumulation");
             List<PY_Contract.WageType> cumulationWT = GetCumulationWT(wtData, stStartPeriod, stEndPeriod);
@@ -196,6 +273,30 @@ namespace SoldeVex.PriveBex.Business.PY
             logWageTypes(benefitLog, benefitWT);
             wtData.AddRange(benefitWT);
 
+            // Severance (income wage types flagged IsPesangon) is taxed on its own brackets (taxBracketPesangonConf),
+            // walked as HitungPajak walks taxBracketConf: each bracket's rate on the part up to its bound, the last one
+            // on the rest. The tax is the severance-tax wage type (TAXPESANGON), deducted from the pay.
+            decimal pesangon = wtData.Where(x => x.Configuration.WageGroup == "I" && x.Configuration.IsPesangon == "Y").Sum(x => SolreraRound(x.Number * x.Rate, HR_PY_TAX_ROUNDING_DECIMAL, "D"));
+            if (pesangon > 0)
+            {
+                PY_Contract.PayrollLog pesangonLog = step("Pesangon");
+                fw severance = new fw { dfc = new fv { stStartPeriod = stStartPeriod, stEndPeriod = stEndPeriod } };
+                decimal rest = pesangon, lastBracket = 0;
+                int bracketNo = 0, bracketCount = taxBracketPesangonConf.Count();
+                foreach (Dictionary<string, object> bracket in taxBracketPesangonConf.OrderBy(x => Convert.ToInt32(x["Sequence"])))
+                {
+                    decimal band = ++bracketNo == bracketCount ? rest : Math.Min(rest, (decimal)bracket["Bracket"] - lastBracket);
+                    severance.taxPesangonAmount += band * (decimal)bracket["BracketRate"] / 100;
+                    rest -= band;
+                    lastBracket = (decimal)bracket["Bracket"];
+                }
+                severance.taxPesangonAmount = SolreraRound(severance.taxPesangonAmount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
+                List<PY_Contract.WageType> severanceWT = wageTypesConf.Where(x => x["WageTypeDefinition"].ToString() == taxPesangonWTCode).Select(severance.ToSeveranceTaxWageType).ToList();
+                pesangonLog.children.Add(CreateLog("Total Pesangon : " + pesangon.ToString("###,##0.00"), "icon-report_link"));
+                logWageTypes(pesangonLog, severanceWT);
+                wtData.AddRange(severanceWT);
+            }
+
             // PPh21 up to take-home pay.
             PY_Contract.PayrollLog taxLog = step("Hitung Pajak");
             payUser.WTData = HitungPajak(payUser, period, period, false, empAssignment, payBasic, wtData, new List<PY_Contract.WageType>(), ref taxLog, true);
@@ -207,7 +308,7 @@ namespace SoldeVex.PriveBex.Business.PY
             if (!simulate)
             {
                 payUser.Process = "Save";
-                SolreraMessage saved = SavePayrollData(payUser, new List<PY_Contract.PHRPYTR0301RET>(), user);
+                SolreraMessage saved = SavePayrollData(payUser, retroData, user);
                 // SavePayrollData leaves the text empty when all four tables are saved.
                 if (saved.text != null)
                     throw new Exception(saved.text);

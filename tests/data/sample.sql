@@ -404,3 +404,51 @@ INSERT INTO PHRPYTAXPERCENTAGE (TaxCategory, StartDate, EndDate, GrossFrom, Gros
 INSERT INTO PHRPYFORMULA (WageType, FormulaGroup, Formula) VALUES
 ('1301', 'Eligibility', 'IIF(daytype = ''WD'', 1, 0)'), ('1302', 'Eligibility', 'IIF(daytype = ''WD'', 1, 0)');
 -- end of PayrollExecution.PayrollRunExecution sample data
+
+-- issue 12: loans, severance tax and retro in PY.PayrollExecution (RunningPayroll), pay group MONTHLY, employees
+-- 20000031..20000033 (TK/0). 20000031 (basic pay 7,000,000) has a car loan of 12,000,000, paid to him on 15 January
+-- and repaid 1,000,000 principal and 100,000 interest a month: wage types 5301 loan payment (non-taxable income),
+-- 5303/5304 principal/interest repaid (deductions), 5305 balance (shown only). 20000032 (basic pay 6,000,000) is
+-- paid 120,000,000 severance (5310, IsPesangon) in January, taxed on the severance brackets into 9080 (deduction).
+-- 20000033 (basic pay 5,000,000) is the retro case: run January, raise 1001 from January, run February with retro.
+INSERT INTO PHRPYCU0300 (WageTypeDefinition, StartDate, EndDate, IsActive, WTDefinitionDesc, Description, Sequence, WageGroup, Type, Regular, Taxable, PreTax, Valuation, Overwrite, IsPesangon, Base, Percentage, Prorate1, ProrateType, ProrateMethod, TmpKey, WageTypeCode) VALUES
+('5301', '20000101', '99991231', 'Y', 'Loan payment', 'Loan payment', '531', 'I', 'N', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '5301', '5301'),
+('5303', '20000101', '99991231', 'Y', 'Loan repayment, principal', 'Loan repayment, principal', '533', 'D', 'N', 'Y', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '5303', '5303'),
+('5304', '20000101', '99991231', 'Y', 'Loan repayment, interest', 'Loan repayment, interest', '534', 'D', 'N', 'Y', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '5304', '5304'),
+('5305', '20000101', '99991231', 'Y', 'Loan balance', 'Loan balance', '535', 'B', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '5305', '5305'),
+('5310', '20000101', '99991231', 'Y', 'Severance pay', 'Severance pay', '536', 'I', 'G', 'N', 'Y', 'N', 'M', 'N', 'Y', '', 0, 'N', '', '', '5310', '5310'),
+('9080', '20000101', '99991231', 'Y', 'Severance PPh21', 'Severance PPh21', '980', 'D', 'N', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9080', '9080');
+INSERT INTO PHRPYCU0307 (PayrollParam, Value, StartDate, EndDate) VALUES
+('lopaycumwt', '5301', '20000101', '99991231'), ('loprinrepcumwt', '5303', '20000101', '99991231'),
+('lointrepcumwt', '5304', '20000101', '99991231'), ('lobalcumwt', '5305', '20000101', '99991231'),
+('taxpesangon', '9080', '20000101', '99991231');
+INSERT INTO PHRPYCU0301_01 (Sequence, Bracket, BracketRate) VALUES (1, 50000000, 0), (2, 100000000, 5), (3, 500000000, 15), (4, 999999999999, 25);
+INSERT INTO PHRPA0001 (EmployeeID, StartDate, EndDate, FullName) VALUES
+('20000031', '20200101', '99991231', 'Sari Wulandari'), ('20000032', '20200101', '99991231', 'Bambang Susilo'),
+('20000033', '20200101', '99991231', 'Putri Anggraini');
+INSERT INTO PHRPA0002 (EmployeeID, StartDate, EndDate, CompanyID, EmployeeArea, EmployeeOffice, EmployeeType, EmployeeSubType,
+  EmployeeStatus, PayrollGroup, TaxOffice, EmploymentTypeKey, ReasonForMovement) VALUES
+('20000031', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000032', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000033', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', '');
+INSERT INTO PHRPA0003 (EmployeeID, StartDate, EndDate, PayrollType, PayrollArea, PayrollClass, PayrollGrade, TaxStatus, GradeType, Grade) VALUES
+('20000031', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'),
+('20000032', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'),
+('20000033', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1');
+INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus, CorrectStatus, RetroDate, PaymentUpTo) VALUES
+('20000031', '1', '', '', '202312'), ('20000032', '1', '', '', '202312'), ('20000033', '1', '', '', '202312');
+INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency) VALUES
+('20000031', '20200101', '99991231', '1001', TO_BASE64('7000000'), 1, 'IDR'),
+('20000032', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR'),
+('20000032', '20240101', '20240131', '5310', TO_BASE64('120000000'), 1, 'IDR'),
+('20000033', '20200101', '99991231', '1001', TO_BASE64('5000000'), 1, 'IDR');
+INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType) VALUES
+('20000031', '20200101', '99991231', 'NORM'), ('20000032', '20200101', '99991231', 'NORM'), ('20000033', '20200101', '99991231', 'NORM');
+INSERT INTO PHRPA0032 (EmployeeID, StartDate, EndDate, HeaderSequence, RepaymentType, Notes, LoanType, AgreementNumber, ApprovalDate, Currency, Amount) VALUES
+('20000031', '20240101', '20241231', '1', 'M', 'Car loan', 'CAR', 'L-2024-001', '20231220', 'IDR', 12000000);
+INSERT INTO PHRPA0033 (EmployeeID, StartDate, EndDate, HeaderSequence, Sequence, PaymentType, Currency, Amount, Notes) VALUES
+('20000031', '20240115', '20240115', '1', '1', '01', 'IDR', 12000000, 'Disbursement');
+INSERT INTO PHRPA0035 (EmployeeID, StartDate, EndDate, HeaderSequence, Sequence, Period, Principal, Interest, Repayment, Balance) VALUES
+('20000031', '20240101', '20240131', '1', '1', '202401', 1000000, 100000, 1100000, 11000000),
+('20000031', '20240201', '20240229', '1', '2', '202402', 1000000, 90000, 1090000, 10000000);
+-- end of issue 12 sample data
