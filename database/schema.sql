@@ -377,9 +377,10 @@ CREATE TABLE PHRPYMWR (MinimumWageRegional VARCHAR(10) NOT NULL, StartDate CHAR(
   -- PayrollExecution.PayrollRunExecution (RunningPayroll): the region as GetUMP reads it, and the work status the
   -- amount is for ('01').
   MinWgReg VARCHAR(10) AS (MinimumWageRegional) VIRTUAL, WorkStatus VARCHAR(2) NOT NULL DEFAULT '');
--- Communication (e-mail addresses and the like) per employee: CommunicationType as in EMAILCODEPA0012.
+-- Communication (e-mail addresses and the like) per employee: CommunicationType as in EMAILCODEPA0012; Email is the
+-- address SendEmail falls back to.
 CREATE TABLE PHRPA0012 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
-  CommunicationType VARCHAR(10) NOT NULL);
+  CommunicationType VARCHAR(10) NOT NULL, Email VARCHAR(100) NOT NULL DEFAULT '');
 -- Overtime records: one per day and type (A before, B after the schedule), times HHmm; DayBeforeFlag '1' when the
 -- overtime ends on the next day.
 CREATE TABLE PHRPA0016 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,

@@ -43,6 +43,8 @@ namespace SoldeVex.PriveBex.Business.PY
                 DataParam.Add("0CommunicationType", EmailCode);
                 IEnumerable<Dictionary<string, object>> dataContact = PY_DBACCESS.getData("PHRPA0012", DataParam);
                 Dictionary<string, object> iContact = dataContact.OrderByDescending(a => a["EndDate"].ToString()).FirstOrDefault();
+                if (iContact != null)
+                    EmpEmail = iContact["Email"].ToString();
             }
             else
                 EmpEmail = iEmp["Email"].ToString();
@@ -248,7 +250,7 @@ namespace SoldeVex.PriveBex.Business.PY
                     WageTypeDescription = wage["WageTypeDescription"].ToString(),
                     CalculationCodeType = wage["CalculationCodeType"].ToString(),
                     ShortName = wage["ShortName"].ToString(),
-                    Rate = Percentage,
+                    Rate = BaseAmount,
                     StartDate = startPeriod,
                     EndDate = endPeriod,
 

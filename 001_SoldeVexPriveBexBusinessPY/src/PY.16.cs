@@ -86,13 +86,14 @@ namespace SoldeVex.PriveBex.Business.PY
             EmployeePeriodFilter periodFilter = new EmployeePeriodFilter { payroll = this, emp_id = payUser.EmpID, startPeriod = stStartPeriod, endPeriod = stEndPeriod };
             List<Dictionary<string, object>> empAssignment = PHRPA0002.Where(periodFilter.IsEmployeeInPeriod).OrderBy(x => x["StartDate"].ToString()).ToList();
             List<Dictionary<string, object>> payBasic = PHRPA0003.Where(periodFilter.IsEmployeeInPeriod).OrderBy(x => x["StartDate"].ToString()).ToList();
-            if (empAssignment.Count == 0)
+            // Hired or leaving within the period: the assignments in a payroll status (PCMEPEMPSTAT, as PY.4.cs pairs
+            // them) start after the period start or end before its end.
+            List<v<string, string>> activeAssignment = empAssignment.SelectMany(SelectEmployeeStatuses, PairCustomizingWithEmpStat)
+                .Where(x => x.a["EmployeeStatus"].ToString() == x.y["EmployeeStatus"].ToString()).OrderBy(EmpStatStartDateKey).Select(SelectEmpStatPeriod).ToList();
+            if (activeAssignment.Count == 0)
                 throw new Exception("No assignment in period " + period);
-
-            // Hired or leaving within the period: the assignments start after the period start or end
-            // before its end.
-            string startActiveAssignment = empAssignment.First()["StartDate"].ToString();
-            string endActiveAssignment = empAssignment.Max(x => x["EndDate"].ToString());
+            string startActiveAssignment = activeAssignment.First().StartDate;
+            string endActiveAssignment = activeAssignment.Max(x => x.EndDate);
             bool thereHiring = string.Compare(startActiveAssignment, stStartPeriod) > 0;
             bool thereTermination = string.Compare(endActiveAssignment, stEndPeriod) < 0;
             if (!thereHiring) startActiveAssignment = stStartPeriod;
@@ -100,19 +101,33 @@ namespace SoldeVex.PriveBex.Business.PY
             string hiringDate = PHRPA0002.Where(x => x["EmployeeID"].ToString() == payUser.EmpID).Min(x => x["StartDate"].ToString());
             periodLog.children.Add(CreateLog(string.Format("Period {0} - {1}, active {2} - {3}", stStartPeriod, stEndPeriod, startActiveAssignment, endActiveAssignment), "icon-report_link"));
 
-            // The work days of the period in the employee's work schedule, for the working-day counts.
+            // The employee's work schedule: each calendar day of the work schedule type with the day type of the
+            // employee's own day record (PHRPA0125) where there is one, and its public holiday (Date yyyyMMdd, or MMdd
+            // when Fixed), which adjusts the day. The work days of the period, of the active assignment, of the year
+            // (the base of the year's prorate days) and of the year from the hiring are taken from it.
             string workScheduleType = PHRPA0025.Where(x => x["EmployeeID"].ToString() == payUser.EmpID).Select(x => x["WorkScheduleType"].ToString()).FirstOrDefault();
             WorkDayFilter workDayFilter = new WorkDayFilter { payroll = this, stDate = stStartPeriod, eDate = stEndPeriod };
-            List<PY_Contract.PersonalWorkShedule> personalWorkShedule = wsCalConf.Where(x => x["WorkScheduleType"].ToString() == workScheduleType)
+            List<PY_Contract.PersonalWorkShedule> workShedule = wsCalConf.Where(x => x["WorkScheduleType"].ToString() == workScheduleType)
                 .Select(x => new PY_Contract.PersonalWorkShedule
                 {
                     WorkSheduleType = workScheduleType,
                     DateSpecified = x["DateSpecified"].ToString(),
                     Date = x["DateSpecified"].ToString(),
                     Adjustment = "",
-                    DayType = dayTypeConf.Where(d => d["DayType"].ToString() == x["DayType"].ToString()).Select(d => new PY_Contract.PHRTMDAYTYP { DayType = d["DayType"].ToString(), Flag = d["Flag"].ToString() }).FirstOrDefault() ?? new PY_Contract.PHRTMDAYTYP()
-                })
-                .Where(workDayFilter.IsWorkDayInRange).ToList();
+                    DayType = dayTypeConf.Where(d => d["DayType"].ToString() == (PHRPA0125.Where(r => r["StartDate"].ToString() == x["DateSpecified"].ToString()).Select(r => r["DayType"]).FirstOrDefault() ?? x["DayType"]).ToString())
+                        .Select(d => new PY_Contract.PHRTMDAYTYP { DayType = d["DayType"].ToString(), Flag = d["Flag"].ToString() }).FirstOrDefault() ?? new PY_Contract.PHRTMDAYTYP(),
+                    PublicHoliday = pubHolidayConf.Where(h => h["Date"].ToString() == (h["Fixed"].ToString() == "1" ? x["DateSpecified"].ToString().Substring(4, 4) : x["DateSpecified"].ToString())
+                        && string.Compare(h["StartDate"].ToString(), x["DateSpecified"].ToString()) <= 0 && string.Compare(h["EndDate"].ToString(), x["DateSpecified"].ToString()) >= 0)
+                        .Select(h => new PY_Contract.PHRTMPUBHOL { PublicHoliday = h["PublicHoliday"].ToString(), Date = h["Date"].ToString() }).FirstOrDefault()
+                }).ToList();
+            foreach (PY_Contract.PersonalWorkShedule day in workShedule.Where(HasPublicHoliday))
+                day.Adjustment = day.PublicHoliday.PublicHoliday;
+            string yearStart = period.Substring(0, 4) + "0101", yearEnd = period.Substring(0, 4) + "1231";
+            List<PY_Contract.PersonalWorkShedule> personalWorkShedule = workShedule.Where(workDayFilter.IsWorkDayInRange).ToList();
+            List<PY_Contract.PersonalWorkShedule> personalWorkSheduleProrate = workShedule.Where(new WorkDayFilter3 { payroll = this, stDate = startActiveAssignment, eDate = endActiveAssignment }.IsWorkDayInRange).ToList();
+            List<PY_Contract.PersonalWorkShedule> personalWorkSheduleAlongYear = workShedule.Where(new WorkDayFilter4 { payroll = this, stDate = yearStart, eDate = yearEnd }.IsWorkDayInRange).ToList();
+            List<PY_Contract.PersonalWorkShedule> personalWorkSheduleAlongYearProrate = workShedule.Where(new WorkDayFilter5 { payroll = this,
+                stDate = string.Compare(hiringDate, yearStart) > 0 ? hiringDate : yearStart, eDate = thereTermination ? endActiveAssignment : yearEnd }.IsWorkDayInRange).ToList();
 
             // The employee's earlier results of the tax year.
             payUser.Process = "History";
@@ -157,11 +172,13 @@ namespace SoldeVex.PriveBex.Business.PY
             BacaTarifWageTypeI2(stStartPeriod, stEndPeriod, payBasic, ref wtData, ref valuationLog);
 
             // A hire or leave within the period pays the wage types flagged Prorate1 for the days of
-            // the active assignment only.
-            if (thereHiring || thereTermination)
+            // the active assignment only, and a wage type line valid for part of the period for its own days.
+            Func<PY_Contract.WageType, bool> prorated = x => x.Configuration.Prorate1 == "Y"
+                && (thereHiring || thereTermination || string.Compare(x.StartDate, stStartPeriod) > 0 || string.Compare(x.EndDate, stEndPeriod) < 0);
+            if (wtData.Any(prorated))
             {
                 PY_Contract.PayrollLog prorateLog = step("Prorate");
-                foreach (PY_Contract.WageType wt in wtData.Where(x => x.Configuration.Prorate1 == "Y"))
+                foreach (PY_Contract.WageType wt in wtData.Where(prorated))
                 {
                     string stDate = string.Compare(wt.StartDate, startActiveAssignment) > 0 ? wt.StartDate : startActiveAssignment;
                     string eDate = string.Compare(wt.EndDate, endActiveAssignment) < 0 ? wt.EndDate : endActiveAssignment;
@@ -185,9 +202,9 @@ namespace SoldeVex.PriveBex.Business.PY
             PY_Contract.PayrollLog benefitLog = step("Benefit");
             List<PY_Contract.WageType> benefitWT = new List<PY_Contract.WageType>();
             GetBenefitDataWT(payUser, stStartPeriod, stEndPeriod, thereHiring, thereTermination, startActiveAssignment, endActiveAssignment, empAssignment,
-                personalWorkShedule, personalWorkShedule, personalWorkShedule, personalWorkShedule, personalWorkShedule, ref wtData, ref benefitLog, ref benefitWT);
+                personalWorkShedule, personalWorkSheduleProrate, personalWorkSheduleAlongYear, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYear, ref wtData, ref benefitLog, ref benefitWT);
             GetBenefitDanaPera(payUser.EmpID, stStartPeriod, stEndPeriod, payUser.PeriodType, hiringDate, thereHiring, thereTermination, startActiveAssignment, endActiveAssignment, empAssignment,
-                personalWorkShedule, personalWorkShedule, personalWorkShedule, personalWorkShedule, personalWorkShedule, ref wtData, ref benefitLog, ref benefitWT);
+                personalWorkShedule, personalWorkSheduleProrate, personalWorkSheduleAlongYear, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYear, ref wtData, ref benefitLog, ref benefitWT);
             foreach (PY_Contract.WageType wt in benefitWT)
             {
                 WageTypeCodeFilter codeFilter = new WageTypeCodeFilter { item = wt.Code };

@@ -136,6 +136,8 @@ namespace SoldeVex.PriveBex.Business.PY
                     where (overtimeItem.start_date.CompareTo(x.conf.StartDate) >= 0 && (overtimeItem.end_date.CompareTo(x.conf.EndDate) <= 0))
                     && (overtimeItem.end_date.CompareTo(stStartPeriod) >= 0 && overtimeItem.start_date.CompareTo(stEndPeriod) <= 0)
                     && x.min != "0"
+                    // The bracket's day type and work-schedule type must both be the day's.
+                    && x.DayType == overtimeItem.daytype && x.WorkScheduleType == overtimeItem.wstype
                     orderby decimal.Parse(x.min, CultureInfo.CreateSpecificCulture("en-US"))
                     select x;
 

@@ -382,8 +382,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 // This is the cumulative amount up to the month before this one, taken from the
                 // latest run not later than that month.
                 var cumulativeRegularIncomePeriodBefore = payUser.cumPayroll.AsParallel()
-                                                                .Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) == 0 &&
-                                                                            x.RunPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) <= 0
+                                                                .Where(new gy { dic = this, monthBeforeAwalPeriodPay = monthBeforeAwalPeriodPay }.IsRegTaxBeforePayPeriodStart
                                                                 ).OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
 
                 sumTotPrevRegIncome = string.IsNullOrEmpty(cumulativeRegularIncomePeriodBefore) ? 0 : decimal.Parse(cumulativeRegularIncomePeriodBefore);
@@ -408,8 +407,8 @@ namespace SoldeVex.PriveBex.Business.PY
             if (currentPeriodPayPeriod1.CompareTo(awalTahun) > 0)
             {
                 var cumulativeIrregulaIncomePeriodBefore = payUser.cumPayroll.AsParallel()
-                                                                .Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) == 0 &&
-                                                                            x.RunPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) <= 0)
+                                                                .Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPeriodPay) <= 0 &&
+                                                                            x.WageType == irregTaxInWTCode)
                                                                 .OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
 
                 sumTotPrevIrregIncome = string.IsNullOrEmpty(cumulativeIrregulaIncomePeriodBefore) ? 0 : decimal.Parse(cumulativeIrregulaIncomePeriodBefore);
@@ -443,8 +442,8 @@ namespace SoldeVex.PriveBex.Business.PY
             if (currentPeriodPayPeriod1.CompareTo(awalTahun) > 0)
             {
                 var cumulativeRegFuncCostPeriodBefore = payUser.cumPayroll.AsParallel()
-                                                                .Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) == 0 &&
-                                                                            x.RunPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) <= 0).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
+                                                                .Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPeriodPay) <= 0 &&
+                                                                            x.WageType == biayaJabRegWTCode).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
                 prevRegFuncCost = string.IsNullOrEmpty(cumulativeRegFuncCostPeriodBefore) ? 0 : decimal.Parse(cumulativeRegFuncCostPeriodBefore);
                 // As with income, the cost deducted before the tax year start is removed so that
                 // only this tax year's deductions count against the cap.
@@ -466,8 +465,8 @@ namespace SoldeVex.PriveBex.Business.PY
             if (currentPeriodPayPeriod1.CompareTo(awalTahun) > 0)
             {
                 var cumulativeRegGrossPeriodBefore = payUser.cumPayroll.AsParallel()
-                                                                .Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) == 0 &&
-                                                                            x.RunPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) <= 0).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
+                                                                .Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPeriodPay) <= 0 &&
+                                                                            x.WageType == regGrossInWTCode).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
                 prevRegGross = string.IsNullOrEmpty(cumulativeRegGrossPeriodBefore) ? 0 : decimal.Parse(cumulativeRegGrossPeriodBefore);
                 // The regular gross so far in the tax year is used only for the final-month
                 // recalculation of the functional cost.
@@ -524,8 +523,8 @@ namespace SoldeVex.PriveBex.Business.PY
             if (currentPeriodPayPeriod1.CompareTo(awalTahun) > 0)
             {
                 var cumulativeIrregFuncCostPeriodBefore = payUser.cumPayroll.AsParallel()
-                                                                .Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) == 0 &&
-                                                                            x.RunPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) <= 0).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
+                                                                .Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPeriodPay) <= 0 &&
+                                                                            x.WageType == biayaJabIrregWTCode).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
                 prevIrregFuncCost = string.IsNullOrEmpty(cumulativeIrregFuncCostPeriodBefore) ? 0 : decimal.Parse(cumulativeIrregFuncCostPeriodBefore, CultureInfo.CreateSpecificCulture("en-US"));
                 prevIrregFuncCost -= prevAwalTahunIrregFuncCost;
             }
@@ -545,8 +544,8 @@ namespace SoldeVex.PriveBex.Business.PY
             if (currentPeriodPayPeriod1.CompareTo(awalTahun) > 0)
             {
                 var cumulativeIrregGrossPeriodBefore = payUser.cumPayroll.AsParallel()
-                                                                .Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) == 0 &&
-                                                                            x.RunPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) <= 0).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
+                                                                .Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPeriodPay) <= 0 &&
+                                                                            x.WageType == irregGrossInWTCode).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
                 prevIrregGross = string.IsNullOrEmpty(cumulativeIrregGrossPeriodBefore) ? 0 : decimal.Parse(cumulativeIrregGrossPeriodBefore, CultureInfo.CreateSpecificCulture("en-US"));
                 prevIrregGross -= prevAwalTahunIrregGross;
             }
@@ -864,8 +863,8 @@ namespace SoldeVex.PriveBex.Business.PY
             {
                 string temprof = null;
 
-                temprof = payUser.cumPayroll.AsParallel().Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) == 0 &&
-                                                      x.RunPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) <= 0).OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
+                temprof = payUser.cumPayroll.AsParallel().Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPeriodPay) <= 0 &&
+                                                      x.WageType == monthRegTaxCode).OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
 
                 sumPrevPeriodAccRegularTax = string.IsNullOrEmpty(temprof) ? 0 : decimal.Parse(temprof, CultureInfo.CreateSpecificCulture("en-US"));
                 // PRT is the regular tax withheld earlier in this tax year, with the part from
@@ -888,8 +887,8 @@ namespace SoldeVex.PriveBex.Business.PY
             if (currentPeriodPayPeriod1.CompareTo(awalTahun) > 0)
             {
                 string temproh = null;
-                temproh = payUser.cumPayroll.AsParallel().Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) == 0 &&
-                                                   x.RunPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) <= 0).OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
+                temproh = payUser.cumPayroll.AsParallel().Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPeriodPay) <= 0 &&
+                                                   x.WageType == monthIrregTaxCode).OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
 
                 sumPrevPeriodAccIrregularTax = string.IsNullOrEmpty(temproh) ? 0 : decimal.Parse(temproh, CultureInfo.CreateSpecificCulture("en-US"));
                 // PIT is the irregular tax withheld earlier in this tax year, with APIT removed.

@@ -404,3 +404,73 @@ INSERT INTO PHRPYTAXPERCENTAGE (TaxCategory, StartDate, EndDate, GrossFrom, Gros
 INSERT INTO PHRPYFORMULA (WageType, FormulaGroup, Formula) VALUES
 ('1301', 'Eligibility', 'IIF(daytype = ''WD'', 1, 0)'), ('1302', 'Eligibility', 'IIF(daytype = ''WD'', 1, 0)');
 -- end of PayrollExecution.PayrollRunExecution sample data
+
+-- issue 10: PY.PayrollExecution on ordinary input, pay group MONTHLY (tests/PayrollRunFixesTests.cs). Employees, all TK/0 and
+-- permanent: 20000011 (basic pay 20,000,000, for a February run after January), 20000012 (basic pay 15,000,000 to 14
+-- January, 16,000,000 from 15 January), 20000013 (12,400,000; on 21 January to status 5, on leave, not a payroll
+-- status), 20000014 (17,300,000; 4 hours of overtime on Saturday 6 January), 20000015 (hired 15 January; meal
+-- allowance 5151 of 2,200,000 prorated by work days on the fixed base of 22, a day record of his own making Monday
+-- 29 January a day off; 25 January a company holiday), 20000016 (hired 15 January; basic pay 9,300,000 and benefit B10:
+-- 4% / 1% of the base 5160, prorated by calendar days). User PAYROLL10 has no e-mail of its own: SendEmail falls back to
+-- the newest e-mail contact row (PHRPA0012, type 0010) of its employee 20000019. Wage types: 5111 overtime on an off day
+-- (I3: 1.1561% of 8001 an hour), 5151 meal allowance, 5160 benefit base, 5161 / 5162 benefit B10 (employer / employee).
+INSERT INTO PCMEPEMPSTAT (EmployeeStatus, Payroll, NatureOfEmployment) VALUES ('5', '0', 'C');
+INSERT INTO PHRTMPUBHOL (PublicHoliday, PublicHolidayDesc, Fixed, `Date`, StartDate, EndDate) VALUES
+('H10', 'Company holiday', '', '20240125', '20240101', '20241231');
+INSERT INTO PHRPYCU0300 (WageTypeDefinition, StartDate, EndDate, IsActive, WTDefinitionDesc, Description, Sequence, WageGroup, Type, Regular, Taxable, PreTax, Valuation, Overwrite, IsPesangon, Base, Percentage, Prorate1, ProrateType, ProrateMethod, TmpKey, WageTypeCode) VALUES
+('5111', '20000101', '99991231', 'Y', 'Overtime, off day', 'Overtime, off day', '042', 'I', 'C', 'Y', 'N', 'N', 'I3', 'N', 'N', '8001', 1.1561, 'N', '', '', '5111', '5111'),
+('5151', '20000101', '99991231', 'Y', 'Meal allowance', 'Meal allowance', '025', 'I', 'G', 'Y', 'Y', 'N', 'M', 'N', 'N', '', 0, 'Y', 'WD', 'C', '5151', '5151'),
+('5160', '20000101', '99991231', 'Y', 'Base of benefit B10', 'Base of benefit B10', '081', 'B', 'S', 'N', 'N', 'N', 'M', 'N', 'N', '', 0, 'N', '', '', '5160', '5160'),
+('5161', '20000101', '99991231', 'Y', 'Benefit B10 allowance', 'Benefit B10 allowance', '052', 'I', 'G', 'Y', 'Y', 'N', 'B', 'N', 'N', '', 0, 'Y', 'CD', 'A', '5161', '5161'),
+('5162', '20000101', '99991231', 'Y', 'Benefit B10 contribution', 'Benefit B10 contribution', '062', 'D', 'N', 'Y', 'N', 'N', 'B', 'N', 'N', '', 0, 'Y', 'CD', 'A', '5162', '5162');
+INSERT INTO PHRPYOTBRACKET (WageType, WorkScheduleType, DayType, OvertimeMinimum, OvertimeMaximum, IntervalLow, IntervalHigh) VALUES
+('5111', 'NORM', 'OFF', '1', '99', '', '');
+INSERT INTO PHRPYBENTYPE (AEBEN, Description) VALUES ('B10', 'Benefit of issue 10');
+INSERT INTO PHRPYBENCAL (AEBEN, StartDate, EndDate, NoPayroll, CancelPayroll, NWTPeranusahaan, NWTPsrhaan, NWTKaryawan,
+  EmployerPercentage, EmployeePercentage, MaxType, `MaxValue`, MinType, MinValue, Rounding) VALUES
+('B10', '20000101', '99991231', '', '', '5160', '5161', '5162', 4, 1, '', 0, '', 0, 'D');
+INSERT INTO PHRPA0001 (EmployeeID, StartDate, EndDate, FullName) VALUES
+('20000011', '20200101', '99991231', 'Bayu Nugroho'), ('20000012', '20200101', '99991231', 'Citra Kusuma'),
+('20000013', '20200101', '99991231', 'Eko Saputra'), ('20000014', '20200101', '99991231', 'Fitri Handayani'),
+('20000015', '20240115', '99991231', 'Gilang Ramadhan'), ('20000016', '20240115', '99991231', 'Hana Permata'),
+('20000019', '20200101', '99991231', 'Indra Wijaya');
+INSERT INTO PHRPA0002 (EmployeeID, StartDate, EndDate, CompanyID, EmployeeArea, EmployeeOffice, EmployeeType, EmployeeSubType,
+  EmployeeStatus, PayrollGroup, TaxOffice, EmploymentTypeKey, ReasonForMovement) VALUES
+('20000011', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000012', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000013', '20200101', '20240120', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000013', '20240121', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '5', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000014', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000015', '20240115', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', '01'),
+('20000016', '20240115', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', '01');
+INSERT INTO PHRPA0003 (EmployeeID, StartDate, EndDate, PayrollType, PayrollArea, PayrollClass, PayrollGrade, TaxStatus, GradeType, Grade) VALUES
+('20000011', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'),
+('20000012', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'),
+('20000013', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'),
+('20000014', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'),
+('20000015', '20240115', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'),
+('20000016', '20240115', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1');
+INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus, CorrectStatus, RetroDate, PaymentUpTo) VALUES
+('20000011', '1', '', '', ''), ('20000012', '1', '', '', ''), ('20000013', '1', '', '', ''),
+('20000014', '1', '', '', ''), ('20000015', '1', '', '', ''), ('20000016', '1', '', '', '');
+INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency) VALUES
+('20000011', '20200101', '99991231', '1001', TO_BASE64('20000000'), 1, 'IDR'),
+('20000012', '20200101', '20240114', '1001', TO_BASE64('15000000'), 1, 'IDR'),
+('20000012', '20240115', '99991231', '1001', TO_BASE64('16000000'), 1, 'IDR'),
+('20000013', '20200101', '99991231', '1001', TO_BASE64('12400000'), 1, 'IDR'),
+('20000014', '20200101', '99991231', '1001', TO_BASE64('17300000'), 1, 'IDR'),
+('20000015', '20240115', '99991231', '5151', TO_BASE64('2200000'), 1, 'IDR'),
+('20000016', '20240115', '99991231', '1001', TO_BASE64('9300000'), 1, 'IDR'),
+('20000016', '20240115', '99991231', '5160', TO_BASE64('9300000'), 1, 'IDR');
+INSERT INTO PHRPA0016 (EmployeeID, StartDate, EndDate, OvertimeType, StartTime, EndTime, DayType, Duration) VALUES
+('20000014', '20240106', '20240106', 'A', '0800', '1200', 'OFF', '4');
+INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType) VALUES
+('20000011', '20200101', '99991231', 'NORM'), ('20000012', '20200101', '99991231', 'NORM'), ('20000013', '20200101', '99991231', 'NORM'),
+('20000014', '20200101', '99991231', 'NORM'), ('20000015', '20240115', '99991231', 'NORM'), ('20000016', '20240115', '99991231', 'NORM');
+INSERT INTO PHRPA0125 (EmployeeID, StartDate, EndDate, DayType) VALUES ('20000015', '20240129', '20240129', 'OFF');
+INSERT INTO PHRPA0022 (EmployeeID, StartDate, EndDate, BenefitType, InactiveEmployee, BasicPayBenefit, AEBEN) VALUES
+('20000016', '20240115', '99991231', 'B10', '', 'X', 'B10');
+INSERT INTO SUSERGENERALDATA (UserName, Email, EmployeeID) VALUES ('PAYROLL10', '', '20000019');
+INSERT INTO PHRPA0012 (EmployeeID, StartDate, EndDate, CommunicationType, Email) VALUES
+('20000019', '20200101', '20231231', '0010', 'indra.old@example.com'), ('20000019', '20240101', '99991231', '0010', 'indra.wijaya@example.com');
+-- end of issue 10
