@@ -15,11 +15,15 @@ CREATE TABLE PHRPA0004 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT N
 
 -- Additional (one-off) payments per employee; Amount encoded.
 CREATE TABLE PHRPA0005 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
-  WageType VARCHAR(10) NOT NULL, Amount VARCHAR(200) NOT NULL);
+  WageType VARCHAR(10) NOT NULL, Amount VARCHAR(200) NOT NULL,
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the number and currency of the payment (ToWageTypeDecrypt).
+  Number DECIMAL(18,4) NOT NULL DEFAULT 1, Currency VARCHAR(5) NOT NULL DEFAULT '');
 
 -- Absences (leave, sick, unexcused) per employee, one record per absence, which may span days.
 CREATE TABLE PHRPA0018 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
-  AbsenceType VARCHAR(10) NOT NULL);
+  AbsenceType VARCHAR(10) NOT NULL,
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the days taken (decimal text, blank when not counted).
+  TotalAbsenceTaken VARCHAR(10) NOT NULL DEFAULT '');
 
 -- Benefit enrolment per employee.
 CREATE TABLE PHRPA0022 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
@@ -48,7 +52,7 @@ CREATE TABLE PHRPYCU0300 (WageTypeDefinition VARCHAR(20) NOT NULL, Percentage DE
   Type VARCHAR(10) NOT NULL DEFAULT '', Regular VARCHAR(1) NOT NULL DEFAULT '', Taxable VARCHAR(1) NOT NULL DEFAULT '',
   PreTax VARCHAR(1) NOT NULL DEFAULT '', Valuation VARCHAR(10) NOT NULL DEFAULT '', Overwrite VARCHAR(1) NOT NULL DEFAULT '',
   IsPesangon VARCHAR(1) NOT NULL DEFAULT '', Base VARCHAR(20) NOT NULL DEFAULT '', MinAmount DECIMAL(18,2) NOT NULL DEFAULT 0,
-  MaxAmount DECIMAL(18,2) NOT NULL DEFAULT 0, AmountRangeMsgType VARCHAR(10) NOT NULL DEFAULT '', TaxSubsidy VARCHAR(1) NOT NULL DEFAULT '',
+  MaxAmount DECIMAL(18,2) NOT NULL DEFAULT 0, AmountRangeMsgType VARCHAR(10) NOT NULL DEFAULT '', TaxSubsidy VARCHAR(20) NOT NULL DEFAULT '',
   Prorate1 VARCHAR(10) NOT NULL DEFAULT '', Prorate2 VARCHAR(10) NOT NULL DEFAULT '', Prorate3 VARCHAR(10) NOT NULL DEFAULT '',
   ProrateType VARCHAR(10) NOT NULL DEFAULT '', ProrateMethod VARCHAR(10) NOT NULL DEFAULT '', DebitAcc VARCHAR(20) NOT NULL DEFAULT '',
   CreditAcc VARCHAR(20) NOT NULL DEFAULT '', BudgetAcc VARCHAR(20) NOT NULL DEFAULT '', IncludeToBudget VARCHAR(1) NOT NULL DEFAULT '',
@@ -303,9 +307,21 @@ CREATE TABLE PHRPYCU0302 (TaxStatus VARCHAR(10) NOT NULL, PTKP DECIMAL(18,2) NOT
   Amount DECIMAL(18,2) AS (PTKP) VIRTUAL, TaxCategory CHAR(1) NOT NULL DEFAULT '');
 -- Severance (pesangon) tax brackets, laid out as PHRPYCU0301.
 CREATE TABLE PHRPYCU0301_01 (Sequence INT NOT NULL, Bracket DECIMAL(18,0) NOT NULL, BracketRate DECIMAL(5,2) NOT NULL);
--- Wage-type settings by period (loaded for the payroll year with PHRPYCU0300).
-CREATE TABLE PHRPYCU0310 (WageType VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
-CREATE TABLE PHRPYCU0311 (WageType VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
+-- Time-management rules, loaded for the payroll year with PHRPYCU0300 (PayrollExecution.RunningPayroll): the wage type
+-- a special date (PHRPYCU0310, by DateType) or an attendance or absence (PHRPYCU0311, by TableReference PHRPA0019 or
+-- PHRPA0018 and TimeManagementType) generates, for the employees whose status, type, sub type and payroll area,
+-- class and type equal the rule's or are '*', and whose grade lies between PayrollGradeMin and PayrollGradeMax ('*':
+-- open); an absence counts NumberFix days when NumberType is FIX, else its TotalAbsenceTaken.
+CREATE TABLE PHRPYCU0310 (DateType VARCHAR(10) NOT NULL, WageTypeGenerated VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL,
+  EndDate CHAR(8) NOT NULL, EmployeeStatus VARCHAR(10) NOT NULL DEFAULT '*', EmployeeSubType VARCHAR(10) NOT NULL DEFAULT '*',
+  EmployeeType VARCHAR(10) NOT NULL DEFAULT '*', PayrollArea VARCHAR(10) NOT NULL DEFAULT '*', PayrollClass VARCHAR(10) NOT NULL DEFAULT '*',
+  PayrollType VARCHAR(10) NOT NULL DEFAULT '*', PayrollGradeMin VARCHAR(10) NOT NULL DEFAULT '*', PayrollGradeMax VARCHAR(10) NOT NULL DEFAULT '*');
+CREATE TABLE PHRPYCU0311 (TableReference VARCHAR(20) NOT NULL, TimeManagementType VARCHAR(10) NOT NULL,
+  WageTypeGenerated VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL, Active VARCHAR(1) NOT NULL DEFAULT '1',
+  NumberType VARCHAR(10) NOT NULL DEFAULT '', NumberFix VARCHAR(10) NOT NULL DEFAULT '', EmployeeStatus VARCHAR(10) NOT NULL DEFAULT '*',
+  EmployeeSubType VARCHAR(10) NOT NULL DEFAULT '*', EmployeeType VARCHAR(10) NOT NULL DEFAULT '*', PayrollArea VARCHAR(10) NOT NULL DEFAULT '*',
+  PayrollClass VARCHAR(10) NOT NULL DEFAULT '*', PayrollType VARCHAR(10) NOT NULL DEFAULT '*', PayrollGradeMin VARCHAR(10) NOT NULL DEFAULT '*',
+  PayrollGradeMax VARCHAR(10) NOT NULL DEFAULT '*');
 -- Overtime brackets: the wage type paying the hours from OvertimeMinimum to OvertimeMaximum (whole hours, en-US
 -- text) of an overtime day; IntervalLow/IntervalHigh (HHmm) move the start of type A or the end of type B.
 CREATE TABLE PHRPYOTBRACKET (WageType VARCHAR(10) NOT NULL, WorkScheduleType VARCHAR(10) NOT NULL DEFAULT '',
@@ -389,7 +405,8 @@ CREATE TABLE PHRPA0016 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT N
   Notes VARCHAR(255) NOT NULL DEFAULT '', CreateBy VARCHAR(50) NOT NULL DEFAULT '', CreateDate VARCHAR(14) NOT NULL DEFAULT '',
   ChangeBy VARCHAR(50) NOT NULL DEFAULT '', ChangeDate VARCHAR(14) NOT NULL DEFAULT '');
 -- Attendances and work-schedule assignments (WorkScheduleType of PHRTMWSCAL) per employee and validity range;
--- loans (PHRPA0032, 0033, 0035) and date specifications (PHRPA0039) are loaded per employee, no column read.
+-- loans (PHRPA0032, 0033, 0035) are loaded per employee, no column read; date specifications (PHRPA0039): a date of
+-- a date type (the special dates of PayrollExecution.RunningPayroll).
 CREATE TABLE PHRPA0019 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
   AttendanceType VARCHAR(10) NOT NULL DEFAULT '');
 CREATE TABLE PHRPA0025 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
@@ -397,7 +414,8 @@ CREATE TABLE PHRPA0025 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT N
 CREATE TABLE PHRPA0032 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
 CREATE TABLE PHRPA0033 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
 CREATE TABLE PHRPA0035 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
-CREATE TABLE PHRPA0039 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
+CREATE TABLE PHRPA0039 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  DateType VARCHAR(10) NOT NULL DEFAULT '', Date CHAR(8) NOT NULL DEFAULT '');
 -- Users' general data: the e-mail address the payroll notice goes to, and the user's employee.
 CREATE TABLE SUSERGENERALDATA (UserName VARCHAR(50) NOT NULL PRIMARY KEY, Email VARCHAR(255) NOT NULL DEFAULT '',
   EmployeeID VARCHAR(20) NOT NULL DEFAULT '');

@@ -217,8 +217,9 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// Adds the results of the period to payUser for SavePayrollData: the header (from the last
         /// assignment and payroll attributes; none gives empty attributes), a line per wage type of
-        /// payUser.WTData and its cumulation over the tax year (the latest cumulation up to the previous
-        /// pay month plus this period). Both payroll runs, PY's and PayrollExecution's, store through it.
+        /// payUser.WTData and per wage type code its cumulation over the tax year (the latest cumulation up
+        /// to the previous pay month plus the period's lines of the code). Both payroll runs, PY's and
+        /// PayrollExecution's, store through it.
         /// </summary>
         internal void AddPeriodResults(PY_Contract.PayrollDataUser payUser, string period, string stStartPeriod, string stEndPeriod,
             Dictionary<string, object> assignment, Dictionary<string, object> basic, string currency, UserData user)
@@ -251,15 +252,19 @@ namespace SoldeVex.PriveBex.Business.PY
                     Amount = wt.Amount.ToString(CultureInfo.InvariantCulture), Currency = wt.Curr ?? currency, Flag = wt.Flag ?? "",
                     CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
                 });
-
+            }
+            // The cumulation is per wage type: the period's lines of one code summed, the earlier cumulation added once.
+            foreach (IGrouping<string, PY_Contract.WageType> lines in payUser.WTData.GroupBy(x => x.Code))
+            {
+                PY_Contract.WageType wt = lines.First();
                 PreviousCumulationFilter previousFilter = new PreviousCumulationFilter { payrollScope = payrollScope, periodScope = periodScope, item = wt };
                 PY_Contract.PHRPYTR0301CUM previous = payUser.cumPayroll.Where(previousFilter.IsUpToPreviousMonth).OrderByDescending(PayPeriodMonthKey).ThenByDescending(RunPeriodMonthKey).FirstOrDefault();
                 decimal previousAmount = previous == null ? 0 : decimal.Parse(CumulativeAmount(previous), CultureInfo.InvariantCulture);
                 payUser.cumPayroll.Add(new PY_Contract.PHRPYTR0301CUM
                 {
                     EmployeeID = payUser.EmpID, PayPeriodMonth = periodMonth, PayPeriodYear = periodYear, RunPeriodMonth = periodMonth, RunPeriodYear = periodYear,
-                    SplitIndicator = "", WageType = wt.Code, Number = (previous == null ? 0 : previous.Number) + wt.Number,
-                    Rate = wt.Rate.ToString(CultureInfo.InvariantCulture), Amount = (previousAmount + wt.Amount).ToString(CultureInfo.InvariantCulture),
+                    SplitIndicator = "", WageType = wt.Code, Number = (previous == null ? 0 : previous.Number) + lines.Sum(x => x.Number),
+                    Rate = wt.Rate.ToString(CultureInfo.InvariantCulture), Amount = (previousAmount + lines.Sum(x => x.Amount)).ToString(CultureInfo.InvariantCulture),
                     Currency = wt.Curr ?? currency, Flag = wt.Flag ?? "",
                     CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
                 });

@@ -190,9 +190,10 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// Runs the payroll of one employee for the run period, the per-employee step of PayrollRunExecution. The steps
         /// follow what each needs: the payroll parameters, the employee's assignment and work schedule in the period,
-        /// the history of the tax year, the recurring pay, overtime, the constant and pay-scale valuations, the
-        /// proration of a hire or leave within the period, the cumulations and the indirect valuation on them, the
-        /// benefits and pension fund, and the tax up to take-home pay. The wage types end up in PayrollDataUser.WTData
+        /// the history of the tax year, the recurring pay and one-off payments, overtime and the time-management wage
+        /// types, the constant and pay-scale valuations, the proration of a hire or leave within the period, the
+        /// generated wage types, the cumulations and the indirect valuation on them, the benefits and pension fund, and
+        /// the tax with its grossed-up subsidies up to take-home pay. The wage types end up in PayrollDataUser.WTData
         /// and each step and wage type line in log; a real run stores them as the run in PY does (PY.SavePayrollData),
         /// a simulation stores none. It throws when the employee cannot be calculated, so that the caller counts an
         /// error; PayrollDataUser.Process then names the step reached.
@@ -306,6 +307,26 @@ namespace SoldeVex.PriveBex.Business.PY
             GenerateForeignWT(ref wtData, true, convTypeCurrHRPayroll, tglPayroll, defaultCurrPayroll, defaultCurrPayroll);
             LogWageTypes(stepLog, wtData);
 
+            // One-off payments (PHRPA0005) of the period, wage types of their stored rows and configuration. The records
+            // of one code give one wage type, the first record with the sum of their amounts, which takes the place of a
+            // wage type of that code already there.
+            stepLog = Step("Additional Pay");
+            List<WageType> additionalWT = PHRPA0005.Where(x => GetStartDate3(x).CompareTo(stEndPeriod) <= 0 && GetEndDate3(x).CompareTo(stStartPeriod) >= 0)
+                .SelectMany(GetWageTypeConfigRows, PairWageTypeConfig).Where(pair => pair.x["WageType"].ToString() == pair.y["WageTypeDefinition"].ToString())
+                .OrderBy(GetPairedStartDate).ThenBy(GetPairedEndDate).Select(ToWageTypeDecrypt).Select(ToWageType).ToList();
+            if (additionalWT.Any(HasForeignWageType2))
+                GenerateForeignWT(ref additionalWT, true, convTypeCurrHRPayroll, tglPayroll, defaultCurrPayroll, defaultCurrPayroll);
+            foreach (string code in additionalWT.Select(GetWageTypeCode).Distinct().ToList())
+            {
+                aj codeScope = new aj { _wtCode = code };
+                ak additional = new ak { cii = codeScope, _firstRecordAdditional = additionalWT.First(codeScope.cih) };
+                additional._firstRecordAdditional.Amount = additionalWT.Where(codeScope.cih).Sum(GetWageTypeAmount);
+                if (wtData.Any(additional.cil))
+                    wtData.RemoveAll(additional.cim);
+                wtData.Add(additional._firstRecordAdditional);
+            }
+            LogWageTypes(stepLog, additionalWT.Where(wtData.Contains));
+
             // Overtime of the period by bracket (the whole day's hours), by time rule and by duration rule; the
             // indirect valuation prices the hours.
             stepLog = Step("Overtime");
@@ -327,6 +348,46 @@ namespace SoldeVex.PriveBex.Business.PY
             overtimeWT.AddRange(GenerateWTDurationOfOvertime(stStartPeriod, stEndPeriod, PHRPYCUPROD0002, wageTypesConf, personalOvertime, empAssignment, payBasic));
             LogWageTypes(stepLog, overtimeWT);
             wtData.AddRange(overtimeWT);
+
+            // Time-management wage types: each special date (PHRPA0039), attendance (PHRPA0019) and absence (PHRPA0018) of
+            // the period gives the wage types of the rules that match it and the employee's assignment and payroll
+            // attributes at the end of the period (special dates PHRPYCU0310, attendances and absences PHRPYCU0311, with
+            // the wage type definitions): a special date or an attendance a day, an absence its days. The wage types of
+            // one code make one, whose Number counts them; the valuation prices them.
+            stepLog = Step("Time Management");
+            ai run = new ai { cgk = new ag { cfw = this }, stStartPeriod = stStartPeriod, stEndPeriod = stEndPeriod,
+                empAssignmentEffPayPeriod = activeAssignment.Last(), payBasicEffPayPeriod = payBasic.LastOrDefault() };
+            Trio<Dictionary<string, object>, Dictionary<string, object>> PairRule(Dictionary<string, object> rule, Dictionary<string, object> definition)
+                => new Trio<Dictionary<string, object>, Dictionary<string, object>>(rule, definition);
+            List<WageType> timeWT = new List<WageType>();
+            void AddTimeWageType(WageType item, Func<WageType, bool> sameCode)
+            {
+                WageType same = timeWT.FirstOrDefault(sameCode);
+                if (same == null) timeWT.Add(item);
+                else same.Number += item.Number;
+            }
+            List<Pair<Dictionary<string, object>, WageType>> specialDateWT = new List<Pair<Dictionary<string, object>, WageType>>();
+            foreach (Dictionary<string, object> dateSpec in PHRPA0039.Where(x => x["Date"].ToString().CompareTo(stStartPeriod) >= 0 && x["Date"].ToString().CompareTo(stEndPeriod) <= 0))
+            {
+                al specialDate = new al { cin = run, dateSpec = dateSpec };
+                specialDateWT.AddRange(PHRPYCU0310.SelectMany(GetWageTypeDefinitionRows, PairRule).Where(specialDate.cip).Select(specialDate.ciq));
+            }
+            foreach (Dictionary<string, object> attData in PHRPA0019.Where(x => GetStartDate3(x).CompareTo(stStartPeriod) >= 0 && GetStartDate3(x).CompareTo(stEndPeriod) <= 0))
+            {
+                at attendance = new at { cjd = run, attData = attData };
+                foreach (WageType item in PHRPYCU0311.SelectMany(GetWageTypeDefinitionRows, PairRule).Where(attendance.cjf).Select(attendance.cjg).ToList())
+                    AddTimeWageType(item, new au { cjh = attendance, item = item }.cjk);
+            }
+            foreach (Dictionary<string, object> absenceData in PHRPA0018.Where(x => GetStartDate3(x).CompareTo(stEndPeriod) <= 0 && GetEndDate3(x).CompareTo(stStartPeriod) >= 0))
+            {
+                av absence = new av { cjl = run, absenceData = absenceData };
+                foreach (WageType item in PHRPYCU0311.SelectMany(GetWageTypeDefinitionRows, PairRule).Where(absence.cjn).Select(absence.cjo).ToList())
+                    AddTimeWageType(item, new aw { cjp = absence, item = item }.cjs);
+            }
+            foreach (Pair<Dictionary<string, object>, WageType> special in specialDateWT)
+                AddTimeWageType(special.y, new ax { cjt = run, item = special.y }.cjv);
+            LogWageTypes(stepLog, timeWT);
+            wtData.AddRange(timeWT);
 
             // Constant (I1) and pay-scale (I2) valuation of the wage types in wtList.
             stepLog = Step("Valuation");
@@ -355,6 +416,22 @@ namespace SoldeVex.PriveBex.Business.PY
                     stepLog.children.Add(CreateLog(LogFromWageType(wt) + " ==> " + workingDay + " / " + baseProrate, "icon-report_link"));
                 }
             }
+
+            // Generated wage types: a wage type whose configuration names a generated one (WageTypeGenerated) brings it,
+            // one unit at the percentage WTGeneratedPercentage of its amount.
+            stepLog = Step("Generated");
+            List<WageType> generatedWT = new List<WageType>();
+            foreach (PHRPYCU0300 generating in wageTypesConf.Where(HasGeneratedWageType).Select(ToGeneratedConfiguration).ToList())
+                foreach (Duo<WageType, Dictionary<string, object>> source in wtData.Where(x => x.Code == generating.WageTypeDefinition)
+                    .SelectMany(x => wageTypesConf.Where(y => y["WageTypeDefinition"].ToString() == generating.WageTypeGenerated), (x, y) => new Duo<WageType, Dictionary<string, object>>(x, y)))
+                {
+                    WageType generated = run.cid(source);
+                    generated.Rate = source.x.Amount * generating.WTGeneratedPercentage / 100;
+                    generated.Amount = SolreraRound(generated.Number * generated.Rate, HR_PY_TAX_ROUNDING_DECIMAL, "D");
+                    generatedWT.Add(generated);
+                }
+            LogWageTypes(stepLog, generatedWT);
+            wtData.AddRange(generatedWT);
 
             // The cumulations, the indirect valuation (I3) on them, which replaces the I3 wage types it prices, and
             // the cumulations as wage types.
@@ -403,7 +480,23 @@ namespace SoldeVex.PriveBex.Business.PY
                 wt.TaxCalc = Convert.ToInt32(taxGroup["IG_taxCalc"].ToString());
                 wt.Postable = Convert.ToInt32(taxGroup["postable"].ToString());
             }
-            wtData = HitungPajak(PayrollDataUser, period, period, false, empAssignment, payBasic, wtData, new List<WageType>(), ref stepLog, true);
+            // Tax subsidy with gross-up, in the order of GrossupSequence: a taxable net income wage type whose TaxSubsidy
+            // names a wage type (the tax it bears) is paid that wage type's amount as the tax computes it with the
+            // subsidy in the income, computed again until it no longer changes.
+            List<WageType> taxSubsidyWT = new List<WageType>();
+            foreach (Pair<WageType, Dictionary<string, object>> subsidy in wtData.SelectMany(GetWageTypesConfParallel, PairWithConfiguration).Where(IsTaxSubsidyMatch).OrderBy(GetGrossupSequence).ToList())
+            {
+                taxSubsidyWT.Add(subsidy.x);
+                decimal borne;
+                do
+                {
+                    borne = subsidy.x.Amount;
+                    subsidy.x.Amount = HitungPajak(PayrollDataUser, period, period, true, empAssignment, payBasic, wtData, taxSubsidyWT, ref stepLog, false)
+                        .Where(x => x.Code == subsidy.y["WageTypeDefinition"].ToString()).Sum(x => x.Amount);
+                    subsidy.x.Rate = subsidy.x.Amount;
+                } while (subsidy.x.Amount != borne);
+            }
+            wtData = HitungPajak(PayrollDataUser, period, period, false, empAssignment, payBasic, wtData, taxSubsidyWT, ref stepLog, true);
 
             PayrollDataUser.Process = "Result";
             foreach (WageType wt in wtData)

@@ -404,3 +404,56 @@ INSERT INTO PHRPYTAXPERCENTAGE (TaxCategory, StartDate, EndDate, GrossFrom, Gros
 INSERT INTO PHRPYFORMULA (WageType, FormulaGroup, Formula) VALUES
 ('1301', 'Eligibility', 'IIF(daytype = ''WD'', 1, 0)'), ('1302', 'Eligibility', 'IIF(daytype = ''WD'', 1, 0)');
 -- end of PayrollExecution.PayrollRunExecution sample data
+
+-- issue 13: PayrollExecution.PayrollRunExecution, the income steps and the cumulation per wage type, on pay group
+-- MONTHLY with employees 20000041..20000047 (TK/0, grade 01, basic pay 1001; the base 8001 is their 1001).
+-- 20000041 (10,000,000) is enrolled in BPJS Kesehatan: two lines of 1401 a month, one cumulation of their sum.
+-- 20000042 has one-off payments 5411 (PHRPA0005) of 600,000 and 400,000 in January and 500,000 in February.
+-- 20000043 is absent 5 days (U54: unpaid leave 5431, 5% of 8001 a day, deducted); 20000044 has three attendances in
+-- January and one in February (A54: attendance allowance 5421, 1% of 8001 a day); 20000045 has a special date
+-- (D54: 20 January, a long-service award 5441, 50% of 8001, irregular); 20000046's meal allowance 5451 (1,000,000)
+-- generates 5452 at 20%; 20000047's tax allowance 5461 (net, 0) bears the month's tax 9062 (gross-up).
+INSERT INTO PHRPYCU0300 (WageTypeDefinition, StartDate, EndDate, IsActive, WTDefinitionDesc, Description, Sequence, WageGroup, Type, Regular,
+  Taxable, PreTax, Valuation, Overwrite, IsPesangon, Base, Percentage, WageTypeGenerated, WTGeneratedPercentage, TaxSubsidy, GrossupSequence,
+  wt_group, IG_regIrreg, IG_senin, IG_alasanPajak, TmpKey, WageTypeCode) VALUES
+('5411', '20000101', '99991231', 'Y', 'One-off bonus', 'One-off bonus', '541', 'I', 'G', 'N', 'Y', 'N', 'M', 'N', 'N', '', 0, '', 0, '', '', '5', 1, 1, 0, '5411', '5411'),
+('5421', '20000101', '99991231', 'Y', 'Attendance allowance', 'Attendance allowance', '542', 'I', 'G', 'Y', 'Y', 'N', 'I3', 'N', 'N', '8001', 1, '', 0, '', '', '5', 0, 1, 0, '5421', '5421'),
+('5431', '20000101', '99991231', 'Y', 'Unpaid leave', 'Unpaid leave', '543', 'D', 'N', 'Y', 'N', 'N', 'I3', 'N', 'N', '8001', 5, '', 0, '', '', '2', 0, 0, 0, '5431', '5431'),
+('5441', '20000101', '99991231', 'Y', 'Long-service award', 'Long-service award', '544', 'I', 'G', 'N', 'Y', 'N', 'I3', 'N', 'N', '8001', 50, '', 0, '', '', '5', 1, 1, 0, '5441', '5441'),
+('5451', '20000101', '99991231', 'Y', 'Meal allowance', 'Meal allowance', '545', 'I', 'G', 'Y', 'Y', 'N', 'M', 'N', 'N', '', 0, '5452', 20, '', '', '5', 0, 1, 0, '5451', '5451'),
+('5452', '20000101', '99991231', 'Y', 'Meal allowance supplement', 'Meal allowance supplement', '546', 'I', 'G', 'Y', 'Y', 'N', 'M', 'N', 'N', '', 0, '', 0, '', '', '5', 0, 1, 0, '5452', '5452'),
+('5461', '20000101', '99991231', 'Y', 'Tax allowance', 'Tax allowance', '547', 'I', 'N', 'Y', 'Y', 'N', 'M', 'N', 'N', '', 0, '', 0, '9062', '01', '5', 0, 1, 1, '5461', '5461');
+INSERT INTO PHRPA0001 (EmployeeID, StartDate, EndDate, FullName) VALUES
+('20000041', '20200101', '99991231', 'Budi Santoso'), ('20000042', '20200101', '99991231', 'Citra Wulandari'),
+('20000043', '20200101', '99991231', 'Eko Saputra'), ('20000044', '20200101', '99991231', 'Fitri Handayani'),
+('20000045', '20200101', '99991231', 'Gilang Ramadhan'), ('20000046', '20200101', '99991231', 'Hana Permata'),
+('20000047', '20200101', '99991231', 'Indra Kusuma');
+INSERT INTO PHRPA0002 (EmployeeID, StartDate, EndDate, CompanyID, EmployeeArea, EmployeeOffice, EmployeeType, EmployeeSubType,
+  EmployeeStatus, PayrollGroup, TaxOffice, EmploymentTypeKey, ReasonForMovement)
+SELECT EmployeeID, '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', '' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000041' AND '20000047';
+INSERT INTO PHRPA0003 (EmployeeID, StartDate, EndDate, PayrollType, PayrollArea, PayrollClass, PayrollGrade, TaxStatus, GradeType, Grade)
+SELECT EmployeeID, '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000041' AND '20000047';
+INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus, CorrectStatus, RetroDate, PaymentUpTo, ViewIdx, ViewCount)
+SELECT EmployeeID, '1', '', '', '202312', '4', '1' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000041' AND '20000047';
+INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency) VALUES
+('20000041', '20200101', '99991231', '1001', TO_BASE64('10000000'), 1, 'IDR'), ('20000042', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR'),
+('20000043', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR'), ('20000044', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR'),
+('20000045', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR'), ('20000046', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR'),
+('20000046', '20200101', '99991231', '5451', TO_BASE64('1000000'), 1, 'IDR'), ('20000047', '20200101', '99991231', '1001', TO_BASE64('8000000'), 1, 'IDR'),
+('20000047', '20200101', '99991231', '5461', TO_BASE64('0'), 1, 'IDR');
+INSERT INTO PHRPA0022 (EmployeeID, StartDate, EndDate, BenefitType, InactiveEmployee, BasicPayBenefit, AEBEN) VALUES
+('20000041', '20200101', '99991231', 'BPJSKES', '', 'X', 'KES');
+INSERT INTO PHRPYBENCAL (AEBEN, StartDate, EndDate, Pernr, ADate, PHSDCODE, PHBCODE, PHBECODE, EmployerPercentage,
+  EmployeePercentage, MaxType, `MaxValue`, MinType, MinValue, Rounding) VALUES
+('', '20000101', '99991231', '20000041', '20200101', 'BPJSKES', 'KES', 'KES', 4, 1, 'F', 12000000, 'U', 0, 'D');
+INSERT INTO PHRPA0005 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency) VALUES
+('20000042', '20240115', '20240115', '5411', TO_BASE64('600000'), 1, 'IDR'), ('20000042', '20240125', '20240125', '5411', TO_BASE64('400000'), 1, 'IDR'),
+('20000042', '20240215', '20240215', '5411', TO_BASE64('500000'), 1, 'IDR');
+INSERT INTO PHRPA0018 (EmployeeID, StartDate, EndDate, AbsenceType, TotalAbsenceTaken) VALUES ('20000043', '20240108', '20240112', 'U54', '5');
+INSERT INTO PHRPA0019 (EmployeeID, StartDate, EndDate, AttendanceType) VALUES ('20000044', '20240105', '20240105', 'A54'),
+('20000044', '20240112', '20240112', 'A54'), ('20000044', '20240119', '20240119', 'A54'), ('20000044', '20240202', '20240202', 'A54');
+INSERT INTO PHRPA0039 (EmployeeID, StartDate, EndDate, DateType, Date) VALUES ('20000045', '20200101', '99991231', 'D54', '20240120');
+INSERT INTO PHRPYCU0310 (DateType, WageTypeGenerated, StartDate, EndDate) VALUES ('D54', '5441', '20240101', '99991231');
+INSERT INTO PHRPYCU0311 (TableReference, TimeManagementType, WageTypeGenerated, StartDate, EndDate) VALUES
+('PHRPA0019', 'A54', '5421', '20240101', '99991231'), ('PHRPA0018', 'U54', '5431', '20240101', '99991231');
+-- end of issue 13 sample data
