@@ -16,12 +16,14 @@ CREATE TABLE PHRPA0004 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT N
 -- Additional (one-off) payments per employee; Amount encoded.
 CREATE TABLE PHRPA0005 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
   WageType VARCHAR(10) NOT NULL, Amount VARCHAR(200) NOT NULL,
-  -- PY.PayrollExecution (RunningPayroll): the payment's number (once by default) and currency, as PHRPA0004's.
+  -- PY's and PayrollExecution's RunningPayroll: the payment's number (once by default) and currency, as PHRPA0004's.
   Number DECIMAL(18,4) NOT NULL DEFAULT 1, Currency VARCHAR(5) NOT NULL DEFAULT '');
 
 -- Absences (leave, sick, unexcused) per employee, one record per absence, which may span days.
 CREATE TABLE PHRPA0018 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
-  AbsenceType VARCHAR(10) NOT NULL);
+  AbsenceType VARCHAR(10) NOT NULL,
+  -- PayrollExecution.PayrollRunExecution (RunningPayroll): the days taken (decimal text, blank when not counted).
+  TotalAbsenceTaken VARCHAR(10) NOT NULL DEFAULT '');
 
 -- Benefit enrolment per employee.
 CREATE TABLE PHRPA0022 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
@@ -305,9 +307,21 @@ CREATE TABLE PHRPYCU0302 (TaxStatus VARCHAR(10) NOT NULL, PTKP DECIMAL(18,2) NOT
   Amount DECIMAL(18,2) AS (PTKP) VIRTUAL, TaxCategory CHAR(1) NOT NULL DEFAULT '');
 -- Severance (pesangon) tax brackets, laid out as PHRPYCU0301.
 CREATE TABLE PHRPYCU0301_01 (Sequence INT NOT NULL, Bracket DECIMAL(18,0) NOT NULL, BracketRate DECIMAL(5,2) NOT NULL);
--- Wage-type settings by period (loaded for the payroll year with PHRPYCU0300).
-CREATE TABLE PHRPYCU0310 (WageType VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
-CREATE TABLE PHRPYCU0311 (WageType VARCHAR(10) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
+-- Time-management rules, loaded for the payroll year with PHRPYCU0300 (PayrollExecution.RunningPayroll): the wage type
+-- a special date (PHRPYCU0310, by DateType) or an attendance or absence (PHRPYCU0311, by TableReference PHRPA0019 or
+-- PHRPA0018 and TimeManagementType) generates, for the employees whose status, type, sub type and payroll area,
+-- class and type equal the rule's or are '*', and whose grade lies between PayrollGradeMin and PayrollGradeMax ('*':
+-- open); an absence counts NumberFix days when NumberType is FIX, else its TotalAbsenceTaken.
+CREATE TABLE PHRPYCU0310 (DateType VARCHAR(10) NOT NULL, WageTypeGenerated VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL,
+  EndDate CHAR(8) NOT NULL, EmployeeStatus VARCHAR(10) NOT NULL DEFAULT '*', EmployeeSubType VARCHAR(10) NOT NULL DEFAULT '*',
+  EmployeeType VARCHAR(10) NOT NULL DEFAULT '*', PayrollArea VARCHAR(10) NOT NULL DEFAULT '*', PayrollClass VARCHAR(10) NOT NULL DEFAULT '*',
+  PayrollType VARCHAR(10) NOT NULL DEFAULT '*', PayrollGradeMin VARCHAR(10) NOT NULL DEFAULT '*', PayrollGradeMax VARCHAR(10) NOT NULL DEFAULT '*');
+CREATE TABLE PHRPYCU0311 (TableReference VARCHAR(20) NOT NULL, TimeManagementType VARCHAR(10) NOT NULL,
+  WageTypeGenerated VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL, Active VARCHAR(1) NOT NULL DEFAULT '1',
+  NumberType VARCHAR(10) NOT NULL DEFAULT '', NumberFix VARCHAR(10) NOT NULL DEFAULT '', EmployeeStatus VARCHAR(10) NOT NULL DEFAULT '*',
+  EmployeeSubType VARCHAR(10) NOT NULL DEFAULT '*', EmployeeType VARCHAR(10) NOT NULL DEFAULT '*', PayrollArea VARCHAR(10) NOT NULL DEFAULT '*',
+  PayrollClass VARCHAR(10) NOT NULL DEFAULT '*', PayrollType VARCHAR(10) NOT NULL DEFAULT '*', PayrollGradeMin VARCHAR(10) NOT NULL DEFAULT '*',
+  PayrollGradeMax VARCHAR(10) NOT NULL DEFAULT '*');
 -- Overtime brackets: the wage type paying the hours from OvertimeMinimum to OvertimeMaximum (whole hours, en-US
 -- text) of an overtime day; IntervalLow/IntervalHigh (HHmm) move the start of type A or the end of type B.
 CREATE TABLE PHRPYOTBRACKET (WageType VARCHAR(10) NOT NULL, WorkScheduleType VARCHAR(10) NOT NULL DEFAULT '',
@@ -392,8 +406,9 @@ CREATE TABLE PHRPA0016 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT N
   Notes VARCHAR(255) NOT NULL DEFAULT '', CreateBy VARCHAR(50) NOT NULL DEFAULT '', CreateDate VARCHAR(14) NOT NULL DEFAULT '',
   ChangeBy VARCHAR(50) NOT NULL DEFAULT '', ChangeDate VARCHAR(14) NOT NULL DEFAULT '');
 -- Attendances and work-schedule assignments (WorkScheduleType of PHRTMWSCAL) per employee and validity range;
--- date specifications (PHRPA0039) are loaded per employee, no column read. Loans: headers (PHRPA0032), payments to the
--- employee (PHRPA0033) and the repayment schedule (PHRPA0035), joined on HeaderSequence (PY.RunningPayroll).
+-- date specifications (PHRPA0039): a date of a date type (the special dates of PayrollExecution.RunningPayroll). Loans:
+-- headers (PHRPA0032), payments to the employee (PHRPA0033) and the repayment schedule (PHRPA0035), joined on
+-- HeaderSequence (PY.RunningPayroll).
 CREATE TABLE PHRPA0019 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
   AttendanceType VARCHAR(10) NOT NULL DEFAULT '');
 CREATE TABLE PHRPA0025 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
@@ -409,7 +424,8 @@ CREATE TABLE PHRPA0035 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT N
   HeaderSequence VARCHAR(10) NOT NULL DEFAULT '', Sequence VARCHAR(10) NOT NULL DEFAULT '', Period VARCHAR(6) NOT NULL DEFAULT '',
   Principal DECIMAL(18,2) NOT NULL DEFAULT 0, Interest DECIMAL(18,2) NOT NULL DEFAULT 0, Repayment DECIMAL(18,2) NOT NULL DEFAULT 0,
   Balance DECIMAL(18,2) NOT NULL DEFAULT 0);
-CREATE TABLE PHRPA0039 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL);
+CREATE TABLE PHRPA0039 (EmployeeID VARCHAR(20) NOT NULL, StartDate CHAR(8) NOT NULL, EndDate CHAR(8) NOT NULL,
+  DateType VARCHAR(10) NOT NULL DEFAULT '', Date CHAR(8) NOT NULL DEFAULT '');
 -- Users' general data: the e-mail address the payroll notice goes to, and the user's employee.
 CREATE TABLE SUSERGENERALDATA (UserName VARCHAR(50) NOT NULL PRIMARY KEY, Email VARCHAR(255) NOT NULL DEFAULT '',
   EmployeeID VARCHAR(20) NOT NULL DEFAULT '');
