@@ -271,7 +271,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 log.children.Add(CreateLog("" + logDetail + " ==> Collect Sum Irregular Net", "icon-report_link"));
             }
 
-            object sumPesangon = wtList.AsParallel().Where(o => o.IG_WT_Group == "0" && o.IG_alasanPajak == 0 && o.IG_alasanPajak == 1 && o.IG_taxCalc == 0).Sum(o => o.Amount);
+            object sumPesangon = wtList.AsParallel().Where(o => o.IG_WT_Group == "0" && (o.IG_alasanPajak == 0 || o.IG_alasanPajak == 1) && o.IG_taxCalc == 0).Sum(o => o.Amount);
             if (isLog == true && (decimal)sumPesangon > 0)
             {
                 string logDetail = "Total Pesangon : " + ((decimal)sumPesangon).ToString("###,##0.00");

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using SoldeVex.PriveBex.Core.Application.Message;
+using SoldeVex.PriveBex.Core.Util;
 using SoldeVex.PriveBex.Data.Access;
 using SoldeVex.PriveBex.Data.Core;
 using static SoldeVex.PriveBex.Business.PY.PY_Contract;
@@ -172,12 +174,13 @@ namespace SoldeVex.PriveBex.Business.PY
         public string IG_Sum_Net_Income => netInWTCode;
         public string IG_Sum_Total_Deduction => othDeductWTCode;
         public string IG_Sum_THP => thpWTCode;
-        // Wage type system groups that HitungPajak sums for the retro recalculation.
-        public string IG_WTGROUP_GROSS = "";
+        // Wage type system groups (wt_group) whose retro differences HitungPajak adds to the base of the period's tax: the
+        // gross income group is the one HitungPajak's own gross sums read ("5"); no part names a code for the others.
+        public string IG_WTGROUP_GROSS = "5";
         public string IG_WTGROUP_ALLOWANCE = "";
         public string IG_WTGRADE = "";
         public string IG_WTGRING = "";
-        // The period whose wage types HitungPajak recalculates; copied into WageType.RecalculatedPeriod and matched against it.
+        // The run period in which HitungPajak (re)calculates the wage types; copied into WageType.RecalculatedPeriod and matched against it.
         public string recalculatedPeriod;
 
         // Wage types that BacaTarifWageTypeI1 and BacaTarifWageTypeI2 price.
@@ -273,9 +276,10 @@ namespace SoldeVex.PriveBex.Business.PY
                 .Select(ToPersonalWorkSchedule3).OrderBy(x => x.DateSpecified).ToList();
             List<PersonalWorkShedule> workSheduleProrate = workShedule.Where(x => x.DateSpecified.CompareTo(startActiveAssignment) >= 0 && x.DateSpecified.CompareTo(endActiveAssignment) <= 0).ToList();
 
-            // The employee's earlier results of the tax year, from the forced retro period when one is given.
+            // The employee's earlier results of the tax year, from the forced retro period when one is given, else from the
+            // payroll control's retro limit (as in PY).
             PayrollDataUser.Process = "History";
-            string periodRetro = _forceRetro ? PHRPYTRPAYPERIOD.Where(IsForcedRetroPeriod).Select(x => x["Year"].ToString() + x["Month"].ToString()).DefaultIfEmpty(period).First() : period;
+            string periodRetro = _forceRetro ? PHRPYTRPAYPERIOD.Where(IsForcedRetroPeriod).Select(x => x["Year"].ToString() + x["Month"].ToString()).DefaultIfEmpty(period).First() : PayrollControl["RetroLimitation"].ToString();
             GetHistPayrollEmployee(PayrollDataUser, periodRetro, period);
             // The tax reads a month's totals of the tax year from any cumulation row of that month, under names of its
             // own: the cumulated tax wage types of the month (regular, irregular and total gross income, functional
@@ -298,6 +302,73 @@ namespace SoldeVex.PriveBex.Business.PY
                     cumulation.prIGT = CumulatedAmount(monthIrregTaxCode);
                     cumulation.taxReg = cumulation.prRGT;
                 }
+            }
+            // The tax of a month recalculated in a later run takes the regular tax of the latest run up to that month: a
+            // stored line carries its run period as run number and the regular tax of its month.
+            foreach (PHRPYTR0301 line in PayrollDataUser.monthlyPayroll)
+            {
+                line.runNo = line.RunPeriodYear + line.RunPeriodMonth;
+                line.counter = "";
+                line.taxReg = PayrollDataUser.monthlyPayroll.Where(x => x.period == line.period && x.WageType == monthRegTaxCode).Select(x => x.Amount).FirstOrDefault();
+            }
+
+            // Retro, when the run forces one or the employee's retro date (PHRPA0015.RetroDate) lies before the period, as
+            // HitungPajak tests it: each earlier month of the history is calculated again as this run calculates its period,
+            // with the regular tax of that month's latest run (HitungPajak's path for a pay period before the run period).
+            // The differences to the month's stored lines are the run's retro lines (PHRPYTR0301RET); their sums by tax group
+            // are the WTDeltaRetro the period's tax adds to its base.
+            recalculatedPeriod = period;
+            List<PHRPYTR0301RET> retroData = new List<PHRPYTR0301RET>();
+            string retroDate = PHRPA0015.Where(x => x["EmployeeID"].ToString() == PayrollDataUser.EmpID).Select(x => x["RetroDate"].ToString()).FirstOrDefault() ?? "";
+            if (PayrollDataUser.PeriodRun == period && (_forceRetro || (retroDate != "" && retroDate.CompareTo(stStartPeriod) < 0)))
+            {
+                foreach (string retroPeriod in PayrollDataUser.payHeaderData.Select(x => x.PayPeriodYear + x.PayPeriodMonth).Where(x => x.CompareTo(period) < 0).Distinct().OrderBy(x => x).ToList())
+                {
+                    stepLog = Step("Retro " + retroPeriod);
+                    PayrollDataUser retroUser = new PayrollDataUser
+                    {
+                        EmpID = PayrollDataUser.EmpID, EmpName = PayrollDataUser.EmpName, PayGroup = PayrollDataUser.PayGroup, EmpType = PayrollDataUser.EmpType,
+                        EmpSubType = PayrollDataUser.EmpSubType, PeriodRun = retroPeriod, PeriodType = PayrollDataUser.PeriodType, IndividuPayLog = new List<PHRPYTR0302>(),
+                        payHeaderData = new List<PHRPYTR0300>(), monthlyPayroll = new List<PHRPYTR0301>(), cumPayroll = new List<PHRPYTR0301CUM>(),
+                        WTData = new List<WageType>(), WTDeltaRetro = new List<WageType>()
+                    };
+                    Dictionary<string, object> calendar = PHRPYTRPAYPERIOD.First(x => x["Year"].ToString() + x["Month"].ToString() == retroPeriod);
+                    PayrollLog retroLog = new PayrollLog();
+                    periodRunAwal = calendar["StartDate"].ToString();
+                    periodRunAkhir = calendar["EndDate"].ToString();
+                    try
+                    {
+                        RunningPayroll(retroUser, user, true, ref retroLog);
+                    }
+                    finally
+                    {
+                        periodRunAwal = stStartPeriod;
+                        periodRunAkhir = stEndPeriod;
+                    }
+                    stepLog.children.Add(retroLog);
+                    // Number, rate and amount of a wage type recalculated less those stored for the month, over its lines.
+                    foreach (var difference in retroUser.WTData.Select(x => (code: x.Code, number: x.Number, rate: x.Rate, amount: x.Amount))
+                        .Concat(PayrollDataUser.monthlyPayroll.Where(x => x.period == retroPeriod).Select(x => (code: x.WageType, number: -x.Number,
+                            rate: -decimal.Parse(x.Rate, CultureInfo.InvariantCulture), amount: -decimal.Parse(x.Amount, CultureInfo.InvariantCulture))))
+                        .GroupBy(x => x.code).Where(x => x.Sum(y => y.amount) != 0))
+                    {
+                        retroData.Add(new PHRPYTR0301RET
+                        {
+                            EmployeeID = PayrollDataUser.EmpID, PayPeriodMonth = retroPeriod.Substring(4, 2), PayPeriodYear = retroPeriod.Substring(0, 4),
+                            RunPeriodMonth = period.Substring(4, 2), RunPeriodYear = period.Substring(0, 4), SplitIndicator = "", WageType = difference.Key,
+                            Number = difference.Sum(x => x.number), Rate = difference.Sum(x => x.rate).ToString(CultureInfo.InvariantCulture),
+                            Amount = difference.Sum(x => x.amount).ToString(CultureInfo.InvariantCulture), Currency = defaultCurrPayroll, Flag = "",
+                            CreateBy = user.UserName, CreateDate = DateConverter.Instance.DatetimeToDateStrDB14(DateTime.Now), ChangeBy = user.UserName,
+                            ChangeDate = DateConverter.Instance.DatetimeToDateStrDB14(DateTime.Now)
+                        });
+                        stepLog.children.Add(CreateLog("WT: " + difference.Key + " ==> Retro difference " + difference.Sum(x => x.amount).ToString("###,##0.00"), "icon-report_link"));
+                    }
+                }
+                PayrollDataUser.WTDeltaRetro.AddRange(retroData
+                    .Select(x => (group: wageTypesConf.Where(o => o["wage_type"].ToString() == x.WageType).Select(o => o["wt_group"].ToString()).FirstOrDefault() ?? "",
+                        amount: decimal.Parse(x.Amount, CultureInfo.InvariantCulture)))
+                    .Where(x => x.group != "").GroupBy(x => x.group)
+                    .Select(x => new WageType { Code = "", SysGroup = x.Key, Amount = x.Sum(y => y.amount), RecalculatedPeriod = recalculatedPeriod }));
             }
 
             // Recurring pay, in the payroll currency.
@@ -389,12 +460,33 @@ namespace SoldeVex.PriveBex.Business.PY
             LogWageTypes(stepLog, benefitWT);
             wtData.AddRange(benefitWT);
 
+            // Severance (pesangon): the wage types flagged IsPesangon are taxed apart from PPh21, their taxable total by the
+            // severance brackets (PHRPYCU0301_01) as PPh21Calculation walks the PPh21 brackets. The tax is the TAXPESANGON wage
+            // type, which the take-home pay deducts; a net severance gets it back as the TAXALLOWANCEPESANGON wage type.
+            List<WageType> severanceWT = wtData.Where(IsSeveranceIncome).ToList();
+            if (severanceWT.Count > 0)
+            {
+                stepLog = Step("Pesangon");
+                decimal severanceTax = BracketTax(taxBracketPesangonConf, severanceWT.Sum(GetRoundedSeveranceAmount) - severanceWT.Where(IsNonTaxablePesangonIncome).Sum(GetRoundedSeveranceAmount));
+                List<WageType> severanceTaxWT = wageTypesConf.Where(IsPesangonTax).Select(ToWageType1).ToList();
+                if (severanceWT.Any(IsNetType1))
+                    severanceTaxWT.AddRange(wageTypesConf.Where(IsPesangonTaxAllowance).Select(ToWageType2));
+                foreach (WageType wt in severanceTaxWT)
+                {
+                    wt.Rate = severanceTax;
+                    wt.Amount = ComputeAmount7(wt);
+                }
+                LogWageTypes(stepLog, severanceTaxWT);
+                wtData.AddRange(severanceTaxWT);
+            }
+
             // PPh21 up to take-home pay. The tax sums a wage type by the tax group of its configuration row.
             stepLog = Step("Hitung Pajak");
             foreach (WageType wt in wtData)
             {
                 Dictionary<string, object> taxGroup = wageTypesConf.Where(o => o["wage_type"].ToString().Equals(wt.Code)).FirstOrDefault();
                 wt.SourceNo = "n/a";
+                wt.RecalculatedPeriod = recalculatedPeriod;
                 if (taxGroup == null) continue;
                 wt.SysGroup = taxGroup["wt_group"].ToString();
                 wt.RegIrreg = Convert.ToInt32(taxGroup["IG_regIrreg"].ToString());
@@ -403,7 +495,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 wt.TaxCalc = Convert.ToInt32(taxGroup["IG_taxCalc"].ToString());
                 wt.Postable = Convert.ToInt32(taxGroup["postable"].ToString());
             }
-            wtData = HitungPajak(PayrollDataUser, period, period, false, empAssignment, payBasic, wtData, new List<WageType>(), ref stepLog, true);
+            wtData = HitungPajak(PayrollDataUser, PayrollDataUser.PeriodRun, period, false, empAssignment, payBasic, wtData, new List<WageType>(), ref stepLog, true);
 
             PayrollDataUser.Process = "Result";
             foreach (WageType wt in wtData)
@@ -426,7 +518,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 py.AddPeriodResults(PayrollDataUser, period, stStartPeriod, stEndPeriod, activeAssignment.Last(), payBasic.LastOrDefault(), defaultCurrPayroll, user);
                 // PY's save encodes the amounts by its own payroll parameter, which is this run's.
                 PY.isEncrypted = isEncrypted;
-                SolreraMessage saved = py.SavePayrollData(PayrollDataUser, new List<PHRPYTR0301RET>(), user);
+                SolreraMessage saved = py.SavePayrollData(PayrollDataUser, retroData, user);
                 // SavePayrollData leaves the text empty when all four tables are saved.
                 if (saved.text != null)
                     throw new Exception(saved.text);
@@ -454,7 +546,12 @@ namespace SoldeVex.PriveBex.Business.PY
             // The brackets are loaded here when InitPayroll has not loaded them, as GetPayrollParam loads its parameters.
             if (taxBracketConf == null || taxBracketConf.ToList().Count == 0)
                 taxBracketConf = PayrollDataAccess.GetData("PHRPYCU0301", new Dictionary<string, object>(), ref Message);
+            return BracketTax(taxBracketConf, taxableIncome);
+        }
 
+        // The tax of an income by progressive brackets, the PPh21 brackets (PHRPYCU0301) or the severance brackets (PHRPYCU0301_01).
+        private decimal BracketTax(IEnumerable<Dictionary<string, object>> brackets, decimal taxableIncome)
+        {
             // The same band walk as HitungPajak: "Bracket" is a cumulative upper limit per Sequence 1..n, each band
             // is taxed at its BracketRate percent, and what is left after the last band is taxed at the last rate.
             // A zero or negative income gives no tax.
@@ -462,10 +559,10 @@ namespace SoldeVex.PriveBex.Business.PY
             if (taxableIncome > 0)
             {
                 decimal prevBracket = 0;
-                int bracketCount = taxBracketConf.Count();
+                int bracketCount = brackets.Count();
                 for (int i = 1; i <= bracketCount; i++)
                 {
-                    var bracket = taxBracketConf.Where(o => Convert.ToInt32(o["Sequence"].ToString()) == i).FirstOrDefault();
+                    var bracket = brackets.Where(o => Convert.ToInt32(o["Sequence"].ToString()) == i).FirstOrDefault();
                     decimal band = (decimal)bracket["Bracket"] - prevBracket;
                     if (taxableIncome <= band || i == bracketCount)
                     {
