@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using MySqlConnector;
 using Xunit;
 
@@ -64,6 +65,17 @@ namespace PriveBex.Tests
                     }
             }
             return rows;
+        }
+
+        /// <summary>
+        /// The decoded amounts, in ascending order, of the employee's 2024 lines of the wage type in a result table (PHRPYTR0301,
+        /// PHRPYTR0301CUM or PHRPYTR0301RET) of the pay month, and of the run month when one is given.
+        /// </summary>
+        public static decimal[] Amounts(string table, string empID, string wageType, string payMonth = "01", string runMonth = null)
+        {
+            return Query("SELECT FROM_BASE64(Amount) FROM " + table + " WHERE EmployeeID = @p0 AND WageType = @p1 AND PayPeriodMonth = @p2" +
+                " AND PayPeriodYear = '2024' AND (@p3 IS NULL OR RunPeriodMonth = @p3)", empID, wageType, payMonth, runMonth)
+                .Select(r => decimal.Parse(System.Text.Encoding.UTF8.GetString((byte[])r[0]), System.Globalization.CultureInfo.InvariantCulture)).OrderBy(a => a).ToArray();
         }
 
         /// <summary>Runs one statement with values as parameters @p0, @p1, ...</summary>

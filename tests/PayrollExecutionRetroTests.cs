@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
-using System.Text;
 using SoldeVex.PriveBex.Business.PY;
 using SoldeVex.PriveBex.Core.Application.Message;
 using SoldeVex.PriveBex.Data.Core;
@@ -47,14 +45,6 @@ namespace PriveBex.Tests
             return result;
         }
 
-        /// <summary>The employee's 2024 amounts of the wage type in the table for the pay and run month (decoded).</summary>
-        private static decimal[] Amounts(string table, string empID, string wageType, string payMonth, string runMonth)
-        {
-            return DatabaseFixture.Query("SELECT FROM_BASE64(Amount) FROM " + table + " WHERE EmployeeID = @p0" +
-                " AND WageType = @p1 AND PayPeriodMonth = @p2 AND PayPeriodYear = '2024' AND RunPeriodMonth = @p3", empID, wageType, payMonth, runMonth)
-                .Select(r => decimal.Parse(Encoding.UTF8.GetString((byte[])r[0]), CultureInfo.InvariantCulture)).ToArray();
-        }
-
         /// <summary>
         /// 150,000,000 of taxable severance: 50,000,000 at 0%, 50,000,000 at 5% and 50,000,000 at 15% give 10,000,000 (9080),
         /// deducted from take-home pay; 20000051's 10,000,000 compensation of rights is severance not taxed. The PPh21 is
@@ -68,10 +58,10 @@ namespace PriveBex.Tests
         public void SeveranceIsTaxedApartByTheSeveranceBrackets(string empID, double[] allowance)
         {
             Assert.Equal("PY0000", januaryRun.Result.message.id);
-            Assert.Equal(new[] { 10000000m }, Amounts("PHRPYTR0301", empID, "9080", "01", "01"));
-            Assert.Equal(allowance.Select(a => (decimal)a), Amounts("PHRPYTR0301", empID, "9081", "01", "01"));
+            Assert.Equal(new[] { 10000000m }, DatabaseFixture.Amounts("PHRPYTR0301", empID, "9080", "01", "01"));
+            Assert.Equal(allowance.Select(a => (decimal)a), DatabaseFixture.Amounts("PHRPYTR0301", empID, "9081", "01", "01"));
             Assert.Equal(new[] { 6000000m, 45000m, 166000000m, 155955000m },
-                new[] { "9018", "9062", "9015", "9072" }.Select(w => Amounts("PHRPYTR0301", empID, w, "01", "01").Single()));
+                new[] { "9018", "9062", "9015", "9072" }.Select(w => DatabaseFixture.Amounts("PHRPYTR0301", empID, w, "01", "01").Single()));
         }
 
         /// <summary>
@@ -86,18 +76,18 @@ namespace PriveBex.Tests
         [InlineData("", false, 120000, new double[0])]
         public void RetroRecalculatesTheEarlierMonths(string retroDate, bool forceRetro, int februaryTax, double[] retroBasicPay)
         {
-            Assert.Equal(new[] { 87500m }, Amounts("PHRPYTR0301", "20000052", "9062", "01", "01"));
+            Assert.Equal(new[] { 87500m }, DatabaseFixture.Amounts("PHRPYTR0301", "20000052", "9062", "01", "01"));
             DatabaseFixture.Execute("UPDATE PHRPA0004 SET Amount = TO_BASE64('8000000') WHERE EmployeeID = '20000052' AND WageType = '1001'");
             DatabaseFixture.Execute("UPDATE PHRPA0015 SET RetroDate = @p0 WHERE EmployeeID = '20000052'", retroDate);
             DatabaseFixture.Execute("UPDATE PHRPYPGCTRL SET PayrollPeriod = '202402' WHERE PayrollGroup = 'MONTHLY'");
             try
             {
                 Assert.Equal("PY0000", Run("202402", "20000052", "20000052", forceRetro).message.id);
-                Assert.Equal(new[] { (decimal)februaryTax }, Amounts("PHRPYTR0301", "20000052", "9062", "02", "02"));
-                Assert.Equal(new[] { 15000000m }, Amounts("PHRPYTR0301CUM", "20000052", "1001", "02", "02"));
-                Assert.Equal(retroBasicPay.Select(a => (decimal)a), Amounts("PHRPYTR0301RET", "20000052", "1001", "01", "02"));
-                Assert.Equal(retroBasicPay.Select(a => (decimal)a), Amounts("PHRPYTR0301RET", "20000052", "THPR", "01", "02"));
-                Assert.Empty(Amounts("PHRPYTR0301RET", "20000052", "9062", "01", "02"));
+                Assert.Equal(new[] { (decimal)februaryTax }, DatabaseFixture.Amounts("PHRPYTR0301", "20000052", "9062", "02", "02"));
+                Assert.Equal(new[] { 15000000m }, DatabaseFixture.Amounts("PHRPYTR0301CUM", "20000052", "1001", "02", "02"));
+                Assert.Equal(retroBasicPay.Select(a => (decimal)a), DatabaseFixture.Amounts("PHRPYTR0301RET", "20000052", "1001", "01", "02"));
+                Assert.Equal(retroBasicPay.Select(a => (decimal)a), DatabaseFixture.Amounts("PHRPYTR0301RET", "20000052", "THPR", "01", "02"));
+                Assert.Empty(DatabaseFixture.Amounts("PHRPYTR0301RET", "20000052", "9062", "01", "02"));
             }
             finally
             {

@@ -1,5 +1,4 @@
 using System.Configuration;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using SoldeVex.PriveBex.Business.PY;
@@ -44,12 +43,6 @@ namespace PriveBex.Tests
             return result;
         }
 
-        /// <summary>The decoded amounts of the employee's stored lines of the wage type in the pay month, in ascending order.</summary>
-        private static decimal[] Amounts(string empID, string wageType, string month = "01") =>
-            DatabaseFixture.Query("SELECT FROM_BASE64(Amount) FROM PHRPYTR0301 WHERE EmployeeID = @p0 AND WageType = @p1 AND PayPeriodMonth = @p2" +
-                " AND PayPeriodYear = '2024'", empID, wageType, month)
-                .Select(r => decimal.Parse(System.Text.Encoding.UTF8.GetString((byte[])r[0]), CultureInfo.InvariantCulture)).OrderBy(a => a).ToArray();
-
         [Fact]
         public void SecondMonthTaxCountsTheEarlierMonths()
         {
@@ -59,7 +52,7 @@ namespace PriveBex.Tests
                 Assert.Equal("PY0000", Run("202402", "20000011", "20000011", false, Token).message.id);
                 // January's taxable income (PRI) and tax (PRT) count: the year's income 234,000,000 less PTKP 54,000,000
                 // gives 21,000,000 a year, two twelfths of it less January's 1,750,000.
-                Assert.Equal(new[] { 19500000m, 1750000m, 1750000m }, new[] { "9022", "9054", "9062" }.Select(w => Amounts("20000011", w, "02").Single()));
+                Assert.Equal(new[] { 19500000m, 1750000m, 1750000m }, new[] { "9022", "9054", "9062" }.Select(w => DatabaseFixture.Amounts("PHRPYTR0301", "20000011", w, "02").Single()));
             }
             finally
             {
@@ -79,7 +72,7 @@ namespace PriveBex.Tests
         [InlineData("20000016", "5162", new[] { 51000 })]            // 1% of it
         public void EachLineIsPaidForItsPart(string empID, string wageType, int[] amounts)
         {
-            Assert.Equal(amounts.Select(a => (decimal)a), Amounts(empID, wageType));
+            Assert.Equal(amounts.Select(a => (decimal)a), DatabaseFixture.Amounts("PHRPYTR0301", empID, wageType));
         }
 
         [Fact]

@@ -1,6 +1,4 @@
-using System.Globalization;
 using System.Linq;
-using System.Text;
 using SoldeVex.PriveBex.Business.PY;
 using SoldeVex.PriveBex.Core.Application.Message;
 using SoldeVex.PriveBex.Data.Core;
@@ -43,13 +41,7 @@ namespace PriveBex.Tests
             return result;
         }
 
-        /// <summary>The decoded amounts of the employee's lines of a wage type in a table, by pay and run month of 2024.</summary>
-        private static decimal[] Amounts(string table, string empID, string wageType, string payMonth = "01", string runMonth = "01") =>
-            DatabaseFixture.Query("SELECT FROM_BASE64(Amount) FROM " + table + " WHERE EmployeeID = @p0 AND WageType = @p1 AND PayPeriodMonth = @p2" +
-                " AND PayPeriodYear = '2024' AND RunPeriodMonth = @p3 AND RunPeriodYear = '2024'", empID, wageType, payMonth, runMonth)
-            .Select(r => decimal.Parse(Encoding.UTF8.GetString((byte[])r[0]), CultureInfo.InvariantCulture)).ToArray();
-
-        private static decimal Amount(string empID, string wageType) => Amounts("PHRPYTR0301", empID, wageType).Single();
+        private static decimal Amount(string empID, string wageType) => DatabaseFixture.Amounts("PHRPYTR0301", empID, wageType, "01", "01").Single();
 
         [Fact]
         public void LoanPaymentAndRepaymentAreAccumulated()
@@ -81,11 +73,11 @@ namespace PriveBex.Tests
                 Assert.Equal("PY0000", Run("202402", "20000033", "20000033", true).message.id);
                 // January again with basic pay 5,500,000 instead of 5,000,000: PPh21 36,250 instead of 12,500.
                 Assert.Equal(new[] { 500000m, 25000m, 5700000m, 23750m, 476250m },
-                    new[] { "1001", "9030", "9043", "9062", "9072" }.Select(w => Amounts("PHRPYTR0301RET", "20000033", w, "01", "02").Single()));
-                Assert.Empty(Amounts("PHRPYTR0301RET", "20000033", "9042", "01", "02"));
+                    new[] { "1001", "9030", "9043", "9062", "9072" }.Select(w => DatabaseFixture.Amounts("PHRPYTR0301RET", "20000033", w, "01", "02").Single()));
+                Assert.Empty(DatabaseFixture.Amounts("PHRPYTR0301RET", "20000033", "9042", "01", "02"));
                 // February's pay, and its cumulation on the recalculated January.
-                Assert.Equal(5500000m, Amounts("PHRPYTR0301", "20000033", "1001", "02", "02").Single());
-                Assert.Equal(11000000m, Amounts("PHRPYTR0301CUM", "20000033", "1001", "02", "02").Single());
+                Assert.Equal(5500000m, DatabaseFixture.Amounts("PHRPYTR0301", "20000033", "1001", "02", "02").Single());
+                Assert.Equal(11000000m, DatabaseFixture.Amounts("PHRPYTR0301CUM", "20000033", "1001", "02", "02").Single());
             }
             finally
             {

@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using SoldeVex.PriveBex.Business.PY;
 using SoldeVex.PriveBex.Core.Application.Message;
@@ -35,9 +34,7 @@ namespace PriveBex.Tests
         }
 
         /// <summary>The decoded amounts of the employee's stored 01/2024 lines (table PHRPYTR0301 or PHRPYTR0301CUM) of the wage types.</summary>
-        private static decimal[] Amounts(string empID, string table, params string[] wageTypes) => wageTypes.Select(w => decimal.Parse(System.Text.Encoding.UTF8.GetString(
-            (byte[])DatabaseFixture.Query("SELECT FROM_BASE64(Amount) FROM " + table + " WHERE EmployeeID = @p0 AND WageType = @p1 AND PayPeriodMonth = '01'" +
-            " AND PayPeriodYear = '2024'", empID, w).Single()[0]), CultureInfo.InvariantCulture)).ToArray();
+        private static decimal[] Amounts(string empID, string table, params string[] wageTypes) => wageTypes.Select(w => DatabaseFixture.Amounts(table, empID, w).Single()).ToArray();
 
         [Fact]
         public void OneOffPaymentIsIrregularIncome()
