@@ -48,7 +48,8 @@ namespace PriveBex.Tests
         /// <summary>
         /// 150,000,000 of taxable severance: 50,000,000 at 0%, 50,000,000 at 5% and 50,000,000 at 15% give 10,000,000 (9080),
         /// deducted from take-home pay; 20000051's 10,000,000 compensation of rights is severance not taxed. The PPh21 is
-        /// that of the basic pay alone (0.75% of 6,000,000). 20000053's net severance gets the tax back as allowance (9081).
+        /// that of the basic pay alone (0.75% of 6,000,000), and the severance tax is no pre-tax deduction: the regular taxable
+        /// income 9032 is the basic pay less the functional cost (5%). 20000053's net severance gets the tax back as allowance (9081).
         /// Total income: 6,000,000 + 150,000,000 + 10,000,000 (the compensation, or the allowance); take-home pay less
         /// PPh21 and the severance tax.
         /// </summary>
@@ -60,8 +61,8 @@ namespace PriveBex.Tests
             Assert.Equal("PY0000", januaryRun.Result.message.id);
             Assert.Equal(new[] { 10000000m }, DatabaseFixture.Amounts("PHRPYTR0301", empID, "9080", "01", "01"));
             Assert.Equal(allowance.Select(a => (decimal)a), DatabaseFixture.Amounts("PHRPYTR0301", empID, "9081", "01", "01"));
-            Assert.Equal(new[] { 6000000m, 45000m, 166000000m, 155955000m },
-                new[] { "9018", "9062", "9015", "9072" }.Select(w => DatabaseFixture.Amounts("PHRPYTR0301", empID, w, "01", "01").Single()));
+            Assert.Equal(new[] { 6000000m, 5700000m, 45000m, 166000000m, 155955000m },
+                new[] { "9018", "9032", "9062", "9015", "9072" }.Select(w => DatabaseFixture.Amounts("PHRPYTR0301", empID, w, "01", "01").Single()));
         }
 
         /// <summary>

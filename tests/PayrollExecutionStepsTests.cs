@@ -10,9 +10,9 @@ using Xunit;
 namespace PriveBex.Tests
 {
     /// <summary>
-    /// PayrollExecution.PayrollRunExecution on employees 20000041..20000047 of pay group MONTHLY (tests/data/sample.sql,
-    /// issue 13): the income steps of the run and the cumulation per wage type. TK/0, so months 1 to 11 take the 2024
-    /// monthly percentage of category A of the gross 9018.
+    /// PayrollExecution.PayrollRunExecution on employees 20000041..20000048 of pay group MONTHLY (tests/data/sample.sql,
+    /// issues 13 and 18): the income steps of the run and the cumulation per wage type. TK/0, so months 1 to 11 take the
+    /// 2024 monthly percentage of category A of the gross 9018.
     /// </summary>
     [Collection("Database")]
     public class PayrollExecutionStepsTests : IClassFixture<PayrollExecutionStepsTests.RealRun>
@@ -34,7 +34,7 @@ namespace PriveBex.Tests
             this.realRun = realRun;
         }
 
-        private static SolreraResult Run(string period, string empIDStart = "20000041", string empIDEnd = "20000047")
+        private static SolreraResult Run(string period, string empIDStart = "20000041", string empIDEnd = "20000048")
         {
             var param = new Dictionary<string, object>
             {
@@ -80,18 +80,38 @@ namespace PriveBex.Tests
         public void CumulationSumsTheLinesOfAWageType()
         {
             Assert.Equal(new[] { (0.05m, 500000m) }, Lines("PHRPYTR0301CUM", "20000041", "1401"));
+            InFebruary("20000041", () =>
+            {
+                Assert.Equal(new[] { 100000m, 400000m }, Lines("PHRPYTR0301", "20000041", "1401", "02").Select(l => l.Amount).OrderBy(a => a));
+                Assert.Equal(new[] { (0.10m, 1000000m) }, Lines("PHRPYTR0301CUM", "20000041", "1401", "02"));
+            });
+        }
+
+        /// <summary>
+        /// An absence is paid once, in the month it starts: 20000048's 4 days from 30 January to 2 February at 5% of
+        /// 6,000,000 in January, none in February; its absence of 22 to 24 January with no count gives no line.
+        /// </summary>
+        [Fact]
+        public void AbsenceIsPaidOnceAndOnlyWithItsCount()
+        {
+            Assert.Equal(new[] { (4m, 1200000m) }, Lines("PHRPYTR0301", "20000048", "5431"));
+            InFebruary("20000048", () => Assert.Empty(Lines("PHRPYTR0301", "20000048", "5431", "02")));
+        }
+
+        /// <summary>Runs the employee's February with the control row at 202402, checks it, then takes both back.</summary>
+        private static void InFebruary(string empID, System.Action check)
+        {
             DatabaseFixture.Execute("UPDATE PHRPYPGCTRL SET PayrollPeriod = '202402' WHERE PayrollGroup = 'MONTHLY'");
             try
             {
-                Assert.Equal("PY0000", Run("202402", "20000041", "20000041").message.id);
-                Assert.Equal(new[] { 100000m, 400000m }, Lines("PHRPYTR0301", "20000041", "1401", "02").Select(l => l.Amount).OrderBy(a => a));
-                Assert.Equal(new[] { (0.10m, 1000000m) }, Lines("PHRPYTR0301CUM", "20000041", "1401", "02"));
+                Assert.Equal("PY0000", Run("202402", empID, empID).message.id);
+                check();
             }
             finally
             {
                 DatabaseFixture.Execute("UPDATE PHRPYPGCTRL SET PayrollPeriod = '202401' WHERE PayrollGroup = 'MONTHLY'");
                 foreach (string table in new[] { "PHRPYTR0300", "PHRPYTR0301", "PHRPYTR0301CUM" })
-                    DatabaseFixture.Execute("DELETE FROM " + table + " WHERE EmployeeID = '20000041' AND PayPeriodMonth = '02'");
+                    DatabaseFixture.Execute("DELETE FROM " + table + " WHERE EmployeeID = @p0 AND PayPeriodMonth = '02'", empID);
             }
         }
     }

@@ -421,9 +421,10 @@ namespace SoldeVex.PriveBex.Business.PY
             wtData.AddRange(overtimeWT);
 
             // Time-management wage types: each special date (PHRPA0039), attendance (PHRPA0019) and absence (PHRPA0018) of
-            // the period gives the wage types of the rules that match it and the employee's assignment and payroll
-            // attributes at the end of the period (special dates PHRPYCU0310, attendances and absences PHRPYCU0311, with
-            // the wage type definitions): a special date or an attendance a day, an absence its days. The wage types of
+            // the period (attendances and absences by their start date, so that each is paid once) gives the wage types of
+            // the rules that match it and the employee's assignment and payroll attributes at the end of the period (special
+            // dates PHRPYCU0310, attendances and absences PHRPYCU0311, with the wage type definitions): a special date or an
+            // attendance a day, an absence its days, none when its record holds no count (cjo's -1). The wage types of
             // one code make one, whose Number counts them; the valuation prices them.
             stepLog = Step("Time Management");
             ai run = new ai { cgk = new ag { cfw = this }, stStartPeriod = stStartPeriod, stEndPeriod = stEndPeriod,
@@ -449,10 +450,10 @@ namespace SoldeVex.PriveBex.Business.PY
                 foreach (WageType item in PHRPYCU0311.SelectMany(GetWageTypeDefinitionRows, PairRule).Where(attendance.cjf).Select(attendance.cjg).ToList())
                     AddTimeWageType(item, new au { cjh = attendance, item = item }.cjk);
             }
-            foreach (Dictionary<string, object> absenceData in PHRPA0018.Where(x => GetStartDate3(x).CompareTo(stEndPeriod) <= 0 && GetEndDate3(x).CompareTo(stStartPeriod) >= 0))
+            foreach (Dictionary<string, object> absenceData in PHRPA0018.Where(x => GetStartDate3(x).CompareTo(stStartPeriod) >= 0 && GetStartDate3(x).CompareTo(stEndPeriod) <= 0))
             {
                 av absence = new av { cjl = run, absenceData = absenceData };
-                foreach (WageType item in PHRPYCU0311.SelectMany(GetWageTypeDefinitionRows, PairRule).Where(absence.cjn).Select(absence.cjo).ToList())
+                foreach (WageType item in PHRPYCU0311.SelectMany(GetWageTypeDefinitionRows, PairRule).Where(absence.cjn).Select(absence.cjo).Where(x => x.Number != -1.0M).ToList())
                     AddTimeWageType(item, new aw { cjp = absence, item = item }.cjs);
             }
             foreach (Pair<Dictionary<string, object>, WageType> special in specialDateWT)

@@ -612,8 +612,8 @@ INSERT INTO PHRPYCU0311 (TableReference, TimeManagementType, WageTypeGenerated, 
 -- issue 14: PayrollExecution.PayrollRunExecution, severance tax and retro, on pay group MONTHLY (employees 20000051..20000053).
 -- 20000051 (TK/0) leaves with a severance 5501 of 150,000,000 (gross, taxable) and 5503 of 10,000,000 (not taxable) in
 -- 01/2024; 20000053 (TK/0) with a net severance 5502 of 150,000,000 (the employer bears its tax). The severance tax
--- (TAXPESANGON 9080, deducted from take-home pay) is taken by the severance brackets PHRPYCU0301_01 (up to 50,000,000
--- 0%, to 100,000,000 5%, to 500,000,000 15%, above 25%); the net severance gets it back as tax allowance
+-- (TAXPESANGON 9080, deducted from take-home pay only: IG_alasanPajak 0, no pre-tax deduction) is taken by the severance
+-- brackets PHRPYCU0301_01 (up to 50,000,000 0%, to 100,000,000 5%, to 500,000,000 15%, above 25%); the net severance gets it back as tax allowance
 -- (TAXALLOWANCEPESANGON 9081). Severance is tax group '0' (in total income, not in the gross of PPh21). 20000052 (TK/0,
 -- basic pay 7,000,000) is the retro case: run 01/2024, raise 1001 to 8,000,000 from 1 January with RetroDate 20240101,
 -- move the control to 202402 and run 02/2024 (README).
@@ -621,7 +621,7 @@ INSERT INTO PHRPYCU0300 (WageTypeDefinition, StartDate, EndDate, IsActive, WTDef
 ('5501', '20000101', '99991231', 'Y', 'Severance pay', 'Severance pay', '085', 'I', 'G', 'N', 'Y', 'N', 'M', 'N', 'Y', '', 0, 'N', '', '', '5501', '5501', '0', 0),
 ('5502', '20000101', '99991231', 'Y', 'Severance pay, net', 'Severance pay, net', '086', 'I', 'N', 'N', 'Y', 'N', 'M', 'N', 'Y', '', 0, 'N', '', '', '5502', '5502', '0', 1),
 ('5503', '20000101', '99991231', 'Y', 'Compensation of rights', 'Compensation of rights', '087', 'I', 'G', 'N', 'N', 'N', 'M', 'N', 'Y', '', 0, 'N', '', '', '5503', '5503', '0', 0),
-('9080', '20000101', '99991231', 'Y', 'Severance tax', 'Severance tax', '980', 'D', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9080', '9080', '2', 1),
+('9080', '20000101', '99991231', 'Y', 'Severance tax', 'Severance tax', '980', 'D', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9080', '9080', '2', 0),
 ('9081', '20000101', '99991231', 'Y', 'Severance tax allowance', 'Severance tax allowance', '981', 'I', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 0, 'N', '', '', '9081', '9081', '0', 1);
 -- The severance tax 9080, the parameter taxpesangon and the severance brackets are issue 12's rows above.
 INSERT INTO PHRPYCU0307 (PayrollParam, Value, StartDate, EndDate) VALUES
@@ -650,3 +650,20 @@ INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number,
 INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType) VALUES
 ('20000051', '20200101', '99991231', 'NORM'), ('20000052', '20200101', '99991231', 'NORM'), ('20000053', '20200101', '99991231', 'NORM');
 -- end of issue 14 sample data
+
+-- issue 18: PayrollExecution's absences (pay group MONTHLY, TK/0, basic pay 6,000,000, unpaid leave U54 of issue 13):
+-- 20000048 is absent 30 January to 2 February (4 days, taken in January, where it starts) and 22 to 24 January with
+-- no count (no line).
+INSERT INTO PHRPA0001 (EmployeeID, StartDate, EndDate, FullName) VALUES ('20000048', '20200101', '99991231', 'Joko Prasetyo');
+INSERT INTO PHRPA0002 (EmployeeID, StartDate, EndDate, CompanyID, EmployeeArea, EmployeeOffice, EmployeeType, EmployeeSubType,
+  EmployeeStatus, PayrollGroup, TaxOffice, EmploymentTypeKey, ReasonForMovement) VALUES
+('20000048', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', '');
+INSERT INTO PHRPA0003 (EmployeeID, StartDate, EndDate, PayrollType, PayrollArea, PayrollClass, PayrollGrade, TaxStatus, GradeType, Grade) VALUES
+('20000048', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1');
+INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus, CorrectStatus, RetroDate, PaymentUpTo, ViewIdx, ViewCount) VALUES
+('20000048', '1', '', '', '202312', '4', '1');
+INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency) VALUES
+('20000048', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR');
+INSERT INTO PHRPA0018 (EmployeeID, StartDate, EndDate, AbsenceType, TotalAbsenceTaken) VALUES
+('20000048', '20240130', '20240202', 'U54', '4'), ('20000048', '20240122', '20240124', 'U54', '');
+-- end of issue 18 sample data
