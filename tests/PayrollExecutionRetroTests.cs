@@ -48,10 +48,10 @@ namespace PriveBex.Tests
         /// <summary>
         /// 150,000,000 of taxable severance: 50,000,000 at 0%, 50,000,000 at 5% and 50,000,000 at 15% give 10,000,000 (9080),
         /// deducted from take-home pay; 20000051's 10,000,000 compensation of rights is severance not taxed. The PPh21 is
-        /// that of the basic pay alone (0.75% of 6,000,000), and the severance tax is no pre-tax deduction: the regular taxable
-        /// income 9032 is the basic pay less the functional cost (5%). 20000053's net severance gets the tax back as allowance (9081).
-        /// Total income: 6,000,000 + 150,000,000 + 10,000,000 (the compensation, or the allowance); take-home pay less
-        /// PPh21 and the severance tax.
+        /// that of the basic pay alone (0.75% of 6,000,000), and the severance tax is no pre-tax deduction: the regular
+        /// taxable income 9032 is the basic pay less the functional cost (5%). 20000053's net severance gets the tax back as
+        /// allowance (9081). Total income: 6,000,000 + 150,000,000 + 10,000,000 (the compensation, or the allowance);
+        /// take-home pay less PPh21 and the severance tax.
         /// </summary>
         [Theory]
         [InlineData("20000051", new double[0])]
