@@ -557,13 +557,15 @@ INSERT INTO PHRPA0012 (EmployeeID, StartDate, EndDate, CommunicationType, Email)
 -- end of issue 10
 
 -- issue 13: PayrollExecution.PayrollRunExecution, the income steps and the cumulation per wage type, on pay group
--- MONTHLY with employees 20000041..20000047 (TK/0, grade 01, basic pay 1001; the base 8001 is their 1001).
+-- MONTHLY with employees 20000041..20000048 (TK/0, grade 01, basic pay 1001; the base 8001 is their 1001).
 -- 20000041 (10,000,000) is enrolled in BPJS Kesehatan: two lines of 1401 a month, one cumulation of their sum.
 -- 20000042 has one-off payments 5411 (PHRPA0005) of 600,000 and 400,000 in January and 500,000 in February.
 -- 20000043 is absent 5 days (U54: unpaid leave 5431, 5% of 8001 a day, deducted); 20000044 has three attendances in
 -- January and one in February (A54: attendance allowance 5421, 1% of 8001 a day); 20000045 has a special date
 -- (D54: 20 January, a long-service award 5441, 50% of 8001, irregular); 20000046's meal allowance 5451 (1,000,000)
--- generates 5452 at 20%; 20000047's tax allowance 5461 (net, 0) bears the month's tax 9062 (gross-up).
+-- generates 5452 at 20%; 20000047's tax allowance 5461 (net, 0) bears the month's tax 9062 (gross-up). 20000048 (issue 18)
+-- is absent 30 January to 2 February (U54, 4 days, taken in January, where it starts) and 22 to 24 January with no count
+-- (no line).
 INSERT INTO PHRPYCU0300 (WageTypeDefinition, StartDate, EndDate, IsActive, WTDefinitionDesc, Description, Sequence, WageGroup, Type, Regular,
   Taxable, PreTax, Valuation, Overwrite, IsPesangon, Base, Percentage, WageTypeGenerated, WTGeneratedPercentage, TaxSubsidy, GrossupSequence,
   wt_group, IG_regIrreg, IG_senin, IG_alasanPajak, TmpKey, WageTypeCode) VALUES
@@ -578,20 +580,21 @@ INSERT INTO PHRPA0001 (EmployeeID, StartDate, EndDate, FullName) VALUES
 ('20000041', '20200101', '99991231', 'Budi Santoso'), ('20000042', '20200101', '99991231', 'Citra Wulandari'),
 ('20000043', '20200101', '99991231', 'Eko Saputra'), ('20000044', '20200101', '99991231', 'Fitri Handayani'),
 ('20000045', '20200101', '99991231', 'Gilang Ramadhan'), ('20000046', '20200101', '99991231', 'Hana Permata'),
-('20000047', '20200101', '99991231', 'Indra Kusuma');
+('20000047', '20200101', '99991231', 'Indra Kusuma'), ('20000048', '20200101', '99991231', 'Joko Prasetyo');
 INSERT INTO PHRPA0002 (EmployeeID, StartDate, EndDate, CompanyID, EmployeeArea, EmployeeOffice, EmployeeType, EmployeeSubType,
   EmployeeStatus, PayrollGroup, TaxOffice, EmploymentTypeKey, ReasonForMovement)
-SELECT EmployeeID, '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', '' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000041' AND '20000047';
+SELECT EmployeeID, '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', '' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000041' AND '20000048';
 INSERT INTO PHRPA0003 (EmployeeID, StartDate, EndDate, PayrollType, PayrollArea, PayrollClass, PayrollGrade, TaxStatus, GradeType, Grade)
-SELECT EmployeeID, '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000041' AND '20000047';
+SELECT EmployeeID, '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000041' AND '20000048';
 INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus, CorrectStatus, RetroDate, PaymentUpTo, ViewIdx, ViewCount)
-SELECT EmployeeID, '1', '', '', '202312', '4', '1' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000041' AND '20000047';
+SELECT EmployeeID, '1', '', '', '202312', '4', '1' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000041' AND '20000048';
 INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency) VALUES
 ('20000041', '20200101', '99991231', '1001', TO_BASE64('10000000'), 1, 'IDR'), ('20000042', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR'),
 ('20000043', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR'), ('20000044', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR'),
 ('20000045', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR'), ('20000046', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR'),
 ('20000046', '20200101', '99991231', '5451', TO_BASE64('1000000'), 1, 'IDR'), ('20000047', '20200101', '99991231', '1001', TO_BASE64('8000000'), 1, 'IDR'),
-('20000047', '20200101', '99991231', '5461', TO_BASE64('0'), 1, 'IDR');
+('20000047', '20200101', '99991231', '5461', TO_BASE64('0'), 1, 'IDR'),
+('20000048', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR');
 INSERT INTO PHRPA0022 (EmployeeID, StartDate, EndDate, BenefitType, InactiveEmployee, BasicPayBenefit, AEBEN) VALUES
 ('20000041', '20200101', '99991231', 'BPJSKES', '', 'X', 'KES');
 INSERT INTO PHRPYBENCAL (AEBEN, StartDate, EndDate, Pernr, ADate, PHSDCODE, PHBCODE, PHBECODE, EmployerPercentage,
@@ -600,7 +603,8 @@ INSERT INTO PHRPYBENCAL (AEBEN, StartDate, EndDate, Pernr, ADate, PHSDCODE, PHBC
 INSERT INTO PHRPA0005 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency) VALUES
 ('20000042', '20240115', '20240115', '5411', TO_BASE64('600000'), 1, 'IDR'), ('20000042', '20240125', '20240125', '5411', TO_BASE64('400000'), 1, 'IDR'),
 ('20000042', '20240215', '20240215', '5411', TO_BASE64('500000'), 1, 'IDR');
-INSERT INTO PHRPA0018 (EmployeeID, StartDate, EndDate, AbsenceType, TotalAbsenceTaken) VALUES ('20000043', '20240108', '20240112', 'U54', '5');
+INSERT INTO PHRPA0018 (EmployeeID, StartDate, EndDate, AbsenceType, TotalAbsenceTaken) VALUES ('20000043', '20240108', '20240112', 'U54', '5'),
+('20000048', '20240130', '20240202', 'U54', '4'), ('20000048', '20240122', '20240124', 'U54', '');
 INSERT INTO PHRPA0019 (EmployeeID, StartDate, EndDate, AttendanceType) VALUES ('20000044', '20240105', '20240105', 'A54'),
 ('20000044', '20240112', '20240112', 'A54'), ('20000044', '20240119', '20240119', 'A54'), ('20000044', '20240202', '20240202', 'A54');
 INSERT INTO PHRPA0039 (EmployeeID, StartDate, EndDate, DateType, Date) VALUES ('20000045', '20200101', '99991231', 'D54', '20240120');
@@ -613,10 +617,10 @@ INSERT INTO PHRPYCU0311 (TableReference, TimeManagementType, WageTypeGenerated, 
 -- 20000051 (TK/0) leaves with a severance 5501 of 150,000,000 (gross, taxable) and 5503 of 10,000,000 (not taxable) in
 -- 01/2024; 20000053 (TK/0) with a net severance 5502 of 150,000,000 (the employer bears its tax). The severance tax
 -- (TAXPESANGON 9080, deducted from take-home pay only: IG_alasanPajak 0, no pre-tax deduction) is taken by the severance
--- brackets PHRPYCU0301_01 (up to 50,000,000 0%, to 100,000,000 5%, to 500,000,000 15%, above 25%); the net severance gets it back as tax allowance
--- (TAXALLOWANCEPESANGON 9081). Severance is tax group '0' (in total income, not in the gross of PPh21). 20000052 (TK/0,
--- basic pay 7,000,000) is the retro case: run 01/2024, raise 1001 to 8,000,000 from 1 January with RetroDate 20240101,
--- move the control to 202402 and run 02/2024 (README).
+-- brackets PHRPYCU0301_01 (up to 50,000,000 0%, to 100,000,000 5%, to 500,000,000 15%, above 25%); the net severance gets
+-- it back as tax allowance (TAXALLOWANCEPESANGON 9081). Severance is tax group '0' (in total income, not in the gross of
+-- PPh21). 20000052 (TK/0, basic pay 7,000,000) is the retro case: run 01/2024, raise 1001 to 8,000,000 from 1 January
+-- with RetroDate 20240101, move the control to 202402 and run 02/2024 (README).
 INSERT INTO PHRPYCU0300 (WageTypeDefinition, StartDate, EndDate, IsActive, WTDefinitionDesc, Description, Sequence, WageGroup, Type, Regular, Taxable, PreTax, Valuation, Overwrite, IsPesangon, Base, Percentage, Prorate1, ProrateType, ProrateMethod, TmpKey, WageTypeCode, wt_group, IG_alasanPajak) VALUES
 ('5501', '20000101', '99991231', 'Y', 'Severance pay', 'Severance pay', '085', 'I', 'G', 'N', 'Y', 'N', 'M', 'N', 'Y', '', 0, 'N', '', '', '5501', '5501', '0', 0),
 ('5502', '20000101', '99991231', 'Y', 'Severance pay, net', 'Severance pay, net', '086', 'I', 'N', 'N', 'Y', 'N', 'M', 'N', 'Y', '', 0, 'N', '', '', '5502', '5502', '0', 1),
@@ -650,20 +654,3 @@ INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number,
 INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType) VALUES
 ('20000051', '20200101', '99991231', 'NORM'), ('20000052', '20200101', '99991231', 'NORM'), ('20000053', '20200101', '99991231', 'NORM');
 -- end of issue 14 sample data
-
--- issue 18: PayrollExecution's absences (pay group MONTHLY, TK/0, basic pay 6,000,000, unpaid leave U54 of issue 13):
--- 20000048 is absent 30 January to 2 February (4 days, taken in January, where it starts) and 22 to 24 January with
--- no count (no line).
-INSERT INTO PHRPA0001 (EmployeeID, StartDate, EndDate, FullName) VALUES ('20000048', '20200101', '99991231', 'Joko Prasetyo');
-INSERT INTO PHRPA0002 (EmployeeID, StartDate, EndDate, CompanyID, EmployeeArea, EmployeeOffice, EmployeeType, EmployeeSubType,
-  EmployeeStatus, PayrollGroup, TaxOffice, EmploymentTypeKey, ReasonForMovement) VALUES
-('20000048', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', '');
-INSERT INTO PHRPA0003 (EmployeeID, StartDate, EndDate, PayrollType, PayrollArea, PayrollClass, PayrollGrade, TaxStatus, GradeType, Grade) VALUES
-('20000048', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1');
-INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus, CorrectStatus, RetroDate, PaymentUpTo, ViewIdx, ViewCount) VALUES
-('20000048', '1', '', '', '202312', '4', '1');
-INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency) VALUES
-('20000048', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR');
-INSERT INTO PHRPA0018 (EmployeeID, StartDate, EndDate, AbsenceType, TotalAbsenceTaken) VALUES
-('20000048', '20240130', '20240202', 'U54', '4'), ('20000048', '20240122', '20240124', 'U54', '');
--- end of issue 18 sample data
