@@ -7,6 +7,7 @@ using System.Linq;
 using MySqlConnector;
 using SoldeVex.PriveBex.Business.PY;
 using SoldeVex.PriveBex.Core.Application.Message;
+using SoldeVex.PriveBex.Core.Util;
 using SoldeVex.PriveBex.Data.Core;
 using Xunit;
 using static SoldeVex.PriveBex.Business.PY.PY_Contract;
@@ -112,6 +113,10 @@ namespace PriveBex.Tests
                 log.children.Select(c => c.text));
             Assert.Contains(log.children.Last().children, c => c.text.StartsWith("WT: 9072 - Take-home pay (THP) - 1.0000 - 5,464,786.00"));
             Assert.Null(new PY().GetXML("20000003", "02", "2024"));
+            // The serializer is built once, not on every read (each one generates an assembly of its own).
+            var serializer = ReflectionUtil.CacheXmlSerializer[typeof(PayrollLog)];
+            new PY().GetXML("20000003", "01", "2024");
+            Assert.Same(serializer, ReflectionUtil.CacheXmlSerializer[typeof(PayrollLog)]);
         }
 
         [Fact]
@@ -185,14 +190,40 @@ namespace PriveBex.Tests
                     " AND RunPeriodMonth = '01' AND RunPeriodYear = '2024' ORDER BY EmployeeID").Select(r => (string)r[0]));
                 Assert.Empty(DatabaseFixture.Query("SELECT * FROM PHRPYTR0301 WHERE EmployeeID = '20000004'"));
                 Assert.Equal(13267912m, Amount("20000001", "9072"));
-                // The run counts the failure, except on the 25th of a month, when PY.4.cs counts it as a success.
-                object[] header = DatabaseFixture.Query("SELECT EmployeeSuccess, EmployeeError FROM PHRPYTR0303 ORDER BY ID DESC").First();
-                Assert.Equal(DateTime.Now.Day == 25 ? new object[] { 4, 0 } : new object[] { 3, 1 }, header);
+                // The run counts the failure, on any day of the month, and keeps its reason in the log row and the
+                // run's error status row.
+                object[] header = DatabaseFixture.Query("SELECT ID, EmployeeSuccess, EmployeeError FROM PHRPYTR0303 ORDER BY ID DESC").First();
+                Assert.Equal(new object[] { 3, 1 }, header.Skip(1));
+                string reason = (string)DatabaseFixture.Query("SELECT RunMessage FROM PHRPYTR0302 WHERE EmployeeID = '20000004'").Single()[0];
+                Assert.EndsWith(" - Hitung Pajak Regular Net", reason);
+                Assert.Equal(new object[] { "E", reason }, DatabaseFixture.Query("SELECT RunStatus, Notes FROM PHRPYTR0304 WHERE ID = @p0 AND EmployeeID = '20000004'", header[0]).Single());
             }
             finally
             {
                 foreach (string table in new[] { "PHRPA0001", "PHRPA0002", "PHRPA0015", "PHRPYTR0302", "PHRPYTR0304" })
                     Execute("DELETE FROM " + table + " WHERE EmployeeID = '20000004'");
+            }
+        }
+
+        [Fact]
+        public void RunStopsWhenItsEmployeesCannotBeRead()
+        {
+            // A run of the employees in status 3 (payroll status 1): 20000063 is in it, 20000064's status is not kept yet.
+            Execute("UPDATE PHRPA0015 SET EmployeeStatus = '3' WHERE EmployeeID = '20000063'");
+            Execute("INSERT INTO PHRPA0015 (EmployeeID) VALUES ('20000064')");
+            try
+            {
+                var result = new SolreraResult();
+                new PY().PayrollExecution("202401", "MONTHLY", "", "", "", "20000063", "20000064", "1", false, "", "", false, Token, "", ref result);
+                Assert.False(result.success);
+                Assert.Equal("000005", result.message.id);
+            }
+            finally
+            {
+                Execute("UPDATE PHRPA0015 SET EmployeeStatus = '1' WHERE EmployeeID = '20000063'");
+                Execute("DELETE FROM PHRPA0015 WHERE EmployeeID = '20000064'");
+                foreach (string table in new[] { "PHRPYTR0300", "PHRPYTR0301", "PHRPYTR0301CUM" })
+                    Execute("DELETE FROM " + table + " WHERE EmployeeID = '20000063' AND PayPeriodMonth = '01' AND PayPeriodYear = '2024' AND RunPeriodMonth = '01'");
             }
         }
 

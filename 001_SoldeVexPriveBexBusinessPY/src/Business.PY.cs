@@ -106,8 +106,10 @@ namespace SoldeVex.PriveBex.Business.PY
                     // FormatException.
                     byte[] dataResult = Convert.FromBase64String(xmlFile);
                     // The serializer is registered with WageType as an extra known type so derived
-                    // wage entries deserialize. The cache entry is replaced on every call.
-                    ReflectionUtil.CacheXmlSerializer[typeof(PayrollLog)] = new XmlSerializer(typeof(PayrollLog), new Type[] { typeof(WageType) });
+                    // wage entries deserialize. It is built once and cached, as the run does: each
+                    // one built with extra types generates an assembly of its own.
+                    if (!ReflectionUtil.CacheXmlSerializer.ContainsKey(typeof(PayrollLog)))
+                        ReflectionUtil.CacheXmlSerializer[typeof(PayrollLog)] = new XmlSerializer(typeof(PayrollLog), new Type[] { typeof(WageType) });
                     dataLog = ReflectionUtil.Instance.GetObjectListFromXMLFileBinary<PayrollLog>(ReflectionUtil.CacheXmlSerializer[typeof(PayrollLog)], dataResult);
                 }
             }
@@ -118,15 +120,14 @@ namespace SoldeVex.PriveBex.Business.PY
         public List<PHRPYTR0301CUM> GetHistCummPayrollPeriod(PayrollDataUser item, string period, string periodRun)
         {
             // Periods are expected as "yyyyMM" text, e.g. "202403" gives year "2024" and month
-            // "03".
+            // "03". The pay period has its own year: December 2023 may be run in 2024.
             string year_RunPeriod = periodRun.Substring(0, 4);
             StringBuilder sb = new StringBuilder();
             List<PY_Contract.PHRPYTR0301CUM> ListPHRPYTR0301CUM = new List<PHRPYTR0301CUM>();
             Dictionary<string, object> DataClummulative = new Dictionary<string, object>();
             DataClummulative.Add("0EmployeeID", item.EmpID);
             DataClummulative.Add("0PayPeriodMonth", period.Substring(4, 2));
-            // The pay-period year is taken from the run period, not from the period argument.
-            DataClummulative.Add("0PayPeriodYear", year_RunPeriod);
+            DataClummulative.Add("0PayPeriodYear", period.Substring(0, 4));
             DataClummulative.Add("2RunPeriodMonth", periodRun.Substring(4, 2));
             DataClummulative.Add("0RunPeriodYear", year_RunPeriod);
             List<Dictionary<string, object>> dataClummulative = PY_DBACCESS.Instance.getData("PHRPYTR0301CUM", DataClummulative).ToList();
@@ -334,15 +335,15 @@ namespace SoldeVex.PriveBex.Business.PY
                     }
 
                     // Only the earliest assignment (by assignment StartDate) whose employee has a
-                    // status row overlapping the period is used. Its dates come from the
-                    // assignment row, not the status row.
+                    // status row overlapping the period is used. The suspended span is that status
+                    // row's.
                     var empStatus = empAssignment.SelectMany(x => PCMEPEMPSTAT, (x, y) => new { x, y })
                         .Where(xy =>
                             xy.x["EmployeeID"].ToString() == xy.y["EmployeeID"].ToString() &&
                             xy.y["StartDate"].ToString().CompareTo(endPeriod) <= 0 &&
                             xy.y["EndDate"].ToString().CompareTo(startPeriod) >= 0
                         ).OrderBy(xy => xy.x["StartDate"].ToString())
-                        .Select(xy => new { StartDate = xy.x["StartDate"].ToString(), EndDate = xy.x["EndDate"].ToString() }).FirstOrDefault();
+                        .Select(xy => new { StartDate = xy.y["StartDate"].ToString(), EndDate = xy.y["EndDate"].ToString() }).FirstOrDefault();
 
                     if (empStatus != null)
                     {
@@ -404,7 +405,7 @@ namespace SoldeVex.PriveBex.Business.PY
             // The maximum is applied before the minimum, so when the limits conflict the minimum
             // wins.
             CekAmountMinMax("MaxValue", MaxType, DataBenefit, empAssignment, ref BaseAmount);
-            CekAmountMinMax("MinType", MinType, DataBenefit, empAssignment, ref BaseAmount);
+            CekAmountMinMax("MinValue", MinType, DataBenefit, empAssignment, ref BaseAmount);
 
             string Rounding = DataBenefit["Rounding"].ToString();
 

@@ -14,9 +14,9 @@ namespace SoldeVex.PriveBex.Business.PY
     {
         internal SolreraMessage SavePayrollData(PayrollDataUser PayrollDataUser, List<PHRPYTR0301RET> PayrollRetroData, UserData User) 
         {
-            // The message starts as an Error. The catch block and every failed Save replace it,
+            // The message starts as Information. The catch block and every failed Save replace it,
             // and it is returned as it is when all four tables succeed.
-            var message = new SolreraMessage { type = MessageType.Error };
+            var message = new SolreraMessage { type = MessageType.Information };
             string tableTitle = "", TableName = "";
             var insertError = string.Empty;
             #region Set Common Condition
@@ -26,7 +26,8 @@ namespace SoldeVex.PriveBex.Business.PY
             var periodMonth = PayrollDataUser.PeriodRun.Substring(4, 2);
             var periodYear = PayrollDataUser.PeriodRun.Substring(0, 4);
             // The same filter is built once for the header and reused for the detail, cumulative
-            // and retro tables. Changing it changes which rows are removed from all four tables.
+            // and retro tables (the retro one without its pay month). Changing it changes which
+            // rows are removed from all four tables.
             var where = new List<WhereClause>();
             // This one buffer is cleared before each table is filled. Each Save gets a copy of it
             // made with ToList.
@@ -49,12 +50,12 @@ namespace SoldeVex.PriveBex.Business.PY
 
                 where.Clear();
                 where.Add(new WhereClause { FieldName = "EmployeeID", Operator = WhereClauseOperator.Equal, TargetValue = PayrollDataUser.EmpID });
+                where.Add(new WhereClause { FieldName = "PayPeriodMonth", Operator = WhereClauseOperator.Equal, TargetValue = periodMonth });
                 where.Add(new WhereClause { FieldName = "PayPeriodYear", Operator = WhereClauseOperator.Equal, TargetValue = periodYear });
                 where.Add(new WhereClause { FieldName = "RunPeriodMonth", Operator = WhereClauseOperator.Equal, TargetValue = periodMonth });
                 where.Add(new WhereClause { FieldName = "RunPeriodYear", Operator = WhereClauseOperator.Equal, TargetValue = periodYear });
-                // The delete filter matches employee, pay year, run month and run year. It does
-                // not filter on pay month, so for the run month it removes rows of every pay month
-                // in that year.
+                // The delete filter matches employee, pay month and year, run month and run year:
+                // the rows the save below writes again, and no other pay month's.
                 var deletedData = db.GetData(TableName, where);
 
                 #endregion
@@ -307,8 +308,9 @@ namespace SoldeVex.PriveBex.Business.PY
 
                 table = new SolreraDataTable(db, TableName) { FieldStructure = db.GetTableStructure(TableName).ToList() };
                 // Retro rows come from the PayrollRetroData parameter and are not filtered by
-                // period. Only the delete is limited by the shared filter.
-                deletedData = db.GetData(TableName, where);
+                // period. Only the delete is limited by the shared filter, without its pay month:
+                // the run month's retro rows of every pay month are written again.
+                deletedData = db.GetData(TableName, where.Where(x => x.FieldName != "PayPeriodMonth").ToList());
 
                 #endregion
 

@@ -277,6 +277,12 @@ namespace SoldeVex.PriveBex.Business.PY
                                 }
                                 catch (Exception errs)
                                 {
+                                    // The run stops with the reason instead of going on with part
+                                    // of the employees.
+                                    msg = GetMessage.GetMessageWithParam("000005", _pgmod.LangId, errs.Message);
+                                    result.success = false;
+                                    result.message = msg;
+                                    return;
                                 }
 
 
@@ -348,6 +354,10 @@ namespace SoldeVex.PriveBex.Business.PY
                                         }
                                         catch (Exception errs)
                                         {
+                                            // The reason goes to the error log entry and the log row
+                                            // below as well.
+                                            messagelog = errs.Message + " - " + _payrollDataUser.Process;
+                                            gEmp++;
                                             // A simulation writes no progress or status rows for a
                                             // failed employee.
                                             if (!simulate)
@@ -358,26 +368,14 @@ namespace SoldeVex.PriveBex.Business.PY
                                                 Dictionary<string, object> _pyl = new Dictionary<string, object>();
 
                                                 PY_GETDATA.Instance.updateFinishEmpPHRPYTR0303(iCount, iEmp, sEmp, gEmp, _pgmod, ref msg);
-                                                string _processDate = DateConverter.Instance.DatetimeToDateStrDB8(DateTime.Now);
                                                 string _messages = string.Empty;
                                                 string _status = string.Empty;
-                                                if (_processDate.Substring(6,2)=="25")
-                                                {
-                                                    _messages = GetMessage.Get("PY0000", _pgmod.LangId).text;
-                                                    _status = "S";
-                                                    sukses++;
-                                                }
-                                                else
-                                                {
-                                                    _messages = errs.Message + " - " + _payrollDataUser.Process;
-                                                    _status = "S";
-                                                    gagal++;
-                                                }
+                                                _messages = messagelog;
+                                                _status = "E";
+                                                gagal++;
                                                 PY_GETDATA.Instance.updatePHRPYTR0304(iCount, _payrollDataUser.EmpID, period, _status, _messages, processEmpStart, processEmpEnd, _pgmod, ref msg);
                                             }
                                              valid=false;
-
-                                             gEmp++;
                                         }
 
                                         DateTime processLogStart = DateTime.Now;

@@ -654,3 +654,50 @@ INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number,
 INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType) VALUES
 ('20000051', '20200101', '99991231', 'NORM'), ('20000052', '20200101', '99991231', 'NORM'), ('20000053', '20200101', '99991231', 'NORM');
 -- end of issue 14 sample data
+
+-- issues 22, 23 and 24: PY.PayrollExecution on pay group MONTHLY (tests/PayrollRunFixesTests.cs), employees TK/0 since
+-- 2020. 20000061 (basic pay 6,200,000) has benefit BH1 (4% / 1% of the base 5601, prorated by calendar days) and a
+-- status row of his own from 22 January, which the benefit leaves out (10 of 31 days); 20000062 (basic pay 4,000,000)
+-- has benefit BH2 on the base 5601 with a fixed minimum of 5,000,000; 20000063 (basic pay 5,000,000) has a January line
+-- paid in the February run (PHRPYTR0300/0301, pay month 01, run month 02) and a cumulation of December 2023 run in
+-- January 2024. Wage types: 5601 benefit base, 5602 / 5603 benefit BH1, 5604 / 5605 benefit BH2 (employer / employee).
+INSERT INTO PCMEPEMPSTAT (EmployeeStatus, Payroll, EmployeeID, StartDate, EndDate) VALUES ('H1', '1', '20000061', '20240122', '20240131');
+INSERT INTO PHRPYCU0300 (WageTypeDefinition, StartDate, EndDate, IsActive, WTDefinitionDesc, Description, Sequence, WageGroup, Type, Regular, Taxable, PreTax, Valuation, Overwrite, IsPesangon, Base, Percentage, Prorate1, ProrateType, ProrateMethod, TmpKey, WageTypeCode) VALUES
+('5601', '20000101', '99991231', 'Y', 'Base of benefits BH1 and BH2', 'Base of benefits BH1 and BH2', '081', 'B', 'S', 'N', 'N', 'N', 'M', 'N', 'N', '', 0, 'N', '', '', '5601', '5601'),
+('5602', '20000101', '99991231', 'Y', 'Benefit BH1 allowance', 'Benefit BH1 allowance', '052', 'I', 'G', 'Y', 'Y', 'N', 'B', 'N', 'N', '', 0, 'Y', 'CD', 'A', '5602', '5602'),
+('5603', '20000101', '99991231', 'Y', 'Benefit BH1 contribution', 'Benefit BH1 contribution', '062', 'D', 'N', 'Y', 'N', 'N', 'B', 'N', 'N', '', 0, 'Y', 'CD', 'A', '5603', '5603'),
+('5604', '20000101', '99991231', 'Y', 'Benefit BH2 allowance', 'Benefit BH2 allowance', '052', 'I', 'G', 'Y', 'Y', 'N', 'B', 'N', 'N', '', 0, 'N', '', '', '5604', '5604'),
+('5605', '20000101', '99991231', 'Y', 'Benefit BH2 contribution', 'Benefit BH2 contribution', '062', 'D', 'N', 'Y', 'N', 'N', 'B', 'N', 'N', '', 0, 'N', '', '', '5605', '5605');
+INSERT INTO PHRPYBENTYPE (AEBEN, Description) VALUES ('BH1', 'Benefit BH1'), ('BH2', 'Benefit BH2');
+INSERT INTO PHRPYBENCAL (AEBEN, StartDate, EndDate, NoPayroll, CancelPayroll, NWTPeranusahaan, NWTPsrhaan, NWTKaryawan,
+  EmployerPercentage, EmployeePercentage, MaxType, `MaxValue`, MinType, MinValue, Rounding) VALUES
+('BH1', '20000101', '99991231', '', '', '5601', '5602', '5603', 4, 1, '', 0, '', 0, 'D'),
+('BH2', '20000101', '99991231', '', '', '5601', '5604', '5605', 4, 1, '', 0, 'F', 5000000, 'D');
+INSERT INTO PHRPA0001 (EmployeeID, StartDate, EndDate, FullName) VALUES
+('20000061', '20200101', '99991231', 'Joko Prasetyo'), ('20000062', '20200101', '99991231', 'Kartika Sari'),
+('20000063', '20200101', '99991231', 'Lukman Hakim');
+INSERT INTO PHRPA0002 (EmployeeID, StartDate, EndDate, CompanyID, EmployeeArea, EmployeeOffice, EmployeeType, EmployeeSubType,
+  EmployeeStatus, PayrollGroup, TaxOffice, EmploymentTypeKey, ReasonForMovement) VALUES
+('20000061', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000062', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000063', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', '');
+INSERT INTO PHRPA0003 (EmployeeID, StartDate, EndDate, PayrollType, PayrollArea, PayrollClass, PayrollGrade, TaxStatus, GradeType, Grade) VALUES
+('20000061', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'), ('20000062', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'),
+('20000063', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1');
+INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus, CorrectStatus, RetroDate, PaymentUpTo) VALUES
+('20000061', '1', '', '', ''), ('20000062', '1', '', '', ''), ('20000063', '1', '', '', '');
+INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency) VALUES
+('20000061', '20200101', '99991231', '1001', TO_BASE64('6200000'), 1, 'IDR'), ('20000061', '20200101', '99991231', '5601', TO_BASE64('6200000'), 1, 'IDR'),
+('20000062', '20200101', '99991231', '1001', TO_BASE64('4000000'), 1, 'IDR'), ('20000062', '20200101', '99991231', '5601', TO_BASE64('4000000'), 1, 'IDR'),
+('20000063', '20200101', '99991231', '1001', TO_BASE64('5000000'), 1, 'IDR');
+INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType) VALUES
+('20000061', '20200101', '99991231', 'NORM'), ('20000062', '20200101', '99991231', 'NORM'), ('20000063', '20200101', '99991231', 'NORM');
+INSERT INTO PHRPA0022 (EmployeeID, StartDate, EndDate, BenefitType, InactiveEmployee, BasicPayBenefit, AEBEN) VALUES
+('20000061', '20200101', '99991231', 'BH1', '', 'X', 'BH1'), ('20000062', '20200101', '99991231', 'BH2', '', 'X', 'BH2');
+INSERT INTO PHRPYTR0300 (EmployeeID, PayPeriodMonth, PayPeriodYear, RunPeriodMonth, RunPeriodYear, StartDate, EndDate, CompanyID, PayrollGroup) VALUES
+('20000063', '01', '2024', '02', '2024', '20240101', '20240131', 'C01', 'MONTHLY');
+INSERT INTO PHRPYTR0301 (EmployeeID, PayPeriodMonth, PayPeriodYear, RunPeriodMonth, RunPeriodYear, WageType, Number, Rate, Amount, Currency) VALUES
+('20000063', '01', '2024', '02', '2024', '1001', 1, TO_BASE64('500000'), TO_BASE64('500000'), 'IDR');
+INSERT INTO PHRPYTR0301CUM (EmployeeID, PayPeriodMonth, PayPeriodYear, RunPeriodMonth, RunPeriodYear, WageType, Number, Rate, Amount, Currency) VALUES
+('20000063', '12', '2023', '01', '2024', '1001', 12, TO_BASE64('60000000'), TO_BASE64('60000000'), 'IDR');
+-- end of issues 22, 23 and 24 sample data
