@@ -210,5 +210,52 @@ namespace PriveBex.Tests
                 Run(Param(empIDStart: "20000001", empIDEnd: "20000001"));
             }
         }
+        /// <summary>
+        /// Employees 20000081..20000083 with a fixed holiday (New Year) in the calendar: an allowance whose wage type is
+        /// defined twice, until 2023 and from 2024, is paid once; a one-off payment keeps its dates; an employee without an
+        /// assignment in January fails with the step and reason in its log and keeps its pending correction, as a
+        /// simulation does.
+        /// </summary>
+        [Fact]
+        public void RunStoresEachLineOnceAndAFailureWithItsReason()
+        {
+            DatabaseFixture.Execute("INSERT INTO PHRTMPUBHOL (PublicHoliday, PublicHolidayDesc, Fixed, `Date`, StartDate, EndDate)" +
+                " VALUES ('H3NY', 'New Year', '1', '0101', '20000101', '99991231')");
+            try
+            {
+                Run(Param(simulate: true, empIDStart: "20000082", empIDEnd: "20000082"));
+                Assert.Equal("1", DatabaseFixture.Query("SELECT CorrectStatus FROM PHRPA0015 WHERE EmployeeID = '20000082'").Single()[0]);
+                Run(Param(empIDStart: "20000081", empIDEnd: "20000083"));
+                Assert.Equal(new[] { 1000000m, 6912500m }, new[] { "5802", "9072" }.Select(w => Amount("20000081", w)));
+                Assert.Contains("WT: 5801 - One-off assignment pay - 1.0000 - 500,000.00 - 500,000.00 - (Rupiah) - 20240110 - 20240120", Log("20000082"));
+                Assert.Equal(new object[] { "E", "Period - No assignment in payroll for period 20240101 - 20240131" },
+                    DatabaseFixture.Query("SELECT RunStatus, RunMessage FROM PHRPYTR0302 WHERE EmployeeID = '20000083'").Single());
+                Assert.Contains("<text>error : Period - No assignment in payroll", Log("20000083"));
+                Assert.Equal(new object[] { "", "1" }, DatabaseFixture.Query("SELECT CorrectStatus FROM PHRPA0015 WHERE EmployeeID IN ('20000082', '20000083')" +
+                    " ORDER BY EmployeeID").Select(r => r[0]));
+            }
+            finally
+            {
+                DatabaseFixture.Execute("DELETE FROM PHRTMPUBHOL WHERE PublicHoliday = 'H3NY'");
+                DatabaseFixture.Execute("UPDATE PHRPA0015 SET CorrectStatus = '1' WHERE EmployeeID IN ('20000082', '20000083')");
+            }
+        }
+
+        /// <summary>
+        /// GenerateForeignWT without conversion in place: a wage type in the payroll currency gets one copy under its foreign
+        /// code, converted at the rate from the payroll currency to the destination (16,000 IDR a dollar), however often it runs.
+        /// </summary>
+        [Fact]
+        public void ForeignCopyIsConvertedIntoTheDestinationCurrencyOnce()
+        {
+            var payroll = new PayrollExecution();
+            var result = new SolreraResult { success = true };
+            payroll.InitPayroll(User, ref result);
+            var wageTypes = new List<WageType> { new WageType { Code = "5802", Number = 1, Rate = 16000000m, Amount = 16000000m, Curr = "IDR",
+                Configuration = new PHRPYCU0300 { WageTypeDefinition = "5802", WageTypeForeign = "5809" } } };
+            payroll.GenerateForeignWT(ref wageTypes, false, "M", "20240131", "IDR", "USD");
+            payroll.GenerateForeignWT(ref wageTypes, false, "M", "20240131", "IDR", "USD");
+            Assert.Equal(new[] { ("5802", 16000000m, "IDR"), ("5809", 1000m, "USD") }, wageTypes.Select(x => (x.Code, x.Amount, x.Curr)));
+        }
     }
 }

@@ -144,11 +144,11 @@ namespace SoldeVex.PriveBex.Business.PY
         /// Percentage are direct casts, so the column must hold a boxed decimal; a DBNull or an int
         /// value throws InvalidCastException. Flag is the first character of Valuation, so an empty
         /// Valuation throws ArgumentOutOfRangeException. Unlike ToWageTypeConfiguration, a blank
-        /// MinAmount or MaxAmount becomes 0 here instead of throwing.
+        /// MinAmount, MaxAmount or WTGeneratedPercentage becomes 0 here instead of throwing.
         /// </summary>
         private static PY_Contract.WageTypeDecrypt ToWageTypeDecrypt(j<Dictionary<string, object>, Dictionary<string, object>> pair) => new WageTypeDecrypt
         {
-            StartDate = pair.x["EndDate"].ToString(),
+            StartDate = pair.x["StartDate"].ToString(),
             EndDate = pair.x["EndDate"].ToString(),
             Code = pair.x["WageType"].ToString(),
             Description = pair.y["WTDefinitionDesc"].ToString(),
@@ -195,7 +195,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 Deduction = pair.y["Deduction"].ToString(),
                 DeductionPercentage = pair.y["DeductionPercentage"].ToString(),
                 WageTypeGenerated = pair.y["WageTypeGenerated"].ToString(),
-                WTGeneratedPercentage = Convert.ToDecimal(pair.y["WTGeneratedPercentage"].ToString()),
+                WTGeneratedPercentage = Convert.ToDecimal(string.IsNullOrEmpty(pair.y["WTGeneratedPercentage"].ToString()) ? "0" : pair.y["WTGeneratedPercentage"].ToString()),
                 WageTypeForeign = pair.y["WageTypeForeign"].ToString(),
                 WTForeignConvType = pair.y["WTForeignConvType"].ToString(),
                 Notes = pair.y["Notes"].ToString(),
@@ -266,8 +266,8 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// The public holiday is looked up only among rows whose Fixed is "1" and whose Date equals
         /// characters 4 to 7 of the schedule StartDate. That StartDate must be at least 8
-        /// characters long or Substring throws. It must also be parseable by DateTime.Parse, as
-        /// must the holiday StartDate and EndDate. The holiday range is inclusive at both ends.
+        /// characters long or Substring throws. It is compared as yyyyMMdd text with the holiday
+        /// StartDate and EndDate. The holiday range is inclusive at both ends.
         /// FirstOrDefault yields null when no holiday matches and the first one in pubHolidayConf
         /// order when several match.
         /// </summary>
@@ -293,7 +293,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 ChangeBy = item.z["ChangeBy"].ToString(),
                 ChangeDate = item.z["ChangeDate"].ToString()
             },
-            PublicHoliday = pubHolidayConf.Where(f => f["Fixed"].ToString() == "1" && f["Date"].ToString() == item.cdf().x["StartDate"].ToString().Substring(4, 4) && DateTime.Parse(f["StartDate"].ToString()).CompareTo(DateTime.Parse(item.cdf().x["StartDate"].ToString())) <= 0 && DateTime.Parse(f["EndDate"].ToString()).CompareTo(DateTime.Parse(item.cdf().x["StartDate"].ToString())) >= 0).Select(t => new PHRTMPUBHOL()
+            PublicHoliday = pubHolidayConf.Where(f => f["Fixed"].ToString() == "1" && f["Date"].ToString() == item.cdf().x["StartDate"].ToString().Substring(4, 4) && f["StartDate"].ToString().CompareTo(item.cdf().x["StartDate"].ToString()) <= 0 && f["EndDate"].ToString().CompareTo(item.cdf().x["StartDate"].ToString()) >= 0).Select(t => new PHRTMPUBHOL()
             {
                 PublicHoliday = t["PublicHoliday"].ToString(),
                 PublicHolidayDesc = t["PublicHolidayDesc"].ToString(),
@@ -343,7 +343,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 ChangeBy = item.z["ChangeBy"].ToString(),
                 ChangeDate = item.z["ChangeDate"].ToString()
             },
-            PublicHoliday = pubHolidayConf.Where(f => f["Fixed"].ToString() == "1" && f["Date"].ToString() == item.cdi().x["StartDate"].ToString().Substring(4, 4) && DateTime.Parse(f["StartDate"].ToString()).CompareTo(DateTime.Parse(item.cdi().x["StartDate"].ToString())) <= 0 && DateTime.Parse(f["EndDate"].ToString()).CompareTo(DateTime.Parse(item.cdi().x["StartDate"].ToString())) >= 0).Select(t => new PHRTMPUBHOL()
+            PublicHoliday = pubHolidayConf.Where(f => f["Fixed"].ToString() == "1" && f["Date"].ToString() == item.cdi().x["StartDate"].ToString().Substring(4, 4) && f["StartDate"].ToString().CompareTo(item.cdi().x["StartDate"].ToString()) <= 0 && f["EndDate"].ToString().CompareTo(item.cdi().x["StartDate"].ToString()) >= 0).Select(t => new PHRTMPUBHOL()
             {
                 PublicHoliday = t["PublicHoliday"].ToString(),
                 PublicHolidayDesc = t["PublicHolidayDesc"].ToString(),
@@ -364,7 +364,7 @@ namespace SoldeVex.PriveBex.Business.PY
         private static o<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> PairDayType3(j<Dictionary<string, object>, Dictionary<string, object>> pair, Dictionary<string, object> dayType) => new o<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>>(pair, dayType);
         /// <summary>
         /// Here the date comes from the DateSpecified column, not StartDate, for the day shown, the
-        /// Substring(4, 4) holiday key and both DateTime.Parse calls. Unlike the first two shapes,
+        /// Substring(4, 4) holiday key and both holiday date comparisons. Unlike the first two shapes,
         /// no matching predicate is shown for this shape.
         /// </summary>
         private PY_Contract.PersonalWorkShedule ToPersonalWorkSchedule3(o<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => new PersonalWorkShedule()
@@ -389,7 +389,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 ChangeBy = item.z["ChangeBy"].ToString(),
                 ChangeDate = item.z["ChangeDate"].ToString()
             },
-            PublicHoliday = pubHolidayConf.Where(f => f["Fixed"].ToString() == "1" && f["Date"].ToString() == item.cdl().x["DateSpecified"].ToString().Substring(4, 4) && DateTime.Parse(f["StartDate"].ToString()).CompareTo(DateTime.Parse(item.cdl().x["DateSpecified"].ToString())) <= 0 && DateTime.Parse(f["EndDate"].ToString()).CompareTo(DateTime.Parse(item.cdl().x["DateSpecified"].ToString())) >= 0).Select(t => new PHRTMPUBHOL()
+            PublicHoliday = pubHolidayConf.Where(f => f["Fixed"].ToString() == "1" && f["Date"].ToString() == item.cdl().x["DateSpecified"].ToString().Substring(4, 4) && f["StartDate"].ToString().CompareTo(item.cdl().x["DateSpecified"].ToString()) <= 0 && f["EndDate"].ToString().CompareTo(item.cdl().x["DateSpecified"].ToString()) >= 0).Select(t => new PHRTMPUBHOL()
             {
                 PublicHoliday = t["PublicHoliday"].ToString(),
                 PublicHolidayDesc = t["PublicHolidayDesc"].ToString(),

@@ -87,7 +87,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 Deduction = pair.y["Deduction"].ToString(),
                 DeductionPercentage = pair.y["DeductionPercentage"].ToString(),
                 WageTypeGenerated = pair.y["WageTypeGenerated"].ToString(),
-                WTGeneratedPercentage = System.Convert.ToDecimal(pair.y["WTGeneratedPercentage"].ToString()),
+                WTGeneratedPercentage = System.Convert.ToDecimal(!String.IsNullOrEmpty(pair.y["WTGeneratedPercentage"].ToString()) ? pair.y["WTGeneratedPercentage"].ToString() : "0"),
                 WageTypeForeign = pair.y["WageTypeForeign"].ToString(),
                 WTForeignConvType = pair.y["WTForeignConvType"].ToString(),
                 Notes = pair.y["Notes"].ToString(),

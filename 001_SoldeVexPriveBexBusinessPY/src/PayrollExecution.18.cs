@@ -30,8 +30,8 @@ namespace SoldeVex.PriveBex.Business.PY
 
 			// Select is lazy, so only the first matching row is mapped. With no ORDER BY, which
 			// row wins among several matches is up to the database. A database NULL in Percentage,
-			// MinAmount, MaxAmount or WTGeneratedPercentage turns into an empty string here, and
-			// Convert.ToDecimal then throws FormatException.
+			// MinAmount, MaxAmount or WTGeneratedPercentage turns into an empty string here, which
+			// is taken as 0.
 			return drRetCU.Select(x => new PY_Contract.WageType
 			{
 				Code = x["WageTypeDefinition"].ToString(),
@@ -57,9 +57,9 @@ namespace SoldeVex.PriveBex.Business.PY
 					Overwrite = x["Overwrite"].ToString(),
 					IsPesangon = x["IsPesangon"].ToString(),
 					Base = x["Base"].ToString(),
-					Percentage = Convert.ToDecimal(x["Percentage"].ToString()),
-					MinAmount = Convert.ToDecimal(x["MinAmount"].ToString()),
-					MaxAmount = Convert.ToDecimal(x["MaxAmount"].ToString()),
+					Percentage = Convert.ToDecimal(!string.IsNullOrEmpty(x["Percentage"].ToString()) ? x["Percentage"].ToString() : "0"),
+					MinAmount = Convert.ToDecimal(!string.IsNullOrEmpty(x["MinAmount"].ToString()) ? x["MinAmount"].ToString() : "0"),
+					MaxAmount = Convert.ToDecimal(!string.IsNullOrEmpty(x["MaxAmount"].ToString()) ? x["MaxAmount"].ToString() : "0"),
 					AmountRangeMsgType = x["AmountRangeMsgType"].ToString(),
 					TaxSubsidy = x["TaxSubsidy"].ToString(),
 					Prorate1 = x["Prorate1"].ToString(),
@@ -78,7 +78,7 @@ namespace SoldeVex.PriveBex.Business.PY
 					Deduction = x["Deduction"].ToString(),
 					DeductionPercentage = x["DeductionPercentage"].ToString(),
 					WageTypeGenerated = x["WageTypeGenerated"].ToString(),
-					WTGeneratedPercentage = Convert.ToDecimal(x["WTGeneratedPercentage"].ToString()),
+					WTGeneratedPercentage = Convert.ToDecimal(!string.IsNullOrEmpty(x["WTGeneratedPercentage"].ToString()) ? x["WTGeneratedPercentage"].ToString() : "0"),
 					WageTypeForeign = x["WageTypeForeign"].ToString(),
 					WTForeignConvType = x["WTForeignConvType"].ToString(),
 					Notes = x["Notes"].ToString(),

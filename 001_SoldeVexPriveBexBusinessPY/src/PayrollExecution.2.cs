@@ -111,8 +111,8 @@ namespace SoldeVex.PriveBex.Business.PY
 
             var payrollDataUser = new Queue < PayrollDataUser > ();
 
-            // Failures while building the employee list are caught below. Execution then goes on
-            // to write the header log for whatever list was built.
+            // Failures while building the employee list are caught below and end the run with the
+            // error, before any payroll log header is written.
             try
             {
                 //init
@@ -213,6 +213,7 @@ namespace SoldeVex.PriveBex.Business.PY
             catch (Exception ex)
             {
                 Result = this.PayrollDataAccess.GetMessageError(ex);
+                return;
             }
 
             #region data Payroll Log
@@ -331,8 +332,9 @@ namespace SoldeVex.PriveBex.Business.PY
                     }
 
                     // Setting success to false routes this employee into the error branch of the
-                    // log handling below.
+                    // log handling below, which stores the step and the exception message.
                     Result.success = false;
+                    Result.message = new SolreraMessage { type = MessageType.error, text = PayrollDataUser.Process + " - " + ex.Message };
                     totalError++;
                 }
 
@@ -377,9 +379,9 @@ namespace SoldeVex.PriveBex.Business.PY
                 {
                     log.err = true;
                     errorLogListData.children.Add(log);
-                    // The error line uses the Message field, not the exception text. It is put
-                    // first in the employee's log.
-                    PayrollLog log1 = this.CreateLog(string.Format("error : {0}", Message), "icon-cancel");
+                    // The error line carries the step and the exception message. It is put first
+                    // in the employee's log.
+                    PayrollLog log1 = this.CreateLog(string.Format("error : {0}", Result.message.text), "icon-cancel");
                     log.children.Insert(0, log1);
                 }
 
@@ -415,8 +417,8 @@ namespace SoldeVex.PriveBex.Business.PY
 
                     // The existing result row for the employee and period is deleted before the
                     // insert. This keeps one log row per employee per run period when a period is
-                    // run again.
-                    Result = this.PayrollDataAccess.DeleteData("PHRPYTR0302", dicWherePayrollResult);
+                    // run again. Result keeps the employee's outcome for the row below.
+                    this.PayrollDataAccess.DeleteData("PHRPYTR0302", dicWherePayrollResult);
 
                     var listData = new List<Dictionary<string, object>>();
                     var columnData = new Dictionary<string, object>();
@@ -467,16 +469,18 @@ namespace SoldeVex.PriveBex.Business.PY
                     };
 
                     // Clearing CorrectStatus marks the employee as processed, so a pending
-                    // correction flag does not stay set after this run.
+                    // correction flag does not stay set after this run. A failed calculation or a
+                    // simulation leaves it pending.
                     Dictionary<string, object> updateCorrectStatus = new Dictionary<string, object>()
                                                                          {
                                                                              { "0CorrectStatus", "" }
                                                                          };
 
-                    Result = this.PayrollDataAccess.UpdateData(
-                        "PHRPA0015",
-                        updateCorrectStatus,
-                        dicWhereCorrectStatus);
+                    if (!simulate && columnData["RunStatus"].ToString() == "S")
+                        Result = this.PayrollDataAccess.UpdateData(
+                            "PHRPA0015",
+                            updateCorrectStatus,
+                            dicWhereCorrectStatus);
                 }
                 catch (Exception ex)
                 {
@@ -700,10 +704,12 @@ namespace SoldeVex.PriveBex.Business.PY
 
             SP.Append(hasil);
 
-            // The cast requires ExecuteToDictionary to return a list of dictionaries. Any error
-            // text is left in MsgError and is not checked.
+            // The cast requires ExecuteToDictionary to return a list of dictionaries. Its error
+            // text fails the set-up through Message, checked at the end.
             this.wageTypesConf = (List<Dictionary<string, object>>)
                 MsqlHelper.ExecuteToDictionary(DBParameters, out output, SP.ToString(), out MsgError);
+            if (!string.IsNullOrEmpty(MsgError))
+                Message = new SolreraMessage { type = MessageType.error, text = MsgError };
 
             // An empty whereInit loads whole tables. The same Message is passed to every load.
             this.taxBracketConf = this.PayrollDataAccess.GetData("PHRPYCU0301", whereInit, ref Message);

@@ -113,9 +113,9 @@ namespace SoldeVex.PriveBex.Business.PY
             string EndDate = "",StartDate = "";
             res = PayrollDataAccess.GetPayrollDate(_PayrollPeriodType,_year, ref EndDate, ref  StartDate);
 
-            // If the date lookup fails, the lists keep the values from the previous employee, or
-            // stay null.
-            if (!res.success) return;
+            // If the date lookup fails, the employee fails: the lists would still hold the previous
+            // employee's records.
+            if (!res.success) throw new Exception("No payroll dates for " + _PayrollPeriodType + " " + _year);
 
 
             Dictionary<string, object> OtsaltionParams = new Dictionary<string, object>();

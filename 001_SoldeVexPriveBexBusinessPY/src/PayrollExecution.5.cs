@@ -144,12 +144,11 @@ namespace SoldeVex.PriveBex.Business.PY
                 Configuration = new PHRPYCU0300()
             }).ToList();
 
-            // Joins each master-data wage type to every configuration row with the same code. A
-            // row is kept when its start date lies inside the configuration's validity or when it
-            // overlaps the pay period. A code with several configuration rows can therefore come
-            // out more than once.
+            // Joins each master-data wage type to the configuration row of the same code valid on
+            // its start date when it starts in the pay period, or on the period's first day when it
+            // started before, so a code with several configuration rows comes out once.
             var wtList = rw.AsParallel().SelectMany(x => wageTypesConf.AsParallel(), (x, y) => new { x, y }).Where(a => a.x.Code.CompareTo(a.y["WageTypeDefinition"].ToString()) == 0 &&
-                    ((a.x.StartDate.CompareTo(a.y["StartDate"].ToString()) >= 0 && a.x.StartDate.CompareTo(a.y["EndDate"].ToString()) <= 0)   || (a.x.StartDate.CompareTo(endPeriod) <= 0 && a.x.EndDate.CompareTo(startPeriod) >= 0))
+                    ((a.x.StartDate.CompareTo(startPeriod) >= 0 && a.x.StartDate.CompareTo(a.y["StartDate"].ToString()) >= 0 && a.x.StartDate.CompareTo(a.y["EndDate"].ToString()) <= 0)   || (a.x.StartDate.CompareTo(startPeriod) < 0 && startPeriod.CompareTo(a.y["StartDate"].ToString()) >= 0 && startPeriod.CompareTo(a.y["EndDate"].ToString()) <= 0))
                 ).OrderBy(a => a.x.StartDate).ThenBy(b => b.x.EndDate).Select(a => new WageTypeDecrypt()
             {
                 Code = a.x.Code,
@@ -199,7 +198,7 @@ namespace SoldeVex.PriveBex.Business.PY
                     Deduction = a.y["Deduction"].ToString(),
                     DeductionPercentage = a.y["DeductionPercentage"].ToString(),
                     WageTypeGenerated = a.y["WageTypeGenerated"].ToString(),
-                    WTGeneratedPercentage = Convert.ToDecimal(a.y["WTGeneratedPercentage"].ToString()),
+                    WTGeneratedPercentage = Convert.ToDecimal(!string.IsNullOrEmpty(a.y["WTGeneratedPercentage"].ToString()) ? a.y["WTGeneratedPercentage"].ToString() : "0"),
                     WageTypeForeign = a.y["WageTypeForeign"].ToString(),
                     WTForeignConvType = a.y["WTForeignConvType"].ToString(),
                     Notes = a.y["Notes"].ToString(),
@@ -296,7 +295,7 @@ namespace SoldeVex.PriveBex.Business.PY
                     Deduction = y["Deduction"].ToString(),
                     DeductionPercentage = y["DeductionPercentage"].ToString(),
                     WageTypeGenerated = y["WageTypeGenerated"].ToString(),
-                    WTGeneratedPercentage = Convert.ToDecimal(y["WTGeneratedPercentage"].ToString()),
+                    WTGeneratedPercentage = Convert.ToDecimal(!string.IsNullOrEmpty(y["WTGeneratedPercentage"].ToString()) ? y["WTGeneratedPercentage"].ToString() : "0"),
                     WageTypeForeign = y["WageTypeForeign"].ToString(),
                     WTForeignConvType = y["WTForeignConvType"].ToString(),
                     Notes = y["Notes"].ToString(),
@@ -336,9 +335,9 @@ namespace SoldeVex.PriveBex.Business.PY
                     else
                     {
                         // In the other mode a converted copy in destCurr is added only when no
-                        // source wage type already has WageTypeForeign equal to destCurr. This
-                        // keeps a second run from adding duplicates.
-                        if (!string.IsNullOrEmpty(destCurr) && destCurr.CompareTo(defCurr) != 0 && sourceWT.AsParallel().Where(x => x.Configuration.WageTypeForeign.CompareTo(destCurr) == 0).Count() == 0)
+                        // source wage type already has the foreign code. This keeps a second run
+                        // from adding duplicates.
+                        if (!string.IsNullOrEmpty(destCurr) && destCurr.CompareTo(defCurr) != 0 && sourceWT.AsParallel().Where(x => x.Code == wt.Configuration.WageTypeForeign).Count() == 0)
                         {
                             WageType newWT = CreateDuplication<WageType>(wt);
                             newWT.Code = wt.Configuration.WageTypeForeign;
@@ -347,9 +346,9 @@ namespace SoldeVex.PriveBex.Business.PY
 
                             convType = string.IsNullOrEmpty(twt.WTForeignConvType) ? defConvType : twt.WTForeignConvType;
 
-                            // The rate here is looked up from destCurr to defCurr, and that rate
+                            // The rate here is looked up from defCurr to destCurr, and that rate
                             // multiplies the amounts.
-                            currRate = GetCurrRate(convType, destCurr, defCurr, dateRate);
+                            currRate = GetCurrRate(convType, defCurr, destCurr, dateRate);
                             newWT.Rate *= currRate;
                             newWT.Amount *= currRate;
                             newWT.Curr = destCurr;

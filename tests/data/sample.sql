@@ -654,3 +654,35 @@ INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number,
 INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType) VALUES
 ('20000051', '20200101', '99991231', 'NORM'), ('20000052', '20200101', '99991231', 'NORM'), ('20000053', '20200101', '99991231', 'NORM');
 -- end of issue 14 sample data
+
+-- issue 22, 23: PayrollExecution.PayrollRunExecution on pay group MONTHLY (employees 20000081..20000083, TK/0, basic pay
+-- 1001 6,000,000). 20000081 has an allowance 5802 of 1,000,000 since 2020, a wage type defined twice (until 2023 and
+-- from 2024); 20000082 a one-off payment 5801 of 500,000 for 10 to 20 January (PHRPA0005) and a pending correction
+-- (CorrectStatus 1); 20000083 is hired on 1 March 2024, so January has no assignment of his (its calculation fails), and
+-- has a pending correction too. The rates of the average rate type M on 31 January 2024: 1 USD is 16,000 IDR.
+INSERT INTO PHRPYCU0300 (WageTypeDefinition, StartDate, EndDate, IsActive, WTDefinitionDesc, Description, Sequence, WageGroup, Type, Regular,
+  Taxable, PreTax, Valuation, Overwrite, IsPesangon, Base, Percentage, wt_group, IG_regIrreg, IG_senin, IG_alasanPajak, TmpKey, WageTypeCode) VALUES
+('5801', '20000101', '99991231', 'Y', 'One-off assignment pay', 'One-off assignment pay', '581', 'I', 'G', 'N', 'Y', 'N', 'M', 'N', 'N', '', 0, '5', 1, 1, 0, '5801', '5801'),
+('5802', '20000101', '20231231', 'Y', 'Housing allowance (old)', 'Housing allowance', '582', 'I', 'G', 'Y', 'Y', 'N', 'M', 'N', 'N', '', 0, '5', 0, 1, 0, '5802', '5802'),
+('5802', '20240101', '99991231', 'Y', 'Housing allowance', 'Housing allowance', '582', 'I', 'G', 'Y', 'Y', 'N', 'M', 'N', 'N', '', 0, '5', 0, 1, 0, '5802', '5802');
+INSERT INTO PHRPA0001 (EmployeeID, StartDate, EndDate, FullName) VALUES
+('20000081', '20200101', '99991231', 'Lina Marlina'), ('20000082', '20200101', '99991231', 'Made Wirawan'),
+('20000083', '20240301', '99991231', 'Nur Aini');
+INSERT INTO PHRPA0002 (EmployeeID, StartDate, EndDate, CompanyID, EmployeeArea, EmployeeOffice, EmployeeType, EmployeeSubType,
+  EmployeeStatus, PayrollGroup, TaxOffice, EmploymentTypeKey, ReasonForMovement)
+SELECT EmployeeID, StartDate, '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', '' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000081' AND '20000083';
+INSERT INTO PHRPA0003 (EmployeeID, StartDate, EndDate, PayrollType, PayrollArea, PayrollClass, PayrollGrade, TaxStatus, GradeType, Grade)
+SELECT EmployeeID, StartDate, '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000081' AND '20000083';
+INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus, CorrectStatus, RetroDate, PaymentUpTo, ViewIdx, ViewCount) VALUES
+('20000081', '1', '', '', '202312', '4', '1'), ('20000082', '1', '1', '', '202312', '4', '1'), ('20000083', '1', '1', '', '', '4', '1');
+INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency)
+SELECT EmployeeID, StartDate, '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000081' AND '20000083';
+INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency) VALUES
+('20000081', '20200101', '99991231', '5802', TO_BASE64('1000000'), 1, 'IDR');
+INSERT INTO PHRPA0005 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency) VALUES
+('20000082', '20240110', '20240120', '5801', TO_BASE64('500000'), 1, 'IDR');
+INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType)
+SELECT EmployeeID, StartDate, '99991231', 'NORM' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000081' AND '20000083';
+INSERT INTO PHRPYCURRATE (ConvRateType, Currency1, Currency2, DateRate, FromCurr, ToCurr) VALUES
+('M', '1', '16000', '20240131', 'USD', 'IDR'), ('M', '16000', '1', '20240131', 'IDR', 'USD');
+-- end of issue 22, 23 sample data
