@@ -121,10 +121,10 @@ CREATE TABLE PHRTMATTEND (EmployeeID VARCHAR(20) NOT NULL, DateSpecified CHAR(8)
   TimeIn CHAR(4) NOT NULL, TimeOut CHAR(4) NOT NULL);
 
 -- PayrollExecution.MagicMethodCalculationRegularTax (annual regular PPh21):
--- The employee's salary rows: one per wage type, with the tax status and the annual amount of that wage
--- type, which the code reads as WTGeneratedPercentage.
+-- The employee's salary rows: one per wage type, with the tax status, the annual amount of that wage
+-- type, which the code reads as WTGeneratedPercentage, and the employee's tax ID (NPWP, empty when none).
 CREATE TABLE PHRPYTR0201 (EmployeeID VARCHAR(20) NOT NULL, WageType VARCHAR(20) NOT NULL, TaxStatus VARCHAR(10) NOT NULL,
-  WTGeneratedPercentage DECIMAL(18,2) NOT NULL DEFAULT 0);
+  WTGeneratedPercentage DECIMAL(18,2) NOT NULL DEFAULT 0, NPWP VARCHAR(20) NOT NULL DEFAULT '');
 -- Wage-type maintenance: description and settings of each wage type (wtmaint.* of the salary-row query).
 CREATE TABLE PHRPYMW0601 (WageTypeDefinition VARCHAR(20) NOT NULL, WTDefinitionDesc VARCHAR(100) NOT NULL DEFAULT '',
   CalculationDescription VARCHAR(200) NOT NULL DEFAULT '', StartDate CHAR(8) NOT NULL DEFAULT '', EndDate CHAR(8) NOT NULL DEFAULT '',

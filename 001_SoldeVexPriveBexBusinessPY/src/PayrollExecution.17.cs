@@ -78,17 +78,18 @@ namespace SoldeVex.PriveBex.Business.PY
                 // out to zero or less, add nothing to the result.
                 if (sumRegTaxInWT > 0)
                 {
-                    if (payBasic.Last()["TaxStatus"].ToString() == payBasic.LastOrDefault()["TaxStatus"].ToString()
+                    if (payBasic.First()["TaxStatus"].ToString() == payBasic.LastOrDefault()["TaxStatus"].ToString()
                         && payUser.PayrollConfiguration == PayrollConfig.PayrollConfig.PPh21)
                         sumRegTaxInWT = 0;
                     // Select projects the salary rows, but FirstOrDefault stops after the first
-                    // one. The code, description and configuration of the new entry are therefore
-                    // copied from the first salary row returned by the query. Number is fixed at 1
-                    // and Rate equals Amount, so Number times Rate gives the summed value.
+                    // one. The code and descriptions of the new entry are those of the block's own
+                    // wage type; the rest of its configuration is copied from the first salary row
+                    // returned by the query. Number is fixed at 1 and Rate equals Amount, so Number
+                    // times Rate gives the summed value.
                     resultWT.Add(payBasic.Select(x => new WageType()
                                 {
-                                    Code = x["WageTypeDefinition"].ToString(),
-                                    Description = x["WTDefinitionDesc"].ToString(),
+                                    Code = regTaxCode.WageTypeDefinition,
+                                    Description = regTaxCode.WTDefinitionDesc,
                                     Number = 1,
                                     Rate = sumRegTaxInWT,
                                     Amount = sumRegTaxInWT,
@@ -96,9 +97,9 @@ namespace SoldeVex.PriveBex.Business.PY
                                     {
                                         StartDate = x["StartDate"].ToString(),
                                         EndDate = x["EndDate"].ToString(),
-                                        WageTypeDefinition = x["WageTypeDefinition"].ToString(),
-                                        WTDefinitionDesc = x["WTDefinitionDesc"].ToString(),
-                                        CalculationDescription = x["CalculationDescription"].ToString(),
+                                        WageTypeDefinition = regTaxCode.WageTypeDefinition,
+                                        WTDefinitionDesc = regTaxCode.WTDefinitionDesc,
+                                        CalculationDescription = regTaxCode.CalculationDescription,
                                         Sequence = x["Sequence"].ToString(),
                                         GrossupSequence = x["GrossupSequence"].ToString(),
                                         WageGroup = x["WageGroup"].ToString(),
@@ -159,17 +160,17 @@ namespace SoldeVex.PriveBex.Business.PY
                 // SUM nomor wage type tersebut sesuai dengan yg terdapat dalam RT.
                 decimal sumIrregTaxInWT = listPendapatanTidakTeraturSetahun.Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) <= 0 && x.WageType == irregTaxCode.WageTypeDefinition)
                     .Sum(w => w.Number);
-                // Only a positive total adds an entry. The entry is built from the first salary
-                // row, as in the monthly regular block.
+                // Only a positive total adds an entry. The entry is built as in the monthly
+                // regular block.
                 if (sumIrregTaxInWT > 0)
                 {
-                    if (payBasic.Last()["TaxStatus"].ToString() == payBasic.LastOrDefault()["TaxStatus"].ToString()
+                    if (payBasic.First()["TaxStatus"].ToString() == payBasic.LastOrDefault()["TaxStatus"].ToString()
                         && payUser.PayrollConfiguration == PayrollConfig.PayrollConfig.PPh21)
                         sumIrregTaxInWT = 0;
                     resultWT.Add(payBasic.Select(x => new WageType()
                     {
-                        Code = x["WageTypeDefinition"].ToString(),
-                        Description = x["WTDefinitionDesc"].ToString(),
+                        Code = irregTaxCode.WageTypeDefinition,
+                        Description = irregTaxCode.WTDefinitionDesc,
                         Number = 1,
                         Rate = sumIrregTaxInWT,
                         Amount = sumIrregTaxInWT,
@@ -177,9 +178,9 @@ namespace SoldeVex.PriveBex.Business.PY
                         {
                             StartDate = x["StartDate"].ToString(),
                             EndDate = x["EndDate"].ToString(),
-                            WageTypeDefinition = x["WageTypeDefinition"].ToString(),
-                            WTDefinitionDesc = x["WTDefinitionDesc"].ToString(),
-                            CalculationDescription = x["CalculationDescription"].ToString(),
+                            WageTypeDefinition = irregTaxCode.WageTypeDefinition,
+                            WTDefinitionDesc = irregTaxCode.WTDefinitionDesc,
+                            CalculationDescription = irregTaxCode.CalculationDescription,
                             Sequence = x["Sequence"].ToString(),
                             GrossupSequence = x["GrossupSequence"].ToString(),
                             WageGroup = x["WageGroup"].ToString(),
@@ -244,8 +245,8 @@ namespace SoldeVex.PriveBex.Business.PY
                 {
                     resultWT.Add(payBasic.Select(x => new WageType()
                     {
-                        Code = x["WageTypeDefinition"].ToString(),
-                        Description = x["WTDefinitionDesc"].ToString(),
+                        Code = annualRegIncomeCode.WageTypeDefinition,
+                        Description = annualRegIncomeCode.WTDefinitionDesc,
                         Number = 1,
                         Rate = sumAnnualRegIncome,
                         Amount = sumAnnualRegIncome,
@@ -253,9 +254,9 @@ namespace SoldeVex.PriveBex.Business.PY
                         {
                             StartDate = x["StartDate"].ToString(),
                             EndDate = x["EndDate"].ToString(),
-                            WageTypeDefinition = x["WageTypeDefinition"].ToString(),
-                            WTDefinitionDesc = x["WTDefinitionDesc"].ToString(),
-                            CalculationDescription = x["CalculationDescription"].ToString(),
+                            WageTypeDefinition = annualRegIncomeCode.WageTypeDefinition,
+                            WTDefinitionDesc = annualRegIncomeCode.WTDefinitionDesc,
+                            CalculationDescription = annualRegIncomeCode.CalculationDescription,
                             Sequence = x["Sequence"].ToString(),
                             GrossupSequence = x["GrossupSequence"].ToString(),
                             WageGroup = x["WageGroup"].ToString(),
@@ -318,8 +319,8 @@ namespace SoldeVex.PriveBex.Business.PY
                 {
                     resultWT.Add(payBasic.Select(x => new WageType()
                     {
-                        Code = x["WageTypeDefinition"].ToString(),
-                        Description = x["WTDefinitionDesc"].ToString(),
+                        Code = annualGrossIncomeCode.WageTypeDefinition,
+                        Description = annualGrossIncomeCode.WTDefinitionDesc,
                         Number = 1,
                         Rate = sumAnnualGrossIncome,
                         Amount = sumAnnualGrossIncome,
@@ -327,9 +328,9 @@ namespace SoldeVex.PriveBex.Business.PY
                         {
                             StartDate = x["StartDate"].ToString(),
                             EndDate = x["EndDate"].ToString(),
-                            WageTypeDefinition = x["WageTypeDefinition"].ToString(),
-                            WTDefinitionDesc = x["WTDefinitionDesc"].ToString(),
-                            CalculationDescription = x["CalculationDescription"].ToString(),
+                            WageTypeDefinition = annualGrossIncomeCode.WageTypeDefinition,
+                            WTDefinitionDesc = annualGrossIncomeCode.WTDefinitionDesc,
+                            CalculationDescription = annualGrossIncomeCode.CalculationDescription,
                             Sequence = x["Sequence"].ToString(),
                             GrossupSequence = x["GrossupSequence"].ToString(),
                             WageGroup = x["WageGroup"].ToString(),
@@ -407,8 +408,7 @@ namespace SoldeVex.PriveBex.Business.PY
             // here, so the PTKP lookup from resultWT below finds no match and contributes 0.
             if (payUser.IsNewEmployee)
             {
-                // This query runs only on the new-employee path. The annual total tax block runs
-                // it again with the same arguments.
+                // This query runs only on the new-employee path.
                 List<Dictionary<string, object>> ptkpResult = DbContext.GetQueryResult(selectPTKP + wherePTKP, patamPTKP);
                 // A tax status with no generated-value row stops the whole calculation for this
                 // employee with this message. Processing does not continue with a PTKP of zero.
@@ -417,13 +417,14 @@ namespace SoldeVex.PriveBex.Business.PY
                 // WGTGeneratedValue is parsed with the current culture. A NULL column becomes an
                 // empty string, which throws FormatException.
                 decimal ptkp = Convert.ToDecimal(ptkpResult.FirstOrDefault()["WGTGeneratedValue"].ToString());
+                PHRPYMW0601 annualPTKPConf = this.SearchPayPeriodConfiguration(annualPTKPCode);
 
                 // The PTKP entry is added even when the value is 0. The other steps add an entry
                 // only for a positive value.
                 resultWT.Add(payBasic.Select(x => new WageType()
                 {
-                    Code = x["WageTypeDefinition"].ToString(),
-                    Description = x["WTDefinitionDesc"].ToString(),
+                    Code = annualPTKPCode,
+                    Description = annualPTKPConf?.WTDefinitionDesc,
                     Number = 1,
                     Rate = ptkp,
                     Amount = ptkp,
@@ -431,9 +432,9 @@ namespace SoldeVex.PriveBex.Business.PY
                     {
                         StartDate = x["StartDate"].ToString(),
                         EndDate = x["EndDate"].ToString(),
-                        WageTypeDefinition = x["WageTypeDefinition"].ToString(),
-                        WTDefinitionDesc = x["WTDefinitionDesc"].ToString(),
-                        CalculationDescription = x["CalculationDescription"].ToString(),
+                        WageTypeDefinition = annualPTKPCode,
+                        WTDefinitionDesc = annualPTKPConf?.WTDefinitionDesc,
+                        CalculationDescription = annualPTKPConf?.CalculationDescription,
                         Sequence = x["Sequence"].ToString(),
                         GrossupSequence = x["GrossupSequence"].ToString(),
                         WageGroup = x["WageGroup"].ToString(),
@@ -495,8 +496,8 @@ namespace SoldeVex.PriveBex.Business.PY
             {
                 resultWT.Add(payBasic.Select(x => new WageType()
                 {
-                    Code = x["WageTypeDefinition"].ToString(),
-                    Description = x["WTDefinitionDesc"].ToString(),
+                    Code = annualTaxIncomeTotCode,
+                    Description = annualTaxIncome?.WTDefinitionDesc,
                     Number = 1,
                     Rate = sumAnnualTaxIncomeTot,
                     Amount = sumAnnualTaxIncomeTot,
@@ -504,9 +505,9 @@ namespace SoldeVex.PriveBex.Business.PY
                     {
                         StartDate = x["StartDate"].ToString(),
                         EndDate = x["EndDate"].ToString(),
-                        WageTypeDefinition = x["WageTypeDefinition"].ToString(),
-                        WTDefinitionDesc = x["WTDefinitionDesc"].ToString(),
-                        CalculationDescription = x["CalculationDescription"].ToString(),
+                        WageTypeDefinition = annualTaxIncomeTotCode,
+                        WTDefinitionDesc = annualTaxIncome?.WTDefinitionDesc,
+                        CalculationDescription = annualTaxIncome?.CalculationDescription,
                         Sequence = x["Sequence"].ToString(),
                         GrossupSequence = x["GrossupSequence"].ToString(),
                         WageGroup = x["WageGroup"].ToString(),
@@ -567,8 +568,8 @@ namespace SoldeVex.PriveBex.Business.PY
             {
                 resultWT.Add(payBasic.Select(x => new WageType()
                 {
-                    Code = x["WageTypeDefinition"].ToString(),
-                    Description = x["WTDefinitionDesc"].ToString(),
+                    Code = annualTaxIncomeRegCode,
+                    Description = annualTaxIncomeCode?.WTDefinitionDesc,
                     Number = 1,
                     Rate = sumAnnualTaxIncomeReg,
                     Amount = sumAnnualTaxIncomeReg,
@@ -576,9 +577,9 @@ namespace SoldeVex.PriveBex.Business.PY
                     {
                         StartDate = x["StartDate"].ToString(),
                         EndDate = x["EndDate"].ToString(),
-                        WageTypeDefinition = x["WageTypeDefinition"].ToString(),
-                        WTDefinitionDesc = x["WTDefinitionDesc"].ToString(),
-                        CalculationDescription = x["CalculationDescription"].ToString(),
+                        WageTypeDefinition = annualTaxIncomeRegCode,
+                        WTDefinitionDesc = annualTaxIncomeCode?.WTDefinitionDesc,
+                        CalculationDescription = annualTaxIncomeCode?.CalculationDescription,
                         Sequence = x["Sequence"].ToString(),
                         GrossupSequence = x["GrossupSequence"].ToString(),
                         WageGroup = x["WageGroup"].ToString(),
@@ -635,7 +636,8 @@ namespace SoldeVex.PriveBex.Business.PY
             // taxable total income computed above is used for nothing further.
             if (annualTotalTaxIncomeCode != null)
             {
-                var testWTG = DbContext.GetQueryResult(selectPTKP + wherePTKP, patamPTKP);
+                // The employee's tax ID (NPWP) is kept on the salary rows.
+                var testWTG = DbContext.GetQueryResult("SELECT EmployeeID, NPWP FROM PHRPYTR0201 WHERE EmployeeID = @empID", paramPayBasic);
                 var testNPWP = testWTG.Where(x => x["EmployeeID"].ToString() == payUser.EmpID && x["NPWP"].ToString().Length > 1);
 
                 if (testNPWP.Count() > 0)
@@ -647,8 +649,8 @@ namespace SoldeVex.PriveBex.Business.PY
                     {
                         resultWT.Add(payBasic.Select(x => new WageType()
                         {
-                            Code = x["WageTypeDefinition"].ToString(),
-                            Description = x["WTDefinitionDesc"].ToString(),
+                            Code = annualTotalTaxIncomeCode.WageTypeDefinition,
+                            Description = annualTotalTaxIncomeCode.WTDefinitionDesc,
                             Number = 1,
                             Rate = sumAnnualTotTax,
                             Amount = sumAnnualTotTax,
@@ -656,9 +658,9 @@ namespace SoldeVex.PriveBex.Business.PY
                             {
                                 StartDate = x["StartDate"].ToString(),
                                 EndDate = x["EndDate"].ToString(),
-                                WageTypeDefinition = x["WageTypeDefinition"].ToString(),
-                                WTDefinitionDesc = x["WTDefinitionDesc"].ToString(),
-                                CalculationDescription = x["CalculationDescription"].ToString(),
+                                WageTypeDefinition = annualTotalTaxIncomeCode.WageTypeDefinition,
+                                WTDefinitionDesc = annualTotalTaxIncomeCode.WTDefinitionDesc,
+                                CalculationDescription = annualTotalTaxIncomeCode.CalculationDescription,
                                 Sequence = x["Sequence"].ToString(),
                                 GrossupSequence = x["GrossupSequence"].ToString(),
                                 WageGroup = x["WageGroup"].ToString(),
@@ -722,8 +724,8 @@ namespace SoldeVex.PriveBex.Business.PY
                 {
                     resultWT.Add(payBasic.Select(x => new WageType()
                     {
-                        Code = x["WageTypeDefinition"].ToString(),
-                        Description = x["WTDefinitionDesc"].ToString(),
+                        Code = annualRegTaxSiteConf.WageTypeDefinition,
+                        Description = annualRegTaxSiteConf.WTDefinitionDesc,
                         Number = 1,
                         Rate = sumAnnualRegTax,
                         Amount = sumAnnualRegTax,
@@ -731,9 +733,9 @@ namespace SoldeVex.PriveBex.Business.PY
                         {
                             StartDate = x["StartDate"].ToString(),
                             EndDate = x["EndDate"].ToString(),
-                            WageTypeDefinition = x["WageTypeDefinition"].ToString(),
-                            WTDefinitionDesc = x["WTDefinitionDesc"].ToString(),
-                            CalculationDescription = x["CalculationDescription"].ToString(),
+                            WageTypeDefinition = annualRegTaxSiteConf.WageTypeDefinition,
+                            WTDefinitionDesc = annualRegTaxSiteConf.WTDefinitionDesc,
+                            CalculationDescription = annualRegTaxSiteConf.CalculationDescription,
                             Sequence = x["Sequence"].ToString(),
                             GrossupSequence = x["GrossupSequence"].ToString(),
                             WageGroup = x["WageGroup"].ToString(),
@@ -799,8 +801,8 @@ namespace SoldeVex.PriveBex.Business.PY
                 {
                     resultWT.Add(payBasic.Select(x => new WageType()
                     {
-                        Code = x["WageTypeDefinition"].ToString(),
-                        Description = x["WTDefinitionDesc"].ToString(),
+                        Code = prevAwalTahunTaxCode.WageTypeDefinition,
+                        Description = prevAwalTahunTaxCode.WTDefinitionDesc,
                         Number = 1,
                         Rate = sumPrevAwalTahunRegTax,
                         Amount = sumPrevAwalTahunRegTax,
@@ -808,9 +810,9 @@ namespace SoldeVex.PriveBex.Business.PY
                         {
                             StartDate = x["StartDate"].ToString(),
                             EndDate = x["EndDate"].ToString(),
-                            WageTypeDefinition = x["WageTypeDefinition"].ToString(),
-                            WTDefinitionDesc = x["WTDefinitionDesc"].ToString(),
-                            CalculationDescription = x["CalculationDescription"].ToString(),
+                            WageTypeDefinition = prevAwalTahunTaxCode.WageTypeDefinition,
+                            WTDefinitionDesc = prevAwalTahunTaxCode.WTDefinitionDesc,
+                            CalculationDescription = prevAwalTahunTaxCode.CalculationDescription,
                             Sequence = x["Sequence"].ToString(),
                             GrossupSequence = x["GrossupSequence"].ToString(),
                             WageGroup = x["WageGroup"].ToString(),

@@ -654,3 +654,17 @@ INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number,
 INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType) VALUES
 ('20000051', '20200101', '99991231', 'NORM'), ('20000052', '20200101', '99991231', 'NORM'), ('20000053', '20200101', '99991231', 'NORM');
 -- end of issue 14 sample data
+
+-- issue 22, 23, 24: PayrollExecution.MagicMethodCalculationRegularTax with the month's regular and irregular PPh21
+-- (6102, 6103) and the annual total PPh21 (6101) set up. 20000111's tax status changed over the year (TK/0 to K/0)
+-- and has an NPWP; 20000112 (TK/0 throughout) has none.
+INSERT INTO PHRPYMW0601 (WageTypeDefinition, WTDefinitionDesc, CalculationDescription, StartDate, EndDate, Sequence, WageGroup, Type,
+  Regular, Taxable, Valuation, IsActive, CreateBy, CreateDate) VALUES
+('6101', 'Annual total tax', 'PPh21 of the total taxable income', '20240101', '99991231', '945', 'TAX', 'N', '0', '0', 'I3', '1', 'ADMIN', '20240101'),
+('6102', 'Monthly regular tax', 'Regular PPh21 of the month', '20240101', '99991231', '960', 'TAX', 'N', '1', '0', 'I3', '1', 'ADMIN', '20240101'),
+('6103', 'Monthly irregular tax', 'Irregular PPh21 of the month', '20240101', '99991231', '961', 'TAX', 'N', '0', '0', 'I3', '1', 'ADMIN', '20240101');
+INSERT INTO PHRPYTR0201 (EmployeeID, WageType, TaxStatus, WTGeneratedPercentage, NPWP) VALUES
+('20000111', 'APTKP', 'TK/0', 0, '01.234.567.8-901.000'), ('20000111', 'ARI', 'K/0', 100000000, '01.234.567.8-901.000'),
+('20000111', 'AGI', 'K/0', 110000000, '01.234.567.8-901.000'),
+('20000112', 'APTKP', 'TK/0', 0, ''), ('20000112', 'ARI', 'TK/0', 80000000, ''), ('20000112', 'AGI', 'TK/0', 90000000, '');
+-- end of issue 22, 23, 24 sample data
