@@ -75,7 +75,7 @@ namespace SoldeVex.PriveBex.Business.PY
                         Deduction = a.y["Deduction"].ToString(),
                         DeductionPercentage = a.y["DeductionPercentage"].ToString(),
                         WageTypeGenerated = a.y["WageTypeGenerated"].ToString(),
-                        WTGeneratedPercentage = Convert.ToDecimal(a.y["WTGeneratedPercentage"].ToString()),
+                        WTGeneratedPercentage = Convert.ToDecimal(!String.IsNullOrEmpty(a.y["WTGeneratedPercentage"].ToString()) ? a.y["WTGeneratedPercentage"].ToString() : "0"),
                         WageTypeForeign = a.y["WageTypeForeign"].ToString(),
                         WTForeignConvType = a.y["WTForeignConvType"].ToString(),
                         Notes = a.y["Notes"].ToString(),
@@ -138,9 +138,9 @@ namespace SoldeVex.PriveBex.Business.PY
             foreach (var overtimeItem in persOvertimeCombineDict.Values)
             {
                 // The filter writes the current schedule and day type into variablePayroll before
-                // each eligibility formula runs. This lets the formula read them. It runs under
-                // PLINQ, so several evaluations share the same variablePayroll entries.
-                var rwWageType = overtimeData.AsParallel().Where(x => {
+                // each eligibility formula runs. This lets the formula read them. The rows are
+                // filtered one at a time, so each formula reads its own row's values.
+                var rwWageType = overtimeData.Where(x => {
                     this.variablePayroll["detGrupId"] = x.wstype;
                     this.variablePayroll["hariOL1"] = x.wstype;
                     this.variablePayroll["wsrule"] = overtimeItem.wstype;
@@ -215,13 +215,13 @@ namespace SoldeVex.PriveBex.Business.PY
                             // 350, the value is capped at 400 and stays 350, then 350 - 100 = 250,
                             // which becomes 2.5 hours. The bracket therefore counts the part of
                             // the day above min - 1, up to max.
-                            if((decimal.Parse(wtItem.min.ToString()) - 1) * 100 <= combinedItemSum)
+                            if((decimal.Parse(wtItem.min.ToString(), CultureInfo.CreateSpecificCulture("en-US")) - 1) * 100 <= combinedItemSum)
                             {
-                                var maxSum = Math.Min(decimal.Parse(wtItem.max.ToString()) * 100, combinedItemSum);
+                                var maxSum = Math.Min(decimal.Parse(wtItem.max.ToString(), CultureInfo.CreateSpecificCulture("en-US")) * 100, combinedItemSum);
                                 // Subtracting (min * 100) - 100 leaves only the share that falls
                                 // inside this bracket. Lower brackets have already counted the
                                 // part below it.
-                                var sumItemHoursForABTempAdd = (maxSum) - ((decimal.Parse(wtItem.min.ToString()) * 100) - 100);
+                                var sumItemHoursForABTempAdd = (maxSum) - ((decimal.Parse(wtItem.min.ToString(), CultureInfo.CreateSpecificCulture("en-US")) * 100) - 100);
                                 totalHours += decimal.Parse(sumItemHoursForABTempAdd.ToString()) / 100;
                             }
                         }
@@ -234,19 +234,19 @@ namespace SoldeVex.PriveBex.Business.PY
                             // This is the same bracket rule as the combined branch, applied to
                             // period A on its own. For min = 1, max = 2 and a value of 300: 0 <=
                             // 300, the cap gives 200, then 200 - 0 = 200, which becomes 2 hours.
-                            if((decimal.Parse(wtItem.min.ToString()) - 1) * 100 <= itemHoursForA)
+                            if((decimal.Parse(wtItem.min.ToString(), CultureInfo.CreateSpecificCulture("en-US")) - 1) * 100 <= itemHoursForA)
                             {
-                                var maxSum = Math.Min(decimal.Parse(wtItem.max.ToString()) * 100, itemHoursForA);
-                                var sumItemHoursForABTempAdd = (maxSum) - ((decimal.Parse(wtItem.min.ToString()) * 100) - 100);
+                                var maxSum = Math.Min(decimal.Parse(wtItem.max.ToString(), CultureInfo.CreateSpecificCulture("en-US")) * 100, itemHoursForA);
+                                var sumItemHoursForABTempAdd = (maxSum) - ((decimal.Parse(wtItem.min.ToString(), CultureInfo.CreateSpecificCulture("en-US")) * 100) - 100);
                                 wageHoursForA += decimal.Parse(sumItemHoursForABTempAdd.ToString()) / 100;
                             }
                         }
                         if(!string.IsNullOrWhiteSpace(itemTimeStartB) && !string.IsNullOrWhiteSpace(itemTimeEndB))
                         {
-                            if((decimal.Parse(wtItem.min.ToString()) - 1) * 100 <= itemHoursForB)
+                            if((decimal.Parse(wtItem.min.ToString(), CultureInfo.CreateSpecificCulture("en-US")) - 1) * 100 <= itemHoursForB)
                             {
-                                var maxSum = Math.Min(decimal.Parse(wtItem.max.ToString()) * 100, itemHoursForB);
-                                var sumItemHoursForABTempAdd = (maxSum) - ((decimal.Parse(wtItem.min.ToString()) * 100) - 100);
+                                var maxSum = Math.Min(decimal.Parse(wtItem.max.ToString(), CultureInfo.CreateSpecificCulture("en-US")) * 100, itemHoursForB);
+                                var sumItemHoursForABTempAdd = (maxSum) - ((decimal.Parse(wtItem.min.ToString(), CultureInfo.CreateSpecificCulture("en-US")) * 100) - 100);
                                 wageHoursForB += decimal.Parse(sumItemHoursForABTempAdd.ToString()) / 100;
                             }
                         }
