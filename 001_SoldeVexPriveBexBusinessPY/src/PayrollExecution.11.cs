@@ -618,12 +618,11 @@ namespace SoldeVex.PriveBex.Business.PY
             decimal sumPrevAwalTahunFuncCostReg = 0;
             if (stEntryMonthPenyetahunan.Substring(4, 2).CompareTo("01") != 0)
             {
-                // Unlike the income lookups, this and the following functional cost and gross
-                // lookups order only by runNo. Ties between rows with equal runNo are resolved by
-                // whatever order the parallel query yields.
+                // As in the income lookups, the highest runNo, then the highest counter, is taken.
                 var tempPrevAwalTahunFuncCostReg = payUser.cumPayroll.AsParallel().Where(o =>
                     o.periode == monthBeforeAwalPenyetahunan && !o.runNo.Equals("06") && o.taxYear == periodPay.Substring(0, 4)
                 ).OrderByDescending(o => o.runNo)
+                .ThenByDescending(o => o.counter)
                 .Select(o => o.prFCR).FirstOrDefault();
                 sumPrevAwalTahunFuncCostReg = string.IsNullOrEmpty(tempPrevAwalTahunFuncCostReg) ? 0 : Decimal.Parse(tempPrevAwalTahunFuncCostReg);
             }
@@ -635,6 +634,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 var tempPrevFuncCostReg = payUser.cumPayroll.AsParallel().Where(o =>
                     o.periode == monthBeforeAwalPeriodPay && !o.runNo.Equals("06") && o.taxYear == periodPay.Substring(0, 4)
                 ).OrderByDescending(o => o.runNo)
+                .ThenByDescending(o => o.counter)
                 .Select(o => o.prFCR).FirstOrDefault();
                 sumPrevFuncCostReg = string.IsNullOrEmpty(tempPrevFuncCostReg) ? 0 : Decimal.Parse(tempPrevFuncCostReg);
                 sumPrevFuncCostReg = sumPrevFuncCostReg - sumPrevAwalTahunFuncCostReg;
@@ -647,6 +647,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 var tempPrevAwalTahunRegGross = payUser.cumPayroll.AsParallel().Where(o =>
                     o.periode == monthBeforeAwalPenyetahunan && !o.runNo.Equals("06") && o.taxYear == periodPay.Substring(0, 4)
                 ).OrderByDescending(o => o.runNo)
+                .ThenByDescending(o => o.counter)
                 .Select(o => o.prRGI).FirstOrDefault();
                 sumPrevAwalTahunRegGross = string.IsNullOrEmpty(tempPrevAwalTahunRegGross) ? 0 : Decimal.Parse(tempPrevAwalTahunRegGross);
             }
@@ -658,6 +659,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 var tempPrevRegGross = payUser.cumPayroll.AsParallel().Where(o =>
                     o.periode == monthBeforeAwalPeriodPay && !o.runNo.Equals("06") && o.taxYear == periodPay.Substring(0, 4)
                 ).OrderByDescending(o => o.runNo)
+                .ThenByDescending(o => o.counter)
                 .Select(o => o.prRGI).FirstOrDefault();
                 sumPrevRegGross = string.IsNullOrEmpty(tempPrevRegGross) ? 0 : Decimal.Parse(tempPrevRegGross);
                 sumPrevRegGross = sumPrevRegGross - sumPrevAwalTahunRegGross;
@@ -705,6 +707,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 var tempPrevAwalTahunFuncCostIrreg = payUser.cumPayroll.AsParallel().Where(o =>
                     o.periode == monthBeforeAwalPenyetahunan && !o.runNo.Equals("06") && o.taxYear == periodPay.Substring(0, 4)
                 ).OrderByDescending(o => o.runNo)
+                .ThenByDescending(o => o.counter)
                 .Select(o => o.prFCI).FirstOrDefault();
                 // The irregular values are parsed with en-US. The regular functional cost and
                 // gross values above use the current culture.
@@ -718,6 +721,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 var tempPrevFuncCostIrreg = payUser.cumPayroll.AsParallel().Where(o =>
                     o.periode == monthBeforeAwalPeriodPay && !o.runNo.Equals("06") && o.taxYear == periodPay.Substring(0, 4)
                 ).OrderByDescending(o => o.runNo)
+                .ThenByDescending(o => o.counter)
                 .Select(o => o.prFCI).FirstOrDefault();
                 sumPrevFuncCostIrreg = string.IsNullOrEmpty(tempPrevFuncCostIrreg) ? 0 : Decimal.Parse(tempPrevFuncCostIrreg, CultureInfo.CreateSpecificCulture("en-US"));
                 sumPrevFuncCostIrreg = sumPrevFuncCostIrreg - sumPrevAwalTahunFuncCostIrreg;
@@ -730,6 +734,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 var tempPrevAwalTahunIrregGross = payUser.cumPayroll.AsParallel().Where(o =>
                     o.periode == monthBeforeAwalPenyetahunan && !o.runNo.Equals("06") && o.taxYear == periodPay.Substring(0, 4)
                 ).OrderByDescending(o => o.runNo)
+                .ThenByDescending(o => o.counter)
                 .Select(o => o.prIGI).FirstOrDefault();
                 sumPrevAwalTahunIrregGross = string.IsNullOrEmpty(tempPrevAwalTahunIrregGross) ? 0 : Decimal.Parse(tempPrevAwalTahunIrregGross, CultureInfo.CreateSpecificCulture("en-US"));
             }
@@ -741,6 +746,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 var tempPrevIrregGross = payUser.cumPayroll.AsParallel().Where(o =>
                     o.periode == monthBeforeAwalPeriodPay && !o.runNo.Equals("06") && o.taxYear == periodPay.Substring(0, 4)
                 ).OrderByDescending(o => o.runNo)
+                .ThenByDescending(o => o.counter)
                 .Select(o => o.prIGI).FirstOrDefault();
                 sumPrevIrregGross = string.IsNullOrEmpty(tempPrevIrregGross) ? 0 : Decimal.Parse(tempPrevIrregGross, CultureInfo.CreateSpecificCulture("en-US"));
                 sumPrevIrregGross = sumPrevIrregGross - sumPrevAwalTahunIrregGross;
@@ -753,6 +759,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 var tempPrevAwalTahunTotGross = payUser.cumPayroll.AsParallel().Where(o =>
                     o.periode == monthBeforeAwalPenyetahunan && !o.runNo.Equals("06") && o.taxYear == periodPay.Substring(0, 4)
                 ).OrderByDescending(o => o.runNo)
+                .ThenByDescending(o => o.counter)
                 .Select(o => o.prTGI).FirstOrDefault();
                 sumPrevAwalTahunTotGross = string.IsNullOrEmpty(tempPrevAwalTahunTotGross) ? 0 : Decimal.Parse(tempPrevAwalTahunTotGross);
             }
@@ -764,6 +771,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 var tempPrevTotGross = payUser.cumPayroll.AsParallel().Where(o =>
                     o.periode == monthBeforeAwalPeriodPay && !o.runNo.Equals("06") && o.taxYear == periodPay.Substring(0, 4)
                 ).OrderByDescending(o => o.runNo)
+                .ThenByDescending(o => o.counter)
                 .Select(o => o.prTGI).FirstOrDefault();
                 sumPrevTotGross = string.IsNullOrEmpty(tempPrevTotGross) ? 0 : Decimal.Parse(tempPrevTotGross);
                 sumPrevTotGross = sumPrevTotGross - sumPrevAwalTahunTotGross;
@@ -779,9 +787,7 @@ namespace SoldeVex.PriveBex.Business.PY
             decimal maxBiayaJabTotalIncome = (decimal)(500000 * postingPeriod) - sumPrevFuncCostReg - sumPrevFuncCostIrreg;
             if (maxBiayaJabTotalIncome < 0) maxBiayaJabTotalIncome = 0;
 
-            // A total cost below 500,000 is always capped by the remaining limit. A cost of
-            // 500,000 or more is capped only while some limit remains. Once the limit is used up,
-            // it is set to exactly 500,000 rather than 0.
+            // The total cost is capped by the remaining limit. Once the limit is used up, it is 0.
             if (biayaJabTotalIncome < 500000)
             {
                 biayaJabTotalIncome = biayaJabTotalIncome > maxBiayaJabTotalIncome ? maxBiayaJabTotalIncome : biayaJabTotalIncome;
@@ -794,7 +800,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 }
                 else
                 {
-                    biayaJabTotalIncome = 500000;
+                    biayaJabTotalIncome = 0;
                 }
             }
             biayaJabTotalIncome = Math.Round(biayaJabTotalIncome, HR_PY_TAX_ROUNDING_DECIMAL);
