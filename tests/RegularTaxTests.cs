@@ -47,8 +47,9 @@ namespace PriveBex.Tests
 
         /// <summary>
         /// With the month's regular and irregular tax (6102, 6103) and the annual total tax (6101) set up: the month taxes
-        /// of earlier years count when the tax status changed over the salary rows (20000111: TK/0, then K/0), and the
-        /// annual total tax, 60,000,000 × 5% + 50,000,000 × 15%, is that of an employee with an NPWP (20000111).
+        /// of earlier years (not March 2024's) count when the tax status changed over the salary rows (20000111: TK/0,
+        /// then K/0), and the annual total tax, 60,000,000 × 5% + 50,000,000 × 15%, is that of an employee with an NPWP
+        /// (20000111).
         /// </summary>
         [Theory]
         [InlineData("20000111", new[] { "6102", "6103", "ATIT", "ATIR", "6101", "ART" }, new[] { 1200000d, 300000d, 110000000d, 100000000d, 10500000d, 9000000d })]
@@ -57,7 +58,8 @@ namespace PriveBex.Tests
         {
             List<WageType> result = RegularTax(empID, false, "6102", "6103", "6101",
                 new PHRPYTR0301CUM { PayPeriodMonth = "12", PayPeriodYear = "2023", WageType = "6102", Number = 1200000m },
-                new PHRPYTR0301CUM { PayPeriodMonth = "12", PayPeriodYear = "2023", WageType = "6103", Number = 300000m });
+                new PHRPYTR0301CUM { PayPeriodMonth = "12", PayPeriodYear = "2023", WageType = "6103", Number = 300000m },
+                new PHRPYTR0301CUM { PayPeriodMonth = "03", PayPeriodYear = "2024", WageType = "6102", Number = 500000m });
             Assert.Equal(codes, result.Select(w => w.Code));
             Assert.Equal(amounts.Select(a => (decimal)a), result.Select(w => w.Amount));
         }

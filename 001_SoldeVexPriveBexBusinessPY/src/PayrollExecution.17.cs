@@ -57,11 +57,11 @@ namespace SoldeVex.PriveBex.Business.PY
             // salary rows makes the method throw instead of returning an empty list.
             List<Dictionary<string, object>> payBasic = DbContext.GetQueryResult(selectResult + whereResult, paramPayBasic);
 
-            // This is the last day of the year before the system date, formatted yyyy-MM-dd. For a
-            // system date in year N, it is the string for December 31 of year N-1. Each sum below
-            // keeps only entries whose PayPeriodMonth is on or before this string, so only periods
-            // before the start of the current year are counted.
-            String monthBeforeAwalPenyetahunan = new DateTime(payUser.SystemDate.Year, 1, 1).AddDays(-1).ToString("yyyy-MM-dd");
+            // This is the last month of the year before the system date, formatted yyyyMM. For a
+            // system date in year N, it is December of year N-1. Each sum below keeps only entries
+            // whose pay year and month are on or before it, so only periods before the start of
+            // the current year are counted.
+            String monthBeforeAwalPenyetahunan = new DateTime(payUser.SystemDate.Year, 1, 1).AddDays(-1).ToString("yyyyMM");
             #region Calculate Monthly Regular Tax
             // A null configuration means this wage type is not set up, and the whole block is
             // skipped. No entry is added and nothing throws.
@@ -71,7 +71,7 @@ namespace SoldeVex.PriveBex.Business.PY
             {
                 // SUM nomor wage type tersebut sesuai dengan yg terdapat dalam RT.
 
-                decimal sumRegTaxInWT = listPendapatanTidakTeraturSetahun.Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) <= 0 && x.WageType == regTaxCode.WageTypeDefinition)
+                decimal sumRegTaxInWT = listPendapatanTidakTeraturSetahun.Where(x => (x.PayPeriodYear + x.PayPeriodMonth).CompareTo(monthBeforeAwalPenyetahunan) <= 0 && x.WageType == regTaxCode.WageTypeDefinition)
                     .Sum(w => w.Number);
 
                 // Only a positive total produces an entry. A zero total, or entries that cancel
@@ -158,7 +158,7 @@ namespace SoldeVex.PriveBex.Business.PY
             if (irregTaxCode != null)
             {
                 // SUM nomor wage type tersebut sesuai dengan yg terdapat dalam RT.
-                decimal sumIrregTaxInWT = listPendapatanTidakTeraturSetahun.Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) <= 0 && x.WageType == irregTaxCode.WageTypeDefinition)
+                decimal sumIrregTaxInWT = listPendapatanTidakTeraturSetahun.Where(x => (x.PayPeriodYear + x.PayPeriodMonth).CompareTo(monthBeforeAwalPenyetahunan) <= 0 && x.WageType == irregTaxCode.WageTypeDefinition)
                     .Sum(w => w.Number);
                 // Only a positive total adds an entry. The entry is built as in the monthly
                 // regular block.
@@ -238,7 +238,7 @@ namespace SoldeVex.PriveBex.Business.PY
             if (annualRegIncomeCode != null)
             {
                 // SUM nomor wage type tersebut sesuai dengan yg terdapat dalam RT.
-                decimal sumAnnualRegIncome = listPendapatanTidakTeraturSetahun.Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) <= 0 && x.WageType == annualRegIncomeCode.WageTypeDefinition)
+                decimal sumAnnualRegIncome = listPendapatanTidakTeraturSetahun.Where(x => (x.PayPeriodYear + x.PayPeriodMonth).CompareTo(monthBeforeAwalPenyetahunan) <= 0 && x.WageType == annualRegIncomeCode.WageTypeDefinition)
                     .Sum(w => w.Number);
                 // Only a positive total adds an entry.
                 if (sumAnnualRegIncome > 0)
@@ -312,7 +312,7 @@ namespace SoldeVex.PriveBex.Business.PY
             if (annualGrossIncomeCode != null)
             {
                 // SUM nomor wage type tersebut sesuai dengan yg terdapat dalam RT.
-                decimal sumAnnualGrossIncome = listPendapatanTidakTeraturSetahun.Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) <= 0 && x.WageType == annualGrossIncomeCode.WageTypeDefinition)
+                decimal sumAnnualGrossIncome = listPendapatanTidakTeraturSetahun.Where(x => (x.PayPeriodYear + x.PayPeriodMonth).CompareTo(monthBeforeAwalPenyetahunan) <= 0 && x.WageType == annualGrossIncomeCode.WageTypeDefinition)
                     .Sum(w => w.Number);
                 // Only a positive total adds an entry.
                 if (sumAnnualGrossIncome > 0)
@@ -794,7 +794,7 @@ namespace SoldeVex.PriveBex.Business.PY
             if (prevAwalTahunTaxCode != null)
             {
                 // SUM nomor wage type tersebut sesuai dengan yg terdapat dalam RT.
-                decimal sumPrevAwalTahunRegTax = listPendapatanTidakTeraturSetahun.Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPenyetahunan) <= 0 && x.WageType == this.monthRegTaxCode)
+                decimal sumPrevAwalTahunRegTax = listPendapatanTidakTeraturSetahun.Where(x => (x.PayPeriodYear + x.PayPeriodMonth).CompareTo(monthBeforeAwalPenyetahunan) <= 0 && x.WageType == this.monthRegTaxCode)
                     .Sum(w => w.Number);
                 // Only a positive total adds an entry.
                 if (sumPrevAwalTahunRegTax > 0)
