@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -6,6 +7,7 @@ using SoldeVex.PriveBex.Business.PY;
 using SoldeVex.PriveBex.Core.Application.Message;
 using SoldeVex.PriveBex.Data.Core;
 using Xunit;
+using static SoldeVex.PriveBex.Business.PY.PY_Contract;
 
 namespace PriveBex.Tests
 {
@@ -96,6 +98,78 @@ namespace PriveBex.Tests
         {
             Assert.Equal(new[] { (4m, 1200000m) }, Lines("PHRPYTR0301", "20000048", "5431"));
             InFebruary("20000048", () => Assert.Empty(Lines("PHRPYTR0301", "20000048", "5431", "02")));
+        }
+
+        /// <summary>
+        /// The pension fund and benefit steps (employees 20000091..20000095): a contribution is the rule's percentage of the
+        /// base 5901 (or 5908), 10,000,000, prorated once, for a hire by the days from the hire and for a leaver by the days
+        /// to the leave: on 31 calendar days for 5904 and 5906, on the fixed base of 30 for 5907 and 5909.
+        /// </summary>
+        [Fact]
+        public void PensionFundAndBenefitAreTheContributionProratedOnce()
+        {
+            Assert.Equal("PY0000", Run("202401", "20000091", "20000095").message.id);
+            decimal[] Amounts(string empID, string wageType) => Lines("PHRPYTR0301", empID, wageType).Select(l => l.Amount).OrderBy(a => a).ToArray();
+            // The whole period: 6% and 2% of the base.
+            Assert.Equal(new[] { 600000m }, Amounts("20000091", "5902"));
+            Assert.Equal(new[] { 200000m }, Amounts("20000091", "5903"));
+            Assert.Equal(new[] { 600000m }, Amounts("20000094", "5906"));
+            Assert.Equal(new[] { 200000m }, Amounts("20000094", "5907"));
+            // Hired on 15 January, on an assignment to 31 January: 17 days of 31 and of 30.
+            Assert.Equal(new[] { 329032m }, Amounts("20000093", "5906"));
+            Assert.Equal(new[] { 113333m }, Amounts("20000093", "5907"));
+            Assert.Equal(new[] { 56666m, 226666m }, Amounts("20000093", "5909"));
+            // Leaving on 20 January: 20 days of 31 and of 30.
+            Assert.Equal(new[] { 387096m }, Amounts("20000095", "5906"));
+            Assert.Equal(new[] { 133333m }, Amounts("20000095", "5907"));
+            Assert.Equal(new[] { 64516m, 258064m }, Amounts("20000095", "5904"));
+        }
+
+        /// <summary>
+        /// 20000092's enrolment that ended on 31 January gives no pension fund or benefit lines in February, next to the one
+        /// from 1 February.
+        /// </summary>
+        [Fact]
+        public void EndedEnrolmentGivesNoLinesInALaterMonth()
+        {
+            InFebruary("20000092", () =>
+            {
+                Assert.Equal(new[] { 600000m }, Lines("PHRPYTR0301", "20000092", "5902", "02").Select(l => l.Amount));
+                Assert.Equal(new[] { 100000m, 400000m }, Lines("PHRPYTR0301", "20000092", "5904", "02").Select(l => l.Amount).OrderBy(a => a));
+            });
+        }
+
+        /// <summary>
+        /// GetBaseProrate on the actual working days of a calendar of 1 to 12 January (weekends flag "1"): the employee's
+        /// schedule from 8 January (5 days) and the calendar's working days before it (5); with no schedule of the
+        /// employee's own, the calendar's working days; with no calendar, the schedule's.
+        /// </summary>
+        [Theory]
+        [InlineData(true, true, 10)]
+        [InlineData(false, true, 10)]
+        [InlineData(true, false, 5)]
+        public void BaseProrateAddsTheCalendarsWorkingDaysBeforeTheSchedule(bool schedule, bool calendar, int expected)
+        {
+            List<string> days = Enumerable.Range(1, 12).Select(d => "202401" + d.ToString("00")).ToList();
+            string DayType(string date) => new DateTime(2024, 1, int.Parse(date.Substring(6))).DayOfWeek is DayOfWeek.Saturday or DayOfWeek.Sunday ? "RST" : "WRK";
+            Dictionary<string, object> Row(params (string Key, object Value)[] values)
+            {
+                var row = new[] { "StartDate", "EndDate", "DayTypeDescription", "StartTime", "EndTime", "StartBreak", "EndBreak", "DailyWorkHour",
+                    "Notes", "CreateBy", "CreateDate", "ChangeBy", "ChangeDate" }.ToDictionary(k => k, k => (object)"");
+                foreach (var (key, value) in values)
+                    row[key] = value;
+                return row;
+            }
+            var payroll = new PayrollExecution
+            {
+                PHRPA0025 = new[] { Row(("IWSC", "H4")) },
+                dayTypeConf = new[] { Row(("IWSC", "H4"), ("DayType", "WRK"), ("Flag", "0")), Row(("IWSC", "H4"), ("DayType", "RST"), ("Flag", "1")) },
+                wsCalConf = days.Where(d => calendar).Select(d => Row(("DateSpecified", d), ("WorkScheduleType", "NORM"), ("DayType", DayType(d)),
+                    ("D1", 0), ("D2", 0), ("IWSCYEAR", ""))).ToList()
+            };
+            List<PersonalWorkShedule> personal = days.Skip(7).Where(d => schedule && DayType(d) == "WRK")
+                .Select(d => new PersonalWorkShedule { DateSpecified = d, WorkSheduleType = "NORM", DayType = new PHRTMDAYTYP { Flag = "0" } }).ToList();
+            Assert.Equal(expected, payroll.GetBaseProrate(personal, "WD", "A", "20240101", "20240131"));
         }
 
         /// <summary>Runs the employee's February with the control row at 202402, checks it, then takes both back.</summary>

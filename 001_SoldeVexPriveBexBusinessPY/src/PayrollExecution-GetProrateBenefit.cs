@@ -33,8 +33,8 @@ namespace SoldeVex.PriveBex.Business.PY
                 var MWRCode = office["MinimumWageRegional"].ToString();
 
                 // The same validity rule as the office lookup is used, limited to rows with status
-                // "01" and this office's regional code.
-                var dataUmp = PHRPYMWR.AsParallel()
+                // "01" and this office's regional code; the first such row in table order is taken.
+                var dataUmp = PHRPYMWR.AsParallel().AsOrdered()
                     .Where(x =>
                         (
                             (x["EndDate"].ToString().CompareTo(DateTime.Now.Year + "-01-01") >= 0 &&
@@ -124,8 +124,8 @@ namespace SoldeVex.PriveBex.Business.PY
                 }
                 else
                 {
-                    // When a matching status row is found below, the result there replaces this
-                    // hiring amount.
+                    // For a leaver whose assignment is found below, the result there is the
+                    // prorated amount; a hire keeps this one.
                     if (thereHiring)
                     {
                         var baseProrateAmount = GetWorkingDayHiring(personalWorkShedule,
@@ -142,10 +142,12 @@ namespace SoldeVex.PriveBex.Business.PY
                         endPeriod);
                         BaseAmount = (dataResult.Rate * baseProrateAmount) / baseProrate;
                     }
-                    // This takes the earliest assignment whose start equals the active start or
-                    // whose end equals the active end. The range is then clamped to the period.
+                    // For a leaver, this takes the earliest assignment in a payroll status whose
+                    // start equals the active start or whose end equals the active end. The range
+                    // is then clamped to the period.
                     var StartEndDateEmpStat = empAssignment.SelectMany(x => PCMEPEMPSTAT, (x, y) => new { x, y })
-                        .Where(a => a.x["StartDate"].ToString().Equals(startActiveAssignment) || a.x["EndDate"].ToString().Equals(endActiveAssignment))
+                        .Where(a => thereTermination && a.x["EmployeeStatus"].ToString() == a.y["EmployeeStatus"].ToString()
+                            && (a.x["StartDate"].ToString().Equals(startActiveAssignment) || a.x["EndDate"].ToString().Equals(endActiveAssignment)))
                         .OrderBy(a => a.x["StartDate"].ToString())
                         .Select(a => new { StartDate = a.x["StartDate"].ToString(), EndDate = a.x["EndDate"].ToString() })
                         .FirstOrDefault();
@@ -160,11 +162,16 @@ namespace SoldeVex.PriveBex.Business.PY
                         if (endWorkDate.CompareTo(endPeriod) > 0)
                             endWorkDate = endPeriod;
                         int segmentProrate = 0;
-                        // Method "A" counts the days directly. Other methods subtract scheduled
-                        // days from a fixed normation.
+                        // Method "A" counts the days not worked: the actual base less the days
+                        // worked. Other methods subtract scheduled days from a fixed normation.
                         if (dataResult.Configuration.ProrateMethod == "A")
                         {
-                            segmentProrate = GetWorkingDayResign(personalWorkSheduleProrate,
+                            segmentProrate = GetBaseProrateResign(personalWorkShedule,
+                                personalWorkSheduleAlongYear,
+                                dataResult.Configuration.ProrateType,
+                                dataResult.Configuration.ProrateMethod,
+                                startPeriod,
+                                endPeriod) - GetWorkingDayResign(personalWorkSheduleProrate,
                                 startWorkDate,
                                 endWorkDate,
                                 startPeriod,

@@ -17,10 +17,9 @@ namespace SoldeVex.PriveBex.Business.PY
         {
             Dictionary<string, object> QPHRPA0022 = new Dictionary<string, object>();
             // Date comparisons here are ordinal string comparisons, so the dates must share a
-            // sortable fixed-width format such as yyyyMMdd. Rows overlapping the period, and rows
-            // starting on or before startPeriod, are both processed. Each matching row can add
-            // wage types again.
-            var QPHRPA0022_1 = PHRPA0022.AsParallel().Where(a => (startPeriod.CompareTo(a["EndDate"]) <= 0 && endPeriod.CompareTo(a["StartDate"]) >= 0) || startPeriod.CompareTo(a["StartDate"]) >= 0);
+            // sortable fixed-width format such as yyyyMMdd. Only rows overlapping the period are
+            // processed. Each matching row can add wage types again.
+            var QPHRPA0022_1 = PHRPA0022.AsParallel().Where(a => startPeriod.CompareTo(a["EndDate"]) <= 0 && endPeriod.CompareTo(a["StartDate"]) >= 0);
             foreach (var Items in QPHRPA0022_1)
             {
                 var QCHRPYDANAPERA = CHRPYDANAPERA.AsParallel().Where(
@@ -99,14 +98,16 @@ namespace SoldeVex.PriveBex.Business.PY
                                 (a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
                         if (!string.IsNullOrEmpty(_WTTargetR))
                         {
-                            // The target wage type is built from configuration values, not from
-                            // the computed base amounts. When no configuration row matches, a is
-                            // null and the next line throws.
+                            // The target wage type carries the employer contribution: the rule's
+                            // percentage (Number) of the base amount (Rate). When no configuration
+                            // row matches, a is null and the next line throws.
                             WageType a = wageTypesConf.AsParallel().Where(w => w["WageTypeCode"].ToString().Equals(_WTTargetR)).Select(x => new WageType
                             {
                                 WageTypeCode = x["WageTypeCode"].ToString(),
                                 Shortname = (x["Shortname"] != null) ? x["Shortname"].ToString() : x["WageTypeCode"].ToString(),
-                                Amount = (x["Amount"] != null) ? decimal.Parse(x["Amount"].ToString(), NumberStyles.Any, UtilDefine.USCultureInfo) : 0,
+                                Number = EmployerPer / 100,
+                                Rate = AmountBaseMaster,
+                                Amount = AmountBaseEmployer,
                                 WageTypeCategory = (x["WageTypeCategory"] != null) ? x["WageTypeCategory"].ToString() : "",
                                 StartDate = (x["StartDate"] != null) ? x["StartDate"].ToString() : "",
                                 EndDate = (x["EndDate"] != null) ? x["EndDate"].ToString() : "",
@@ -114,8 +115,8 @@ namespace SoldeVex.PriveBex.Business.PY
                                 Configuration = getWTConfiguration(x["WageTypeCode"].ToString())
                             }).FirstOrDefault();
                             // Proration applies only when the wage type is configured with
-                            // Prorate1 "Y". Otherwise the configured amount is used as is, minus
-                            // the social-security amount.
+                            // Prorate1 "Y". Otherwise the contribution is used as is, minus the
+                            // social-security amount.
                             if (a.Configuration.Prorate1 == "Y")
                             {
                                 if (thereHiring && thereTermination)
@@ -154,21 +155,20 @@ namespace SoldeVex.PriveBex.Business.PY
                                         a.StartDate = startPeriod;
                                         a.EndDate = endPeriod;
                                     }
-                                    // This uses the first assignment, by start date, that overlaps
-                                    // the period and belongs to an employee-status row ending on
+                                    // For a leaver, this uses the first assignment, by start date,
+                                    // that overlaps the period and whose employee-status row ends on
                                     // or after the period end. Its dates are clipped to the period
                                     // below to give the worked span. The status EndDate must parse
                                     // in UtilDefine.DateStringFormatYMD, or ParseExact throws.
-                                    var resultPeriod = empAssignment.SelectMany(x => PCMEPEMPSTAT, (x, y) => new { x = x, y = y }).Where(p => (startPeriod.CompareTo(p.x["StartDate"].ToString()) <= 0 && endPeriod.CompareTo(p.x["EndDate"].ToString()) >= 0) || startPeriod.CompareTo(p.x["StartDate"].ToString()) >= 0 && ((DateTime)DateTime.ParseExact(p.y["EndDate"].ToString(), UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)).CompareTo((DateTime)DateTime.ParseExact(endPeriod, UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)) >= 0
+                                    var resultPeriod = empAssignment.SelectMany(x => PCMEPEMPSTAT, (x, y) => new { x = x, y = y }).Where(p => thereTermination && p.x["EmployeeStatus"].ToString() == p.y["EmployeeStatus"].ToString() && ((startPeriod.CompareTo(p.x["StartDate"].ToString()) <= 0 && endPeriod.CompareTo(p.x["EndDate"].ToString()) >= 0) || startPeriod.CompareTo(p.x["StartDate"].ToString()) >= 0 && ((DateTime)DateTime.ParseExact(p.y["EndDate"].ToString(), UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)).CompareTo((DateTime)DateTime.ParseExact(endPeriod, UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)) >= 0)
                                         ).OrderBy(p => p.x["StartDate"].ToString())
                                         .Select(p => new
                                         {
                                             StartDate = p.x["StartDate"].ToString(),
                                             EndDate = p.x["EndDate"].ToString()
                                         }).FirstOrDefault();
-                                    // This runs after the hiring step when an assignment matches.
-                                    // It reprorates the Rate that the hiring branch may already
-                                    // have scaled.
+                                    // Only a leaver matches, so a Rate the hiring branch has
+                                    // scaled is not prorated again.
                                     if (resultPeriod != null)
                                     {
                                         a.StartDate = startPeriod;
@@ -183,7 +183,8 @@ namespace SoldeVex.PriveBex.Business.PY
                                         // payroll parameters.
                                         if (a.Configuration.ProrateMethod == "A")
                                         {
-                                            hk = GetWorkingDayResign(personalWorkSheduleProrate, startWorkDate, endWorkDate, startPeriod, a.Configuration.ProrateType);
+                                            hk = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, a.Configuration.ProrateType, a.Configuration.ProrateMethod, startPeriod, endPeriod)
+                                                - GetWorkingDayResign(personalWorkSheduleProrate, startWorkDate, endWorkDate, startPeriod, a.Configuration.ProrateType);
                                         }
                                         else
                                         {
@@ -191,7 +192,7 @@ namespace SoldeVex.PriveBex.Business.PY
                                             if (a.Configuration.ProrateType == "CD")
                                             {
                                                 codeBaseProrateFix = GetPayrollParam(startWorkDate, endWorkDate, "BASEPRORATEFIXCD");
-                                                hk = personalWorkSheduleProrate.Where(s => s.DayType.Flag == "WORK").AsParallel().Count();
+                                                hk = personalWorkSheduleProrate.AsParallel().Count();
                                             }
                                             else
                                             {
@@ -203,10 +204,10 @@ namespace SoldeVex.PriveBex.Business.PY
                                             if (!int.TryParse(codeBaseProrateFix, out BaseProrateFixWD)) BaseProrateFixWD = 30;
                                             int BaseProrateWD = BaseProrateFixWD;
                                             // For a fixed base, the days not worked are the base
-                                            // minus the WORK days in the prorate schedule. For
-                                            // example, with base 30 and 22 WORK days, hk is 8. The
-                                            // base falls back to 30 when the payroll parameter is
-                                            // missing or not an integer.
+                                            // minus the days of the prorate schedule (calendar days,
+                                            // or WORK days). For example, with base 30 and 22 WORK
+                                            // days, hk is 8. The base falls back to 30 when the
+                                            // payroll parameter is missing or not an integer.
                                             hk = BaseProrateWD - hk;
                                         }
                                         int KPr = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, a.Configuration.ProrateType, a.Configuration.ProrateMethod, startPeriod, endPeriod);
@@ -238,7 +239,9 @@ namespace SoldeVex.PriveBex.Business.PY
                             {
                                 WageTypeCode = x["WageTypeCode"].ToString(),
                                 Shortname = (x["Shortname"] != null) ? x["Shortname"].ToString() : x["WageTypeCode"].ToString(),
-                                Amount = (x["Amount"] != null) ? decimal.Parse(x["Amount"].ToString(), NumberStyles.Any, UtilDefine.USCultureInfo) : 0,
+                                Number = EmployeePer / 100,
+                                Rate = AmountBaseMaster,
+                                Amount = AmountBaseEmployee,
                                 WageTypeCategory = (x["WageTypeCategory"] != null) ? x["WageTypeCategory"].ToString() : "",
                                 StartDate = (x["StartDate"] != null) ? x["StartDate"].ToString() : "",
                                 EndDate = (x["EndDate"] != null) ? x["EndDate"].ToString() : "",
@@ -280,7 +283,7 @@ namespace SoldeVex.PriveBex.Business.PY
                                     // assignment EndDate, while the employer branch compares it
                                     // against StartDate. As a result, the two branches can pick
                                     // different assignments.
-                                    var resultPeriod = empAssignment.SelectMany(x => PCMEPEMPSTAT, (x, y) => new { x = x, y = y }).Where(a => (startPeriod.CompareTo(a.x["StartDate"].ToString()) <= 0 && endPeriod.CompareTo(a.x["EndDate"].ToString()) >= 0) || startPeriod.CompareTo(a.x["EndDate"].ToString()) <= 0 && ((DateTime)DateTime.ParseExact(a.y["EndDate"].ToString(), UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)).CompareTo((DateTime)DateTime.ParseExact(endPeriod, UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)) >= 0
+                                    var resultPeriod = empAssignment.SelectMany(x => PCMEPEMPSTAT, (x, y) => new { x = x, y = y }).Where(a => thereTermination && a.x["EmployeeStatus"].ToString() == a.y["EmployeeStatus"].ToString() && ((startPeriod.CompareTo(a.x["StartDate"].ToString()) <= 0 && endPeriod.CompareTo(a.x["EndDate"].ToString()) >= 0) || startPeriod.CompareTo(a.x["EndDate"].ToString()) <= 0 && ((DateTime)DateTime.ParseExact(a.y["EndDate"].ToString(), UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)).CompareTo((DateTime)DateTime.ParseExact(endPeriod, UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)) >= 0)
                                     ).OrderBy(x => x.x["StartDate"].ToString())
                                         .Select(a => new
                                         {
@@ -298,7 +301,8 @@ namespace SoldeVex.PriveBex.Business.PY
                                         int hk = 0;
                                         if (b.Configuration.ProrateMethod == "A")
                                         {
-                                            hk = GetWorkingDayResign(personalWorkSheduleProrate, startWorkDate, endWorkDate, startPeriod, b.Configuration.ProrateType);
+                                            hk = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, b.Configuration.ProrateType, b.Configuration.ProrateMethod, startPeriod, endPeriod)
+                                                - GetWorkingDayResign(personalWorkSheduleProrate, startWorkDate, endWorkDate, startPeriod, b.Configuration.ProrateType);
                                         }
                                         else
                                         {
@@ -306,7 +310,7 @@ namespace SoldeVex.PriveBex.Business.PY
                                             if (b.Configuration.ProrateType == "CD")
                                             {
                                                 codeBaseProrateFix = GetPayrollParam(startWorkDate, endWorkDate, "BASEPRORATEFIXCD");
-                                                hk = personalWorkSheduleProrate.Where(a => a.DayType.Flag == "WORK").AsParallel().Count();
+                                                hk = personalWorkSheduleProrate.AsParallel().Count();
                                             }
                                             else
                                             {

@@ -111,7 +111,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
                     //result calendar
                     var wsCal = wsCalConf.AsParallel().SelectMany(x => PHRPA0025.AsParallel(), (x, y) => new { x, y }).SelectMany(a => dayTypeConf, (a, z) => new { a, z }).Where(
-                        x => x.a.y["IWSC"].ToString() == x.z["IWSC"].ToString() && (Convert.ToInt32(x.a.x["D1"].ToString()) <= (string.IsNullOrEmpty(x.a.x["IWSCYEAR"].ToString()) ? 0 : Convert.ToInt32(x.a.x["IWSCYEAR"].ToString())) &&
+                        x => x.a.y["IWSC"].ToString() == x.z["IWSC"].ToString() && x.a.x["DayType"].ToString() == x.z["DayType"].ToString() && (Convert.ToInt32(x.a.x["D1"].ToString()) <= (string.IsNullOrEmpty(x.a.x["IWSCYEAR"].ToString()) ? 0 : Convert.ToInt32(x.a.x["IWSCYEAR"].ToString())) &&
                                     Convert.ToInt32(x.a.x["D2"].ToString()) >= (string.IsNullOrEmpty(x.a.x["IWSCYEAR"].ToString()) ? 0 : Convert.ToInt32(x.a.x["IWSCYEAR"].ToString()))))
                                     .Select(x => new PersonalWorkShedule
                                     {
@@ -148,23 +148,22 @@ namespace SoldeVex.PriveBex.Business.PY
                                         }).FirstOrDefault()
                                     }).ToList();
 
-                    // Adds to the base the non-holiday calendar days that fall before the first
+                    // Adds to the base the working calendar days that fall before the first
                     // personal schedule date, so an employee whose schedule starts after the
                     // calendar does still gets a base covering those earlier days. Only days in
                     // the calendar built above count, not the personal schedule.
                     string firstWSC = wsCal.AsParallel().Where(x => x.WorkSheduleType != PYC000.PersonalWorkScheduleType.Public_Holiday).OrderBy(x => x.DateSpecified).Select(x => x.DateSpecified).FirstOrDefault();
                     string stDatepersWS = persWS.AsParallel().OrderBy(x => x.DateSpecified).Select(x => x.DateSpecified).FirstOrDefault();
-                    // Both first dates come from FirstOrDefault, so an empty calendar or an empty
-                    // personal schedule gives null here and ToString throws. Dates are compared as
-                    // strings, which orders correctly only while both sides share the same
-                    // fixed-width year-month-day form.
-                    if (firstWSC.ToString().CompareTo(stDatepersWS.ToString()) <= 0)
+                    // An empty calendar adds nothing; an empty personal schedule starts after the
+                    // whole calendar. Dates are compared as strings, which orders correctly only
+                    // while both sides share the same fixed-width year-month-day form.
+                    if (firstWSC != null && (stDatepersWS == null || firstWSC.CompareTo(stDatepersWS) <= 0))
                     {
                         int tambahan = 1;
-                        // Unlike the personal schedule count above, this filter does not exclude
-                        // days whose DayType flag is "1"; it drops only public holidays.
-                        tambahan = wsCal.AsParallel().Where(x => x.DateSpecified.ToString().CompareTo(stDatepersWS.ToString()) < 0
-                                 && x.WorkSheduleType != PYC000.PersonalWorkScheduleType.Public_Holiday).Count();
+                        // As in the personal schedule count above, days whose DayType flag is "1"
+                        // and public holidays do not count.
+                        tambahan = wsCal.AsParallel().Where(x => (stDatepersWS == null || x.DateSpecified.ToString().CompareTo(stDatepersWS) < 0)
+                                 && x.DayType.Flag != "1" && x.WorkSheduleType != PYC000.PersonalWorkScheduleType.Public_Holiday).Count();
 
                         jmlBase += tambahan;
                     }
@@ -277,10 +276,11 @@ namespace SoldeVex.PriveBex.Business.PY
             List<PersonalWorkShedule> personalWorkSheduleAlongYearProrate_base,
             ref List<WageType> wtData, ref PayrollLog log, ref List<WageType> _PYWT)
         {
-            // Only plan rows specified on or before the period end are used. The comparison is
-            // numeric on the date strings, which matches calendar order for eight-digit
-            // year-month-day values.
-            var PHTBPLNSS = PHRPA0022.AsParallel().Where(x => x["DateSpecified"].ToString().String2Int() <= endPeriod.String2Int());
+            // Only plan rows specified on or before the period end and not ended before its start
+            // are used. The comparison is numeric on the date strings, which matches calendar
+            // order for eight-digit year-month-day values.
+            var PHTBPLNSS = PHRPA0022.AsParallel().Where(x => x["DateSpecified"].ToString().String2Int() <= endPeriod.String2Int()
+                && x["EndDate"].ToString().String2Int() >= startPeriod.String2Int());
 
             IEnumerable<Dictionary<string, object>> result;
 

@@ -654,3 +654,64 @@ INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number,
 INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType) VALUES
 ('20000051', '20200101', '99991231', 'NORM'), ('20000052', '20200101', '99991231', 'NORM'), ('20000053', '20200101', '99991231', 'NORM');
 -- end of issue 14 sample data
+
+-- issue 22 and 24: PayrollExecution.PayrollRunExecution, the benefit and pension-fund (Dana Pera) steps, on pay group
+-- MONTHLY with employees 20000091..20000095 (TK/0, basic pay 1001 10,000,000). 5901 is the base of both (10,000,000; in
+-- no sum): the pension rules of subgroup H4 give 6% / 2% of it as 5902 / 5903, those of subgroup H4P as 5906 (prorated
+-- by calendar days on the actual base) / 5907 (calendar days on the fixed base of 30); the benefit H4B gives 4% / 1% of
+-- it as 5904 (prorated as 5906), the benefit H4C 4% / 1% of 5908 (10,000,000) as 5909 (prorated as 5907). Status H4 is
+-- a payroll status valid to 99991231. 20000091 (subgroup H4) is there the whole period; 20000092 (H4, benefit H4B)
+-- changes its enrolment on 1 February; 20000093 (H4P, benefit H4C) is hired on 15 January, on a first assignment to
+-- the end of January; 20000094 (H4P) is there the whole period; 20000095 (H4P, benefit H4B) leaves on 20 January.
+INSERT INTO PCMEPEMPSTAT (EmployeeStatus, Payroll, NatureOfEmployment, StartDate, EndDate) VALUES ('H4', '1', 'A', '20000101', '99991231');
+INSERT INTO PHRPYCU0300 (WageTypeDefinition, StartDate, EndDate, IsActive, WTDefinitionDesc, Description, Sequence, WageGroup, Type, Regular,
+  Taxable, PreTax, Valuation, Overwrite, IsPesangon, Base, Percentage, Prorate1, ProrateType, ProrateMethod, TmpKey, WageTypeCode,
+  WageTypeReference, PHBECODE, WageType) VALUES
+('5901', '20000101', '99991231', 'Y', 'Base of pension and benefit H4B', 'Base of pension and benefit H4B', '590', 'B', 'S', 'N', 'N', 'N', 'M', 'N', 'N', '', 0, 'N', '', '', '5901', '5901', 'H4BASE', 'H4B', ''),
+('5902', '20000101', '99991231', 'Y', 'Pension fund, employer', 'Pension fund, employer', '591', 'B', 'S', 'N', 'N', 'N', 'B', 'N', 'N', '', 0, 'N', '', '', '5902', '5902', 'H4ER', '', ''),
+('5903', '20000101', '99991231', 'Y', 'Pension fund, employee', 'Pension fund, employee', '592', 'B', 'S', 'N', 'N', 'N', 'B', 'N', 'N', '', 0, 'N', '', '', '5903', '5903', 'H4EE', '', ''),
+('5904', '20000101', '99991231', 'Y', 'Benefit H4B', 'Benefit H4B', '593', 'B', 'S', 'N', 'N', 'N', 'B', 'N', 'N', '', 0, 'Y', 'CD', 'A', '5904', '5904', '', '', '5901'),
+('5906', '20000101', '99991231', 'Y', 'Pension fund, employer, prorated', 'Pension fund, employer, prorated', '594', 'B', 'S', 'N', 'N', 'N', 'B', 'N', 'N', '', 0, 'Y', 'CD', 'A', '5906', '5906', 'H4ERP', '', ''),
+('5907', '20000101', '99991231', 'Y', 'Pension fund, employee, prorated', 'Pension fund, employee, prorated', '595', 'B', 'S', 'N', 'N', 'N', 'B', 'N', 'N', '', 0, 'Y', 'CD', 'C', '5907', '5907', 'H4EEP', '', ''),
+('5908', '20000101', '99991231', 'Y', 'Base of benefit H4C', 'Base of benefit H4C', '596', 'B', 'S', 'N', 'N', 'N', 'M', 'N', 'N', '', 0, 'N', '', '', '5908', '5908', '', 'H4C', ''),
+('5909', '20000101', '99991231', 'Y', 'Benefit H4C', 'Benefit H4C', '597', 'B', 'S', 'N', 'N', 'N', 'B', 'N', 'N', '', 0, 'Y', 'CD', 'C', '5909', '5909', '', '', '5908');
+INSERT INTO CHRPYDANAPERA (EffectiveStartDate, YearFrom, YearTo, WageType, EmployerPercentage, EmployeePercentage, EmpSubgroup, StartDate,
+  EndDate, WTTargetR, WTTargetE) VALUES
+('20000101', '0', '99', 'H4BASE', 6, 2, 'H4', '20000101', '99991231', 'H4ER', 'H4EE'),
+('20000101', '0', '99', 'H4BASE', 6, 2, 'H4P', '20000101', '99991231', 'H4ERP', 'H4EEP');
+INSERT INTO PHRPA0001 (EmployeeID, StartDate, EndDate, FullName) VALUES
+('20000091', '20200101', '99991231', 'Adi Nugraha'), ('20000092', '20200101', '99991231', 'Bunga Lestari'),
+('20000093', '20240115', '99991231', 'Candra Wijaya'), ('20000094', '20200101', '99991231', 'Dian Puspita'),
+('20000095', '20200101', '99991231', 'Eka Saputra');
+INSERT INTO PHRPA0002 (EmployeeID, StartDate, EndDate, CompanyID, EmployeeArea, EmployeeOffice, EmployeeType, EmployeeSubType,
+  EmployeeStatus, PayrollGroup, TaxOffice, EmploymentTypeKey, ReasonForMovement) VALUES
+('20000091', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000092', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000093', '20240115', '20240131', 'C01', 'JKT', 'HQ', '1', 'K1', 'H4', 'MONTHLY', 'KPP01', 'PERM', '01'),
+('20000093', '20240201', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', 'H4', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000094', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', 'H4', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000095', '20200101', '20240120', 'C01', 'JKT', 'HQ', '1', 'K1', 'H4', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000095', '20240121', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '9', 'MONTHLY', 'KPP01', 'PERM', '02');
+INSERT INTO PHRPA0003 (EmployeeID, StartDate, EndDate, PayrollType, PayrollArea, PayrollClass, PayrollGrade, TaxStatus, GradeType, Grade)
+SELECT EmployeeID, StartDate, '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000091' AND '20000095';
+INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus, CorrectStatus, RetroDate, PaymentUpTo, ViewIdx, ViewCount)
+SELECT EmployeeID, '1', '', '', '202312', '4', '1' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000091' AND '20000095';
+INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType)
+SELECT EmployeeID, StartDate, '99991231', 'NORM' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000091' AND '20000095';
+INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency)
+SELECT EmployeeID, StartDate, '99991231', '1001', TO_BASE64('10000000'), 1, 'IDR' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000091' AND '20000095'
+UNION ALL SELECT EmployeeID, StartDate, '99991231', '5901', TO_BASE64('10000000'), 1, 'IDR' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000091' AND '20000095'
+UNION ALL SELECT '20000093', '20240115', '99991231', '5908', TO_BASE64('10000000'), 1, 'IDR';
+INSERT INTO PHRPA0022 (EmployeeID, StartDate, EndDate, BenefitType, BasicPayBenefit, AEBEN, EmpSubgroup) VALUES
+('20000091', '20200101', '99991231', 'H4PEN', '', '', 'H4'),
+('20000092', '20200101', '20240131', 'H4BEN', 'X', 'H4B', 'H4'), ('20000092', '20240201', '99991231', 'H4BEN', 'X', 'H4B', 'H4'),
+('20000093', '20240115', '99991231', 'H4BEN', 'X', 'H4C', 'H4P'),
+('20000094', '20200101', '99991231', 'H4PEN', '', '', 'H4P'),
+('20000095', '20200101', '99991231', 'H4BEN', 'X', 'H4B', 'H4P');
+INSERT INTO PHRPYBENCAL (AEBEN, StartDate, EndDate, Pernr, ADate, PHSDCODE, PHBCODE, PHBECODE, EmployerPercentage,
+  EmployeePercentage, MaxType, `MaxValue`, MinType, MinValue, Rounding) VALUES
+('', '20000101', '99991231', '20000092', '20200101', 'H4BEN', 'H4B', 'H4B', 4, 1, '', 0, '', 0, 'D'),
+('', '20000101', '99991231', '20000092', '20240201', 'H4BEN', 'H4B', 'H4B', 4, 1, '', 0, '', 0, 'D'),
+('', '20000101', '99991231', '20000093', '20240115', 'H4BEN', 'H4C', 'H4C', 4, 1, '', 0, '', 0, 'D'),
+('', '20000101', '99991231', '20000095', '20200101', 'H4BEN', 'H4B', 'H4B', 4, 1, '', 0, '', 0, 'D');
+-- end of issue 22 and 24 sample data
