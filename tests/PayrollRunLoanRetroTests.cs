@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using SoldeVex.PriveBex.Business.PY;
 using SoldeVex.PriveBex.Core.Application.Message;
@@ -8,7 +9,8 @@ namespace PriveBex.Tests
 {
     /// <summary>
     /// Loans, severance tax and retro of PY.PayrollExecution on pay group MONTHLY of tests/data/sample.sql (issue 12 block),
-    /// employees 20000031 (car loan), 20000032 (severance) and 20000033 (retro), all TK/0.
+    /// employees 20000031 (car loan), 20000032 (severance) and 20000033 (retro), all TK/0; 20000073 and 20000074 (issue 22,
+    /// 23 block) a retro with a wage type defined from February and a second month.
     /// </summary>
     [Collection("Database")]
     public class PayrollRunLoanRetroTests : IClassFixture<PayrollRunLoanRetroTests.JanuaryRun>
@@ -83,6 +85,43 @@ namespace PriveBex.Tests
             {
                 DatabaseFixture.Execute("UPDATE PHRPYPGCTRL SET PayrollPeriod = '202401' WHERE PayrollGroup = 'MONTHLY'");
                 DatabaseFixture.Execute("UPDATE PHRPA0004 SET Amount = TO_BASE64('5000000') WHERE EmployeeID = '20000033' AND WageType = '1001'");
+            }
+        }
+
+        [Fact]
+        public void RetroKeepsTheWageTypesOfTheLaterMonth()
+        {
+            DatabaseFixture.Execute("UPDATE PHRPYPGCTRL SET PayrollPeriod = '202402' WHERE PayrollGroup = 'MONTHLY'");
+            try
+            {
+                Assert.Equal("PY0000", Run("202402", "20000073", "20000073", true).message.id);
+                // January is calculated again first; February still cumulates the housing allowance into 5712, defined from February.
+                Assert.Equal(1000000m, DatabaseFixture.Amounts("PHRPYTR0301", "20000073", "5712", "02", "02").Single());
+            }
+            finally
+            {
+                DatabaseFixture.Execute("UPDATE PHRPYPGCTRL SET PayrollPeriod = '202401' WHERE PayrollGroup = 'MONTHLY'");
+            }
+        }
+
+        [Fact]
+        public void SecondMonthReadsTheStoredAmountsInAnyCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            // A comma-decimal culture, as on a server set to Indonesian.
+            CultureInfo.CurrentCulture = new CultureInfo("id-ID");
+            try
+            {
+                Assert.Equal("PY0000", Run("202401", "20000074", "20000074", false).message.id);
+                DatabaseFixture.Execute("UPDATE PHRPYPGCTRL SET PayrollPeriod = '202402' WHERE PayrollGroup = 'MONTHLY'");
+                Assert.Equal("PY0000", Run("202402", "20000074", "20000074", false).message.id);
+                // The same pay in both months, so the same PPh21: 5% of 10,000,000 x 95% x 12 - 54,000,000, a twelfth.
+                Assert.Equal(new[] { 250000m, 250000m }, new[] { "01", "02" }.Select(m => DatabaseFixture.Amounts("PHRPYTR0301", "20000074", "9062", m, m).Single()));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                DatabaseFixture.Execute("UPDATE PHRPYPGCTRL SET PayrollPeriod = '202401' WHERE PayrollGroup = 'MONTHLY'");
             }
         }
     }

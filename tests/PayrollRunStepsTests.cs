@@ -9,20 +9,22 @@ namespace PriveBex.Tests
     /// <summary>
     /// The steps PY.PayrollExecution joins besides the recurring pay, on pay group MONTHLY of tests/data/sample.sql, period
     /// 202401 (TK/0: PTKP 54,000,000; 5% to 60,000,000, then 15%): 20000021 a one-off bonus, 20000022 a generated wage
-    /// type, 20000023 a deduction and 20000024 a tax subsidy.
+    /// type, 20000023 a deduction and 20000024 a tax subsidy; 20000071 a wage type in dollars and 20000072 a hire.
     /// </summary>
     [Collection("Database")]
     public class PayrollRunStepsTests : IClassFixture<PayrollRunStepsTests.RealRun>
     {
-        /// <summary>One real run of the four employees, whose stored lines the tests read.</summary>
+        /// <summary>One real run of the four employees and one of 20000071..20000072, whose stored lines the tests read.</summary>
         public sealed class RealRun
         {
             public readonly SolreraResult Result = new SolreraResult();
+            public readonly SolreraResult OtherResult = new SolreraResult();
 
             public RealRun()
             {
                 UserData.SignIn(new UserData { UserName = "ADMIN", Token = "payroll-steps-token", LangId = "EN" });
                 new PY().PayrollExecution("202401", "MONTHLY", "", "", "", "20000021", "20000024", "0", false, "", "", false, "payroll-steps-token", "", ref Result);
+                new PY().PayrollExecution("202401", "MONTHLY", "", "", "", "20000071", "20000072", "0", false, "", "", false, "payroll-steps-token", "", ref OtherResult);
             }
         }
 
@@ -68,6 +70,23 @@ namespace PriveBex.Tests
             // 9,794,112 less PTKP is 63,529,000 after rounding), carried apart from the regular net income, so the
             // employee takes home the basic pay.
             Assert.Equal(new[] { 294112m, 294112m, 0m, 10000000m }, Amounts("20000024", "PHRPYTR0301", "5205", "9061", "9011", "9072"));
+        }
+
+        [Fact]
+        public void ForeignCurrencyWageTypeIsConvertedAtItsRate()
+        {
+            // 100 dollars at 15,000 rupiah a dollar; the copy under the foreign wage type 5702 keeps the dollars.
+            Assert.Equal("PY0000", realRun.OtherResult.message.id);
+            Assert.Equal(new[] { 1500000m, 100m }, Amounts("20000071", "PHRPYTR0301", "5701", "5702"));
+        }
+
+        [Fact]
+        public void HireIsAnnualisedOverTheYear()
+        {
+            // Hired on 15 January (movement reason 01), annualised on his own assignment, not 20000071's of the same run:
+            // 12,000,000 x 17/31 = 6,580,645, its 95% over twelve months 75,019,356; less PTKP 21,019,000 after rounding
+            // (tax 1,050,950), the month's tax a twelfth of it.
+            Assert.Equal(new[] { 75019356m, 87579m }, Amounts("20000072", "PHRPYTR0301", "9040", "9062"));
         }
     }
 }

@@ -205,7 +205,7 @@ namespace SoldeVex.PriveBex.Business.PY
             // This collects candidate rates of the given type and currency pair dated on or before
             // date_rate. The dates are compared as strings, so they must share one sortable
             // format.
-            var currRateFound = PHRPYCURRATE.AsParallel().Where(x => x["ConvRateType"].ToString() == convRateType && x["Currency1"].ToString() == currFrom && x["Currency2"].ToString() == currTo && x["DateRate"].ToString().CompareTo(date_rate) <= 0);
+            var currRateFound = PHRPYCURRATE.AsParallel().Where(x => x["ConvRateType"].ToString() == convRateType && x["FromCurr"].ToString() == currFrom && x["ToCurr"].ToString() == currTo && x["DateRate"].ToString().CompareTo(date_rate) <= 0);
             // An exact match on date_rate is preferred. The rate is the Currency2 column value
             // divided by the Currency1 column value. For example, 15000 over 1 gives 15000.
             decimal currRate = currRateFound.Where(x => x["DateRate"].ToString() == date_rate).Select(x => Convert.ToDecimal(x["Currency2"].ToString()) / Convert.ToDecimal(x["Currency1"].ToString())).FirstOrDefault();

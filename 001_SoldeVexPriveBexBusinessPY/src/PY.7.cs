@@ -148,9 +148,9 @@ namespace SoldeVex.PriveBex.Business.PY
     /// </summary>
     public List<PY_Contract.WageType> GetCumulationWT(List<PY_Contract.WageType> wtList, string startPeriod, string endPeriod)
     {
-      // This reassigns the shared configuration field, so the narrowing to rules valid for this
-      // period stays in place for later calls. EndDate must be strictly after endPeriod.
-      wageTypesConf = wageTypesConf.AsParallel().Where(a => String.Compare(a["StartDate"].ToString(), startPeriod) <= 0 && String.Compare(a["EndDate"].ToString(), endPeriod) > 0).ToList();
+      // The rules valid for this period, kept apart from the shared configuration field, which a
+      // later period still needs whole. EndDate must be strictly after endPeriod.
+      var periodWageTypesConf = wageTypesConf.AsParallel().Where(a => String.Compare(a["StartDate"].ToString(), startPeriod) <= 0 && String.Compare(a["EndDate"].ToString(), endPeriod) > 0).ToList();
 
       // Keeps one entry per wage type code, the one with the latest EndDate, so older entries for
       // the same code do not add to the sum.
@@ -162,7 +162,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
       // Only definitions whose code matches a cumulated target produce an item. With a 700 base
       // and a 10% definition, Rate and Amount are both the rounded 70.
-      List<PY_Contract.WageType> wageTypes = wageTypesConf.AsParallel().SelectMany(x => cumulationBaseAmount, (x, y) => new { x, y }).Where(a => a.x["WageTypeDefinition"].ToString() == a.y.WageTypeCum).Select(a => new PY_Contract.WageType
+      List<PY_Contract.WageType> wageTypes = periodWageTypesConf.AsParallel().SelectMany(x => cumulationBaseAmount, (x, y) => new { x, y }).Where(a => a.x["WageTypeDefinition"].ToString() == a.y.WageTypeCum).Select(a => new PY_Contract.WageType
       {
         Code = a.x["WageTypeDefinition"].ToString(),
         Description = a.x["WTDefinitionDesc"].ToString(),

@@ -332,11 +332,10 @@ namespace SoldeVex.PriveBex.Business.PY
                 // fixed-width yyyyMM-style strings. A missing or empty amount is read as 0.
                 var cumulativeRegularIncomeBeforeBeginningOfYear = payUser.cumPayroll.AsParallel()
                                                                   .Where(x => x.PayPeriodMonth.CompareTo(awalTahun) == 0 &&
-                                                                              x.RunPeriodMonth.CompareTo(awalTahun) < 0).OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
+                                                                              x.RunPeriodMonth.CompareTo(awalTahun) < 0 && x.WageType == regTaxInWTCode).OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
 
-                // This parse uses the current culture, while the later irregular and tax amounts
-                // are parsed as en-US. The stored decimal format has to be readable by both.
-                sumTotPrevAwalTahunRegIncome = string.IsNullOrEmpty(cumulativeRegularIncomeBeforeBeginningOfYear) ? 0 : decimal.Parse(cumulativeRegularIncomeBeforeBeginningOfYear);
+                // Stored amounts use a dot decimal, so this parse, like the later ones, is en-US.
+                sumTotPrevAwalTahunRegIncome = string.IsNullOrEmpty(cumulativeRegularIncomeBeforeBeginningOfYear) ? 0 : decimal.Parse(cumulativeRegularIncomeBeforeBeginningOfYear, CultureInfo.CreateSpecificCulture("en-US"));
             }
 
             var prevRegIncomeBeforeBeginningOfYearHeaderWType = wageTypesConf.AsParallel().Where(x => x["WageTypeDefinition"].ToString() == prevAwalTahunRegInWTCode).Select(x => createWageType(x, sumTotPrevAwalTahunRegIncome)).FirstOrDefault();
@@ -355,9 +354,9 @@ namespace SoldeVex.PriveBex.Business.PY
             {
                 var cumulativeIrregularIncomeBeginingOfYear = payUser.cumPayroll.AsParallel()
                                                                    .Where(x => x.PayPeriodMonth.CompareTo(awalTahun) == 0 &&
-                                                                               x.RunPeriodMonth.CompareTo(awalTahun) < 0).OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
+                                                                               x.RunPeriodMonth.CompareTo(awalTahun) < 0 && x.WageType == irregTaxInWTCode).OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
 
-                sumTotPrevAwalTahunIrregIncome = string.IsNullOrEmpty(cumulativeIrregularIncomeBeginingOfYear) ? 0 : decimal.Parse(cumulativeIrregularIncomeBeginingOfYear);
+                sumTotPrevAwalTahunIrregIncome = string.IsNullOrEmpty(cumulativeIrregularIncomeBeginingOfYear) ? 0 : decimal.Parse(cumulativeIrregularIncomeBeginingOfYear, CultureInfo.CreateSpecificCulture("en-US"));
             }
 
             var prevIrregIncomeBeforeBeginningOfYearHeaderWType = wageTypesConf.AsParallel().Where(x => x["WageTypeDefinition"].ToString() == prevAwalTahunIrregInWTCode).Select(x => createWageType(x, sumTotPrevAwalTahunIrregIncome)).FirstOrDefault();
@@ -385,7 +384,7 @@ namespace SoldeVex.PriveBex.Business.PY
                                                                 .Where(new gy { dic = this, monthBeforeAwalPeriodPay = monthBeforeAwalPeriodPay }.IsRegTaxBeforePayPeriodStart
                                                                 ).OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
 
-                sumTotPrevRegIncome = string.IsNullOrEmpty(cumulativeRegularIncomePeriodBefore) ? 0 : decimal.Parse(cumulativeRegularIncomePeriodBefore);
+                sumTotPrevRegIncome = string.IsNullOrEmpty(cumulativeRegularIncomePeriodBefore) ? 0 : decimal.Parse(cumulativeRegularIncomePeriodBefore, CultureInfo.CreateSpecificCulture("en-US"));
                 // The cumulative amount includes what was earned before the tax year start. That
                 // part is removed here so PRI covers only the current tax year; it is carried
                 // separately as APRI.
@@ -411,7 +410,7 @@ namespace SoldeVex.PriveBex.Business.PY
                                                                             x.WageType == irregTaxInWTCode)
                                                                 .OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
 
-                sumTotPrevIrregIncome = string.IsNullOrEmpty(cumulativeIrregulaIncomePeriodBefore) ? 0 : decimal.Parse(cumulativeIrregulaIncomePeriodBefore);
+                sumTotPrevIrregIncome = string.IsNullOrEmpty(cumulativeIrregulaIncomePeriodBefore) ? 0 : decimal.Parse(cumulativeIrregulaIncomePeriodBefore, CultureInfo.CreateSpecificCulture("en-US"));
                 sumTotPrevIrregIncome -= sumTotPrevAwalTahunIrregIncome;
             }
 
@@ -433,8 +432,8 @@ namespace SoldeVex.PriveBex.Business.PY
                 // other lookups.
                 var cumulativeRegFuncCostBeforeBeginningOfYear = payUser.cumPayroll.AsParallel()
                                                                 .Where(x => x.PayPeriodMonth.CompareTo(awalTahun) == 0 &&
-                                                                            x.RunPeriodMonth.CompareTo(awalTahun) < 0).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
-                prevAwalTahunRegFuncCost = string.IsNullOrEmpty(cumulativeRegFuncCostBeforeBeginningOfYear) ? 0 : decimal.Parse(cumulativeRegFuncCostBeforeBeginningOfYear);
+                                                                            x.RunPeriodMonth.CompareTo(awalTahun) < 0 && x.WageType == biayaJabRegWTCode).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
+                prevAwalTahunRegFuncCost = string.IsNullOrEmpty(cumulativeRegFuncCostBeforeBeginningOfYear) ? 0 : decimal.Parse(cumulativeRegFuncCostBeforeBeginningOfYear, CultureInfo.CreateSpecificCulture("en-US"));
             }
 
             //Collect Cumulative Regular Functional Cost period before
@@ -444,7 +443,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 var cumulativeRegFuncCostPeriodBefore = payUser.cumPayroll.AsParallel()
                                                                 .Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPeriodPay) <= 0 &&
                                                                             x.WageType == biayaJabRegWTCode).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
-                prevRegFuncCost = string.IsNullOrEmpty(cumulativeRegFuncCostPeriodBefore) ? 0 : decimal.Parse(cumulativeRegFuncCostPeriodBefore);
+                prevRegFuncCost = string.IsNullOrEmpty(cumulativeRegFuncCostPeriodBefore) ? 0 : decimal.Parse(cumulativeRegFuncCostPeriodBefore, CultureInfo.CreateSpecificCulture("en-US"));
                 // As with income, the cost deducted before the tax year start is removed so that
                 // only this tax year's deductions count against the cap.
                 prevRegFuncCost -= prevAwalTahunRegFuncCost;
@@ -456,8 +455,8 @@ namespace SoldeVex.PriveBex.Business.PY
             {
                 var cumulativeRegGrossBeforeBeginningOfYear = payUser.cumPayroll.AsParallel()
                                                                 .Where(x => x.PayPeriodMonth.CompareTo(awalTahun) == 0 &&
-                                                                            x.RunPeriodMonth.CompareTo(awalTahun) < 0).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
-                prevAwalTahunRegGross = string.IsNullOrEmpty(cumulativeRegGrossBeforeBeginningOfYear) ? 0 : decimal.Parse(cumulativeRegGrossBeforeBeginningOfYear);
+                                                                            x.RunPeriodMonth.CompareTo(awalTahun) < 0 && x.WageType == regGrossInWTCode).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
+                prevAwalTahunRegGross = string.IsNullOrEmpty(cumulativeRegGrossBeforeBeginningOfYear) ? 0 : decimal.Parse(cumulativeRegGrossBeforeBeginningOfYear, CultureInfo.CreateSpecificCulture("en-US"));
             }
 
             //Collect Cumulative Regular Gross Income period before
@@ -467,7 +466,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 var cumulativeRegGrossPeriodBefore = payUser.cumPayroll.AsParallel()
                                                                 .Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPeriodPay) <= 0 &&
                                                                             x.WageType == regGrossInWTCode).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
-                prevRegGross = string.IsNullOrEmpty(cumulativeRegGrossPeriodBefore) ? 0 : decimal.Parse(cumulativeRegGrossPeriodBefore);
+                prevRegGross = string.IsNullOrEmpty(cumulativeRegGrossPeriodBefore) ? 0 : decimal.Parse(cumulativeRegGrossPeriodBefore, CultureInfo.CreateSpecificCulture("en-US"));
                 // The regular gross so far in the tax year is used only for the final-month
                 // recalculation of the functional cost.
                 prevRegGross -= prevAwalTahunRegGross;
@@ -514,7 +513,7 @@ namespace SoldeVex.PriveBex.Business.PY
             {
                 var cumulativeIrregFuncCostBeforeBeginningOfYear = payUser.cumPayroll.AsParallel()
                                                                 .Where(x => x.PayPeriodMonth.CompareTo(awalTahun) == 0 &&
-                                                                            x.RunPeriodMonth.CompareTo(awalTahun) < 0).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
+                                                                            x.RunPeriodMonth.CompareTo(awalTahun) < 0 && x.WageType == biayaJabIrregWTCode).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
                 prevAwalTahunIrregFuncCost = string.IsNullOrEmpty(cumulativeIrregFuncCostBeforeBeginningOfYear) ? 0 : decimal.Parse(cumulativeIrregFuncCostBeforeBeginningOfYear, CultureInfo.CreateSpecificCulture("en-US"));
             }
 
@@ -535,7 +534,7 @@ namespace SoldeVex.PriveBex.Business.PY
             {
                 var cumulativeIrregGrossBeforeBeginningOfYear = payUser.cumPayroll.AsParallel()
                                                                 .Where(x => x.PayPeriodMonth.CompareTo(awalTahun) == 0 &&
-                                                                            x.RunPeriodMonth.CompareTo(awalTahun) < 0).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
+                                                                            x.RunPeriodMonth.CompareTo(awalTahun) < 0 && x.WageType == irregGrossInWTCode).OrderByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
                 prevAwalTahunIrregGross = string.IsNullOrEmpty(cumulativeIrregGrossBeforeBeginningOfYear) ? 0 : decimal.Parse(cumulativeIrregGrossBeforeBeginningOfYear, CultureInfo.CreateSpecificCulture("en-US"));
             }
 
@@ -821,7 +820,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 // this tax year's share is spread.
                 var cumulativeSumAccumulativeRegularTaxFromDb = payUser.cumPayroll.AsParallel()
                                                               .Where(x => x.PayPeriodMonth.CompareTo(awalTahun) == 0 &&
-                                                                          x.RunPeriodMonth.CompareTo(awalTahun) < 0)
+                                                                          x.RunPeriodMonth.CompareTo(awalTahun) < 0 && x.WageType == monthRegTaxCode)
                                                               .OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
                 sumCurPrevAwalTahunAccRegularTax = string.IsNullOrEmpty(cumulativeSumAccumulativeRegularTaxFromDb) ? 0 : decimal.Parse(cumulativeSumAccumulativeRegularTaxFromDb, CultureInfo.CreateSpecificCulture("en-US"));
             }
@@ -842,7 +841,7 @@ namespace SoldeVex.PriveBex.Business.PY
             {
                 string temproa = null;
                 temproa = payUser.cumPayroll.AsParallel().Where(x => x.PayPeriodMonth.CompareTo(awalTahun) == 0 &&
-                                                      x.RunPeriodMonth.CompareTo(awalTahun) < 0).OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
+                                                      x.RunPeriodMonth.CompareTo(awalTahun) < 0 && x.WageType == monthIrregTaxCode).OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
 
                 sumCurPrevAwalTahunAccIrregularTax = string.IsNullOrEmpty(temproa) ? 0 : decimal.Parse(temproa, CultureInfo.CreateSpecificCulture("en-US"));
             }

@@ -25,9 +25,9 @@ namespace SoldeVex.PriveBex.Business.PY
             string endPeriodRunStr = DateConverter.Instance.DatetimeToDateStrDB8(endPeriodRun);
 
             List<Dictionary<string, object>> dataAssignmentReverseAwalToPeriod = new List<Dictionary<string, object>>();
-            // Keeps the assignments that overlap the run month. Dates are compared as yyyyMMdd
-            // strings.
-            dataAssignmentReverseAwalToPeriod = PHRPA0002.AsParallel().Where(x => string.Compare(x["EndDate"].ToString(), stPeriodRunStr) >= 0 && string.Compare(x["StartDate"].ToString(), endPeriodRunStr) <= 0).ToList();
+            // Keeps the employee's assignments that overlap the run month. Dates are compared as
+            // yyyyMMdd strings.
+            dataAssignmentReverseAwalToPeriod = PHRPA0002.AsParallel().Where(x => x["EmployeeID"].ToString() == payUser.EmpID && string.Compare(x["EndDate"].ToString(), stPeriodRunStr) >= 0 && string.Compare(x["StartDate"].ToString(), endPeriodRunStr) <= 0).ToList();
 
             // The assignment that overlaps the pay month, which can differ from the run month in a
             // retro run.
@@ -96,7 +96,7 @@ namespace SoldeVex.PriveBex.Business.PY
             {
                 // Only movement reasons with MASSG 01 or 02 count as hire/termination; these keep
                 // the default month 12.
-                var movementReasonObj = movementReason.Where(x => x["TmpKey"].ToString() == empAssignmentCurDate["ReasonForMovement"] && (x["MASSG"].ToString() == "01" || x["MASSG"].ToString() == "02")).FirstOrDefault();
+                var movementReasonObj = movementReason.Where(x => x["TmpKey"].ToString() == empAssignmentCurDate["ReasonForMovement"].ToString() && (x["MASSG"].ToString() == "01" || x["MASSG"].ToString() == "02")).FirstOrDefault();
                 if (movementReasonObj != null)
                     hasHireTermination = true;
             }

@@ -654,3 +654,44 @@ INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number,
 INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType) VALUES
 ('20000051', '20200101', '99991231', 'NORM'), ('20000052', '20200101', '99991231', 'NORM'), ('20000053', '20200101', '99991231', 'NORM');
 -- end of issue 14 sample data
+
+-- issue 22, 23: PY.PayrollExecution (RunningPayroll) on pay group MONTHLY, employees 20000071..20000074 (TK/0, grade 01,
+-- basic pay 1001). 20000071 (assignment since 1 July 2023) has an expatriate allowance 5701 of 100 USD a month,
+-- converted at the rate type of CONVTYPECURRHRPAY (M, 15,000 rupiah a dollar since 1 January) and copied in dollars
+-- under its foreign wage type 5702. 20000072, run with him, is hired on 15 January with movement reason 01 (hiring) on
+-- an employment type of his own (CONTRH2, not taxed over a full year by its SCHKZ). 20000073's housing allowance 5711
+-- (1,000,000) is cumulated into 5712, defined from February only: a February run that recalculates January (retro)
+-- still has it. 20000074 (10,000,000) is run in January and February.
+INSERT INTO PHRPYCU0300 (WageTypeDefinition, StartDate, EndDate, IsActive, WTDefinitionDesc, Description, Sequence, WageGroup, Type, Regular,
+  Taxable, PreTax, Valuation, Overwrite, IsPesangon, Percentage, WageTypeForeign, TmpKey, WageTypeCode) VALUES
+('5701', '20000101', '99991231', 'Y', 'Expatriate allowance', 'Expatriate allowance', '571', 'I', 'G', 'Y', 'Y', 'N', 'M', 'N', 'N', 0, '5702', '5701', '5701'),
+('5702', '20000101', '99991231', 'Y', 'Expatriate allowance (foreign currency)', 'Expatriate allowance (foreign currency)', '572', 'B', 'S', 'N', 'N', 'N', 'M', 'N', 'N', 0, '', '5702', '5702'),
+('5711', '20000101', '99991231', 'Y', 'Housing allowance', 'Housing allowance', '573', 'I', 'G', 'Y', 'Y', 'N', 'M', 'N', 'N', 0, '', '5711', '5711'),
+('5712', '20240201', '99991231', 'Y', 'Housing allowance base', 'Housing allowance base', '574', 'B', 'S', 'N', 'N', 'N', 'S', 'N', 'N', 100, '', '5712', '5712');
+INSERT INTO PHRPYCU0305 (WageType, WageTypeCum, Percentage, StartDate, EndDate) VALUES ('5711', '5712', 100, '20000101', '99991231');
+INSERT INTO PHRPYCURR (CurrencyCode, CurrencyDescription) VALUES ('USD', 'US dollar');
+INSERT INTO PHRPYCURRATE (ConvRateType, Currency1, Currency2, DateRate, FromCurr, ToCurr) VALUES ('M', '1', '15000', '20240101', 'USD', 'IDR');
+INSERT INTO PCMEPEMPTYP (TmpKey, EmployeeType, SCHKZ, Description, TaxTreatment) VALUES ('CONTRH2', '1', '1', 'Contract employee', '0');
+INSERT INTO PHRPA0001 (EmployeeID, StartDate, EndDate, FullName) VALUES
+('20000071', '20200101', '99991231', 'Hendra Gunawan'), ('20000072', '20240115', '99991231', 'Lestari Putri'),
+('20000073', '20200101', '99991231', 'Maya Sari'), ('20000074', '20200101', '99991231', 'Nur Hidayat');
+INSERT INTO PHRPA0002 (EmployeeID, StartDate, EndDate, CompanyID, EmployeeArea, EmployeeOffice, EmployeeType, EmployeeSubType,
+  EmployeeStatus, PayrollGroup, TaxOffice, EmploymentTypeKey, ReasonForMovement) VALUES
+('20000071', '20230701', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000072', '20240115', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'CONTRH2', '01'),
+('20000073', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
+('20000074', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', '');
+INSERT INTO PHRPA0003 (EmployeeID, StartDate, EndDate, PayrollType, PayrollArea, PayrollClass, PayrollGrade, TaxStatus, GradeType, Grade) VALUES
+('20000071', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'), ('20000072', '20240115', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'),
+('20000073', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'), ('20000074', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1');
+INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus, CorrectStatus, RetroDate, PaymentUpTo) VALUES
+('20000071', '1', '', '', '202312'), ('20000072', '1', '', '', ''), ('20000073', '1', '', '', '202312'), ('20000074', '1', '', '', '202312');
+INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency) VALUES
+('20000071', '20200101', '99991231', '1001', TO_BASE64('5000000'), 1, 'IDR'), ('20000071', '20200101', '99991231', '5701', TO_BASE64('100'), 1, 'USD'),
+('20000072', '20240115', '99991231', '1001', TO_BASE64('12000000'), 1, 'IDR'),
+('20000073', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR'), ('20000073', '20200101', '99991231', '5711', TO_BASE64('1000000'), 1, 'IDR'),
+('20000074', '20200101', '99991231', '1001', TO_BASE64('10000000'), 1, 'IDR');
+INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType) VALUES
+('20000071', '20200101', '99991231', 'NORM'), ('20000072', '20240115', '99991231', 'NORM'),
+('20000073', '20200101', '99991231', 'NORM'), ('20000074', '20200101', '99991231', 'NORM');
+-- end of issue 22, 23 sample data
