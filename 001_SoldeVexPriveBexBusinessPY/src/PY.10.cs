@@ -100,14 +100,15 @@ namespace SoldeVex.PriveBex.Business.PY
                                 EndDate = a.EndDate,
                                 Number = a.Number,
                                 NumberType = a.NumberType,
-                                Rate = a.Rate,
+                                Rate = a.Rate * employerPercentage / 100,
                                 _rate = a._rate,
-                                Amount = a.Amount,
+                                Amount = AmountBaseEmployer,
                                 Unit = a.Unit
                             }).FirstOrDefault();
 
                             // Prorating happens only when the base wage type's configuration asks
-                            // for it. Otherwise the full base amount is used before netting.
+                            // for it. Otherwise the employer's share of the base amount is used
+                            // before netting.
                             if (_wt.Configuration.Prorate1 == "Y")
                             {
                                 if (thereHiring && thereTermination)
@@ -153,21 +154,21 @@ namespace SoldeVex.PriveBex.Business.PY
                                     }
 
                                     // Each assignment is paired with every status row. The
-                                    // earliest-starting match is taken. By && / || precedence, the
-                                    // last clause (end date inside the period) stands on its own
-                                    // and needs no Aktif or Cuti status.
+                                    // earliest-starting match is taken. An assignment covering the
+                                    // period, or starting or ending inside it, counts only with an
+                                    // Aktif or Cuti status.
                                     var dataActiveAssignment = empAssignment.SelectMany(x => PCMEPEMPSTAT, (x, y) => new { x, y }).Where(a => ((a.y["NatureOfEmployment"].ToString() == ((char)EmployeeAssignmentStatus.Aktif).ToString() ||
                                 a.y["NatureOfEmployment"].ToString() == ((char)EmployeeAssignmentStatus.Cuti).ToString())
                                 && a.x["StartDate"].ToString().CompareTo(startPeriod) <= 0 && a.x["EndDate"].ToString().CompareTo(endPeriod) >= 0) ||
                                 ((a.y["NatureOfEmployment"].ToString() == ((char)EmployeeAssignmentStatus.Aktif).ToString() ||
                                 a.y["NatureOfEmployment"].ToString() == ((char)EmployeeAssignmentStatus.Cuti).ToString()) &&
-                                (a.x["StartDate"].ToString().CompareTo(startPeriod) >= 0 && a.x["StartDate"].ToString().CompareTo(endPeriod) <= 0) ||
-                                (a.x["EndDate"].ToString().CompareTo(startPeriod) >= 0 && a.x["EndDate"].ToString().CompareTo(endPeriod) <= 0))
+                                ((a.x["StartDate"].ToString().CompareTo(startPeriod) >= 0 && a.x["StartDate"].ToString().CompareTo(endPeriod) <= 0) ||
+                                (a.x["EndDate"].ToString().CompareTo(startPeriod) >= 0 && a.x["EndDate"].ToString().CompareTo(endPeriod) <= 0)))
                                 ).OrderBy(a => a.x["StartDate"].ToString()).Select(a => new { StartDate = a.x["StartDate"].ToString(), EndDate = a.x["EndDate"].ToString() }).FirstOrDefault();
 
-                                    // This also runs after the hiring branch above, so a hired
-                                    // employee's already prorated Rate is prorated again here.
-                                    if (dataActiveAssignment != null)
+                                    // This runs only when the hiring branch above did not
+                                    // prorate, so a hired employee's Rate is prorated once.
+                                    if (!thereHiring && dataActiveAssignment != null)
                                     {
                                         _wt.StartDate = startPeriod;
                                         _wt.EndDate = endPeriod;
@@ -228,10 +229,10 @@ namespace SoldeVex.PriveBex.Business.PY
 
                             }
 
-                            // The amount already booked is netted out, so the added entry carries
-                            // only the difference. For example, 500,000 − 300,000 = 200,000. The
-                            // result can be zero or negative.
-                            _wt.Rate = _wt.Amount - amount;
+                            // The amount already booked under the employer code is netted out, so
+                            // the added entry carries only the difference. For example, 500,000 −
+                            // 300,000 = 200,000. The result can be zero or negative.
+                            _wt.Rate = _wt.Amount - amount2;
                             _wt.Amount = _wt.Rate;
 
                             // The entry goes into _PYWT, so later lookups of the same code in this
@@ -241,7 +242,7 @@ namespace SoldeVex.PriveBex.Business.PY
                         }
 
                         // This mirrors the block above for the employee target and nets against
-                        // amount2, which was read from the employer code.
+                        // amount, which was read from the employee code.
                         if (!string.IsNullOrEmpty(WTTargetE))
                         {
                             var _wt = wtData.AsParallel().Where(x => x.WageTypeIncomeCode == WTCheck).Select(a => new WageType
@@ -253,9 +254,9 @@ namespace SoldeVex.PriveBex.Business.PY
                                 EndDate = a.EndDate,
                                 Number = a.Number,
                                 NumberType = a.NumberType,
-                                Rate = a.Rate,
+                                Rate = a.Rate * employeePercentage / 100,
                                 _rate = a._rate,
-                                Amount = a.Amount,
+                                Amount = AmountBaseEmployee,
                                 Unit = a.Unit
                             }).FirstOrDefault();
 
@@ -302,11 +303,11 @@ namespace SoldeVex.PriveBex.Business.PY
                                 && a.x["StartDate"].ToString().CompareTo(startPeriod) <= 0 && a.x["EndDate"].ToString().CompareTo(endPeriod) >= 0) ||
                                 ((a.y["NatureOfEmployment"].ToString() == ((char)EmployeeAssignmentStatus.Aktif).ToString() ||
                                 a.y["NatureOfEmployment"].ToString() == ((char)EmployeeAssignmentStatus.Cuti).ToString()) &&
-                                (a.x["StartDate"].ToString().CompareTo(startPeriod) >= 0 && a.x["StartDate"].ToString().CompareTo(endPeriod) <= 0) ||
-                                (a.x["EndDate"].ToString().CompareTo(startPeriod) >= 0 && a.x["EndDate"].ToString().CompareTo(endPeriod) <= 0))
+                                ((a.x["StartDate"].ToString().CompareTo(startPeriod) >= 0 && a.x["StartDate"].ToString().CompareTo(endPeriod) <= 0) ||
+                                (a.x["EndDate"].ToString().CompareTo(startPeriod) >= 0 && a.x["EndDate"].ToString().CompareTo(endPeriod) <= 0)))
                                 ).OrderBy(a => a.x["StartDate"].ToString()).Select(a => new { StartDate = a.x["StartDate"].ToString(), EndDate = a.x["EndDate"].ToString() }).FirstOrDefault();
 
-                                    if (dataActiveAssignment != null)
+                                    if (!thereHiring && dataActiveAssignment != null)
                                     {
                                         _wt.StartDate = startPeriod;
                                         _wt.EndDate = endPeriod;
@@ -352,8 +353,8 @@ namespace SoldeVex.PriveBex.Business.PY
                             }
 
                             // Only the difference from the amount already booked under the
-                            // employer code is added.
-                            _wt.Rate = _wt.Amount - amount2;
+                            // employee code is added.
+                            _wt.Rate = _wt.Amount - amount;
                             _wt.Amount = _wt.Rate;
 
                             _PYWT.Add(_wt);

@@ -556,7 +556,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
         private static decimal WageTypeRate(PY_Contract.WageType x) => x.Rate;
 
-        private static bool IsGrossIncome(PY_Contract.WageType x) => (x.Configuration.Type == "G" && x.Configuration.Regular == "N" || x.Configuration.Regular == "Y") && x.Configuration.WageGroup == "I" && x.Configuration.IsPesangon != "Y";
+        private static bool IsGrossIncome(PY_Contract.WageType x) => x.Configuration.Type == "G" && (x.Configuration.Regular == "N" || x.Configuration.Regular == "Y") && x.Configuration.WageGroup == "I" && x.Configuration.IsPesangon != "Y";
 
         /// <summary>
         /// The same test as IsRegularGrossIncome, but with Regular "N".

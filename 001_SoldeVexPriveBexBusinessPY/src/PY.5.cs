@@ -435,7 +435,7 @@ namespace SoldeVex.PriveBex.Business.PY
                             CopyWT.Code = wt.Configuration.WageTypeForeign;
 
                             CopyWT.Configuration = WTFound;
-                            CopyWT.Description = WTFound.WageTypeDefinition;
+                            CopyWT.Description = WTFound.WTDefinitionDesc;
                             CopyWT.Curr = wt.Curr;
                             addWT.Add(CopyWT);
 

@@ -496,6 +496,7 @@ namespace SoldeVex.PriveBex.Business.PY
                      Code = y.Code,
                      Description = y.Description,
                      Flag = y.Flag,
+                     Start = y.Start,
                      Number = y.Number,
                      Rate = (y.Configuration.Overwrite == "Y") ? y.Rate * y.Configuration.Percentage / 100 : x.Amount * y.Configuration.Percentage / 100,
                      Configuration = y.Configuration
