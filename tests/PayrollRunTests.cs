@@ -182,7 +182,7 @@ namespace PriveBex.Tests
             Execute("INSERT INTO PHRPA0001 (EmployeeID, StartDate, EndDate, FullName) VALUES ('20000004', '20200101', '99991231', 'Tanpa Pajak')");
             Execute("INSERT INTO PHRPA0002 (EmployeeID, StartDate, EndDate, EmployeeStatus, PayrollGroup, TaxOffice, EmploymentTypeKey)" +
                 " VALUES ('20000004', '20200101', '99991231', '1', 'MONTHLY', 'KPP01', 'PERM')");
-            Execute("INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus) VALUES ('20000004', '1')");
+            Execute("INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus, CorrectStatus) VALUES ('20000004', '1', '1')");
             try
             {
                 Assert.Equal("PY0000", Run(empIDEnd: "20000004").message.id);
@@ -197,6 +197,8 @@ namespace PriveBex.Tests
                 string reason = (string)DatabaseFixture.Query("SELECT RunMessage FROM PHRPYTR0302 WHERE EmployeeID = '20000004'").Single()[0];
                 Assert.EndsWith(" - Hitung Pajak Regular Net", reason);
                 Assert.Equal(new object[] { "E", reason }, DatabaseFixture.Query("SELECT RunStatus, Notes FROM PHRPYTR0304 WHERE ID = @p0 AND EmployeeID = '20000004'", header[0]).Single());
+                // Its pending correction stays for the next run.
+                Assert.Equal("1", DatabaseFixture.Query("SELECT CorrectStatus FROM PHRPA0015 WHERE EmployeeID = '20000004'").Single()[0]);
             }
             finally
             {

@@ -501,9 +501,13 @@ namespace SoldeVex.PriveBex.Business.PY
                                         _data15Key.Add("0EmployeeID", _payrollDataUser.EmpID);
                                         Dictionary<string, object> _data15Value = new Dictionary<string, object>();
                                         _data15Value.Add("0CorrectStatus", "");
-                                        // Clears CorrectStatus for the employee after the run has
-                                        // been processed.
-                                        var _dataupdate15 = PY_DBACCESS.Instance.getData("PHRPA0015", _data15Key, null, _data15Value, PY_DBACCESS.Action.Update, ref msg, _pgmod);
+                                        // Clears CorrectStatus for the employee after a real run
+                                        // has processed him; a failure or a simulation leaves it
+                                        // pending.
+                                        if (valid && !simulate)
+                                        {
+                                            var _dataupdate15 = PY_DBACCESS.Instance.getData("PHRPA0015", _data15Key, null, _data15Value, PY_DBACCESS.Action.Update, ref msg, _pgmod);
+                                        }
                                     }
 
                                     // Results are emailed only when EmailParam is "1".
