@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using MySqlConnector;
 using SoldeVex.PriveBex.Business.PY;
 using SoldeVex.PriveBex.Core.Application.Message;
+using SoldeVex.PriveBex.Core.Security;
 using SoldeVex.PriveBex.Data.Core;
 using Xunit;
 
@@ -111,6 +114,19 @@ namespace PriveBex.Tests
         }
 
         [Fact]
+        public void GeneratePayrollDate_AgainOverSeveralYears_ReplacesEveryYear()
+        {
+            Restoring(new[] { "PHRPYTRPAYPERIOD" }, () =>
+            {
+                new PY_PARAM().GeneratePayrollDate("period_02", "2025", "2026", Token);
+                new PY_PARAM().GeneratePayrollDate("period_02", "2025", "2026", Token);
+
+                Assert.Equal(new object[] { "2025:12", "2026:12" }, Rows("SELECT Year, COUNT(*) n FROM PHRPYTRPAYPERIOD WHERE PayrollPeriod = 'period_02' " +
+                    "AND Year IN ('2025', '2026') GROUP BY Year ORDER BY Year").Select(r => r["Year"] + ":" + r["n"]));
+            });
+        }
+
+        [Fact]
         public void GeneratePayrollDate_CalendarMonthsReplaceTheYearGivenOnce()
         {
             Restoring(new[] { "PHRPYTRPAYPERIOD" }, () =>
@@ -197,6 +213,15 @@ namespace PriveBex.Tests
             Assert.Equal("PY0007", result.message.id);
             Assert.Contains("Count : 1", result.message.text);
             Assert.Equal("202401", Rows("SELECT PayrollPeriod FROM PHRPYPGCTRL WHERE PayrollGroup = 'PG02'")[0]["PayrollPeriod"]);
+        }
+
+        [Fact]
+        public void UpdatePayrollControl_ThatTheDatabaseRefuses_ReportsTheError()
+        {
+            var result = Update("PG01", "Start", "202401");
+            Assert.False(result.success);
+            Assert.Contains("PayrollControlStatus", result.message.text);
+            Assert.Equal("S", Rows("SELECT PayrollControlStatus FROM PHRPYPGCTRL WHERE PayrollGroup = 'PG01'")[0]["PayrollControlStatus"]);
         }
 
         [Fact]
@@ -429,6 +454,66 @@ namespace PriveBex.Tests
                 Assert.Equal(new object[] { 7, 3, "R" }, new[] { header["EmployeeTotal"], header["EmployeeError"], header["Status"] });
                 Assert.Equal("R", db.getExecuteDataSQL("SELECT TOP 1 Status FROM PHRPYTR0303 WITH (NOLOCK) WHERE ID = 1").Single()["Status"]);
             });
+        }
+
+        [Fact]
+        public void PY_DBACCESS_SavesWithTheSignedInUserAndReportsFailedReadsAndUpdates()
+        {
+            Restoring(new[] { "SMENU" }, () =>
+            {
+                SolreraPrincipal.SetUser(UserData.GetByToken(Token));
+                var db = new PY_DBACCESS();
+                var msg = new SolreraMessage();
+                db.getData("SMENU", null, new List<Dictionary<string, object>> { new Dictionary<string, object> { ["MenuId"] = "T4", ["AuthorizationObject"] = "A" } }, PY_DBACCESS.Action.Save, ref msg);
+                Assert.Single(Rows("SELECT * FROM SMENU WHERE MenuId = 'T4'"));
+                Assert.Null(msg.text);
+
+                var unknownColumn = new Dictionary<string, object> { ["0NoSuchColumn"] = "B" };
+                db.getData("SMENU", new Dictionary<string, object> { ["0MenuId"] = "T4" }, null, unknownColumn, PY_DBACCESS.Action.Update, ref msg);
+                Assert.Equal(MessageType.Error, msg.type);
+                Assert.Contains("NoSuchColumn", msg.text);
+                Assert.ThrowsAny<Exception>(() => db.getData_SQL("SMENU", unknownColumn));
+            });
+        }
+
+        [Fact]
+        public void PayrollDataAccess_ReportsFailedReadsAndStartsEachCallAfresh()
+        {
+            Restoring(new[] { "SMENU" }, () =>
+            {
+                var access = new PayrollDataAccess();
+                var msg = new SolreraMessage();
+                var unknownColumn = new Dictionary<string, object> { ["0NoSuchColumn"] = "B" };
+                Assert.Empty(access.GetData("SMENU", unknownColumn, ref msg));
+                Assert.Contains("NoSuchColumn", msg.text);
+
+                // After a save that fails (the menu exists) the same object saves and reads the calendar again.
+                var user = UserData.GetByToken(Token);
+                Assert.False(access.SaveData("SMENU", new List<Dictionary<string, object>> { new Dictionary<string, object> { ["MenuId"] = "PYDELETE" } }, user).success);
+                Assert.True(access.SaveData("SMENU", new List<Dictionary<string, object>> { new Dictionary<string, object> { ["MenuId"] = "T5", ["AuthorizationObject"] = "A" } }, user).success);
+                string start = null, end = null;
+                Assert.True(access.GetPayrollDate("period_01", "2024", ref start, ref end).success);
+                Assert.Equal(("20240101", "20241231"), (start, end));
+
+                // A period type that is not given fails the lookup.
+                Assert.False(access.GetPayrollDate(null, "2024", ref start, ref end).success);
+            });
+        }
+
+        [Fact]
+        public void PayrollExecutionData_KeepsItsSettingsThroughTheDataContractSerializer()
+        {
+            var settings = new PayrollDataContract.PayrollExecutionData { period = "202401", payGroup = "MONTHLY", empIDStart = "20000001",
+                empIDEnd = "20000003", forceRetro = true, forceRetroMonth = "12", forceRetroYear = "2023", simulate = true };
+            var serializer = new DataContractSerializer(typeof(PayrollDataContract.PayrollExecutionData));
+            using (var stream = new MemoryStream())
+            {
+                serializer.WriteObject(stream, settings);
+                stream.Position = 0;
+                var read = (PayrollDataContract.PayrollExecutionData)serializer.ReadObject(stream);
+                Assert.Equal(new object[] { "202401", "MONTHLY", "20000001", "20000003", true, "12", "2023", true },
+                    new object[] { read.period, read.payGroup, read.empIDStart, read.empIDEnd, read.forceRetro, read.forceRetroMonth, read.forceRetroYear, read.simulate });
+            }
         }
 
         [Fact]

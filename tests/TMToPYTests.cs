@@ -6,7 +6,7 @@ namespace PriveBex.Tests
 {
     /// <summary>
     /// TMToPY's jobs on tests/data/sample.sql, period 20240101..20240131, amount type 1.
-    /// E001: 20 own work days of 8 hours; leave I02 twice (a third runs past the period end); sick S01 once;
+    /// E001: 20 own work days of 8 hours; leave I01 and I02 once each (a third runs past the period end); sick S01 once;
     /// alpa A01 on 15, 16 and 31 Jan, for TPK also A02 on 26 Jan, for Jasprod only A03 on 5 Jan; late 30, 60
     /// and 90 minutes (3 h), early leave 60 and 30 minutes. Pay: 1000 = 5,000,000, 1100 = 1,000,000,
     /// 3000 = 200,000, and 2000 = 500,000 paid once in January.
@@ -28,7 +28,7 @@ namespace PriveBex.Tests
         [Theory]
         [InlineData(nameof(TMToPY.GetTotalWorkDay), "20")]        // own day records flagged WORK
         [InlineData(nameof(TMToPY.GetTotalJamKerja), "160")]      // 8 × 20
-        [InlineData(nameof(TMToPY.GetTotalIzin), "2")]
+        [InlineData(nameof(TMToPY.GetTotalIzin), "2")]            // I01 once and I02 once: each listed code counts
         [InlineData(nameof(TMToPY.GetTotalAlpa), "3")]
         [InlineData(nameof(TMToPY.GetJamTelat), "3.00")]          // (30 + 60 + 90) / 60
         [InlineData(nameof(TMToPY.GetTotalSakitTPK), "1")]
@@ -91,6 +91,14 @@ namespace PriveBex.Tests
         public void CalendarEmployee(string job, string expected)
         {
             Assert.Equal(expected, Run(job, Employee("E002", type: "2", subType: "K9")));
+        }
+
+        // E011 is sick once under S01 and once under S02; with both codes listed each counts.
+        [Fact]
+        public void SickCountsEveryListedCode()
+        {
+            DatabaseFixture.WithParameter("PHRPY_BAS_TTP_SAKITTKCODE", "S01,S02",
+                () => Assert.Equal("2", Run(nameof(TMToPY.GetTotalSakitTPK), Employee("E011"))));
         }
 
         // Any formula other than "01" takes the 2024 wage-type lists.

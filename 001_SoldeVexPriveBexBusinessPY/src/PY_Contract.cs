@@ -3327,6 +3327,7 @@ namespace SoldeVex.PriveBex.Business.PY
         /// This is an insurance cap per wage-type code. amount is nullable, so null means no value
         /// was given, which is distinct from a cap of 0.
         /// </summary>
+        [Serializable]
         public class BPJSCap
         {
             private string wtCode;

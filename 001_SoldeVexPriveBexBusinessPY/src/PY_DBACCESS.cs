@@ -6,6 +6,7 @@ using System.Text;
 using SoldeVex.PriveBex.Core.Application.Message;
 using SoldeVex.PriveBex.Data.Core;
 using SoldeVex.PriveBex.Data.Access;
+using SoldeVex.PriveBex.Core.Security;
 using System.Configuration;
 
 
@@ -35,14 +36,15 @@ namespace SoldeVex.PriveBex.Business.PY
         }
         public IEnumerable<Dictionary<string, Object>> getData(string _tablename, Dictionary<string, Object> _param, List<Dictionary<string, Object>> _data, Action _action, ref SolreraMessage _msg)
         {
-            return getData(_tablename, _param, _data, null, _action, ref _msg, null);
+            return getData(_tablename, _param, _data, null, _action, ref _msg, SolreraPrincipal.getUser());
         }
         /// <summary>
-        /// The 7-argument form without a user, as PY_PARAM calls it for updates.
+        /// The 7-argument form without a user, as PY_PARAM calls it for updates; a save is stamped
+        /// with the signed-in user.
         /// </summary>
         public IEnumerable<Dictionary<string, Object>> getData(string _tablename, Dictionary<string, Object> _param, List<Dictionary<string, Object>> _data, Dictionary<string, Object> _data_update, Action _action, ref SolreraMessage _msg)
         {
-            return getData(_tablename, _param, _data, _data_update, _action, ref _msg, null);
+            return getData(_tablename, _param, _data, _data_update, _action, ref _msg, SolreraPrincipal.getUser());
         }
 
         public IEnumerable<Dictionary<string, Object>> getData(string _tablename, Dictionary<string, Object> _param, List<Dictionary<string, Object>> _data, Dictionary<string, Object> _data_update, Action _action, ref SolreraMessage _msg, UserData user)
@@ -147,9 +149,10 @@ namespace SoldeVex.PriveBex.Business.PY
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                
+                _msg.type = MessageType.Error;
+                _msg.text = e.InnerException == null ? e.Message : e.InnerException.InnerException == null ? e.InnerException.Message : e.InnerException.InnerException.Message;
             }
 
 
@@ -267,7 +270,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
             catch (Exception)
             {
-
+                throw;
             }
 
             return data;

@@ -44,7 +44,8 @@ namespace SoldeVex.PriveBex.Business.PY
 
             param.Add("0PayrollPeriod", _PayrollPeriod);
             var getDateFrom = PY_DBACCESS.Instance.getData("PHRPYPPGRUPPERIOD", param).FirstOrDefault();
-            param.Add("0Year", _year_from);
+            param.Add("5Year", _year_from);
+            param.Add("3Year", _year_to);
             var getData = PY_DBACCESS.Instance.getData("PHRPYTRPAYPERIOD", param);
             if (getData.Count() > 0) {
                 PY_DBACCESS.Instance.deleteData("PHRPYTRPAYPERIOD", param, userData, ref msg);
@@ -240,6 +241,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 msg = GetMessage.Get("00005", userData.LangId);
 
                 result.message = msg;
+                return result;
             }
             itemData.Clear();
 
@@ -361,6 +363,11 @@ namespace SoldeVex.PriveBex.Business.PY
                         param4.Add("0RetroLimitation", period.Substring(0,6));
 
                     var _dataPreview = PY_DBACCESS.Instance.getData("PHRPYPGCTRL", param, null, param4, PY_DBACCESS.Action.Update, ref msg);
+                    if (msg.type == MessageType.Error)
+                    {
+                        result.success = false;
+                        result.message = msg;
+                    }
                 }
             }
             catch (Exception ex)
@@ -415,7 +422,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
             List<Dictionary<string, object>> _PY_Control = PY_DBACCESS.Instance.getData("PHRPYPGCTRL", param, null, PY_DBACCESS.Action.Delete, ref msg).ToList();
 
-            if (msg.id != null)
+            if (msg.type == MessageType.Error)
             {
                 result.success = false;
                 result.message = msg;

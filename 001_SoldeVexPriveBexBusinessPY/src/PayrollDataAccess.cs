@@ -193,6 +193,7 @@ namespace SoldeVex.PriveBex.Business.PY
         }
         public SolreraResult DeleteDataSQLScript(string TableName, Dictionary<string, object> Param)
         {
+            Result = new SolreraResult { success = true };
             try
             {
                 IEnumerable<Dictionary<string, object>> Dict = new List<Dictionary<string, object>>();
@@ -237,13 +238,15 @@ namespace SoldeVex.PriveBex.Business.PY
             }
             catch (Exception Exc)
             {
-                Result = GetMessageError(Exc);
+                Message = GetMessageError(Exc).message;
             }
             return Dict;
         }
         public SolreraResult SaveData(string TableName, List<Dictionary<string, object>> ListData, UserData User)
         {
             IEnumerable<Dictionary<string, object>> numberrecordsaffected = new List<Dictionary<string, object>>();
+            Result = new SolreraResult { success = true };
+            Message = new SolreraMessage { type = MessageType.Information };
             try
             {
                 numberrecordsaffected = InsertData.Instance.SaveTableData(TableName, ListData, ActionSave.Save, User.Token, ref Message);
@@ -262,6 +265,7 @@ namespace SoldeVex.PriveBex.Business.PY
         }
         public SolreraResult UpdateData(string TableName, Dictionary<string, object> UpdateData, Dictionary<string, object> UpdateParam)
         {
+            Result = new SolreraResult { success = true };
             try
             {
                 var ListWhereClause = new List<WhereClause>();
@@ -284,6 +288,7 @@ namespace SoldeVex.PriveBex.Business.PY
         }
         public SolreraResult DeleteData(string TableName, Dictionary<string, object> Param)
         {
+            Result = new SolreraResult { success = true };
             try
             {
                 var ListWhereClause = new List<WhereClause>();

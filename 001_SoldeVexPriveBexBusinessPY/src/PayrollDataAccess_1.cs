@@ -140,11 +140,13 @@ namespace SoldeVex.PriveBex.Business.PY
             var Param = new Dictionary<string, object>();
             Param.Add("0PayrollPeriod", PayrollPeriod);
             Param.Add("0Year", Year);
+            Result = new SolreraResult { success = true };
+            Message = new SolreraMessage { type = MessageType.Information };
             var Data = GetData("PHRPYTRPAYPERIOD", Param, ref Message);
             if (Message.type != MessageType.Information)
             {
                 Result.message = Message;
-                Result.success = true;
+                Result.success = false;
                 return Result;
             }
             StartPeriod = Data.OrderBy(a => a["Month"] as string).Select(a => a["StartDate"] as string).FirstOrDefault();

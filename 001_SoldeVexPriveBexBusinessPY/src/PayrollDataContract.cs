@@ -43,78 +43,91 @@ namespace SoldeVex.PriveBex.Business.PY
             /// </summary>
             private List<PayrollLog> _resultData;
 
+            [DataMember]
             public string period
             {
                 get { return _period; }
                 set { _period = value; }
             }
 
+            [DataMember]
             public string payGroup
             {
                 get { return _payGroup; }
                 set { _payGroup = value; }
             }
 
+            [DataMember]
             public string empArea
             {
                 get { return _empArea; }
                 set { _empArea = value; }
             }
 
+            [DataMember]
             public string empType
             {
                 get { return _empType; }
                 set { _empType = value; }
             }
 
+            [DataMember]
             public string empSubType
             {
                 get { return _empSubType; }
                 set { _empSubType = value; }
             }
 
+            [DataMember]
             public string empIDStart
             {
                 get { return _empIDStart; }
                 set { _empIDStart = value; }
             }
 
+            [DataMember]
             public string empIDEnd
             {
                 get { return _empIDEnd; }
                 set { _empIDEnd = value; }
             }
 
+            [DataMember]
             public string payrollStatus
             {
                 get { return _payrollStatus; }
                 set { _payrollStatus = value; }
             }
 
+            [DataMember]
             public bool forceRetro
             {
                 get { return _forceRetro; }
                 set { _forceRetro = value; }
             }
 
+            [DataMember]
             public string forceRetroMonth
             {
                 get { return _forceRetroMonth; }
                 set { _forceRetroMonth = value; }
             }
 
+            [DataMember]
             public string forceRetroYear
             {
                 get { return _forceRetroYear; }
                 set { _forceRetroYear = value; }
             }
 
+            [DataMember]
             public bool simulate
             {
                 get { return _simulate; }
                 set { _simulate = value; }
             }
 
+            [DataMember]
             public List<PayrollLog> resultData
             {
                 get { return _resultData; }

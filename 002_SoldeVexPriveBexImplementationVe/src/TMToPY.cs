@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SoldeVex.PriveBex.Data.Access;
-using SoldeVex.PriveBex.Core.Util;
 #endregion
 namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
 {
@@ -20,8 +19,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// <summary>
         /// Doubles each single quote so the value can sit inside a quoted SQL literal without
         /// ending it early. Null goes in and null comes out. Every value concatenated into the
-        /// queries below goes through this helper, except the "today" string in GetPotZakat, which
-        /// is generated locally.
+        /// queries below goes through this helper.
         /// </summary>
         private static string EscapeSql(string value)
         {
@@ -1763,9 +1761,9 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
 
         /// <summary>
         /// Zakat equals the rate × (zakat base + attendance deductions × amount type), plus the
-        /// PENGURANGZAKAT amount when an active PHRPA0022 benefit exists. The rate is 2.5%, or 1%
-        /// when the base is below the PHRPY_BASEZAKAT threshold. A missing PHRPY_BASEZAKAT or
-        /// benefit-type parameter throws, and the result is "0".
+        /// PENGURANGZAKAT amount when a PHRPA0022 benefit is active at the period end (Column2).
+        /// The rate is 2.5%, or 1% when the base is below the PHRPY_BASEZAKAT threshold. A missing
+        /// PHRPY_BASEZAKAT or benefit-type parameter throws, and the result is "0".
         /// </summary>
         public string GetPotZakat(Dictionary<string, object> personalData)
         {
@@ -1774,9 +1772,6 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             decimal penguranganzakat = 0;
             decimal potzakat = 0;
             double value = 0.025;
-            // The benefit check uses the current system date, not the pay period, so rerunning an
-            // old period can give a different result.
-            string today = DateConverter.Instance.DatetimeToDateStrDB8(DateTime.Now);
 
             IDatabase database = DatabaseFactory.Create();
 
@@ -1816,8 +1811,8 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting2 = new List<Dictionary<string, object>>();
                 string Query2 = "SELECT DISTINCT * FROM dbo.PHRPA0022 WHERE EmployeeID = '" + EscapeSql(personalData["EmployeeID"].ToString()) +
                     "' AND BenefitType = '" + EscapeSql(infoType) +
-                      "' AND StartDate <= '" + today +
-                      "' AND EndDate >= '" + today +
+                      "' AND StartDate <= '" + EscapeSql(personalData["Column2"].ToString()) +
+                      "' AND EndDate >= '" + EscapeSql(personalData["Column2"].ToString()) +
                       "' ";
                 inClauseBuilder2.Append(Query2);
                 setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out dbId);

@@ -654,3 +654,8 @@ INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number,
 INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType) VALUES
 ('20000051', '20200101', '99991231', 'NORM'), ('20000052', '20200101', '99991231', 'NORM'), ('20000053', '20200101', '99991231', 'NORM');
 -- end of issue 14 sample data
+
+-- issue 23, 25: TMToPY counts sick leave of every listed absence type (employee E011: S01 once, S02 once, January 2024).
+INSERT INTO PHRPA0018 (EmployeeID, StartDate, EndDate, AbsenceType) VALUES
+('E011', '20240110', '20240110', 'S01'), ('E011', '20240117', '20240118', 'S02');
+-- end of issue 23, 25 sample data
