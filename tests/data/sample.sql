@@ -849,3 +849,8 @@ INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType) VALUES
 ('20000071', '20200101', '99991231', 'NORM'), ('20000072', '20240115', '99991231', 'NORM'),
 ('20000073', '20200101', '99991231', 'NORM'), ('20000074', '20200101', '99991231', 'NORM');
 -- end of issue 22, 23 sample data
+
+-- issue 23, 25: TMToPY counts sick leave of every listed absence type (employee E011: S01 once, S02 once, January 2024).
+INSERT INTO PHRPA0018 (EmployeeID, StartDate, EndDate, AbsenceType) VALUES
+('E011', '20240110', '20240110', 'S01'), ('E011', '20240117', '20240118', 'S02');
+-- end of issue 23, 25 sample data
