@@ -486,6 +486,8 @@ namespace PriveBex.Tests
                 var unknownColumn = new Dictionary<string, object> { ["0NoSuchColumn"] = "B" };
                 Assert.Empty(access.GetData("SMENU", unknownColumn, ref msg));
                 Assert.Contains("NoSuchColumn", msg.text);
+                // The run's reads pass a failed query on.
+                Assert.Contains("NoSuchColumn", Assert.ThrowsAny<Exception>(() => access.GetDataSQLScript("SMENU", unknownColumn).ToList()).Message);
 
                 // After a save that fails (the menu exists) the same object saves and reads the calendar again.
                 var user = UserData.GetByToken(Token);

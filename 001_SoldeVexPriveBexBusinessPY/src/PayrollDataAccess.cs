@@ -185,9 +185,12 @@ namespace SoldeVex.PriveBex.Business.PY
                 }
 
                 Dict = Db.ExecuteToDictionary(ListParameter, ref InsertParam, Sql, ref errorMessage);
+                if (errorMessage != string.Empty) throw new Exception(errorMessage);
             }
             catch (Exception)
             {
+                // A failed read is passed on: an empty list would read as no rows.
+                throw;
             }
             return Dict;
         }
