@@ -257,5 +257,30 @@ namespace PriveBex.Tests
             payroll.GenerateForeignWT(ref wageTypes, false, "M", "20240131", "IDR", "USD");
             Assert.Equal(new[] { ("5802", 16000000m, "IDR"), ("5809", 1000m, "USD") }, wageTypes.Select(x => (x.Code, x.Amount, x.Curr)));
         }
+
+        [Fact]
+        public void RetroKeepsTheWageTypesOfTheLaterMonth()
+        {
+            DatabaseFixture.Execute("INSERT INTO PHRPYCU0300 (WageTypeDefinition, StartDate, EndDate, IsActive, WTDefinitionDesc, Description, Sequence, WageGroup," +
+                " Type, Regular, Taxable, PreTax, Valuation, Overwrite, IsPesangon, Base, Percentage, wt_group, IG_regIrreg, IG_senin, IG_alasanPajak, TmpKey, WageTypeCode)" +
+                " VALUES ('5803', '20240201', '99991231', 'Y', 'Housing allowance base', 'Housing allowance base', '583', 'B', 'S', 'N', 'N', 'N', 'S', 'N', 'N', '', 100, '', 0, 0, 0, '5803', '5803')");
+            DatabaseFixture.Execute("INSERT INTO PHRPYCU0305 (WageType, WageTypeCum, Percentage, StartDate, EndDate) VALUES ('5802', '5803', 100, '20000101', '99991231')");
+            Run(Param(empIDStart: "20000081", empIDEnd: "20000081"));
+            DatabaseFixture.Execute("UPDATE PHRPYPGCTRL SET PayrollPeriod = '202402' WHERE PayrollGroup = 'MONTHLY'");
+            try
+            {
+                Assert.Equal("PY0000", Run(Param("202402", empIDStart: "20000081", empIDEnd: "20000081", forceRetro: true, forceRetroYear: "2024", forceRetroMonth: "01")).message.id);
+                // January is calculated again first; February still cumulates the allowance into 5803, defined from February.
+                Assert.Equal(new[] { 1000000m }, DatabaseFixture.Amounts("PHRPYTR0301", "20000081", "5803", "02", "02"));
+            }
+            finally
+            {
+                DatabaseFixture.Execute("UPDATE PHRPYPGCTRL SET PayrollPeriod = '202401' WHERE PayrollGroup = 'MONTHLY'");
+                DatabaseFixture.Execute("DELETE FROM PHRPYCU0300 WHERE WageTypeDefinition = '5803'");
+                DatabaseFixture.Execute("DELETE FROM PHRPYCU0305 WHERE WageTypeCum = '5803'");
+                foreach (string table in new[] { "PHRPYTR0300", "PHRPYTR0301", "PHRPYTR0301CUM", "PHRPYTR0301RET" })
+                    DatabaseFixture.Execute("DELETE FROM " + table + " WHERE EmployeeID = '20000081' AND RunPeriodMonth = '02'");
+            }
+        }
     }
 }

@@ -396,10 +396,9 @@ namespace SoldeVex.PriveBex.Business.PY
         /// </summary>
         public List<WageType> GetCumulationWT(List<WageType> wtList, string startPeriod, string endPeriod)
         {
-            // This overwrites the wageTypesConf field with only the definitions valid for the
-            // whole period. Later calls see the filtered set, and definitions removed here do not
-            // come back.
-            this.wageTypesConf = wageTypesConf.AsParallel().Where(x =>
+            // The definitions valid for the whole period, kept apart from the wageTypesConf field,
+            // which a later period (a retro month before the run's own) still needs whole.
+            var periodWageTypesConf = wageTypesConf.AsParallel().Where(x =>
              DateTime.ParseExact(startPeriod, "yyyyMMdd", null) >= DateTime.ParseExact(x["StartDate"].ToString(), "yyyyMMdd", null)
              && DateTime.ParseExact(endPeriod, "yyyyMMdd", null) <= DateTime.ParseExact(x["EndDate"].ToString(), "yyyyMMdd", null)
             ).ToList();
@@ -433,7 +432,7 @@ namespace SoldeVex.PriveBex.Business.PY
                         amount = g.Sum(xx => xx.Amount * xx.Percentage / 100)
                     });
 
-            var queryWt = wageTypesConf.AsParallel().SelectMany(x => cumulationBaseAmount.Where(y => x["WageTypeDefinition"].ToString() == y.Wagetype)
+            var queryWt = periodWageTypesConf.AsParallel().SelectMany(x => cumulationBaseAmount.Where(y => x["WageTypeDefinition"].ToString() == y.Wagetype)
                 , (x, y) => new
                 {
                     x,
