@@ -282,5 +282,13 @@ namespace PriveBex.Tests
                     DatabaseFixture.Execute("DELETE FROM " + table + " WHERE EmployeeID = '20000081' AND RunPeriodMonth = '02'");
             }
         }
+
+        [Fact]
+        public void CumulationOfAPayPeriodOfTheYearBeforeIsRead()
+        {
+            // December 2023, run in January 2024, read for the February run.
+            var cumulation = new PayrollExecution().GetHistCummPayrollPeriod(new PayrollDataUser { EmpID = "20000063" }, "202312", "202402");
+            Assert.Equal(new[] { "12 2023 01 2024" }, cumulation.Select(c => c.PayPeriodMonth + " " + c.PayPeriodYear + " " + c.RunPeriodMonth + " " + c.RunPeriodYear));
+        }
     }
 }

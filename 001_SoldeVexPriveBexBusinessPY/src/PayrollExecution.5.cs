@@ -16,8 +16,8 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <returns></returns>
         public List<PHRPYTR0301CUM> GetHistCummPayrollPeriod(PayrollDataUser item, string period, string periodRun)
         {
-            // Both period strings must start with yyyyMM. The year is taken from periodRun only
-            // and is used for both the pay year and the run year.
+            // Both period strings must start with yyyyMM. The run year is taken from periodRun, the
+            // pay year from period: December 2023 may be run in 2024.
             string year = periodRun.Substring(0, 4);
 
             var sb = new System.Text.StringBuilder();
@@ -28,7 +28,7 @@ namespace SoldeVex.PriveBex.Business.PY
             // column name.
             payrDetConf.Add("0EmployeeID", item.EmpID);
             payrDetConf.Add("0PayPeriodMonth", period.Substring(4, 2));
-            payrDetConf.Add("0PayPeriodYear", year);
+            payrDetConf.Add("0PayPeriodYear", period.Substring(0, 4));
             payrDetConf.Add("2RunPeriodMonth", periodRun.Substring(4, 2));
             payrDetConf.Add("0RunPeriodYear", year);
 
