@@ -197,12 +197,12 @@ namespace PriveBex.Tests
         {
             // To the nearest 1,000: 13,007,012 down, 7,791,350 down, 5,223,851 up.
             Assert.Equal(new[] { 13007000m, 7791000m, 5224000m }, new[] { "20000001", "20000002", "20000003" }.Select(e => Amount(e, "THPR")));
-            // A half is rounded to the even multiple: 13,007,012 / 8 = 1,625,876.5 gives 1,625,876 x 8.
+            // A half is rounded up: 13,007,012 / 8 = 1,625,876.5 gives 1,625,877 x 8.
             DatabaseFixture.Execute("UPDATE PHRPYCU0307 SET Value = '8' WHERE PayrollParam = 'takehomepayroundingamount'");
             try
             {
                 Run(Param(empIDStart: "20000001", empIDEnd: "20000001"));
-                Assert.Equal(13007008m, Amount("20000001", "THPR"));
+                Assert.Equal(13007016m, Amount("20000001", "THPR"));
             }
             finally
             {

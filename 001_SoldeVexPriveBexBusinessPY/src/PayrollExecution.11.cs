@@ -1833,23 +1833,21 @@ namespace SoldeVex.PriveBex.Business.PY
                     //start THP rounding
                     decimal sumTHPR = 0;
                     // Take-home-pay rounding. The quotient of THP by thpRoundAmount is formatted
-                    // with the invariant culture, so the decimal separator is always '.'. The
-                    // digits after the point are read as a number. Only when they read exactly
-                    // 50000 is the quotient rounded with direction "U". For example, 1234.50000
-                    // gives "50000" and goes to that branch. Any other fraction goes to
-                    // Math.Round.
+                    // with the invariant culture, so the decimal separator is always '.'. Only when
+                    // the digits after the point are a half ("5", "50", "50000"...) is the quotient
+                    // rounded with direction "U". For example, 1234.5 and 1234.50000 go to that
+                    // branch. Any other fraction goes to Math.Round.
                     string[] thpParts = (Convert.ToDecimal(sumTHP) / Convert.ToDecimal(thpRoundAmount)).ToString(CultureInfo.InvariantCulture).Split('.');
                     string totalTHP = thpParts.Length > 1 ? thpParts[1].ToString() : "0";
 
-                    if (Convert.ToDecimal(totalTHP) == 50000)
+                    if (totalTHP.TrimEnd('0') == "5")
                     {
                         sumTHPR = SolreraRound(Convert.ToDecimal(sumTHP) / Convert.ToDecimal(thpRoundAmount), HR_PY_TAX_ROUNDING_DECIMAL, "U") * Convert.ToDecimal(thpRoundAmount);
                     }
                     else
                     {
                         // Math.Round on a decimal with no MidpointRounding argument uses
-                        // round-half-to-even. A quotient of 122.5 therefore becomes 122 and 123.5
-                        // becomes 124, before being multiplied back by thpRoundAmount.
+                        // round-half-to-even; a half never reaches it.
                         sumTHPR = Math.Round(((Convert.ToDecimal(sumTHP) / Convert.ToDecimal(thpRoundAmount))), 0) * Convert.ToDecimal(thpRoundAmount);
                     }
 
