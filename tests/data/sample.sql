@@ -677,21 +677,18 @@ INSERT INTO PHRPA0001 (EmployeeID, StartDate, EndDate, FullName) VALUES
 ('20000061', '20200101', '99991231', 'Joko Prasetyo'), ('20000062', '20200101', '99991231', 'Kartika Sari'),
 ('20000063', '20200101', '99991231', 'Lukman Hakim');
 INSERT INTO PHRPA0002 (EmployeeID, StartDate, EndDate, CompanyID, EmployeeArea, EmployeeOffice, EmployeeType, EmployeeSubType,
-  EmployeeStatus, PayrollGroup, TaxOffice, EmploymentTypeKey, ReasonForMovement) VALUES
-('20000061', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
-('20000062', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
-('20000063', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', '');
-INSERT INTO PHRPA0003 (EmployeeID, StartDate, EndDate, PayrollType, PayrollArea, PayrollClass, PayrollGrade, TaxStatus, GradeType, Grade) VALUES
-('20000061', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'), ('20000062', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'),
-('20000063', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1');
-INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus, CorrectStatus, RetroDate, PaymentUpTo) VALUES
-('20000061', '1', '', '', ''), ('20000062', '1', '', '', ''), ('20000063', '1', '', '', '');
+  EmployeeStatus, PayrollGroup, TaxOffice, EmploymentTypeKey, ReasonForMovement)
+SELECT EmployeeID, StartDate, '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', '' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000061' AND '20000063';
+INSERT INTO PHRPA0003 (EmployeeID, StartDate, EndDate, PayrollType, PayrollArea, PayrollClass, PayrollGrade, TaxStatus, GradeType, Grade)
+SELECT EmployeeID, StartDate, '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000061' AND '20000063';
+INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus, CorrectStatus, RetroDate, PaymentUpTo)
+SELECT EmployeeID, '1', '', '', '' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000061' AND '20000063';
 INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency) VALUES
 ('20000061', '20200101', '99991231', '1001', TO_BASE64('6200000'), 1, 'IDR'), ('20000061', '20200101', '99991231', '5601', TO_BASE64('6200000'), 1, 'IDR'),
 ('20000062', '20200101', '99991231', '1001', TO_BASE64('4000000'), 1, 'IDR'), ('20000062', '20200101', '99991231', '5601', TO_BASE64('4000000'), 1, 'IDR'),
 ('20000063', '20200101', '99991231', '1001', TO_BASE64('5000000'), 1, 'IDR');
-INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType) VALUES
-('20000061', '20200101', '99991231', 'NORM'), ('20000062', '20200101', '99991231', 'NORM'), ('20000063', '20200101', '99991231', 'NORM');
+INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType)
+SELECT EmployeeID, StartDate, '99991231', 'NORM' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000061' AND '20000063';
 INSERT INTO PHRPA0022 (EmployeeID, StartDate, EndDate, BenefitType, InactiveEmployee, BasicPayBenefit, AEBEN) VALUES
 ('20000061', '20200101', '99991231', 'BH1', '', 'X', 'BH1'), ('20000062', '20200101', '99991231', 'BH2', '', 'X', 'BH2');
 INSERT INTO PHRPYTR0300 (EmployeeID, PayPeriodMonth, PayPeriodYear, RunPeriodMonth, RunPeriodYear, StartDate, EndDate, CompanyID, PayrollGroup) VALUES
@@ -835,9 +832,8 @@ INSERT INTO PHRPA0002 (EmployeeID, StartDate, EndDate, CompanyID, EmployeeArea, 
 ('20000072', '20240115', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'CONTRH2', '01'),
 ('20000073', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', ''),
 ('20000074', '20200101', '99991231', 'C01', 'JKT', 'HQ', '1', 'K1', '1', 'MONTHLY', 'KPP01', 'PERM', '');
-INSERT INTO PHRPA0003 (EmployeeID, StartDate, EndDate, PayrollType, PayrollArea, PayrollClass, PayrollGrade, TaxStatus, GradeType, Grade) VALUES
-('20000071', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'), ('20000072', '20240115', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'),
-('20000073', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1'), ('20000074', '20200101', '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1');
+INSERT INTO PHRPA0003 (EmployeeID, StartDate, EndDate, PayrollType, PayrollArea, PayrollClass, PayrollGrade, TaxStatus, GradeType, Grade)
+SELECT EmployeeID, StartDate, '99991231', '01', 'JKT', 'A', '01', 'TK/0', 'G1', '1' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000071' AND '20000074';
 INSERT INTO PHRPA0015 (EmployeeID, EmployeeStatus, CorrectStatus, RetroDate, PaymentUpTo) VALUES
 ('20000071', '1', '', '', '202312'), ('20000072', '1', '', '', ''), ('20000073', '1', '', '', '202312'), ('20000074', '1', '', '', '202312');
 INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number, Currency) VALUES
@@ -845,9 +841,8 @@ INSERT INTO PHRPA0004 (EmployeeID, StartDate, EndDate, WageType, Amount, Number,
 ('20000072', '20240115', '99991231', '1001', TO_BASE64('12000000'), 1, 'IDR'),
 ('20000073', '20200101', '99991231', '1001', TO_BASE64('6000000'), 1, 'IDR'), ('20000073', '20200101', '99991231', '5711', TO_BASE64('1000000'), 1, 'IDR'),
 ('20000074', '20200101', '99991231', '1001', TO_BASE64('10000000'), 1, 'IDR');
-INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType) VALUES
-('20000071', '20200101', '99991231', 'NORM'), ('20000072', '20240115', '99991231', 'NORM'),
-('20000073', '20200101', '99991231', 'NORM'), ('20000074', '20200101', '99991231', 'NORM');
+INSERT INTO PHRPA0025 (EmployeeID, StartDate, EndDate, WorkScheduleType)
+SELECT EmployeeID, StartDate, '99991231', 'NORM' FROM PHRPA0001 WHERE EmployeeID BETWEEN '20000071' AND '20000074';
 -- end of issue 22, 23 sample data
 
 -- issue 23, 25: TMToPY counts sick leave of every listed absence type (employee E011: S01 once, S02 once, January 2024).
