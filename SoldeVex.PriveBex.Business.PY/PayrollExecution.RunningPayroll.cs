@@ -12,7 +12,7 @@ namespace SoldeVex.PriveBex.Business.PY
 {
     /// <summary>
     /// The members of PayrollExecution that the other parts use and that no part declared. Where class
-    /// PY declares a field of the same name (PY.2.cs), the declaration is the same.
+    /// PY declares a field of the same name (PY.Init.cs), the declaration is the same.
     /// </summary>
     public partial class PayrollExecution
     {

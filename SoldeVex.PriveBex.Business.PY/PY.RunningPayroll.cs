@@ -12,7 +12,7 @@ namespace SoldeVex.PriveBex.Business.PY
     {
         /// <summary>
         /// Backing fields of _landscape, _userId, _sessionAuthenticated, _forceRetro,
-        /// _forceRetroMonth and _forceRetroYear (PY.2.cs).
+        /// _forceRetroMonth and _forceRetroYear (PY.Init.cs).
         /// </summary>
         private string aqh;
         private string aqi;
@@ -89,7 +89,7 @@ namespace SoldeVex.PriveBex.Business.PY
             EmployeePeriodFilter periodFilter = new EmployeePeriodFilter { payroll = this, emp_id = payUser.EmpID, startPeriod = stStartPeriod, endPeriod = stEndPeriod };
             List<Dictionary<string, object>> empAssignment = PHRPA0002.Where(periodFilter.IsEmployeeInPeriod).OrderBy(x => x["StartDate"].ToString()).ToList();
             List<Dictionary<string, object>> payBasic = PHRPA0003.Where(periodFilter.IsEmployeeInPeriod).OrderBy(x => x["StartDate"].ToString()).ToList();
-            // Hired or leaving within the period: the assignments in a payroll status (PCMEPEMPSTAT, as PY.4.cs pairs
+            // Hired or leaving within the period: the assignments in a payroll status (PCMEPEMPSTAT, as PY.Run.cs pairs
             // them) start after the period start or end before its end.
             List<v<string, string>> activeAssignment = empAssignment.SelectMany(SelectEmployeeStatuses, PairCustomizingWithEmpStat)
                 .Where(x => x.a["EmployeeStatus"].ToString() == x.y["EmployeeStatus"].ToString()).OrderBy(EmpStatStartDateKey).Select(SelectEmpStatPeriod).ToList();
@@ -457,7 +457,7 @@ namespace SoldeVex.PriveBex.Business.PY
         }
 
         /// <summary>
-        /// The pay and run periods (yyyyMM) the cumulation filters of PY.14.cs compare with.
+        /// The pay and run periods (yyyyMM) the cumulation filters of PY.Filters.cs compare with.
         /// </summary>
         private sealed class er
         {
@@ -466,7 +466,7 @@ namespace SoldeVex.PriveBex.Business.PY
         }
 
         /// <summary>
-        /// The previous pay month (MM) the cumulation filters of PY.14.cs compare with.
+        /// The previous pay month (MM) the cumulation filters of PY.Filters.cs compare with.
         /// </summary>
         private sealed class es
         {
@@ -493,7 +493,7 @@ namespace SoldeVex.PriveBex.Business.PY
         }
 
         /// <summary>
-        /// The PY whose wage type codes the tax filters of PY.15.cs read.
+        /// The PY whose wage type codes the tax filters of PY.TaxWageTypes.cs read.
         /// </summary>
         private sealed partial class gy
         {

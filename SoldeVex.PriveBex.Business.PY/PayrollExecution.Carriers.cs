@@ -5,12 +5,12 @@ namespace SoldeVex.PriveBex.Business.PY
     #region part 2
 
     /// <summary>
-    /// The decompiled closure and anonymous-type carriers that PayrollExecution.12, .13 and .16 use and that no
+    /// The decompiled closure and anonymous-type carriers that PayrollExecution.Selectors, .TaxSelectors and .Closures use and that no
     /// part declared: each holds just the members those files read.
     /// </summary>
     public partial class PayrollExecution
     {
-        // Closure of the per-employee run (part 1 in PayrollExecution.16.cs): the locals its lambdas read.
+        // Closure of the per-employee run (PayrollExecution.Closures.cs): the locals its lambdas read.
         private sealed partial class ai
         {
             // The closure that captured the PayrollExecution instance.
@@ -113,7 +113,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a pair (PayrollExecution.13.cs, .16.cs): x the first value, y the second.
+        // Anonymous-type stand-in for a pair (PayrollExecution.TaxSelectors.cs, .Closures.cs): x the first value, y the second.
         private sealed class Pair<T1, T2>
         {
             public readonly T1 x;
