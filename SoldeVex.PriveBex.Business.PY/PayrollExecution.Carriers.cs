@@ -2,8 +2,6 @@ using System.Collections.Generic;
 
 namespace SoldeVex.PriveBex.Business.PY
 {
-    #region part 2
-
     /// <summary>
     /// The decompiled closure and anonymous-type carriers that PayrollExecution.Selectors, .TaxSelectors and .Closures use and that no
     /// part declared: each holds just the members those files read.
@@ -256,6 +254,4 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
     }
-
-    #endregion
 }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 namespace SoldeVex.PriveBex.Business.PY
 {
-    #region part 1
-
     public partial class PayrollExecution
     {
         private sealed partial class ai
@@ -684,5 +682,4 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
     }
-    #endregion
 }
