@@ -24,7 +24,7 @@ namespace SoldeVex.PriveBex.Business.PY
             public string stEndPeriod;
         }
 
-        // Closure holding the PayrollExecution instance that the lambdas of ai..ax reach through cfw.
+        // Closure holding the PayrollExecution instance that the closures of PayrollExecution.Closures.cs reach through cfw.
         private sealed class ag
         {
             // The captured PayrollExecution instance.

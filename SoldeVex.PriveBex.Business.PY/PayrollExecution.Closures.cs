@@ -223,7 +223,7 @@ namespace SoldeVex.PriveBex.Business.PY
             /// chronological only while both sides use the same fixed-width, year-first form. For
             /// example, "2023-09" &lt;= "2023-10" holds.
             /// </summary>
-            public bool cie(PY_Contract.PHRPYTR0301CUM x)
+            public bool IsEarlierIrregularNetCumulation(PY_Contract.PHRPYTR0301CUM x)
             {
                 return x.PayPeriodMonth.CompareTo(this.monthBeforeAwalPeriodPay) <= 0 && x.WageType == this.cgk.cfw.irregNetWTCode;
             }
@@ -234,8 +234,8 @@ namespace SoldeVex.PriveBex.Business.PY
             /// <summary>
             /// Holds the values captured for a lookup by wage-type code. Only _wtCode is read here.
             /// </summary>
-            public ai cif;
-            public ag cig;
+            public ai runScope;
+            public ag executionScope;
             public string _wtCode;
 
             /// <summary>
@@ -250,8 +250,8 @@ namespace SoldeVex.PriveBex.Business.PY
         private sealed class ak
         {
             public aj cii;
-            public ai cij;
-            public ag cik;
+            public ai runScope;
+            public ag executionScope;
             public PY_Contract.WageType _firstRecordAdditional;
 
             /// <summary>
@@ -276,7 +276,7 @@ namespace SoldeVex.PriveBex.Business.PY
         private sealed class al
         {
             public ai cin;
-            public ag cio;
+            public ag executionScope;
             /// <summary>
             /// The special-date row being processed. It supplies DateType for matching and Date for
             /// the entry's dates.
@@ -454,7 +454,7 @@ namespace SoldeVex.PriveBex.Business.PY
         private sealed class at
         {
             public ai cjd;
-            public ag cje;
+            public ag executionScope;
             /// <summary>
             /// The attendance record being processed. It supplies AttendanceType and StartDate.
             /// </summary>
@@ -543,8 +543,8 @@ namespace SoldeVex.PriveBex.Business.PY
         private sealed class au
         {
             public at cjh;
-            public ai cji;
-            public ag cjj;
+            public ai runScope;
+            public ag executionScope;
             public PY_Contract.WageType item;
 
             /// <summary>
@@ -560,7 +560,7 @@ namespace SoldeVex.PriveBex.Business.PY
         private sealed class av
         {
             public ai cjl;
-            public ag cjm;
+            public ag executionScope;
             /// <summary>
             /// The absence record being processed. It supplies AbsenceType, the dates and
             /// TotalAbsenceTaken.
@@ -653,8 +653,8 @@ namespace SoldeVex.PriveBex.Business.PY
         private sealed class aw
         {
             public av cjp;
-            public ai cjq;
-            public ag cjr;
+            public ai runScope;
+            public ag executionScope;
             public PY_Contract.WageType item;
 
             /// <summary>
@@ -669,7 +669,7 @@ namespace SoldeVex.PriveBex.Business.PY
         private sealed class ax
         {
             public ai cjt;
-            public ag cju;
+            public ag executionScope;
             public PY_Contract.WageType item;
 
             /// <summary>
