@@ -32,37 +32,37 @@ namespace SoldeVex.PriveBex.Business.PY
         }
 
         // Anonymous-type stand-in for a salary row paired with its wage type definition row (PairWageTypeDefinition).
-        private sealed class k<T1, T2>
+        private sealed class WageTypeDefinitionPair<T1, T2>
         {
             public readonly T1 x;
             public readonly T2 y;
             // Builds the pair from its two rows.
-            public k(T1 x, T2 y)
+            public WageTypeDefinitionPair(T1 x, T2 y)
             {
                 this.x = x;
                 this.y = y;
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its day type row (PairDayType1): cdf() the pair, z the day type.
-        private sealed class m<T1, T2>
+        // Anonymous-type stand-in for a schedule pair with its day type row (PairDayType1): SchedulePair() the pair, z the day type.
+        private sealed class PersonalDayWithDayType<T1, T2>
         {
             private readonly T1 first;
             public readonly T2 z;
             // Builds the carrier from the schedule pair and the day type row.
-            public m(T1 first, T2 z)
+            public PersonalDayWithDayType(T1 first, T2 z)
             {
                 this.first = first;
                 this.z = z;
             }
             // The schedule pair.
-            public T1 cdf()
+            public T1 SchedulePair()
             {
                 return first;
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its day type row (PairDayType2): cdi() the pair, z the day type.
+        // Anonymous-type stand-in for a schedule pair with its day type row (PairDayType2): SchedulePair() the pair, z the day type.
         private sealed class n<T1, T2>
         {
             private readonly T1 first;
@@ -74,19 +74,19 @@ namespace SoldeVex.PriveBex.Business.PY
                 this.z = z;
             }
             // The schedule pair.
-            public T1 cdi()
+            public T1 SchedulePair()
             {
                 return first;
             }
         }
 
         // Anonymous-type stand-in for a schedule pair with its day type row (PairDayType3): cdl() the pair, z the day type.
-        private sealed class o<T1, T2>
+        private sealed class CalendarDayWithDayType<T1, T2>
         {
             private readonly T1 first;
             public readonly T2 z;
             // Builds the carrier from the schedule pair and the day type row.
-            public o(T1 first, T2 z)
+            public CalendarDayWithDayType(T1 first, T2 z)
             {
                 this.first = first;
                 this.z = z;
@@ -150,7 +150,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its holiday row (am.cir): cdf() the pair, z the row.
+        // Anonymous-type stand-in for a schedule pair with its holiday row (am.cir): SchedulePair() the pair, z the row.
         private sealed class Triple<T1, T2>
         {
             private readonly T1 first;
@@ -162,13 +162,13 @@ namespace SoldeVex.PriveBex.Business.PY
                 this.z = z;
             }
             // The schedule pair.
-            public T1 cdf()
+            public T1 SchedulePair()
             {
                 return first;
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its holiday row (an.cit): cdi() the pair, z the row.
+        // Anonymous-type stand-in for a schedule pair with its holiday row (an.cit): SchedulePair() the pair, z the row.
         private sealed class Quad<T1, T2>
         {
             private readonly T1 first;
@@ -180,7 +180,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 this.z = z;
             }
             // The schedule pair.
-            public T1 cdi()
+            public T1 SchedulePair()
             {
                 return first;
             }
@@ -204,7 +204,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its holiday row (ap.cix): cdo() the pair, z the row.
+        // Anonymous-type stand-in for a schedule pair with its holiday row (ap.cix): SchedulePair() the pair, z the row.
         private sealed class Sen<T1, T2>
         {
             private readonly T1 first;
@@ -216,13 +216,13 @@ namespace SoldeVex.PriveBex.Business.PY
                 this.z = z;
             }
             // The schedule pair.
-            public T1 cdo()
+            public T1 SchedulePair()
             {
                 return first;
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its holiday row (aq.ciz): cdr() the pair, z the row.
+        // Anonymous-type stand-in for a schedule pair with its holiday row (aq.ciz): SchedulePair() the pair, z the row.
         private sealed class Set<T1, T2>
         {
             private readonly T1 first;
@@ -234,22 +234,22 @@ namespace SoldeVex.PriveBex.Business.PY
                 this.z = z;
             }
             // The schedule pair.
-            public T1 cdr()
+            public T1 SchedulePair()
             {
                 return first;
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its holiday row (ar.cjb): doh the pair, z the row.
+        // Anonymous-type stand-in for a schedule pair with its holiday row (ar.cjb): SchedulePair the pair, z the row.
         private sealed class Ok<T1, T2>
         {
             // The schedule pair.
-            public T1 doh { get; private set; }
+            public T1 SchedulePair { get; private set; }
             public readonly T2 z;
             // Builds the carrier from the schedule pair and the row.
-            public Ok(T1 doh, T2 z)
+            public Ok(T1 schedulePair, T2 z)
             {
-                this.doh = doh;
+                this.SchedulePair = schedulePair;
                 this.z = z;
             }
         }

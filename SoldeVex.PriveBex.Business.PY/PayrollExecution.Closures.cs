@@ -382,7 +382,7 @@ namespace SoldeVex.PriveBex.Business.PY
             /// </summary>
             public bool cis(Dictionary<string, object> a)
             {
-                return a["PublicHoliday"].ToString() == this.cir.cdf().x["PublicHoliday"].ToString();
+                return a["PublicHoliday"].ToString() == this.cir.SchedulePair().x["PublicHoliday"].ToString();
             }
         }
 
@@ -395,7 +395,7 @@ namespace SoldeVex.PriveBex.Business.PY
             /// </summary>
             public bool ciu(Dictionary<string, object> a)
             {
-                return a["PublicHoliday"].ToString() == this.cit.cdi().x["PublicHoliday"].ToString();
+                return a["PublicHoliday"].ToString() == this.cit.SchedulePair().x["PublicHoliday"].ToString();
             }
         }
 
@@ -421,7 +421,7 @@ namespace SoldeVex.PriveBex.Business.PY
             /// </summary>
             public bool ciy(Dictionary<string, object> a)
             {
-                return a["PublicHoliday"].ToString() == this.cix.cdo().x["PublicHoliday"].ToString();
+                return a["PublicHoliday"].ToString() == this.cix.SchedulePair().x["PublicHoliday"].ToString();
             }
         }
 
@@ -434,7 +434,7 @@ namespace SoldeVex.PriveBex.Business.PY
             /// </summary>
             public bool cja(Dictionary<string, object> a)
             {
-                return a["PublicHoliday"].ToString() == this.ciz.cdr().x["PublicHoliday"].ToString();
+                return a["PublicHoliday"].ToString() == this.ciz.SchedulePair().x["PublicHoliday"].ToString();
             }
         }
 
@@ -443,11 +443,11 @@ namespace SoldeVex.PriveBex.Business.PY
             public Ok<Duo<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> cjb;
 
             /// <summary>
-            /// Same PublicHoliday match, read through cjb.doh.
+            /// Same PublicHoliday match, read through cjb.SchedulePair.
             /// </summary>
             public bool cjc(Dictionary<string, object> a)
             {
-                return a["PublicHoliday"].ToString() == cjb.doh.x["PublicHoliday"].ToString();
+                return a["PublicHoliday"].ToString() == cjb.SchedulePair.x["PublicHoliday"].ToString();
             }
         }
 

@@ -239,7 +239,7 @@ namespace SoldeVex.PriveBex.Business.PY
         /// cross join.
         /// </summary>
         private IEnumerable<Dictionary<string, object>> GetWageTypeDefinitionRows(Dictionary<string, object> row) => PHRPYCU0300_.AsParallel();
-        private static k<Dictionary<string, object>, Dictionary<string, object>> PairWageTypeDefinition(Dictionary<string, object> first, Dictionary<string, object> second) => new k<Dictionary<string, object>, Dictionary<string, object>>(first, second);
+        private static WageTypeDefinitionPair<Dictionary<string, object>, Dictionary<string, object>> PairWageTypeDefinition(Dictionary<string, object> first, Dictionary<string, object> second) => new WageTypeDefinitionPair<Dictionary<string, object>, Dictionary<string, object>>(first, second);
         private static string GetStartDate3(Dictionary<string, object> row) => row["StartDate"].ToString();
         private static string GetEndDate3(Dictionary<string, object> row) => row["EndDate"].ToString();
         private static string GetStartDate4(Dictionary<string, object> row) => row["StartDate"].ToString();
@@ -255,14 +255,14 @@ namespace SoldeVex.PriveBex.Business.PY
         /// not guaranteed.
         /// </summary>
         private IEnumerable<Dictionary<string, object>> GetDayTypeRows1(j<Dictionary<string, object>, Dictionary<string, object>> pair) => dayTypeConf.AsParallel();
-        private static m<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> PairDayType1(j<Dictionary<string, object>, Dictionary<string, object>> pair, Dictionary<string, object> dayType) => new m<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>>(pair, dayType);
+        private static PersonalDayWithDayType<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> PairDayType1(j<Dictionary<string, object>, Dictionary<string, object>> pair, Dictionary<string, object> dayType) => new PersonalDayWithDayType<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>>(pair, dayType);
         /// <summary>
         /// The configuration row y covers the schedule date when y.StartDate &lt;= x.StartDate
         /// &lt;= y.EndDate, both ends inclusive. This uses string CompareTo, so the dates are only
         /// ordered correctly when they are stored in one fixed-width, most-significant-first
         /// layout. The day type code must also match the dayTypeConf row.
         /// </summary>
-        private static bool IsMatchingDayType1(m<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => item.cdf().y["StartDate"].ToString().CompareTo(item.cdf().x["StartDate"].ToString()) <= 0 && item.cdf().y["EndDate"].ToString().CompareTo(item.cdf().x["StartDate"].ToString()) >= 0 && item.cdf().x["DayType"].ToString() == item.z["DayType"].ToString();
+        private static bool IsMatchingDayType1(PersonalDayWithDayType<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => item.SchedulePair().y["StartDate"].ToString().CompareTo(item.SchedulePair().x["StartDate"].ToString()) <= 0 && item.SchedulePair().y["EndDate"].ToString().CompareTo(item.SchedulePair().x["StartDate"].ToString()) >= 0 && item.SchedulePair().x["DayType"].ToString() == item.z["DayType"].ToString();
         /// <summary>
         /// The public holiday is looked up only among rows whose Fixed is "1" and whose Date equals
         /// characters 4 to 7 of the schedule StartDate. That StartDate must be at least 8
@@ -271,10 +271,10 @@ namespace SoldeVex.PriveBex.Business.PY
         /// FirstOrDefault yields null when no holiday matches and the first one in pubHolidayConf
         /// order when several match.
         /// </summary>
-        private PY_Contract.PersonalWorkShedule ToPersonalWorkSchedule1(m<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => new PersonalWorkShedule()
+        private PY_Contract.PersonalWorkShedule ToPersonalWorkSchedule1(PersonalDayWithDayType<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => new PersonalWorkShedule()
         {
-            DateSpecified = item.cdf().x["StartDate"].ToString(),
-            WorkSheduleType = item.cdf().y["WorkScheduleType"].ToString(),
+            DateSpecified = item.SchedulePair().x["StartDate"].ToString(),
+            WorkSheduleType = item.SchedulePair().y["WorkScheduleType"].ToString(),
             DayType = new PHRTMDAYTYP()
             {
                 StartDate = item.z["StartDate"].ToString(),
@@ -293,7 +293,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 ChangeBy = item.z["ChangeBy"].ToString(),
                 ChangeDate = item.z["ChangeDate"].ToString()
             },
-            PublicHoliday = pubHolidayConf.Where(f => f["Fixed"].ToString() == "1" && f["Date"].ToString() == item.cdf().x["StartDate"].ToString().Substring(4, 4) && f["StartDate"].ToString().CompareTo(item.cdf().x["StartDate"].ToString()) <= 0 && f["EndDate"].ToString().CompareTo(item.cdf().x["StartDate"].ToString()) >= 0).Select(t => new PHRTMPUBHOL()
+            PublicHoliday = pubHolidayConf.Where(f => f["Fixed"].ToString() == "1" && f["Date"].ToString() == item.SchedulePair().x["StartDate"].ToString().Substring(4, 4) && f["StartDate"].ToString().CompareTo(item.SchedulePair().x["StartDate"].ToString()) <= 0 && f["EndDate"].ToString().CompareTo(item.SchedulePair().x["StartDate"].ToString()) >= 0).Select(t => new PHRTMPUBHOL()
             {
                 PublicHoliday = t["PublicHoliday"].ToString(),
                 PublicHolidayDesc = t["PublicHolidayDesc"].ToString(),
@@ -316,15 +316,15 @@ namespace SoldeVex.PriveBex.Business.PY
         /// Same range and day type test as IsMatchingDayType1, applied to the second schedule
         /// shape.
         /// </summary>
-        private static bool IsMatchingDayType2(n<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => item.cdi().y["StartDate"].ToString().CompareTo(item.cdi().x["StartDate"].ToString()) <= 0 && item.cdi().y["EndDate"].ToString().CompareTo(item.cdi().x["StartDate"].ToString()) >= 0 && item.cdi().x["DayType"].ToString() == item.z["DayType"].ToString();
+        private static bool IsMatchingDayType2(n<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => item.SchedulePair().y["StartDate"].ToString().CompareTo(item.SchedulePair().x["StartDate"].ToString()) <= 0 && item.SchedulePair().y["EndDate"].ToString().CompareTo(item.SchedulePair().x["StartDate"].ToString()) >= 0 && item.SchedulePair().x["DayType"].ToString() == item.z["DayType"].ToString();
         /// <summary>
         /// Same mapping and holiday lookup as ToPersonalWorkSchedule1, including the need for a
         /// StartDate of at least 8 characters.
         /// </summary>
         private PY_Contract.PersonalWorkShedule ToPersonalWorkSchedule2(n<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => new PersonalWorkShedule()
         {
-            DateSpecified = item.cdi().x["StartDate"].ToString(),
-            WorkSheduleType = item.cdi().y["WorkScheduleType"].ToString(),
+            DateSpecified = item.SchedulePair().x["StartDate"].ToString(),
+            WorkSheduleType = item.SchedulePair().y["WorkScheduleType"].ToString(),
             DayType = new PHRTMDAYTYP()
             {
                 StartDate = item.z["StartDate"].ToString(),
@@ -343,7 +343,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 ChangeBy = item.z["ChangeBy"].ToString(),
                 ChangeDate = item.z["ChangeDate"].ToString()
             },
-            PublicHoliday = pubHolidayConf.Where(f => f["Fixed"].ToString() == "1" && f["Date"].ToString() == item.cdi().x["StartDate"].ToString().Substring(4, 4) && f["StartDate"].ToString().CompareTo(item.cdi().x["StartDate"].ToString()) <= 0 && f["EndDate"].ToString().CompareTo(item.cdi().x["StartDate"].ToString()) >= 0).Select(t => new PHRTMPUBHOL()
+            PublicHoliday = pubHolidayConf.Where(f => f["Fixed"].ToString() == "1" && f["Date"].ToString() == item.SchedulePair().x["StartDate"].ToString().Substring(4, 4) && f["StartDate"].ToString().CompareTo(item.SchedulePair().x["StartDate"].ToString()) <= 0 && f["EndDate"].ToString().CompareTo(item.SchedulePair().x["StartDate"].ToString()) >= 0).Select(t => new PHRTMPUBHOL()
             {
                 PublicHoliday = t["PublicHoliday"].ToString(),
                 PublicHolidayDesc = t["PublicHolidayDesc"].ToString(),
@@ -361,13 +361,13 @@ namespace SoldeVex.PriveBex.Business.PY
         /// AsParallel versions in GetDayTypeRows1 and GetDayTypeRows2 do not promise any order.
         /// </summary>
         private IEnumerable<Dictionary<string, object>> GetDayTypeRows3(j<Dictionary<string, object>, Dictionary<string, object>> pair) => dayTypeConf;
-        private static o<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> PairDayType3(j<Dictionary<string, object>, Dictionary<string, object>> pair, Dictionary<string, object> dayType) => new o<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>>(pair, dayType);
+        private static CalendarDayWithDayType<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> PairDayType3(j<Dictionary<string, object>, Dictionary<string, object>> pair, Dictionary<string, object> dayType) => new CalendarDayWithDayType<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>>(pair, dayType);
         /// <summary>
         /// Here the date comes from the DateSpecified column, not StartDate, for the day shown, the
         /// Substring(4, 4) holiday key and both holiday date comparisons. Unlike the first two shapes,
         /// no matching predicate is shown for this shape.
         /// </summary>
-        private PY_Contract.PersonalWorkShedule ToPersonalWorkSchedule3(o<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => new PersonalWorkShedule()
+        private PY_Contract.PersonalWorkShedule ToPersonalWorkSchedule3(CalendarDayWithDayType<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => new PersonalWorkShedule()
         {
             DateSpecified = item.cdl().x["DateSpecified"].ToString(),
             WorkSheduleType = item.cdl().y["WorkScheduleType"].ToString(),
