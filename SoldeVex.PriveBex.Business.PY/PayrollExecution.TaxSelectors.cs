@@ -86,7 +86,7 @@ namespace SoldeVex.PriveBex.Business.PY {
         /// <summary>
         /// The amount is the product of Number and Rate in decimal, for example 2 × 1500.50 =
         /// 3001.00. Decimal multiplication throws OverflowException rather than wrapping when the
-        /// result is out of range. ComputeAmount2 to ComputeAmount7 use the same formula.
+        /// result is out of range. ComputeAmount2 to ComputeAmount6 and ComputeAmount7 use the same formula.
         /// </summary>
         private static decimal ComputeAmount1(PY_Contract.WageType x) { return x.Number*x.Rate; }
         private static decimal GetRate1(PY_Contract.WageType x) { return x.Rate; }
