@@ -194,13 +194,13 @@ namespace SoldeVex.PriveBex.Business.PY
         /// from that product is therefore totalled differently here than in the gross and net sums.
         /// The result is rounded to HR_PY_TAX_ROUNDING_DECIMAL places in mode "D".
         /// </summary>
-        private decimal GetRoundedSeveranceAmount(PY_Contract.WageType x) => SolreraRound(((decimal)(x.Number * x.Rate)), HR_PY_TAX_ROUNDING_DECIMAL, "D");
+        private decimal GetRoundedSeveranceAmount(PY_Contract.WageType x) => SolreraRound(x.Number * x.Rate, HR_PY_TAX_ROUNDING_DECIMAL, "D");
         /// <summary>
         /// Only post-tax deductions (PreTax "N") that are taxable and not severance. An empty
         /// PreTax matches neither this nor IsPreTaxDeduction.
         /// </summary>
         private static bool IsTaxableDeduction(PY_Contract.WageType x) => x.Configuration.WageGroup == "D" && x.Configuration.Taxable == "Y" && x.Configuration.IsPesangon != "Y" && x.Configuration.PreTax == "N";
-        private decimal GetRoundedDeductionAmount(PY_Contract.WageType x) => SolreraRound(((decimal)(x.Number * x.Rate)), HR_PY_TAX_ROUNDING_DECIMAL, "D");
+        private decimal GetRoundedDeductionAmount(PY_Contract.WageType x) => SolreraRound(x.Number * x.Rate, HR_PY_TAX_ROUNDING_DECIMAL, "D");
         /// <summary>
         /// Requires Taxable to be exactly "N". The regular and irregular non-taxable checks below
         /// accept any value other than "Y", including empty.
@@ -210,7 +210,7 @@ namespace SoldeVex.PriveBex.Business.PY
         /// Unlike the severance and deduction amounts, this rounds the stored Amount, not Number
         /// times Rate.
         /// </summary>
-        private decimal GetRoundedNonTaxableAmount(PY_Contract.WageType x) => SolreraRound(((decimal)(x.Amount)), HR_PY_TAX_ROUNDING_DECIMAL, "D");
+        private decimal GetRoundedNonTaxableAmount(PY_Contract.WageType x) => SolreraRound(x.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
         private bool IsNonTaxableIncomeDefinition(Dictionary<string, object> x) => x["WageTypeDefinition"].ToString() == nonTaxableIncomeWTCode;
         private bool IsTotalIncomeDefinition(Dictionary<string, object> x) => x["WageTypeDefinition"].ToString() == totInWTCode;
         private static bool IsRegularNonTaxableIncome(PY_Contract.WageType x) => x.Configuration.Taxable != "Y" && x.Configuration.Regular == "Y" && x.Configuration.WageGroup == "I";
@@ -308,7 +308,7 @@ namespace SoldeVex.PriveBex.Business.PY
         private bool IsIrregularOccupationalCostDefinition(Dictionary<string, object> x) =>
             x["WageTypeDefinition"].ToString() == biayaJabIrregWTCode;
                                 
-        private decimal GetRoundedPreTaxDeductionAmount(PY_Contract.WageType x) => SolreraRound(((decimal)(x.Number * x.Rate)), HR_PY_TAX_ROUNDING_DECIMAL, "D");
+        private decimal GetRoundedPreTaxDeductionAmount(PY_Contract.WageType x) => SolreraRound(x.Number * x.Rate, HR_PY_TAX_ROUNDING_DECIMAL, "D");
         private bool IsRegularTaxableIncomeDefinition(Dictionary<string, object> x) => x["WageTypeDefinition"].ToString() == regTaxInWTCode;
         private bool IsIrregularTaxableIncomeDefinition(Dictionary<string, object> x) => x["WageTypeDefinition"].ToString() == irregTaxInWTCode;
         private bool IsAnnualRegularIncomeDefinition(Dictionary<string, object> x) => x["WageTypeDefinition"].ToString() == annualRegInWTCode;

@@ -89,12 +89,12 @@ namespace SoldeVex.PriveBex.Business.PY
         /// Returns the boxed StartDate without conversion, so any ordering on it uses the stored
         /// value's own type.
         /// </summary>
-        private static object GetStartDateValue1(Dictionary<string, object> row) => (object)row["StartDate"];
+        private static object GetStartDateValue1(Dictionary<string, object> row) => row["StartDate"];
         /// <summary>
         /// Returns the boxed EndDate without conversion, so any ordering on it uses the stored
         /// value's own type.
         /// </summary>
-        private static object GetEndDateValue1(Dictionary<string, object> row) => (object)row["EndDate"];
+        private static object GetEndDateValue1(Dictionary<string, object> row) => row["EndDate"];
         /// <summary>
         /// Ignores the row and returns all of PCMEPEMPSTAT in parallel, so the caller gets a full
         /// cross join to filter, and the result order is not fixed.
@@ -114,8 +114,8 @@ namespace SoldeVex.PriveBex.Business.PY
         /// paired with.
         /// </summary>
         private static string GetPairedEmployeeId(j<Dictionary<string, object>, Dictionary<string, object>> pair) => pair.x["EmployeeID"].ToString();
-        private static object GetStartDateValue2(Dictionary<string, object> row) => (object)row["StartDate"];
-        private static object GetEndDateValue2(Dictionary<string, object> row) => (object)row["EndDate"];
+        private static object GetStartDateValue2(Dictionary<string, object> row) => row["StartDate"];
+        private static object GetEndDateValue2(Dictionary<string, object> row) => row["EndDate"];
         /// <summary>
         /// A WageTypeForeign that is null, empty or only whitespace counts as having no foreign
         /// wage type.
