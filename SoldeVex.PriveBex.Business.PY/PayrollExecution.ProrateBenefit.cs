@@ -14,7 +14,7 @@ namespace SoldeVex.PriveBex.Business.PY
         private decimal GetUMP(List<Dictionary<string, object>> empAssignment, string endPeriod)
         {
             var dataResult = (decimal)0.0;
-            var EmpOffice = empAssignment.FirstOrDefault()["EmployeeOffice"].ToString();
+            var officeCode = empAssignment.FirstOrDefault()["EmployeeOffice"].ToString();
             // Dates are compared as strings, so they must share a sortable yyyy-MM-dd form. When
             // the current year is later than the period's year, rows must still be valid on 1
             // January of this year. When it is the same year, rows must be valid on the period
@@ -25,7 +25,7 @@ namespace SoldeVex.PriveBex.Business.PY
                         DateTime.Now.Year >= Int32.Parse(endPeriod.Substring(0, 4)) + 1) ||
                     (w["EndDate"].ToString().CompareTo(endPeriod) >= 0 &&
                         DateTime.Now.Year == Int32.Parse(endPeriod.Substring(0, 4)))) &&
-                    w["EmployeeOffice"].ToString().Equals(EmpOffice));
+                    w["EmployeeOffice"].ToString().Equals(officeCode));
 
             if (empOffice.Count() > 0)
             {
@@ -153,8 +153,8 @@ namespace SoldeVex.PriveBex.Business.PY
                         .FirstOrDefault();
                     if (StartEndDateEmpStat != null)
                     {
-                        Func<PY_Contract.PersonalWorkShedule, bool> f = null;
-                        Func<PY_Contract.PersonalWorkShedule, bool> f1 = null;
+                        Func<PY_Contract.PersonalWorkShedule, bool> calendarDayFilter = null;
+                        Func<PY_Contract.PersonalWorkShedule, bool> workingDayFilter = null;
                         var startWorkDate = StartEndDateEmpStat.StartDate;
                         var endWorkDate = StartEndDateEmpStat.EndDate;
                         if (startWorkDate.CompareTo(startPeriod) < 0)
@@ -187,14 +187,14 @@ namespace SoldeVex.PriveBex.Business.PY
                                 // The predicate is built once and reused. Calendar-day counting
                                 // accepts schedule classes "1" and "5", while working-day counting
                                 // accepts only "1".
-                                var prorateWorkDays = personalWorkSheduleProrate.AsParallel().Where(f == null ? (f = px => px.WorkScheduleClass == "1" || px.WorkScheduleClass == "5") : f);
+                                var prorateWorkDays = personalWorkSheduleProrate.AsParallel().Where(calendarDayFilter == null ? (calendarDayFilter = px => px.WorkScheduleClass == "1" || px.WorkScheduleClass == "5") : calendarDayFilter);
                                 segmentProrate = prorateWorkDays.Count();
                             }
                             else
                             {
                                 nilaiWD = GetPayrollParam(startWorkDate, endWorkDate,
                                     "BASEPRORATEFIXWD");
-                                var prorateWorkDays = personalWorkSheduleProrate.AsParallel().Where(f1 == null ? (f1 = px => px.WorkScheduleClass == "1") : f1);
+                                var prorateWorkDays = personalWorkSheduleProrate.AsParallel().Where(workingDayFilter == null ? (workingDayFilter = px => px.WorkScheduleClass == "1") : workingDayFilter);
                                 segmentProrate = prorateWorkDays.Count();
                             }
                             int iWD;
@@ -225,14 +225,14 @@ namespace SoldeVex.PriveBex.Business.PY
             // minimum decides the final amount.
             CekAmountMinMax("MaxValue", typeMax, DataBenefit, empAssignment, ref BaseAmount, endPeriod);
             CekAmountMinMax("MinValue", typeMin, DataBenefit, empAssignment, ref BaseAmount, endPeriod);
-            var wt = DataBenefit["Rounding"].ToString();
+            var rounding = DataBenefit["Rounding"].ToString();
             // The dates are reset to the whole period after the prorate clipping above. The
             // reported amount covers the full period.
             dataResult.StartDate = startPeriod;
             dataResult.EndDate = endPeriod;
             dataResult.Rate = BaseAmount;
             dataResult.Amount = dataResult.Number * dataResult.Rate;
-            switch (wt)
+            switch (rounding)
             {
                 case "D":
                     dataResult.Amount = Math.Floor(dataResult.Amount);
