@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 namespace SoldeVex.PriveBex.Business.PY
 {
-    #region part 1
-
     public partial class PayrollExecution
     {
         private sealed partial class ai
@@ -225,7 +223,7 @@ namespace SoldeVex.PriveBex.Business.PY
             /// chronological only while both sides use the same fixed-width, year-first form. For
             /// example, "2023-09" &lt;= "2023-10" holds.
             /// </summary>
-            public bool cie(PY_Contract.PHRPYTR0301CUM x)
+            public bool IsEarlierIrregularNetCumulation(PY_Contract.PHRPYTR0301CUM x)
             {
                 return x.PayPeriodMonth.CompareTo(this.monthBeforeAwalPeriodPay) <= 0 && x.WageType == this.cgk.cfw.irregNetWTCode;
             }
@@ -236,8 +234,8 @@ namespace SoldeVex.PriveBex.Business.PY
             /// <summary>
             /// Holds the values captured for a lookup by wage-type code. Only _wtCode is read here.
             /// </summary>
-            public ai cif;
-            public ag cig;
+            public ai runScope;
+            public ag executionScope;
             public string _wtCode;
 
             /// <summary>
@@ -252,8 +250,8 @@ namespace SoldeVex.PriveBex.Business.PY
         private sealed class ak
         {
             public aj cii;
-            public ai cij;
-            public ag cik;
+            public ai runScope;
+            public ag executionScope;
             public PY_Contract.WageType _firstRecordAdditional;
 
             /// <summary>
@@ -278,7 +276,7 @@ namespace SoldeVex.PriveBex.Business.PY
         private sealed class al
         {
             public ai cin;
-            public ag cio;
+            public ag executionScope;
             /// <summary>
             /// The special-date row being processed. It supplies DateType for matching and Date for
             /// the entry's dates.
@@ -384,7 +382,7 @@ namespace SoldeVex.PriveBex.Business.PY
             /// </summary>
             public bool cis(Dictionary<string, object> a)
             {
-                return a["PublicHoliday"].ToString() == this.cir.cdf().x["PublicHoliday"].ToString();
+                return a["PublicHoliday"].ToString() == this.cir.SchedulePair().x["PublicHoliday"].ToString();
             }
         }
 
@@ -397,7 +395,7 @@ namespace SoldeVex.PriveBex.Business.PY
             /// </summary>
             public bool ciu(Dictionary<string, object> a)
             {
-                return a["PublicHoliday"].ToString() == this.cit.cdi().x["PublicHoliday"].ToString();
+                return a["PublicHoliday"].ToString() == this.cit.SchedulePair().x["PublicHoliday"].ToString();
             }
         }
 
@@ -423,7 +421,7 @@ namespace SoldeVex.PriveBex.Business.PY
             /// </summary>
             public bool ciy(Dictionary<string, object> a)
             {
-                return a["PublicHoliday"].ToString() == this.cix.cdo().x["PublicHoliday"].ToString();
+                return a["PublicHoliday"].ToString() == this.cix.SchedulePair().x["PublicHoliday"].ToString();
             }
         }
 
@@ -436,7 +434,7 @@ namespace SoldeVex.PriveBex.Business.PY
             /// </summary>
             public bool cja(Dictionary<string, object> a)
             {
-                return a["PublicHoliday"].ToString() == this.ciz.cdr().x["PublicHoliday"].ToString();
+                return a["PublicHoliday"].ToString() == this.ciz.SchedulePair().x["PublicHoliday"].ToString();
             }
         }
 
@@ -445,18 +443,18 @@ namespace SoldeVex.PriveBex.Business.PY
             public Ok<Duo<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> cjb;
 
             /// <summary>
-            /// Same PublicHoliday match, read through cjb.doh.
+            /// Same PublicHoliday match, read through cjb.SchedulePair.
             /// </summary>
             public bool cjc(Dictionary<string, object> a)
             {
-                return a["PublicHoliday"].ToString() == cjb.doh.x["PublicHoliday"].ToString();
+                return a["PublicHoliday"].ToString() == cjb.SchedulePair.x["PublicHoliday"].ToString();
             }
         }
 
         private sealed class at
         {
             public ai cjd;
-            public ag cje;
+            public ag executionScope;
             /// <summary>
             /// The attendance record being processed. It supplies AttendanceType and StartDate.
             /// </summary>
@@ -545,8 +543,8 @@ namespace SoldeVex.PriveBex.Business.PY
         private sealed class au
         {
             public at cjh;
-            public ai cji;
-            public ag cjj;
+            public ai runScope;
+            public ag executionScope;
             public PY_Contract.WageType item;
 
             /// <summary>
@@ -562,7 +560,7 @@ namespace SoldeVex.PriveBex.Business.PY
         private sealed class av
         {
             public ai cjl;
-            public ag cjm;
+            public ag executionScope;
             /// <summary>
             /// The absence record being processed. It supplies AbsenceType, the dates and
             /// TotalAbsenceTaken.
@@ -655,8 +653,8 @@ namespace SoldeVex.PriveBex.Business.PY
         private sealed class aw
         {
             public av cjp;
-            public ai cjq;
-            public ag cjr;
+            public ai runScope;
+            public ag executionScope;
             public PY_Contract.WageType item;
 
             /// <summary>
@@ -671,7 +669,7 @@ namespace SoldeVex.PriveBex.Business.PY
         private sealed class ax
         {
             public ai cjt;
-            public ag cju;
+            public ag executionScope;
             public PY_Contract.WageType item;
 
             /// <summary>
@@ -684,5 +682,4 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
     }
-    #endregion
 }
