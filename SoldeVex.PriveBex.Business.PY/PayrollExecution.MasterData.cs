@@ -46,7 +46,7 @@ namespace SoldeVex.PriveBex.Business.PY
             //查詢薪資參數
             Dictionary<string, object> GPCParams = new Dictionary<string, object>();
             Dictionary<string, object> Params = new Dictionary<string, object>(),
-                                       OtsaltionParamsPYCU0300 = new Dictionary<string, object>(),
+                                       PersonnelParams = new Dictionary<string, object>(),
                                        PayInstanceParams = new Dictionary<string, object>();
 
             GPCParams.Add("3StartDate", StartDate);
@@ -58,7 +58,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 s = g;
                 // Date keys are copied into a separate dictionary so that adding employee keys
                 // later leaves GPCParams holding dates only for the parameter queries.
-                OtsaltionParamsPYCU0300.Add(s.Key, s.Value);
+                PersonnelParams.Add(s.Key, s.Value);
             }
             // Only an empty string skips the employee filter; a null employeeIDStart still enters
             // this branch.
@@ -80,7 +80,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 foreach (var g in Params)
                 {
                     s = g;
-                    OtsaltionParamsPYCU0300.Add(s.Key, s.Value);
+                    PersonnelParams.Add(s.Key, s.Value);
                 }
             }
 
@@ -91,15 +91,15 @@ namespace SoldeVex.PriveBex.Business.PY
             
             PCMEPEMPSTAT = PayrollDataAccess.GetData("PCMEPEMPSTAT", PayInstanceParams, ref Message).ToList();
 
-            PHRPA0001 = PayrollDataAccess.GetDataSQLScript("PHRPA0001", OtsaltionParamsPYCU0300).ToList();
-            PHRPA0002 = PayrollDataAccess.GetDataSQLScript("PHRPA0002", OtsaltionParamsPYCU0300).ToList();
-            PHRPA0003 = PayrollDataAccess.GetDataSQLScript("PHRPA0003", OtsaltionParamsPYCU0300).ToList();
+            PHRPA0001 = PayrollDataAccess.GetDataSQLScript("PHRPA0001", PersonnelParams).ToList();
+            PHRPA0002 = PayrollDataAccess.GetDataSQLScript("PHRPA0002", PersonnelParams).ToList();
+            PHRPA0003 = PayrollDataAccess.GetDataSQLScript("PHRPA0003", PersonnelParams).ToList();
             // PHRPA0015 is filtered by employee keys only, with no dates; when no employee range
             // is given, Params is empty.
             PHRPA0015 = PayrollDataAccess.GetDataSQLScript("PHRPA0015", Params).ToList();
 
-            GPCParams.Clear(); Params.Clear(); PayInstanceParams.Clear(); OtsaltionParamsPYCU0300.Clear();
-            GPCParams = null; Params = null; PayInstanceParams = null; OtsaltionParamsPYCU0300 = null;
+            GPCParams.Clear(); Params.Clear(); PayInstanceParams.Clear(); PersonnelParams.Clear();
+            GPCParams = null; Params = null; PayInstanceParams = null; PersonnelParams = null;
         }
 
 
@@ -118,28 +118,28 @@ namespace SoldeVex.PriveBex.Business.PY
             if (!res.success) throw new Exception("No payroll dates for " + _PayrollPeriodType + " " + _year);
 
 
-            Dictionary<string, object> OtsaltionParams = new Dictionary<string, object>();
+            Dictionary<string, object> PersonnelParams = new Dictionary<string, object>();
 
-            OtsaltionParams.Add("3StartDate", StartDate);
-            OtsaltionParams.Add("5EndDate", EndDate);
-            OtsaltionParams.Add("0EmployeeID", empID);
+            PersonnelParams.Add("3StartDate", StartDate);
+            PersonnelParams.Add("5EndDate", EndDate);
+            PersonnelParams.Add("0EmployeeID", empID);
 
             // Every query gets the same date range and employee ID, so all lists cover the same
             // period.
-            PHRPA0004 = PayrollDataAccess.GetDataSQLScript("PHRPA0004", OtsaltionParams).ToList();
-            PHRPA0005 = PayrollDataAccess.GetDataSQLScript("PHRPA0005", OtsaltionParams).ToList();
-            PHRPA0016 = PayrollDataAccess.GetDataSQLScript("PHRPA0016", OtsaltionParams).ToList();
-            PHRPA0018 = PayrollDataAccess.GetDataSQLScript("PHRPA0018", OtsaltionParams).ToList();
-            PHRPA0019 = PayrollDataAccess.GetDataSQLScript("PHRPA0019", OtsaltionParams).ToList();
-            PHRPA0025 = PayrollDataAccess.GetDataSQLScript("PHRPA0025", OtsaltionParams).ToList();
-            PHRPA0032 = PayrollDataAccess.GetDataSQLScript("PHRPA0032", OtsaltionParams).ToList();
-            PHRPA0033 = PayrollDataAccess.GetDataSQLScript("PHRPA0033", OtsaltionParams).ToList();
-            PHRPA0034 = PayrollDataAccess.GetDataSQLScript("PHRPA0034", OtsaltionParams).ToList();
-            PHRPA0035 = PayrollDataAccess.GetDataSQLScript("PHRPA0035", OtsaltionParams).ToList();
-            PHRPA0039 = PayrollDataAccess.GetDataSQLScript("PHRPA0039", OtsaltionParams).ToList();
-            PHRPA0125 = PayrollDataAccess.GetDataSQLScript("PHRPA0125", OtsaltionParams).ToList();
-            PHRPA0022 = PayrollDataAccess.GetDataSQLScript("PHRPA0022", OtsaltionParams).ToList();
-            OtsaltionParams.Clear(); OtsaltionParams = null;
+            PHRPA0004 = PayrollDataAccess.GetDataSQLScript("PHRPA0004", PersonnelParams).ToList();
+            PHRPA0005 = PayrollDataAccess.GetDataSQLScript("PHRPA0005", PersonnelParams).ToList();
+            PHRPA0016 = PayrollDataAccess.GetDataSQLScript("PHRPA0016", PersonnelParams).ToList();
+            PHRPA0018 = PayrollDataAccess.GetDataSQLScript("PHRPA0018", PersonnelParams).ToList();
+            PHRPA0019 = PayrollDataAccess.GetDataSQLScript("PHRPA0019", PersonnelParams).ToList();
+            PHRPA0025 = PayrollDataAccess.GetDataSQLScript("PHRPA0025", PersonnelParams).ToList();
+            PHRPA0032 = PayrollDataAccess.GetDataSQLScript("PHRPA0032", PersonnelParams).ToList();
+            PHRPA0033 = PayrollDataAccess.GetDataSQLScript("PHRPA0033", PersonnelParams).ToList();
+            PHRPA0034 = PayrollDataAccess.GetDataSQLScript("PHRPA0034", PersonnelParams).ToList();
+            PHRPA0035 = PayrollDataAccess.GetDataSQLScript("PHRPA0035", PersonnelParams).ToList();
+            PHRPA0039 = PayrollDataAccess.GetDataSQLScript("PHRPA0039", PersonnelParams).ToList();
+            PHRPA0125 = PayrollDataAccess.GetDataSQLScript("PHRPA0125", PersonnelParams).ToList();
+            PHRPA0022 = PayrollDataAccess.GetDataSQLScript("PHRPA0022", PersonnelParams).ToList();
+            PersonnelParams.Clear(); PersonnelParams = null;
 
         }
 

@@ -381,8 +381,8 @@ namespace SoldeVex.PriveBex.Business.PY
                     errorLogListData.children.Add(log);
                     // The error line carries the step and the exception message. It is put first
                     // in the employee's log.
-                    PayrollLog log1 = this.CreateLog(string.Format("error : {0}", Result.message.text), "icon-cancel");
-                    log.children.Insert(0, log1);
+                    PayrollLog errorLog = this.CreateLog(string.Format("error : {0}", Result.message.text), "icon-cancel");
+                    log.children.Insert(0, errorLog);
                 }
 
                 try
@@ -404,7 +404,7 @@ namespace SoldeVex.PriveBex.Business.PY
                         log);
 
                     // The same XML is saved as a base64 string in the LogXMLFile column.
-                    var strPPY0010 = Convert.ToBase64String(payrollLogBuff);
+                    var logXmlBase64 = Convert.ToBase64String(payrollLogBuff);
 
                     // The period is yyyyMM: the month is the two characters at index 4, and the
                     // year is the first four characters.
@@ -429,7 +429,7 @@ namespace SoldeVex.PriveBex.Business.PY
                     // Result.
                     columnData.Add("RunStatus", string.Empty);
                     columnData.Add("RunMessage", string.Empty);
-                    columnData.Add("LogXMLFile", strPPY0010);
+                    columnData.Add("LogXMLFile", logXmlBase64);
 
                     var payrollResultData = new PHRPYTR0302();
                     payrollResultData.EmployeeID = PayrollDataUser.EmpID;
@@ -700,14 +700,14 @@ namespace SoldeVex.PriveBex.Business.PY
             String hasil = string.Format(" EXECUTE PHRPYCU0300REG ");
             SoldeVex.PriveBex.Data.Access.DbParameter[] DBParameters = new SoldeVex.PriveBex.Data.Access.DbParameter[] { };
             SoldeVex.PriveBex.Data.Access.DbParameter[] output = new SoldeVex.PriveBex.Data.Access.DbParameter[] { };
-            SoldeVex.PriveBex.Data.Access.DbAccess MsqlHelper = new SoldeVex.PriveBex.Data.Access.DbAccess(dbconfig.DatabaseType, dbconfig.Server, dbconfig.Database, dbconfig.User, dbconfig.Password);
+            SoldeVex.PriveBex.Data.Access.DbAccess dbAccess = new SoldeVex.PriveBex.Data.Access.DbAccess(dbconfig.DatabaseType, dbconfig.Server, dbconfig.Database, dbconfig.User, dbconfig.Password);
 
             SP.Append(hasil);
 
             // The cast requires ExecuteToDictionary to return a list of dictionaries. Its error
             // text fails the set-up through Message, checked at the end.
             this.wageTypesConf = (List<Dictionary<string, object>>)
-                MsqlHelper.ExecuteToDictionary(DBParameters, out output, SP.ToString(), out MsgError);
+                dbAccess.ExecuteToDictionary(DBParameters, out output, SP.ToString(), out MsgError);
             if (!string.IsNullOrEmpty(MsgError))
                 Message = new SolreraMessage { type = MessageType.error, text = MsgError };
 
