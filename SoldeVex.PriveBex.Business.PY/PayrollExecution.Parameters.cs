@@ -49,13 +49,13 @@ namespace SoldeVex.PriveBex.Business.PY
             Type _type = obj.GetType();
             T _newObj = Activator.CreateInstance<T>();
 
-            foreach (var var in _type.GetFields())
+            foreach (var field in _type.GetFields())
             {
-                var value = var.GetValue(obj);
+                var value = field.GetValue(obj);
                 // Null source values are skipped, so the new object keeps its constructor defaults
                 // for them.
                 if (value != null)
-                    var.SetValue(_newObj, value);
+                    field.SetValue(_newObj, value);
             }
 
             foreach (var prop in _type.GetProperties())
@@ -175,9 +175,9 @@ namespace SoldeVex.PriveBex.Business.PY
                 param = new Dictionary<string, object>();
                 PayrollParamConf = PayrollDataAccess.GetData("PHRPYCU0307", param, ref Message);
             }
-            var parIDMultiValue = PayrollParamConf.Where(cof => cof["PayrollParam"].ToString() == payParam.ToLower()).Select(a => a).FirstOrDefault();
-            if (parIDMultiValue != null)
-                value = parIDMultiValue["Value"].ToString();
+            var paramRow = PayrollParamConf.Where(cof => cof["PayrollParam"].ToString() == payParam.ToLower()).Select(a => a).FirstOrDefault();
+            if (paramRow != null)
+                value = paramRow["Value"].ToString();
 
             return value;
         }
@@ -361,14 +361,14 @@ namespace SoldeVex.PriveBex.Business.PY
         private void GetVariablePenyetahunan(PayrollDataUser payUser, string periodPay, string periodRun, ref int varPenyetahunan, ref string awalPenyetahunan, ref string monthBeforeAwalPenyetahunan)
         {
             string toDay = DateConverter.Instance.DatetimeToDateStrDB8(DateTime.Today);
-            DateTime tempdtStartPeriodPay = DateConverter.Instance.DateStrDB8ToDatetime(periodPay + "01");
-            DateTime tempdtEndPeriodPay = tempdtStartPeriodPay.AddMonths(1).AddDays(-1);
-            string stStartPeriodPay = DateConverter.Instance.DatetimeToDateStrDB8(tempdtStartPeriodPay);
-            string stEndPeriodPay = DateConverter.Instance.DatetimeToDateStrDB8(tempdtEndPeriodPay);
-            DateTime tempdtStartPeriodRun = DateConverter.Instance.DateStrDB8ToDatetime(periodRun + "01");
-            DateTime tempdtEndPeriodRun = tempdtStartPeriodRun.AddMonths(1).AddDays(-1);
-            string stStartPeriodRun = DateConverter.Instance.DatetimeToDateStrDB8(tempdtStartPeriodRun);
-            string stEndPeriodRun = DateConverter.Instance.DatetimeToDateStrDB8(tempdtEndPeriodRun);
+            DateTime dtStartPeriodPay = DateConverter.Instance.DateStrDB8ToDatetime(periodPay + "01");
+            DateTime dtEndPeriodPay = dtStartPeriodPay.AddMonths(1).AddDays(-1);
+            string stStartPeriodPay = DateConverter.Instance.DatetimeToDateStrDB8(dtStartPeriodPay);
+            string stEndPeriodPay = DateConverter.Instance.DatetimeToDateStrDB8(dtEndPeriodPay);
+            DateTime dtStartPeriodRun = DateConverter.Instance.DateStrDB8ToDatetime(periodRun + "01");
+            DateTime dtEndPeriodRun = dtStartPeriodRun.AddMonths(1).AddDays(-1);
+            string stStartPeriodRun = DateConverter.Instance.DatetimeToDateStrDB8(dtStartPeriodRun);
+            string stEndPeriodRun = DateConverter.Instance.DatetimeToDateStrDB8(dtEndPeriodRun);
 
             #region Awal
 
@@ -390,12 +390,12 @@ namespace SoldeVex.PriveBex.Business.PY
             Dictionary<string, object> dataAssignmentLastStartTaxOffice = dataAssignmentReverseAwalToPeriod.First();
             // An assignment with a blank tax office falls back to the first employee office whose
             // dates overlap the pay month, skipping "*".
-            var dataPCMEPEMPOFF = PCMEPEMPOFF.AsParallel()
+            var latestTaxOffice = PCMEPEMPOFF.AsParallel()
                 .Where(item => item["TaxOffice"].ToString() != "*" && string.Compare(item["StartDate"].ToString(), stEndPeriodPay) <= 0 && string.Compare(item["EndDate"].ToString(), stStartPeriodPay) >= 0).
                 Select(x => x["TaxOffice"].ToString()).FirstOrDefault();
             if (!string.IsNullOrWhiteSpace(dataAssignmentLastStartTaxOffice["TaxOffice"].ToString()))
             {
-                dataPCMEPEMPOFF = dataAssignmentLastStartTaxOffice["TaxOffice"].ToString();
+                latestTaxOffice = dataAssignmentLastStartTaxOffice["TaxOffice"].ToString();
             }
             // Walks back through older assignments while the tax office stays the same. The loop
             // ends on the earliest of the latest run of assignments that share one office.
@@ -409,7 +409,7 @@ namespace SoldeVex.PriveBex.Business.PY
                     dataEmpTaxOffice = dataAssignmentReverseAwalToPeriod.ElementAt(i)["TaxOffice"].ToString();
                 }
 
-                if (dataEmpTaxOffice.CompareTo(dataPCMEPEMPOFF) != 0)
+                if (dataEmpTaxOffice.CompareTo(latestTaxOffice) != 0)
                 {
                     break;
                 }
@@ -463,11 +463,11 @@ namespace SoldeVex.PriveBex.Business.PY
             // count is recalculated from that period's month.
             if (string.Compare(dataAssignmentLastStartTaxOffice["StartDate"].ToString(), awalPenyetahunan) > 0)
             {
-                var pracPayPeriod = PHRPYTRPAYPERIOD.AsParallel().Where(item => string.Compare(item["StartDate"].ToString(), dataAssignmentLastStartTaxOffice["StartDate"].ToString()) <= 0 &&
+                var startPayPeriod = PHRPYTRPAYPERIOD.AsParallel().Where(item => string.Compare(item["StartDate"].ToString(), dataAssignmentLastStartTaxOffice["StartDate"].ToString()) <= 0 &&
                             string.Compare(item["EndDate"].ToString(), dataAssignmentLastStartTaxOffice["StartDate"].ToString()) >= 0).FirstOrDefault();
 
-                varPenyetahunan = (CurrentAssignmentActive ? 12 : (1 + int.Parse(monthIfCurrentNotActive) - int.Parse(pracPayPeriod["Month"].ToString())));
-                awalPenyetahunan = pracPayPeriod["Year"].ToString() + pracPayPeriod["Month"].ToString() + "01";
+                varPenyetahunan = (CurrentAssignmentActive ? 12 : (1 + int.Parse(monthIfCurrentNotActive) - int.Parse(startPayPeriod["Month"].ToString())));
+                awalPenyetahunan = startPayPeriod["Year"].ToString() + startPayPeriod["Month"].ToString() + "01";
             }
             // Only the month (MM) is returned. The caller adds the year.
             monthBeforeAwalPenyetahunan = DateConverter.Instance.DatetimeToDateStrDB8(DateConverter.Instance.DateStrDB8ToDatetime(awalPenyetahunan).AddMonths(-1)).Substring(4, 2);
