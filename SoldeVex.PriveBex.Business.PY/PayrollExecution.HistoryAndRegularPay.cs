@@ -82,32 +82,32 @@ namespace SoldeVex.PriveBex.Business.PY
             // Example: Amount1 = 1 and Amount2 = 15000 give a rate of 15000.
             var result = decimal.Parse("1.0000000", CultureInfo.CreateSpecificCulture("en-US"));
 
-            var l = PHRPYCURRATE.AsParallel().Where(x => x["CurrencyRateType"].Equals(convRateType)
+            var rateRows = PHRPYCURRATE.AsParallel().Where(x => x["CurrencyRateType"].Equals(convRateType)
                     && x["FromCurr"].Equals(currFrom)
                     && x["ToCurr"].Equals(currTo)
                     && x["DateRate"].Equals(date_rate)).ToList();
 
-            var dd = l.AsParallel()
+            var rate = rateRows.AsParallel()
                 .Where(x => Convert.ToDecimal(x["Amount1"].ToString()) > decimal.Zero)
                 .Select(x => (Convert.ToDecimal(x["Amount2"].ToString()) / Convert.ToDecimal(x["Amount1"].ToString()))).FirstOrDefault();
 
             // The first positive-Amount1 match is used only when it gives a non-zero ratio. A zero
             // result means no usable row, so the code falls through to the date-ordered lookup.
-            if (dd > 0 || dd < 0)
-                result = dd;
+            if (rate > 0 || rate < 0)
+                result = rate;
             else
             {
                 // Fallback that takes the rows in descending DateRate order with no Amount1
                 // filter. Every row here already matched DateRate exactly, so the ordering does
                 // not narrow the set. An Amount1 of zero in these rows throws
                 // DivideByZeroException.
-                dd = l.AsParallel()
+                rate = rateRows.AsParallel()
                             .OrderByDescending(x => x["DateRate"].ToString())
                             .Select(x => (Convert.ToDecimal(x["Amount2"].ToString()) / Convert.ToDecimal(x["Amount1"].ToString()))).FirstOrDefault();
 
-                if (dd > 0 || dd < 0)
+                if (rate > 0 || rate < 0)
                 {
-                    result = dd;
+                    result = rate;
                 }
                 else
                     result = decimal.Parse("1.0000000", CultureInfo.CreateSpecificCulture("en-US"));
@@ -131,7 +131,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
             // Keeps master-data rows whose validity overlaps the period. This relies on the dates
             // being fixed-width yyyyMMdd strings, so ordinal comparison matches date order.
-            var rw = PHRPA0004.AsParallel().Where(x => (x["StartDate"].ToString().CompareTo(endPeriod) <= 0) && (x["EndDate"].ToString().CompareTo(startPeriod) >= 0)).Select(a => new WageTypeDecrypt()
+            var masterWageTypes = PHRPA0004.AsParallel().Where(x => (x["StartDate"].ToString().CompareTo(endPeriod) <= 0) && (x["EndDate"].ToString().CompareTo(startPeriod) >= 0)).Select(a => new WageTypeDecrypt()
             {
                 Code = a["WageType"].ToString(),
                 StartDate = a["StartDate"].ToString(),
@@ -147,7 +147,7 @@ namespace SoldeVex.PriveBex.Business.PY
             // Joins each master-data wage type to the configuration row of the same code valid on
             // its start date when it starts in the pay period, or on the period's first day when it
             // started before, so a code with several configuration rows comes out once.
-            var wtList = rw.AsParallel().SelectMany(x => wageTypesConf.AsParallel(), (x, y) => new { x, y }).Where(a => a.x.Code.CompareTo(a.y["WageTypeDefinition"].ToString()) == 0 &&
+            var wtList = masterWageTypes.AsParallel().SelectMany(x => wageTypesConf.AsParallel(), (x, y) => new { x, y }).Where(a => a.x.Code.CompareTo(a.y["WageTypeDefinition"].ToString()) == 0 &&
                     ((a.x.StartDate.CompareTo(startPeriod) >= 0 && a.x.StartDate.CompareTo(a.y["StartDate"].ToString()) >= 0 && a.x.StartDate.CompareTo(a.y["EndDate"].ToString()) <= 0)   || (a.x.StartDate.CompareTo(startPeriod) < 0 && startPeriod.CompareTo(a.y["StartDate"].ToString()) >= 0 && startPeriod.CompareTo(a.y["EndDate"].ToString()) <= 0))
                 ).OrderBy(a => a.x.StartDate).ThenBy(b => b.x.EndDate).Select(a => new WageTypeDecrypt()
             {
@@ -231,7 +231,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
 
             // Clearing these references has no effect on the returned list.
-            rw = null;
+            masterWageTypes = null;
             wtList = null;
 
             return wageTypes;
@@ -256,7 +256,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
             foreach (WageType wt in sourceWT)
             {
-                var twt = wageTypesConf.AsParallel().Where(x => x["WageTypeDefinition"].Equals(wt.Code)).Select(y => new PHRPYCU0300()
+                var wtConf = wageTypesConf.AsParallel().Where(x => x["WageTypeDefinition"].Equals(wt.Code)).Select(y => new PHRPYCU0300()
                 {
                     StartDate = y["StartDate"].ToString(),
                     EndDate = y["EndDate"].ToString(),
@@ -306,7 +306,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 }).FirstOrDefault();
 
                 // Wage types with no configuration row for their code are left unchanged.
-                if (twt != null)
+                if (wtConf != null)
                 {
                     if (copySourceToDestAndConvertInSource)
                     {
@@ -319,12 +319,12 @@ namespace SoldeVex.PriveBex.Business.PY
                             // original-currency Rate and Amount.
                             WageType newWT = CreateDuplication<WageType>(wt);
                             newWT.Code = wt.Configuration.WageTypeForeign;
-                            newWT.Configuration = twt;
-                            newWT.Description = twt.WageTypeDefinition;
+                            newWT.Configuration = wtConf;
+                            newWT.Description = wtConf.WageTypeDefinition;
                             newWT.Curr = wt.Curr;
                             foreignWageTypes.Add(newWT);
 
-                            convType = string.IsNullOrEmpty(twt.WTForeignConvType) ? defConvType : twt.WTForeignConvType;
+                            convType = string.IsNullOrEmpty(wtConf.WTForeignConvType) ? defConvType : wtConf.WTForeignConvType;
 
                             currRate = GetCurrRate(convType, newWT.Curr, defCurr, dateRate);
                             wt.Rate *= currRate;
@@ -341,10 +341,10 @@ namespace SoldeVex.PriveBex.Business.PY
                         {
                             WageType newWT = CreateDuplication<WageType>(wt);
                             newWT.Code = wt.Configuration.WageTypeForeign;
-                            newWT.Configuration = twt;
-                            newWT.Description = twt.WageTypeDefinition;
+                            newWT.Configuration = wtConf;
+                            newWT.Description = wtConf.WageTypeDefinition;
 
-                            convType = string.IsNullOrEmpty(twt.WTForeignConvType) ? defConvType : twt.WTForeignConvType;
+                            convType = string.IsNullOrEmpty(wtConf.WTForeignConvType) ? defConvType : wtConf.WTForeignConvType;
 
                             // The rate here is looked up from defCurr to destCurr, and that rate
                             // multiplies the amounts.
@@ -402,9 +402,7 @@ namespace SoldeVex.PriveBex.Business.PY
         public List<WageType> GenerateNumberDynamic(ref List<WageType> wtSource, ref PayrollLog logList, string keydate, string emp_id)
         {
             // This method always returns an empty list and does not touch wtSource or logList.
-            var newWageType = new List<WageType>();
-
-            return newWageType;
+            return new List<WageType>();
         }
 
 
@@ -423,14 +421,14 @@ namespace SoldeVex.PriveBex.Business.PY
         {
             DateTime dt = DateConverter.Instance.DateStrDB8ToDatetime(date);
             string nextdate = date;
-            int number1 = 0;
-            int number2 = 0;
+            int stepsBeforeStart = 0;
+            int stepsUpToEnd = 0;
 
             // Counts steps from the given date up to the end of the period. Steps that land before
-            // startPeriod go into number1 and steps that land on or before endPeriod go into
-            // number2, so number ends up as the count of steps inside the period. Example: date
+            // startPeriod go into stepsBeforeStart and steps that land on or before endPeriod go into
+            // stepsUpToEnd, so number ends up as the count of steps inside the period. Example: date
             // 20240105, unit "W", duration 1, period 20240110 to 20240131. The steps land on the
-            // 12th, 19th, 26th and Feb 2, so number2 = 3, number1 = 0 and number = 3.
+            // 12th, 19th, 26th and Feb 2, so stepsUpToEnd = 3, stepsBeforeStart = 0 and number = 3.
             while (date.CompareTo(endPeriod) < 0)
             {
                 switch (unit)
@@ -457,12 +455,12 @@ namespace SoldeVex.PriveBex.Business.PY
 
                 if (date.CompareTo(startPeriod) < 0)
                 {
-                    number1++;
+                    stepsBeforeStart++;
                 }
 
                 if (date.CompareTo(endPeriod) <= 0)
                 {
-                    number2++;
+                    stepsUpToEnd++;
                     nextdate = date;
                 }
 
@@ -474,7 +472,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 }
             }
 
-            number = number2 - number1;
+            number = stepsUpToEnd - stepsBeforeStart;
 
             // The result is returned only when the last step still inside the period also falls on
             // or after startPeriod and at least one step counted. Otherwise the caller gets an
