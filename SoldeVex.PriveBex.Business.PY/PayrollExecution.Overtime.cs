@@ -221,8 +221,8 @@ namespace SoldeVex.PriveBex.Business.PY
                                 // Subtracting (min * 100) - 100 leaves only the share that falls
                                 // inside this bracket. Lower brackets have already counted the
                                 // part below it.
-                                var sumItemHoursForABTempAdd = (maxSum) - ((decimal.Parse(wtItem.min.ToString(), CultureInfo.CreateSpecificCulture("en-US")) * 100) - 100);
-                                totalHours += decimal.Parse(sumItemHoursForABTempAdd.ToString()) / 100;
+                                var bracketShare = (maxSum) - ((decimal.Parse(wtItem.min.ToString(), CultureInfo.CreateSpecificCulture("en-US")) * 100) - 100);
+                                totalHours += decimal.Parse(bracketShare.ToString()) / 100;
                             }
                         }
 
@@ -237,8 +237,8 @@ namespace SoldeVex.PriveBex.Business.PY
                             if((decimal.Parse(wtItem.min.ToString(), CultureInfo.CreateSpecificCulture("en-US")) - 1) * 100 <= itemHoursForA)
                             {
                                 var maxSum = Math.Min(decimal.Parse(wtItem.max.ToString(), CultureInfo.CreateSpecificCulture("en-US")) * 100, itemHoursForA);
-                                var sumItemHoursForABTempAdd = (maxSum) - ((decimal.Parse(wtItem.min.ToString(), CultureInfo.CreateSpecificCulture("en-US")) * 100) - 100);
-                                wageHoursForA += decimal.Parse(sumItemHoursForABTempAdd.ToString()) / 100;
+                                var bracketShare = (maxSum) - ((decimal.Parse(wtItem.min.ToString(), CultureInfo.CreateSpecificCulture("en-US")) * 100) - 100);
+                                wageHoursForA += decimal.Parse(bracketShare.ToString()) / 100;
                             }
                         }
                         if(!string.IsNullOrWhiteSpace(itemTimeStartB) && !string.IsNullOrWhiteSpace(itemTimeEndB))
@@ -246,8 +246,8 @@ namespace SoldeVex.PriveBex.Business.PY
                             if((decimal.Parse(wtItem.min.ToString(), CultureInfo.CreateSpecificCulture("en-US")) - 1) * 100 <= itemHoursForB)
                             {
                                 var maxSum = Math.Min(decimal.Parse(wtItem.max.ToString(), CultureInfo.CreateSpecificCulture("en-US")) * 100, itemHoursForB);
-                                var sumItemHoursForABTempAdd = (maxSum) - ((decimal.Parse(wtItem.min.ToString(), CultureInfo.CreateSpecificCulture("en-US")) * 100) - 100);
-                                wageHoursForB += decimal.Parse(sumItemHoursForABTempAdd.ToString()) / 100;
+                                var bracketShare = (maxSum) - ((decimal.Parse(wtItem.min.ToString(), CultureInfo.CreateSpecificCulture("en-US")) * 100) - 100);
+                                wageHoursForB += decimal.Parse(bracketShare.ToString()) / 100;
                             }
                         }
 
@@ -300,7 +300,7 @@ namespace SoldeVex.PriveBex.Business.PY
                             wageTypeInst.Code = wtItem.wage_type;
                             wageTypeInst.Description = wtItem.WTDefinitionDesc;
                             wageTypeInst.Configuration = wtItem.conf;
-                            wageTypeInst.Number = (decimal)totalHours;
+                            wageTypeInst.Number = totalHours;
                             wageTypeInst.Rate = 0;
                             wageTypeInst.Amount = 0;
 
@@ -314,7 +314,7 @@ namespace SoldeVex.PriveBex.Business.PY
             
             // Entries are summed per wage type code across all days and periods. Date,
             // description, configuration and rate are taken from the first entry in each group.
-            var result = rsWageType.GroupBy(x => x.Code)
+            return rsWageType.GroupBy(x => x.Code)
                                     .Select(g => new WageType()
                                     {
                                         Code = g.Key,
@@ -326,7 +326,6 @@ namespace SoldeVex.PriveBex.Business.PY
                                         Rate = g.Select(y => y.Rate).First(),
                                         Amount = g.Sum(y => y.Amount)
                                     });
-            return result;
         }
     }
 }

@@ -20,7 +20,7 @@ namespace SoldeVex.PriveBex.Business.PY
             // Every row of the first sequence is paired with every configuration row, but only the
             // configuration side is read. A configuration row is kept only when OvertimeType,
             // DayType and WorkScheduleType are all non-empty.
-            var _query1s = (from a in PHRPYCUPROD0001_.SelectMany(x => _wageTypesConf, (x, y) => new { x, y })
+            var overtimeWageTypeConfs = (from a in PHRPYCUPROD0001_.SelectMany(x => _wageTypesConf, (x, y) => new { x, y })
                             where (a.y["OvertimeType"] != null && a.y["OvertimeType"].ToString() != "") &&
                             (a.y["DayType"] != null && a.y["DayType"].ToString() != "") &&
                             (a.y["WorkScheduleType"] != null && a.y["WorkScheduleType"].ToString() != "")
@@ -86,7 +86,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
             // Time-calculation rows missing any of the three keys are dropped here, so the
             // per-wage-type filter below only ever sees rows that have all three.
-            var query_ = PHRPYCUPROD0001.AsParallel().Where(x => (x["OvertimeType"] != null && x["OvertimeType"].ToString() != "") &&
+            var timeCalculationRows = PHRPYCUPROD0001.AsParallel().Where(x => (x["OvertimeType"] != null && x["OvertimeType"].ToString() != "") &&
                                                              (x["DayType"] != null && x["DayType"].ToString() != "") &&
                                                              (x["WorkScheduleType"] != null && x["WorkScheduleType"].ToString() != "")).ToList();
 
@@ -103,13 +103,13 @@ namespace SoldeVex.PriveBex.Business.PY
             // A wage type is added for every configuration row, even when no overtime matched, in
             // which case Number is 0.
             List<WageType> resultPersonalOvertime = new List<WageType>();
-            foreach (var overtimeCUPRODitem in _query1s)
+            foreach (var overtimeCUPRODitem in overtimeWageTypeConfs)
             {
                 // The configuration fields are reused as match keys: Base must equal OvertimeType,
                 // Regular must equal DayType, and Taxable must equal WorkScheduleType. The whole
                 // pay period must also fall inside the row's StartDate..EndDate, so a row that
                 // covers only part of the period is skipped.
-                var timecalculationitem = query_.AsParallel().Where(x => (x["OvertimeType"].ToString() != null && x["OvertimeType"].ToString() != "") &&
+                var matchingTimeCalculationRows = timeCalculationRows.AsParallel().Where(x => (x["OvertimeType"].ToString() != null && x["OvertimeType"].ToString() != "") &&
                                                                          (x["DayType"].ToString() != null && x["DayType"].ToString() != "") &&
                                                                          (x["WorkScheduleType"].ToString() != null && x["WorkScheduleType"].ToString() != "")
                                                                          &&
@@ -128,7 +128,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 // record. A record that matches two rows is counted twice.
                 decimal ovrQty = 0m; // Hours
 
-                foreach (var timecalculationConfitem in timecalculationitem)
+                foreach (var timecalculationConfitem in matchingTimeCalculationRows)
                 {
                     foreach (var insidePersonalovermDataitem in personalOvertime)
                     {
@@ -199,9 +199,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
             }
 
-            IEnumerable<WageType> results = resultPersonalOvertime;
-
-            return results;
+            return resultPersonalOvertime;
         }
 
 
@@ -218,7 +216,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
             // Same pairing and filtering as the hour-based variant. Only the configuration side of
             // each pair is used.
-            var _query1s = (from a in PHRPYCUPROD0002_.SelectMany(x => _wageTypesConf, (x, y) => new { x, y })
+            var overtimeWageTypeConfs = (from a in PHRPYCUPROD0002_.SelectMany(x => _wageTypesConf, (x, y) => new { x, y })
                             where (a.y["OvertimeType"] != null && a.y["OvertimeType"].ToString() != "") &&
                             (a.y["DayType"] != null && a.y["DayType"].ToString() != "") &&
                             (a.y["WorkScheduleType"] != null && a.y["WorkScheduleType"].ToString() != "")
@@ -280,7 +278,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
 
             // Time-calculation rows missing any of the three keys are dropped before matching.
-            var query_ = PHRPYCUPROD0002.AsParallel().Where(x => (x["OvertimeType"] != null && x["OvertimeType"].ToString() != "") &&
+            var timeCalculationRows = PHRPYCUPROD0002.AsParallel().Where(x => (x["OvertimeType"] != null && x["OvertimeType"].ToString() != "") &&
                                                              (x["DayType"] != null && x["DayType"].ToString() != "") &&
                                                              (x["WorkScheduleType"] != null && x["WorkScheduleType"].ToString() != "")).ToList();
 
@@ -295,12 +293,12 @@ namespace SoldeVex.PriveBex.Business.PY
             var PayrollType = payBasic.FirstOrDefault()["PayrollType"].ToString();
 
             List<WageType> resultPersonalOvertime = new List<WageType>();
-            foreach (var overtimeCUPRODitem in _query1s)
+            foreach (var overtimeCUPRODitem in overtimeWageTypeConfs)
             {
                 // The match keys are the same as in the hour-based variant: Base to OvertimeType,
                 // Regular to DayType and Taxable to WorkScheduleType. The pay period must lie
                 // wholly inside the row's validity dates.
-                var timecalculationitem=query_.AsParallel().Where(x => (x["OvertimeType"].ToString() != null && x["OvertimeType"].ToString() != "") &&
+                var matchingTimeCalculationRows=timeCalculationRows.AsParallel().Where(x => (x["OvertimeType"].ToString() != null && x["OvertimeType"].ToString() != "") &&
                                                                          (x["DayType"].ToString() != null && x["DayType"].ToString() != "") &&
                                                                          (x["WorkScheduleType"].ToString() != null && x["WorkScheduleType"].ToString() != "")
                                                                          &&
@@ -320,7 +318,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 decimal ovrQty = 0m;
 
 
-                foreach (var timecalculationConfitem in timecalculationitem)
+                foreach (var timecalculationConfitem in matchingTimeCalculationRows)
                 {
                     foreach (var insidePersonalovermDataitem in personalOvertime)
                     {
@@ -381,8 +379,8 @@ namespace SoldeVex.PriveBex.Business.PY
                                         // with a minimum of 2, blocks of 1.5 and a session of
                                         // 5.25, the time beyond the minimum is 3.25. That gives
                                         // floor(2.17) = 2 extra units, for a total of 3.
-                                        var subract = durationHr - Convert.ToDecimal(timecalculationConfitem["MinimalDuration"].ToString());
-                                        var repeat = subract / Convert.ToDecimal(timecalculationConfitem["RepeatableDuration"].ToString());
+                                        var beyondMinimum = durationHr - Convert.ToDecimal(timecalculationConfitem["MinimalDuration"].ToString());
+                                        var repeat = beyondMinimum / Convert.ToDecimal(timecalculationConfitem["RepeatableDuration"].ToString());
                                         repeat = Math.Floor(repeat);
                                         ovrQty += repeat;
                                     }
@@ -414,9 +412,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
             }
 
-            IEnumerable<WageType> results = resultPersonalOvertime;
-
-            return results;
+            return resultPersonalOvertime;
 
         }
     }
