@@ -5,7 +5,7 @@ using System.Text;
 using System.Configuration;
 
 using SoldeVex.PriveBex.Core.Util;
-using SolreraIO = SoldeVex.PriveBex.Data.Access;
+using SoldeVex.PriveBex.Data.Access;
 using static SoldeVex.PriveBex.Business.PY.PY_Contract;
 
 
@@ -58,49 +58,48 @@ namespace SoldeVex.PriveBex.Business.PY
             }
 
             // Times are "HHmm" strings; the hour is read from characters 0-1 and the minute from
-            // 2-3. A null or shorter value throws here. Despite their names, hour_start_chk holds
-            // the end hour and hour_end_chk holds the start hour.
-            int hour_start_chk = int.Parse(time_end.Substring(0, 2));
-            int hour_end_chk = int.Parse(time_start.Substring(0, 2));
+            // 2-3. A null or shorter value throws here.
+            int end_hour = int.Parse(time_end.Substring(0, 2));
+            int start_hour = int.Parse(time_start.Substring(0, 2));
 
             // A "y" flag means the span crosses midnight, so the end hour moves into the next day.
             // Example: 2200 to 0130 becomes 25:30 - 22:00.
             if (day_before_flag == "y")
-                hour_start_chk = hour_start_chk + 24;
+                end_hour = end_hour + 24;
 
-            int minute_start_chk = int.Parse(time_end.Substring(2, 2));
-            int minute_end_chk = int.Parse(time_start.Substring(2, 2));
+            int end_minute = int.Parse(time_end.Substring(2, 2));
+            int start_minute = int.Parse(time_start.Substring(2, 2));
 
             // Borrowing keeps totalmin between 0 and 59. Example: 1710 - 1545 gives 16:70 - 15:45,
             // which is 1 hour 25 minutes.
-            if (minute_start_chk < minute_end_chk)
+            if (end_minute < start_minute)
             {
-                //Borrow 1 hour from hour_start_chk, to calculate fine minute.
-                minute_start_chk = minute_start_chk + 60;
-                hour_start_chk = hour_start_chk - 1;
+                //Borrow 1 hour from end_hour, to calculate fine minute.
+                end_minute = end_minute + 60;
+                end_hour = end_hour - 1;
             }
 
             // If the end is earlier than the start and day_before_flag is not "y", the hour
             // difference comes out negative and nothing here corrects it.
-            int totalhour = hour_start_chk - hour_end_chk; //result gonna be either positive or negative 
-            int totalmin = minute_start_chk - minute_end_chk;
+            int totalhour = end_hour - start_hour; //result gonna be either positive or negative 
+            int totalmin = end_minute - start_minute;
 
-            int jumlahjam = 0;
+            int jumlahmenit = 0;
             string flag = "0";
 
             IEnumerable<Dictionary<string, object>> ret = new List<Dictionary<string, object>>();
             StringBuilder strSql = new StringBuilder();
-            SolreraIO.DataConfigSection daccfg = (SolreraIO.DataConfigSection)ConfigurationManager.GetSection("SolreraDataAccess");
+            DataConfigSection daccfg = (DataConfigSection)ConfigurationManager.GetSection("SolreraDataAccess");
             string retMessage = string.Empty;
             // The ACTIVEPHRTMOTROUND parameter turns minute rounding on when its Value1 is "1". If
             // no row is found, flag stays "0" and the raw minutes are used.
             string strQuery = string.Format(" SELECT DISTINCT * FROM PCMEPGENPARAM where Parameter =  'ACTIVEPHRTMOTROUND' ");
-            SolreraIO.DbParameter[] parStored = new SolreraIO.DbParameter[] { };
-            SolreraIO.DbParameter[] paramResult = new SolreraIO.DbParameter[] { };
-            SolreraIO.DbAccess acs2 = new SolreraIO.DbAccess(daccfg.DatabaseType, daccfg.Server, daccfg.Database, daccfg.User, daccfg.Password);
+            DbParameter[] parStored = new DbParameter[] { };
+            DbParameter[] paramResult = new DbParameter[] { };
+            DbAccess dbAccess = new DbAccess(daccfg.DatabaseType, daccfg.Server, daccfg.Database, daccfg.User, daccfg.Password);
 
             strSql.Append(strQuery);
-            ret = (List<Dictionary<string, object>>)acs2.ExecuteToDictionary(parStored, ref paramResult, strSql.ToString(), ref retMessage);
+            ret = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(parStored, ref paramResult, strSql.ToString(), ref retMessage);
 
             if (ret != null && ret.Count() > 0)
             {
@@ -109,38 +108,38 @@ namespace SoldeVex.PriveBex.Business.PY
 
             if (flag == "1")
             {
-                IEnumerable<Dictionary<string, object>> ret2 = new List<Dictionary<string, object>>();
-                StringBuilder strSql2 = new StringBuilder();
-                SolreraIO.DataConfigSection daccfg2 = (SolreraIO.DataConfigSection)ConfigurationManager.GetSection("SolreraDataAccess");
-                string retMessage2 = string.Empty;
+                IEnumerable<Dictionary<string, object>> roundRows = new List<Dictionary<string, object>>();
+                StringBuilder roundSql = new StringBuilder();
+                DataConfigSection roundDaccfg = (DataConfigSection)ConfigurationManager.GetSection("SolreraDataAccess");
+                string roundMessage = string.Empty;
                 // The lookup takes the smallest IDRound that is at least totalmin and uses its
                 // Value as the rounded minutes. totalmin is built into the SQL text and is always
                 // an int.
-                string strQuery2 = string.Format(" SELECT TOP 1 Value FROM PHRTMOTROUND  WHERE " + totalmin + " <= IDRound ORDER BY IDRound ASC ");
-                SolreraIO.DbParameter[] parStored2 = new SolreraIO.DbParameter[] { };
-                SolreraIO.DbParameter[] paramResult2 = new SolreraIO.DbParameter[] { };
-                SolreraIO.DbAccess acs22 = new SolreraIO.DbAccess(daccfg2.DatabaseType, daccfg2.Server, daccfg2.Database, daccfg2.User, daccfg2.Password);
+                string roundQuery = string.Format(" SELECT TOP 1 Value FROM PHRTMOTROUND  WHERE " + totalmin + " <= IDRound ORDER BY IDRound ASC ");
+                DbParameter[] roundParStored = new DbParameter[] { };
+                DbParameter[] roundParamResult = new DbParameter[] { };
+                DbAccess roundDbAccess = new DbAccess(roundDaccfg.DatabaseType, roundDaccfg.Server, roundDaccfg.Database, roundDaccfg.User, roundDaccfg.Password);
 
-                strSql2.Append(strQuery2);
-                ret2 = (List<Dictionary<string, object>>)acs22.ExecuteToDictionary(parStored2, ref paramResult2, strSql2.ToString(), ref retMessage2);
+                roundSql.Append(roundQuery);
+                roundRows = (List<Dictionary<string, object>>)roundDbAccess.ExecuteToDictionary(roundParStored, ref roundParamResult, roundSql.ToString(), ref roundMessage);
                 // If no IDRound row is at least totalmin, FirstOrDefault returns null and indexing
                 // it throws.
-                jumlahjam = Convert.ToInt32(ret2.FirstOrDefault()["Value"].ToString());
+                jumlahmenit = Convert.ToInt32(roundRows.FirstOrDefault()["Value"].ToString());
 
                 // A rounded value of 60 carries into a whole hour. Example: 52 minutes rounding to
                 // 60 becomes +1 hour and 0 minutes.
-                if (jumlahjam == 60)
+                if (jumlahmenit == 60)
                 {
                     totalhour++;
-                    jumlahjam = 0;
+                    jumlahmenit = 0;
                 }
             }
             else
-                jumlahjam = totalmin;
+                jumlahmenit = totalmin;
 
             // The result is in hundredths of an hour, not in HHmm. Example: 2 h 30 min gives 200 +
             // 50 = 250.
-            totalwt = (decimal)(totalhour * 100d) + (decimal)(jumlahjam * 100 / 60d);
+            totalwt = (decimal)(totalhour * 100d) + (decimal)(jumlahmenit * 100 / 60d);
 
             return totalwt;
         }
@@ -429,10 +428,10 @@ namespace SoldeVex.PriveBex.Business.PY
                     .Select(g => new
                     {
                         Wagetype = g.Key,
-                        amount = g.Sum(xx => xx.Amount * xx.Percentage / 100)
+                        amount = g.Sum(source => source.Amount * source.Percentage / 100)
                     });
 
-            var queryWt = periodWageTypesConf.AsParallel().SelectMany(x => cumulationBaseAmount.Where(y => x["WageTypeDefinition"].ToString() == y.Wagetype)
+            return periodWageTypesConf.AsParallel().SelectMany(x => cumulationBaseAmount.Where(y => x["WageTypeDefinition"].ToString() == y.Wagetype)
                 , (x, y) => new
                 {
                     x,
@@ -500,8 +499,6 @@ namespace SoldeVex.PriveBex.Business.PY
                     
                 })
                 .ToList();
-
-            return queryWt;
         }
 
 
