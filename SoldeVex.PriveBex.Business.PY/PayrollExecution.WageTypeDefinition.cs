@@ -9,7 +9,7 @@ namespace SoldeVex.PriveBex.Business.PY
 {
     public partial class PayrollExecution
     {
-		#region [NEW] PHRPYCU0300 WAGE TYPE DEFINITION
+		#region PHRPYCU0300 WAGE TYPE DEFINITION
 
 		/// <summary>
 		/// Builds one payroll line with a count of 1. Rate and Amount both take sumTHPR, so a
