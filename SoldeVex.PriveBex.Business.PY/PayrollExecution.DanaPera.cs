@@ -160,7 +160,7 @@ namespace SoldeVex.PriveBex.Business.PY
                                     // or after the period end. Its dates are clipped to the period
                                     // below to give the worked span. The status EndDate must parse
                                     // in UtilDefine.DateStringFormatYMD, or ParseExact throws.
-                                    var resultPeriod = empAssignment.SelectMany(x => PCMEPEMPSTAT, (x, y) => new { x = x, y = y }).Where(p => thereTermination && p.x["EmployeeStatus"].ToString() == p.y["EmployeeStatus"].ToString() && ((startPeriod.CompareTo(p.x["StartDate"].ToString()) <= 0 && endPeriod.CompareTo(p.x["EndDate"].ToString()) >= 0) || startPeriod.CompareTo(p.x["StartDate"].ToString()) >= 0 && ((DateTime)DateTime.ParseExact(p.y["EndDate"].ToString(), UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)).CompareTo((DateTime)DateTime.ParseExact(endPeriod, UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)) >= 0)
+                                    var resultPeriod = empAssignment.SelectMany(x => PCMEPEMPSTAT, (x, y) => new { x = x, y = y }).Where(p => thereTermination && p.x["EmployeeStatus"].ToString() == p.y["EmployeeStatus"].ToString() && ((startPeriod.CompareTo(p.x["StartDate"].ToString()) <= 0 && endPeriod.CompareTo(p.x["EndDate"].ToString()) >= 0) || startPeriod.CompareTo(p.x["StartDate"].ToString()) >= 0 && DateTime.ParseExact(p.y["EndDate"].ToString(), UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture).CompareTo(DateTime.ParseExact(endPeriod, UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)) >= 0)
                                         ).OrderBy(p => p.x["StartDate"].ToString())
                                         .Select(p => new
                                         {
@@ -202,13 +202,12 @@ namespace SoldeVex.PriveBex.Business.PY
 
                                             int BaseProrateFixWD;
                                             if (!int.TryParse(codeBaseProrateFix, out BaseProrateFixWD)) BaseProrateFixWD = 30;
-                                            int BaseProrateWD = BaseProrateFixWD;
                                             // For a fixed base, the days not worked are the base
                                             // minus the days of the prorate schedule (calendar days,
                                             // or WORK days). For example, with base 30 and 22 WORK
                                             // days, hk is 8. The base falls back to 30 when the
                                             // payroll parameter is missing or not an integer.
-                                            hk = BaseProrateWD - hk;
+                                            hk = BaseProrateFixWD - hk;
                                         }
                                         int KPr = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, a.Configuration.ProrateType, a.Configuration.ProrateMethod, startPeriod, endPeriod);
                                         // Resignation proration removes the days not worked. With
@@ -283,7 +282,7 @@ namespace SoldeVex.PriveBex.Business.PY
                                     // assignment EndDate, while the employer branch compares it
                                     // against StartDate. As a result, the two branches can pick
                                     // different assignments.
-                                    var resultPeriod = empAssignment.SelectMany(x => PCMEPEMPSTAT, (x, y) => new { x = x, y = y }).Where(a => thereTermination && a.x["EmployeeStatus"].ToString() == a.y["EmployeeStatus"].ToString() && ((startPeriod.CompareTo(a.x["StartDate"].ToString()) <= 0 && endPeriod.CompareTo(a.x["EndDate"].ToString()) >= 0) || startPeriod.CompareTo(a.x["EndDate"].ToString()) <= 0 && ((DateTime)DateTime.ParseExact(a.y["EndDate"].ToString(), UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)).CompareTo((DateTime)DateTime.ParseExact(endPeriod, UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)) >= 0)
+                                    var resultPeriod = empAssignment.SelectMany(x => PCMEPEMPSTAT, (x, y) => new { x = x, y = y }).Where(a => thereTermination && a.x["EmployeeStatus"].ToString() == a.y["EmployeeStatus"].ToString() && ((startPeriod.CompareTo(a.x["StartDate"].ToString()) <= 0 && endPeriod.CompareTo(a.x["EndDate"].ToString()) >= 0) || startPeriod.CompareTo(a.x["EndDate"].ToString()) <= 0 && DateTime.ParseExact(a.y["EndDate"].ToString(), UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture).CompareTo(DateTime.ParseExact(endPeriod, UtilDefine.DateStringFormatYMD, CultureInfo.InvariantCulture)) >= 0)
                                     ).OrderBy(x => x.x["StartDate"].ToString())
                                         .Select(a => new
                                         {
@@ -320,8 +319,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
                                             int BaseProrateFixWD;
                                             if (!int.TryParse(codeBaseProrateFix, out BaseProrateFixWD)) BaseProrateFixWD = 30;
-                                            int BaseProrateWD = BaseProrateFixWD;
-                                            hk = BaseProrateWD - hk;
+                                            hk = BaseProrateFixWD - hk;
                                         }
                                         int KPr = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, b.Configuration.ProrateType, b.Configuration.ProrateMethod, startPeriod, endPeriod);
                                         b.Rate = b.Rate - (b.Rate * hk / KPr);
