@@ -31,7 +31,7 @@ namespace SoldeVex.PriveBex.Business.PY
                     );
                 // Subgroups with no pension rule valid in the period are skipped.
                 if (QCHRPYDANAPERA.Count() == 0) continue;//kalo datanya ga ada lanjut aja
-                foreach (var items2 in QCHRPYDANAPERA)
+                foreach (var pensionRule in QCHRPYDANAPERA)
                 {
                     DateTime lamaKerja = new DateTime();
                     TimeSpan date = DateConverter.Instance.DateStrDB8ToDatetime(endPeriod) -
@@ -44,8 +44,8 @@ namespace SoldeVex.PriveBex.Business.PY
 
                     decimal _YearFrom = 0;
                     decimal _YearTo = 0;
-                    decimal.TryParse(items2["YearFrom"].ToString(), out _YearFrom);
-                    decimal.TryParse(items2["YearTo"].ToString(), out _YearTo);
+                    decimal.TryParse(pensionRule["YearFrom"].ToString(), out _YearFrom);
+                    decimal.TryParse(pensionRule["YearTo"].ToString(), out _YearTo);
                     // The lower bound is exclusive and the upper bound inclusive, so a rule with
                     // YearFrom 0 and YearTo 5 matches masakerja values 1 through 5. Because
                     // masakerja is already one above the whole years served, this covers up to 4
@@ -58,29 +58,29 @@ namespace SoldeVex.PriveBex.Business.PY
                         // finds nothing.
                         string WTCheck = wageTypesConf
                             .AsParallel()
-                            .Where(a => a["WageTypeReference"].ToString() == items2["WageType"].ToString())
+                            .Where(a => a["WageTypeReference"].ToString() == pensionRule["WageType"].ToString())
                             .Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
                         if (string.IsNullOrEmpty(WTCheck))
                         {
                             continue;
                         }
-                        WageType WTData = wtData.AsParallel().Where(a => a.WageTypeCode == WTCheck).FirstOrDefault();
-                        if (WTData == null)
+                        WageType baseWT = wtData.AsParallel().Where(a => a.WageTypeCode == WTCheck).FirstOrDefault();
+                        if (baseWT == null)
                         {
                             continue;
                         }
-                        decimal AmountBaseMaster = WTData.Amount;
+                        decimal AmountBaseMaster = baseWT.Amount;
                         // These are direct casts, so the percentage columns must already hold
                         // decimals, or an InvalidCastException is thrown. For example, 4% of a
                         // base of 5,000,000 gives 200,000.
-                        decimal EmployerPer = (decimal)items2["EmployerPercentage"];
-                        decimal EmployeePer = (decimal)items2["EmployeePercentage"];
+                        decimal EmployerPer = (decimal)pensionRule["EmployerPercentage"];
+                        decimal EmployeePer = (decimal)pensionRule["EmployeePercentage"];
                         decimal AmountBaseEmployer = (EmployerPer * AmountBaseMaster) / 100;
                         decimal AmountBaseEmployee = (EmployeePer * AmountBaseMaster) / 100;
                         decimal EmployerWTBPJS_Amount = 0;
                         decimal EmployeeWTBPJS_Amount = 0;
-                        string EmployerWTBPJS = items2["EmployerWTBPJS"].ToString();
-                        string EmployeeWTBPJS = items2["EmployeeWTBPJS"].ToString();
+                        string EmployerWTBPJS = pensionRule["EmployerWTBPJS"].ToString();
+                        string EmployeeWTBPJS = pensionRule["EmployeeWTBPJS"].ToString();
                         // Social-security amounts already computed in _PYWT are read before the
                         // targets are added, so they can be subtracted from the pension amounts
                         // later.
@@ -90,18 +90,18 @@ namespace SoldeVex.PriveBex.Business.PY
                         if (EEWTBPJS != null) EmployeeWTBPJS_Amount = EEWTBPJS.Amount;
                         string _WTTargetR = wageTypesConf.AsParallel().Where
                             (a => a["WageTypeReference"].ToString()
-                                == items2["WTTargetR"].ToString()).Select
+                                == pensionRule["WTTargetR"].ToString()).Select
                                 (a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
                         string _WTTargetE = wageTypesConf.AsParallel().Where
                             (a => a["WageTypeReference"].ToString()
-                                == items2["WTTargetE"].ToString()).Select
+                                == pensionRule["WTTargetE"].ToString()).Select
                                 (a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
                         if (!string.IsNullOrEmpty(_WTTargetR))
                         {
                             // The target wage type carries the employer contribution: the rule's
                             // percentage (Number) of the base amount (Rate). When no configuration
                             // row matches, a is null and the next line throws.
-                            WageType a = wageTypesConf.AsParallel().Where(w => w["WageTypeCode"].ToString().Equals(_WTTargetR)).Select(x => new WageType
+                            WageType employerWT = wageTypesConf.AsParallel().Where(w => w["WageTypeCode"].ToString().Equals(_WTTargetR)).Select(x => new WageType
                             {
                                 WageTypeCode = x["WageTypeCode"].ToString(),
                                 Shortname = (x["Shortname"] != null) ? x["Shortname"].ToString() : x["WageTypeCode"].ToString(),
@@ -117,43 +117,43 @@ namespace SoldeVex.PriveBex.Business.PY
                             // Proration applies only when the wage type is configured with
                             // Prorate1 "Y". Otherwise the contribution is used as is, minus the
                             // social-security amount.
-                            if (a.Configuration.Prorate1 == "Y")
+                            if (employerWT.Configuration.Prorate1 == "Y")
                             {
                                 if (thereHiring && thereTermination)
                                 {
-                                    if (a.StartDate.CompareTo(startActiveAssignment) < 0) a.StartDate = startActiveAssignment;
-                                    if (a.EndDate.CompareTo(endActiveAssignment) > 0) a.EndDate = endActiveAssignment;
-                                    int WD = GetWorkingDayHiring(personalWorkShedule, personalWorkSheduleProrate, a.StartDate, a.EndDate, a.Configuration.ProrateType);
-                                    int KP = GetBaseProrateHiring(personalWorkShedule, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base, a.Configuration.ProrateType, a.Configuration.ProrateMethod, startPeriod, endPeriod);
+                                    if (employerWT.StartDate.CompareTo(startActiveAssignment) < 0) employerWT.StartDate = startActiveAssignment;
+                                    if (employerWT.EndDate.CompareTo(endActiveAssignment) > 0) employerWT.EndDate = endActiveAssignment;
+                                    int WD = GetWorkingDayHiring(personalWorkShedule, personalWorkSheduleProrate, employerWT.StartDate, employerWT.EndDate, employerWT.Configuration.ProrateType);
+                                    int KP = GetBaseProrateHiring(personalWorkShedule, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base, employerWT.Configuration.ProrateType, employerWT.Configuration.ProrateMethod, startPeriod, endPeriod);
                                     // Hiring proration scales the rate by working days over the
                                     // base-day count. For example, Rate 3,000,000 with WD 10 and
                                     // KP 30 gives 1,000,000. KP of zero throws
                                     // DivideByZeroException.
-                                    a.Rate = a.Rate * WD / KP;
-                                    a.Amount = a.Number * a.Rate;
+                                    employerWT.Rate = employerWT.Rate * WD / KP;
+                                    employerWT.Amount = employerWT.Number * employerWT.Rate;
                                     // When both hiring and termination fall in the period, the
                                     // amount is rounded to 0 decimals. The hiring-only and resign
                                     // branches use HR_PY_TAX_ROUNDING_DECIMAL instead.
-                                    a.Amount = SolreraRound(a.Amount, 0, "D");
+                                    employerWT.Amount = SolreraRound(employerWT.Amount, 0, "D");
                                     // The dates are reset to the full period after proration, so
                                     // the stored wage type always spans startPeriod to endPeriod.
-                                    a.StartDate = startPeriod;
-                                    a.EndDate = endPeriod;
+                                    employerWT.StartDate = startPeriod;
+                                    employerWT.EndDate = endPeriod;
                                 }
                                 else
                                 {
                                     if (thereHiring)
                                     {
-                                        if (a.StartDate.CompareTo(startActiveAssignment) < 0) a.StartDate = startActiveAssignment;
-                                        if (a.EndDate.CompareTo(endPeriod) > 0) a.EndDate = endPeriod;
+                                        if (employerWT.StartDate.CompareTo(startActiveAssignment) < 0) employerWT.StartDate = startActiveAssignment;
+                                        if (employerWT.EndDate.CompareTo(endPeriod) > 0) employerWT.EndDate = endPeriod;
 
-                                        int WD = GetWorkingDayHiring(personalWorkShedule, personalWorkSheduleProrate, a.StartDate, a.EndDate, a.Configuration.ProrateType);
-                                        int KP = GetBaseProrateHiring(personalWorkShedule, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base, a.Configuration.ProrateType, a.Configuration.ProrateMethod, startPeriod, endPeriod);
-                                        a.Rate = a.Rate * WD / KP;
-                                        a.Amount = a.Number * a.Rate;
-                                        a.Amount = SolreraRound(a.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
-                                        a.StartDate = startPeriod;
-                                        a.EndDate = endPeriod;
+                                        int WD = GetWorkingDayHiring(personalWorkShedule, personalWorkSheduleProrate, employerWT.StartDate, employerWT.EndDate, employerWT.Configuration.ProrateType);
+                                        int KP = GetBaseProrateHiring(personalWorkShedule, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base, employerWT.Configuration.ProrateType, employerWT.Configuration.ProrateMethod, startPeriod, endPeriod);
+                                        employerWT.Rate = employerWT.Rate * WD / KP;
+                                        employerWT.Amount = employerWT.Number * employerWT.Rate;
+                                        employerWT.Amount = SolreraRound(employerWT.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
+                                        employerWT.StartDate = startPeriod;
+                                        employerWT.EndDate = endPeriod;
                                     }
                                     // For a leaver, this uses the first assignment, by start date,
                                     // that overlaps the period and whose employee-status row ends on
@@ -171,8 +171,8 @@ namespace SoldeVex.PriveBex.Business.PY
                                     // scaled is not prorated again.
                                     if (resultPeriod != null)
                                     {
-                                        a.StartDate = startPeriod;
-                                        a.EndDate = endPeriod;
+                                        employerWT.StartDate = startPeriod;
+                                        employerWT.EndDate = endPeriod;
                                         string startWorkDate = resultPeriod.StartDate;
                                         string endWorkDate = resultPeriod.EndDate;
                                         if (startWorkDate.CompareTo(startPeriod) < 0) startWorkDate = startPeriod;
@@ -181,15 +181,15 @@ namespace SoldeVex.PriveBex.Business.PY
                                         // Method "A" counts the days not worked from the actual
                                         // schedule. Any other method uses a fixed base from
                                         // payroll parameters.
-                                        if (a.Configuration.ProrateMethod == "A")
+                                        if (employerWT.Configuration.ProrateMethod == "A")
                                         {
-                                            hk = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, a.Configuration.ProrateType, a.Configuration.ProrateMethod, startPeriod, endPeriod)
-                                                - GetWorkingDayResign(personalWorkSheduleProrate, startWorkDate, endWorkDate, startPeriod, a.Configuration.ProrateType);
+                                            hk = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, employerWT.Configuration.ProrateType, employerWT.Configuration.ProrateMethod, startPeriod, endPeriod)
+                                                - GetWorkingDayResign(personalWorkSheduleProrate, startWorkDate, endWorkDate, startPeriod, employerWT.Configuration.ProrateType);
                                         }
                                         else
                                         {
                                             string codeBaseProrateFix = "";
-                                            if (a.Configuration.ProrateType == "CD")
+                                            if (employerWT.Configuration.ProrateType == "CD")
                                             {
                                                 codeBaseProrateFix = GetPayrollParam(startWorkDate, endWorkDate, "BASEPRORATEFIXCD");
                                                 hk = personalWorkSheduleProrate.AsParallel().Count();
@@ -209,14 +209,14 @@ namespace SoldeVex.PriveBex.Business.PY
                                             // payroll parameter is missing or not an integer.
                                             hk = BaseProrateFixWD - hk;
                                         }
-                                        int KPr = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, a.Configuration.ProrateType, a.Configuration.ProrateMethod, startPeriod, endPeriod);
+                                        int KPr = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, employerWT.Configuration.ProrateType, employerWT.Configuration.ProrateMethod, startPeriod, endPeriod);
                                         // Resignation proration removes the days not worked. With
                                         // Rate 1,000,000, hk 10 and KPr 30, this gives 1,000,000 -
                                         // 333,333.33 = 666,666.67, which is then multiplied by
                                         // Number and rounded.
-                                        a.Rate = a.Rate - (a.Rate * hk / KPr);
-                                        a.Amount = a.Number * a.Rate;
-                                        a.Amount = SolreraRound(a.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
+                                        employerWT.Rate = employerWT.Rate - (employerWT.Rate * hk / KPr);
+                                        employerWT.Amount = employerWT.Number * employerWT.Rate;
+                                        employerWT.Amount = SolreraRound(employerWT.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
                                     }
                                 }
                             }
@@ -224,17 +224,17 @@ namespace SoldeVex.PriveBex.Business.PY
                             // after proration. The result can therefore be negative when that
                             // amount is larger than the prorated pension amount. Rate and Amount
                             // hold the same value from here on.
-                            a.Rate = a.Amount - EmployerWTBPJS_Amount;
-                            a.Amount = a.Rate;
+                            employerWT.Rate = employerWT.Amount - EmployerWTBPJS_Amount;
+                            employerWT.Amount = employerWT.Rate;
                             // The wage type is appended without checking for an existing entry
                             // with the same code. Overlapping assignment or rule rows therefore
                             // add duplicates.
-                            _PYWT.Add(a);
+                            _PYWT.Add(employerWT);
 
                         }
                         if (!string.IsNullOrEmpty(_WTTargetE))
                         {
-                            WageType b = wageTypesConf.AsParallel().Where(a => a["WageTypeCode"].ToString().Equals(_WTTargetE)).Select(x => new WageType
+                            WageType employeeWT = wageTypesConf.AsParallel().Where(a => a["WageTypeCode"].ToString().Equals(_WTTargetE)).Select(x => new WageType
                             {
                                 WageTypeCode = x["WageTypeCode"].ToString(),
                                 Shortname = (x["Shortname"] != null) ? x["Shortname"].ToString() : x["WageTypeCode"].ToString(),
@@ -247,36 +247,36 @@ namespace SoldeVex.PriveBex.Business.PY
                                 CurrencyCode = (x["CurrencyCode"] != null) ? x["CurrencyCode"].ToString() : HR_PY_CURRENCY,
                                 Configuration = getWTConfiguration(x["WageTypeCode"].ToString())
                             }).FirstOrDefault();
-                            if (b.Configuration.Prorate1 == "Y")
+                            if (employeeWT.Configuration.Prorate1 == "Y")
                             {
                                 if (thereHiring && thereTermination)
                                 {
-                                    if (b.StartDate.CompareTo(startActiveAssignment) < 0) b.StartDate = startActiveAssignment;
-                                    if (b.EndDate.CompareTo(endActiveAssignment) > 0) b.EndDate = endActiveAssignment;
-                                    int WD = GetWorkingDayHiring(personalWorkShedule, personalWorkSheduleProrate, b.StartDate, b.EndDate, b.Configuration.ProrateType);
-                                    int KP = GetBaseProrateHiring(personalWorkShedule, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base, b.Configuration.ProrateType, b.Configuration.ProrateMethod, startPeriod, endPeriod);
-                                    b.Rate = b.Rate * WD / KP;
-                                    b.Amount = b.Number * b.Rate;
-                                    b.Amount = SolreraRound(b.Amount, 0, "D");
-                                    b.StartDate = startPeriod;
-                                    b.EndDate = endPeriod;
+                                    if (employeeWT.StartDate.CompareTo(startActiveAssignment) < 0) employeeWT.StartDate = startActiveAssignment;
+                                    if (employeeWT.EndDate.CompareTo(endActiveAssignment) > 0) employeeWT.EndDate = endActiveAssignment;
+                                    int WD = GetWorkingDayHiring(personalWorkShedule, personalWorkSheduleProrate, employeeWT.StartDate, employeeWT.EndDate, employeeWT.Configuration.ProrateType);
+                                    int KP = GetBaseProrateHiring(personalWorkShedule, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base, employeeWT.Configuration.ProrateType, employeeWT.Configuration.ProrateMethod, startPeriod, endPeriod);
+                                    employeeWT.Rate = employeeWT.Rate * WD / KP;
+                                    employeeWT.Amount = employeeWT.Number * employeeWT.Rate;
+                                    employeeWT.Amount = SolreraRound(employeeWT.Amount, 0, "D");
+                                    employeeWT.StartDate = startPeriod;
+                                    employeeWT.EndDate = endPeriod;
                                 }
                                 else
                                 {
                                     if (thereHiring)
                                     {
-                                        if (b.StartDate.CompareTo(startActiveAssignment) < 0) b.StartDate = startActiveAssignment;
+                                        if (employeeWT.StartDate.CompareTo(startActiveAssignment) < 0) employeeWT.StartDate = startActiveAssignment;
                                         // Here the end is clipped to the active assignment end,
                                         // while the employer branch clips it to endPeriod.
-                                        if (b.EndDate.CompareTo(endActiveAssignment) > 0) b.EndDate = endActiveAssignment;
+                                        if (employeeWT.EndDate.CompareTo(endActiveAssignment) > 0) employeeWT.EndDate = endActiveAssignment;
 
-                                        int WD = GetWorkingDayHiring(personalWorkShedule, personalWorkSheduleProrate, b.StartDate, b.EndDate, b.Configuration.ProrateType);
-                                        int KP = GetBaseProrateHiring(personalWorkShedule, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base, b.Configuration.ProrateType, b.Configuration.ProrateMethod, startPeriod, endPeriod);
-                                        b.Rate = b.Rate * WD / KP;
-                                        b.Amount = b.Number * b.Rate;
-                                        b.Amount = SolreraRound(b.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
-                                        b.StartDate = startPeriod;
-                                        b.EndDate = endPeriod;
+                                        int WD = GetWorkingDayHiring(personalWorkShedule, personalWorkSheduleProrate, employeeWT.StartDate, employeeWT.EndDate, employeeWT.Configuration.ProrateType);
+                                        int KP = GetBaseProrateHiring(personalWorkShedule, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base, employeeWT.Configuration.ProrateType, employeeWT.Configuration.ProrateMethod, startPeriod, endPeriod);
+                                        employeeWT.Rate = employeeWT.Rate * WD / KP;
+                                        employeeWT.Amount = employeeWT.Number * employeeWT.Rate;
+                                        employeeWT.Amount = SolreraRound(employeeWT.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
+                                        employeeWT.StartDate = startPeriod;
+                                        employeeWT.EndDate = endPeriod;
                                     }
                                     // The second alternative compares startPeriod against the
                                     // assignment EndDate, while the employer branch compares it
@@ -291,22 +291,22 @@ namespace SoldeVex.PriveBex.Business.PY
                                         }).FirstOrDefault();
                                     if (resultPeriod != null)
                                     {
-                                        b.StartDate = startPeriod;
-                                        b.EndDate = endPeriod;
+                                        employeeWT.StartDate = startPeriod;
+                                        employeeWT.EndDate = endPeriod;
                                         string startWorkDate = resultPeriod.StartDate;
                                         string endWorkDate = resultPeriod.EndDate;
                                         if (startWorkDate.CompareTo(startPeriod) < 0) startWorkDate = startPeriod;
                                         if (endWorkDate.CompareTo(endPeriod) > 0) endWorkDate = endPeriod;
                                         int hk = 0;
-                                        if (b.Configuration.ProrateMethod == "A")
+                                        if (employeeWT.Configuration.ProrateMethod == "A")
                                         {
-                                            hk = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, b.Configuration.ProrateType, b.Configuration.ProrateMethod, startPeriod, endPeriod)
-                                                - GetWorkingDayResign(personalWorkSheduleProrate, startWorkDate, endWorkDate, startPeriod, b.Configuration.ProrateType);
+                                            hk = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, employeeWT.Configuration.ProrateType, employeeWT.Configuration.ProrateMethod, startPeriod, endPeriod)
+                                                - GetWorkingDayResign(personalWorkSheduleProrate, startWorkDate, endWorkDate, startPeriod, employeeWT.Configuration.ProrateType);
                                         }
                                         else
                                         {
                                             string codeBaseProrateFix = "";
-                                            if (b.Configuration.ProrateType == "CD")
+                                            if (employeeWT.Configuration.ProrateType == "CD")
                                             {
                                                 codeBaseProrateFix = GetPayrollParam(startWorkDate, endWorkDate, "BASEPRORATEFIXCD");
                                                 hk = personalWorkSheduleProrate.AsParallel().Count();
@@ -321,18 +321,18 @@ namespace SoldeVex.PriveBex.Business.PY
                                             if (!int.TryParse(codeBaseProrateFix, out BaseProrateFixWD)) BaseProrateFixWD = 30;
                                             hk = BaseProrateFixWD - hk;
                                         }
-                                        int KPr = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, b.Configuration.ProrateType, b.Configuration.ProrateMethod, startPeriod, endPeriod);
-                                        b.Rate = b.Rate - (b.Rate * hk / KPr);
-                                        b.Amount = b.Number * b.Rate;
-                                        b.Amount = SolreraRound(b.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
+                                        int KPr = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, employeeWT.Configuration.ProrateType, employeeWT.Configuration.ProrateMethod, startPeriod, endPeriod);
+                                        employeeWT.Rate = employeeWT.Rate - (employeeWT.Rate * hk / KPr);
+                                        employeeWT.Amount = employeeWT.Number * employeeWT.Rate;
+                                        employeeWT.Amount = SolreraRound(employeeWT.Amount, HR_PY_TAX_ROUNDING_DECIMAL, "D");
                                     }
                                 }
                             }
                             // The employee target is netted against the employee social-security
                             // wage type, in the same way as the employer target.
-                            b.Rate = b.Amount - EmployeeWTBPJS_Amount;
-                            b.Amount = b.Rate;
-                            _PYWT.Add(b);
+                            employeeWT.Rate = employeeWT.Amount - EmployeeWTBPJS_Amount;
+                            employeeWT.Amount = employeeWT.Rate;
+                            _PYWT.Add(employeeWT);
                         }
                     }
 
