@@ -162,7 +162,7 @@ namespace SoldeVex.PriveBex.Business.PY
                         int tambahan = 1;
                         // As in the personal schedule count above, days whose DayType flag is "1"
                         // and public holidays do not count.
-                        tambahan = wsCal.AsParallel().Where(x => (stDatepersWS == null || x.DateSpecified.ToString().CompareTo(stDatepersWS) < 0)
+                        tambahan = wsCal.AsParallel().Where(x => (stDatepersWS == null || x.DateSpecified.CompareTo(stDatepersWS) < 0)
                                  && x.DayType.Flag != "1" && x.WorkSheduleType != PYC000.PersonalWorkScheduleType.Public_Holiday).Count();
 
                         jmlBase += tambahan;
@@ -284,23 +284,23 @@ namespace SoldeVex.PriveBex.Business.PY
 
             IEnumerable<Dictionary<string, object>> result;
 
-            foreach (var _items in PHTBPLNSS)
+            foreach (var _planRow in PHTBPLNSS)
             {
                 // The "X" test on PHPCOBRAGENBNF belongs to the outer row, not to the benefit
                 // calculation row, so when it is not "X" this query matches nothing and the plan
                 // row is skipped by the check below.
-                result = PHRPYBENCAL.AsParallel().Where(x => x["Pernr"].ToString() == _items["Pernr"].ToString() && x["ADate"].ToString() == _items["DateSpecified"].ToString()
-                            && _items["PHPCOBRAGENBNF"].ToString() == "X" && x["PHSDCODE"].ToString() == _items["PHSDCODE"].ToString()
-                            && x["PHBCODE"].ToString() == _items["PHBCODE"].ToString());
+                result = PHRPYBENCAL.AsParallel().Where(x => x["Pernr"].ToString() == _planRow["Pernr"].ToString() && x["ADate"].ToString() == _planRow["DateSpecified"].ToString()
+                            && _planRow["PHPCOBRAGENBNF"].ToString() == "X" && x["PHSDCODE"].ToString() == _planRow["PHSDCODE"].ToString()
+                            && x["PHBCODE"].ToString() == _planRow["PHBCODE"].ToString());
 
                 // Count runs the parallel query once here and the foreach runs it again; with no
                 // matching benefit calculation rows the plan row adds nothing.
                 if (result.Count() == 0) continue;
 
-                foreach (var _items2 in result)
+                foreach (var _benefitCalc in result)
                 {
                     // A benefit code with no configured wage type definition adds no wage types.
-                    string _WTCheck = wageTypesConf.AsParallel().Where(x => x["PHBECODE"].ToString() == _items2["PHBECODE"].ToString()).Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
+                    string _WTCheck = wageTypesConf.AsParallel().Where(x => x["PHBECODE"].ToString() == _benefitCalc["PHBECODE"].ToString()).Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
                     if (string.IsNullOrEmpty(_WTCheck))
                     {
                         continue;
@@ -314,41 +314,41 @@ namespace SoldeVex.PriveBex.Business.PY
                         continue;
                     }
 
-                    decimal _amount1 = _getWT.Amount;
-                    // _WT1 and _WT2 are read with the same query as _WTCheck, so both equal it;
+                    decimal _baseAmount = _getWT.Amount;
+                    // _erWT and _emWT are read with the same query as _WTCheck, so both equal it;
                     // the employer and employee wage types differ only in the percentage passed
                     // below.
-                    string _WT1 = wageTypesConf.AsParallel().Where(x => x["PHBECODE"].ToString() == _items2["PHBECODE"].ToString()).Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
-                    string _WT2 = wageTypesConf.AsParallel().Where(x => x["PHBECODE"].ToString() == _items2["PHBECODE"].ToString()).Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
+                    string _erWT = wageTypesConf.AsParallel().Where(x => x["PHBECODE"].ToString() == _benefitCalc["PHBECODE"].ToString()).Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
+                    string _emWT = wageTypesConf.AsParallel().Where(x => x["PHBECODE"].ToString() == _benefitCalc["PHBECODE"].ToString()).Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
                     decimal _erPer;
                     decimal _emPer;
 
                     // An unparsable or empty percentage leaves the value at 0, and the wage type
                     // is still created with that percentage.
-                    decimal.TryParse(_items2["EmployerPercentage"].ToString(), out _erPer);
-                    decimal.TryParse(_items2["EmployeePercentage"].ToString(), out _emPer);
+                    decimal.TryParse(_benefitCalc["EmployerPercentage"].ToString(), out _erPer);
+                    decimal.TryParse(_benefitCalc["EmployeePercentage"].ToString(), out _emPer);
 
-                    WageType res = new WageType();
-                    WageType res2 = new WageType();
+                    WageType _erWageType = new WageType();
+                    WageType _emWageType = new WageType();
 
                     // When both results are added, _PYWT gets two entries per benefit row, one for
                     // the employer and one for the employee, both carrying the same wage type
                     // code.
-                    if (!string.IsNullOrEmpty(_WT1))
+                    if (!string.IsNullOrEmpty(_erWT))
                     {
-                        res = GetProrateBenefit(thereHiring, thereTermination, startPeriod, endPeriod, startActiveAssignment, endActiveAssignment, _WT1, _erPer, _amount1,
-                            _items2, empAssignment, personalWorkShedule, personalWorkSheduleProrate, personalWorkSheduleAlongYear,
+                        _erWageType = GetProrateBenefit(thereHiring, thereTermination, startPeriod, endPeriod, startActiveAssignment, endActiveAssignment, _erWT, _erPer, _baseAmount,
+                            _benefitCalc, empAssignment, personalWorkShedule, personalWorkSheduleProrate, personalWorkSheduleAlongYear,
                             personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base);
-                        _PYWT.Add(res);
+                        _PYWT.Add(_erWageType);
                     }
 
                     //EE wt enr and mod
-                    if (!string.IsNullOrEmpty(_WT2))
+                    if (!string.IsNullOrEmpty(_emWT))
                     {
-                        res2 = GetProrateBenefit(thereHiring, thereTermination, startPeriod, endPeriod, startActiveAssignment, endActiveAssignment, _WT2, _emPer, _amount1,
-                            _items2, empAssignment, personalWorkShedule, personalWorkSheduleProrate, personalWorkSheduleAlongYear,
+                        _emWageType = GetProrateBenefit(thereHiring, thereTermination, startPeriod, endPeriod, startActiveAssignment, endActiveAssignment, _emWT, _emPer, _baseAmount,
+                            _benefitCalc, empAssignment, personalWorkShedule, personalWorkSheduleProrate, personalWorkSheduleAlongYear,
                             personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base);
-                        _PYWT.Add(res2);
+                        _PYWT.Add(_emWageType);
                     }
                 }
             }
