@@ -129,9 +129,9 @@ namespace SoldeVex.PriveBex.Business.PY
 
             if (isLog == true)
             {
-                foreach (PY_Contract.WageType temp in wtTaxSubCummTaxREG)
+                foreach (PY_Contract.WageType subsidyWT in wtTaxSubCummTaxREG)
                 {
-                    string logDetail = LogFromWageType(temp);
+                    string logDetail = LogFromWageType(subsidyWT);
                     log.children.Add(CreateLog("" + logDetail + " ==> Collect Regular Net Tax Allowance", "icon-report_link"));
                 }
             }
@@ -218,7 +218,7 @@ namespace SoldeVex.PriveBex.Business.PY
                                     SysGroup = q.wageType.SysGroup
 
                                 }).ToList();
-            object sttmpWTTaxSubCummTaxIRREG = wtTaxSubCummTaxIRREG.Sum(o => o.Amount);
+            object sumWTTaxSubCummTaxIRREG = wtTaxSubCummTaxIRREG.Sum(o => o.Amount);
 
             for (int i = wtList.Count - 1; i >= 0; i--)
             {
@@ -235,9 +235,9 @@ namespace SoldeVex.PriveBex.Business.PY
 
             if (isLog == true)
             {
-                foreach (PY_Contract.WageType temp1 in wtTaxSubCummTaxIRREG)
+                foreach (PY_Contract.WageType subsidyWT in wtTaxSubCummTaxIRREG)
                 {
-                    string logDetail = LogFromWageType(temp1);
+                    string logDetail = LogFromWageType(subsidyWT);
                     log.children.Add(CreateLog("" + logDetail + " ==> Collect Irregular Net Tax Allowance", "icon-report_link"));
                 }
             }
@@ -245,7 +245,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
 
             decimal sumIrregNet = wtList.AsParallel().Where(o => o.IG_WT_Group == "5" && o.IG_regIrreg == 1 && o.IG_senin == 1 && o.IG_alasanPajak == 1 && o.IG_taxCalc == 0).Sum(o => o.Amount);
-            sumIrregNet = sumIrregNet - (decimal)sttmpWTTaxSubCummTaxIRREG;
+            sumIrregNet = sumIrregNet - (decimal)sumWTTaxSubCummTaxIRREG;
 
             var wtSumIrregNet = wageTypesConf.AsParallel().Where(o => o["wage_type"].ToString().Equals(IG_Sum_Irregular_Net)).Select(o =>
                                     new PY_Contract.WageType
@@ -323,7 +323,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
             // TI adds both tax allowances back on top of the net sums. This adds up to RG + RN +
             // RNT + IG + IN + INT, plus severance and non-taxable income.
-            decimal sumTotInWT = sumRegGross + sumRegNet + (decimal)sumWTTaxSubCummTaxREG + sumIrregGross + sumIrregNet + (decimal)sttmpWTTaxSubCummTaxIRREG + (decimal)sumPesangon + sumNonTaxableIncome;
+            decimal sumTotInWT = sumRegGross + sumRegNet + (decimal)sumWTTaxSubCummTaxREG + sumIrregGross + sumIrregNet + (decimal)sumWTTaxSubCummTaxIRREG + (decimal)sumPesangon + sumNonTaxableIncome;
 
             var wtSumTI = wageTypesConf.AsParallel().Where(o => o["wage_type"].ToString().Equals(IG_Sum_Income)).Select(o =>
                             new PY_Contract.WageType
@@ -379,7 +379,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
 
             //sum irreg gross income
-            decimal sumIrregGrossInWT = sumIrregGross + sumIrregNet + (decimal)sttmpWTTaxSubCummTaxIRREG;
+            decimal sumIrregGrossInWT = sumIrregGross + sumIrregNet + (decimal)sumWTTaxSubCummTaxIRREG;
 
             decimal sumNonTaxableIncomeIrreg = inputWT.AsParallel().Where(o => o.IG_WT_Group == "7" && o.IG_regIrreg == 1 && o.IG_senin == 0 && o.IG_alasanPajak == 0 && o.IG_taxCalc == 0).Sum(o => o.Amount);
             var wtSumIGI = wageTypesConf.AsParallel().Where(o => o["wage_type"].ToString().Equals(IG_Sum_IGI)).Select(o =>
@@ -1500,68 +1500,60 @@ namespace SoldeVex.PriveBex.Business.PY
                         // deltas.
                         if (tempsumMonthTaxMRTRetro == null && sumMonthTaxMRTRetro == null)
                         {
-                            decimal sumMonthTaxMRTRetroA = 0;
-                            var tempsumMonthTaxMRTRetroA = payUser.cumPayroll.AsParallel().Where(o =>
+                            decimal terminationTaxReg = 0;
+                            var tempTerminationTaxReg = payUser.cumPayroll.AsParallel().Where(o =>
                                 o.employeeStatus.CompareTo(employee_status_code_termination) == 0
                             ).OrderByDescending(o => o.runNo)
                             .ThenByDescending(o => o.counter)
                             .Select(o => o.taxReg).FirstOrDefault();
-                            sumMonthTaxMRTRetroA = string.IsNullOrEmpty(tempsumMonthTaxMRTRetroA) ? 0 : Decimal.Parse(tempsumMonthTaxMRTRetroA);
-                            sumMonthTaxMRTRetroA = SolreraRound(sumMonthTaxMRTRetroA, 0, "D");
-                            sumTotGrossInWT = sumTotGrossInWT + sumMonthTaxMRTRetroA;
+                            terminationTaxReg = string.IsNullOrEmpty(tempTerminationTaxReg) ? 0 : Decimal.Parse(tempTerminationTaxReg);
+                            terminationTaxReg = SolreraRound(terminationTaxReg, 0, "D");
+                            sumTotGrossInWT = sumTotGrossInWT + terminationTaxReg;
                             sumTotGrossInWT = SolreraRound(sumTotGrossInWT, 0, "D");
                         }
                         else
                         {
-                            decimal sumMonthTaxMRTRetroC = 0;
+                            decimal retroDeltaGross = 0;
                             // The retro deltas for the current recalculated period are taken per
                             // group: gross, allowance, and, only when there is regular gross this
                             // month, the IG_WTGRADE and IG_WTGRING groups. FirstOrDefault on a
                             // decimal gives 0 when a group has no row. Only the first row per
                             // group is used.
-                            var tempsumMonthTaxMRTRetroC = payUser.WTDeltaRetro.AsParallel().Where(o =>
+                            retroDeltaGross = payUser.WTDeltaRetro.AsParallel().Where(o =>
                                 o.SysGroup.Equals(IG_WTGROUP_GROSS) && o.RecalculatedPeriod == recalculatedPeriod
                             ).Select(o => o.Amount).FirstOrDefault();
 
-                            sumMonthTaxMRTRetroC = tempsumMonthTaxMRTRetroC;
-                            sumMonthTaxMRTRetroC = SolreraRound(sumMonthTaxMRTRetroC, 0, "D");
+                            retroDeltaGross = SolreraRound(retroDeltaGross, 0, "D");
 
 
-                            decimal sumMonthTaxMRTRetroF = 0;
-                            var tempsumMonthTaxMRTRetroF = payUser.WTDeltaRetro.AsParallel().Where(o =>
+                            decimal retroDeltaAllowance = 0;
+                            retroDeltaAllowance = payUser.WTDeltaRetro.AsParallel().Where(o =>
                                 o.SysGroup.Equals(IG_WTGROUP_ALLOWANCE) && o.RecalculatedPeriod == recalculatedPeriod
                             ).Select(o => o.Amount).FirstOrDefault();
-                            sumMonthTaxMRTRetroF = tempsumMonthTaxMRTRetroF;
-                            sumMonthTaxMRTRetroF = SolreraRound(sumMonthTaxMRTRetroF, 0, "D");
+                            retroDeltaAllowance = SolreraRound(retroDeltaAllowance, 0, "D");
 
 
 
-                            decimal sumMonthTaxMRTRetroG = 0;
-                            decimal sumMonthTaxMRTRetroL = 0;
+                            decimal retroDeltaGrade = 0;
+                            decimal retroDeltaGring = 0;
                             if (sumRegGross > 0)
                             {
-                                var tempsumMonthTaxMRTRetroG = payUser.WTDeltaRetro.AsParallel().Where(o =>
+                                retroDeltaGrade = payUser.WTDeltaRetro.AsParallel().Where(o =>
                                     o.SysGroup.Equals(IG_WTGRADE) && o.RecalculatedPeriod == recalculatedPeriod
                                 ).Select(o => o.Amount).FirstOrDefault();
-                                sumMonthTaxMRTRetroG = tempsumMonthTaxMRTRetroG;
-                                sumMonthTaxMRTRetroG = SolreraRound(sumMonthTaxMRTRetroG, 0, "D");
+                                retroDeltaGrade = SolreraRound(retroDeltaGrade, 0, "D");
 
 
 
 
-                                decimal sumMonthTaxMRTRetroN = 0;
-                                var tempsumMonthTaxMRTRetroN = payUser.WTDeltaRetro.AsParallel().Where(o =>
+                                retroDeltaGring = payUser.WTDeltaRetro.AsParallel().Where(o =>
                                     o.SysGroup.Equals(IG_WTGRING) && o.RecalculatedPeriod == recalculatedPeriod
                                 ).Select(o => o.Amount).FirstOrDefault();
-                                sumMonthTaxMRTRetroN = tempsumMonthTaxMRTRetroN;
-                                sumMonthTaxMRTRetroL = sumMonthTaxMRTRetroN;
-                                sumMonthTaxMRTRetroL = SolreraRound(sumMonthTaxMRTRetroL, 0, "D");
+                                retroDeltaGring = SolreraRound(retroDeltaGring, 0, "D");
                             }
 
 
-                            decimal sumMonthTaxMRTRetroW = 0;
-                            sumMonthTaxMRTRetroW = sumMonthTaxMRTRetroC + sumMonthTaxMRTRetroF + sumMonthTaxMRTRetroG + sumMonthTaxMRTRetroL;
-                            sumTotGrossInWT = sumTotGrossInWT + sumMonthTaxMRTRetroW;
+                            sumTotGrossInWT = sumTotGrossInWT + (retroDeltaGross + retroDeltaAllowance + retroDeltaGrade + retroDeltaGring);
                             sumTotGrossInWT = SolreraRound(sumTotGrossInWT, 0, "D");
 
                         }
@@ -1615,14 +1607,14 @@ namespace SoldeVex.PriveBex.Business.PY
                     // Gross is formatted with the invariant culture so the decimal separator is
                     // '.' whatever the server culture. Single quotes in the tax status are doubled
                     // before being placed inside the literal.
-                    var sqlQRY = " EXECUTE PHRPYTAXPERCENTAGE2024 " + sumTotGrossInWT.ToString(CultureInfo.InvariantCulture) + ", '" + taxStatus.Replace("'", "''") + "', '" + stEndPeriodPay.ToString() + "' ";
+                    var sqlQRY = " EXECUTE PHRPYTAXPERCENTAGE2024 " + sumTotGrossInWT.ToString(CultureInfo.InvariantCulture) + ", '" + taxStatus.Replace("'", "''") + "', '" + stEndPeriodPay + "' ";
                     DbParameter[] inputParameter = new DbParameter[0];
                     DbParameter[] outputParameter = new DbParameter[0];
 
 
                     DbAccess da = new DbAccess(ConfigDBConnection.DatabaseType, ConfigDBConnection.Server, ConfigDBConnection.Database, ConfigDBConnection.User, ConfigDBConnection.Password);
                     executeSQL1Code.Append(sqlQRY);
-                    dicTaxPotonganPajak2024 = (List<Dictionary<string, object>>)da.ExecuteToDictionary(inputParameter, ref outputParameter, executeSQL1Code.ToString(), ref returnString1);
+                    dicTaxPotonganPajak2024 = da.ExecuteToDictionary(inputParameter, ref outputParameter, executeSQL1Code.ToString(), ref returnString1);
 
                     // The procedure must return at least one row with TaxPercentage, given in
                     // percent, so it is divided by 100. Example: gross 10,000,000 at 2.5 gives
@@ -1734,10 +1726,10 @@ namespace SoldeVex.PriveBex.Business.PY
                 // These are deductions flagged as tax-relevant (alasanPajak 1) for the current
                 // recalculated period. They are summed first so their total is known before the
                 // next loop stamps Rate on the other deductions.
-                var awt = inputWT.AsParallel().Where(o => o.IG_WT_Group == "2" && o.IG_alasanPajak == 1 && o.IG_taxCalc == 0 && o.RecalculatedPeriod == recalculatedPeriod);
-                foreach (var awt1 in awt)
+                var taxDeductionWT = inputWT.AsParallel().Where(o => o.IG_WT_Group == "2" && o.IG_alasanPajak == 1 && o.IG_taxCalc == 0 && o.RecalculatedPeriod == recalculatedPeriod);
+                foreach (var taxDeduction in taxDeductionWT)
                 {
-                    PY_Contract.WageType _DeductionItem = awt1;
+                    PY_Contract.WageType _DeductionItem = taxDeduction;
 
                     sumTotalDeduction = sumTotalDeduction + _DeductionItem.Amount;
 
@@ -1752,19 +1744,19 @@ namespace SoldeVex.PriveBex.Business.PY
                 // These are deductions not flagged as tax-relevant. Their total is added to the
                 // deduction sum only after the loop, so the Rate written inside the loop reflects
                 // only the tax-relevant deductions.
-                var abs = inputWT.AsParallel().Where(o => o.IG_WT_Group == "2" && o.IG_alasanPajak == 0 && o.IG_taxCalc == 0 && o.RecalculatedPeriod == recalculatedPeriod);
-                decimal dd = 0;
+                var otherDeductionWT = inputWT.AsParallel().Where(o => o.IG_WT_Group == "2" && o.IG_alasanPajak == 0 && o.IG_taxCalc == 0 && o.RecalculatedPeriod == recalculatedPeriod);
+                decimal sumOtherDeduction = 0;
 
-                foreach (var ab in abs)
+                foreach (var otherDeduction in otherDeductionWT)
                 {
 
-                    PY_Contract.WageType _DeductionItem = ab;
+                    PY_Contract.WageType _DeductionItem = otherDeduction;
                     // _DeductionItem refers to the same object that is in inputWT and in wtList,
                     // not a copy. Setting Rate here changes the caller's item too. Each matching
                     // item gets the same value: net income minus the deductions summed in the
                     // previous loop.
                     _DeductionItem.Rate = sumNetIncome - sumTotalDeduction;
-                    dd = dd + _DeductionItem.Amount;
+                    sumOtherDeduction = sumOtherDeduction + _DeductionItem.Amount;
 
                     if (isLog == true)
                     {
@@ -1773,7 +1765,7 @@ namespace SoldeVex.PriveBex.Business.PY
                     }
 
                 }
-                sumTotalDeduction += dd;
+                sumTotalDeduction += sumOtherDeduction;
 
 
                 var wtSumTD = wageTypesConf.AsParallel().Where(o => o["wage_type"].ToString().Equals(IG_Sum_Total_Deduction)).Select(o =>
@@ -1838,9 +1830,9 @@ namespace SoldeVex.PriveBex.Business.PY
                     // rounded with direction "U". For example, 1234.5 and 1234.50000 go to that
                     // branch. Any other fraction goes to Math.Round.
                     string[] thpParts = (Convert.ToDecimal(sumTHP) / Convert.ToDecimal(thpRoundAmount)).ToString(CultureInfo.InvariantCulture).Split('.');
-                    string totalTHP = thpParts.Length > 1 ? thpParts[1].ToString() : "0";
+                    string thpFraction = thpParts.Length > 1 ? thpParts[1] : "0";
 
-                    if (totalTHP.TrimEnd('0') == "5")
+                    if (thpFraction.TrimEnd('0') == "5")
                     {
                         sumTHPR = SolreraRound(Convert.ToDecimal(sumTHP) / Convert.ToDecimal(thpRoundAmount), HR_PY_TAX_ROUNDING_DECIMAL, "U") * Convert.ToDecimal(thpRoundAmount);
                     }
