@@ -398,7 +398,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
             // The tax status comes from the last salary row. This line runs for every employee,
             // not only new ones, so it is one of the places that needs payBasic to be non-empty.
-            var patamPTKP = new Dictionary<string, object>
+            var paramPTKP = new Dictionary<string, object>
             {
                 { "@reason", payBasic.LastOrDefault()["TaxStatus"].ToString() }
             };
@@ -409,7 +409,7 @@ namespace SoldeVex.PriveBex.Business.PY
             if (payUser.IsNewEmployee)
             {
                 // This query runs only on the new-employee path.
-                List<Dictionary<string, object>> ptkpResult = DbContext.GetQueryResult(selectPTKP + wherePTKP, patamPTKP);
+                List<Dictionary<string, object>> ptkpResult = DbContext.GetQueryResult(selectPTKP + wherePTKP, paramPTKP);
                 // A tax status with no generated-value row stops the whole calculation for this
                 // employee with this message. Processing does not continue with a PTKP of zero.
                 if(ptkpResult.Count == 0)
@@ -482,7 +482,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 #endregion
             }
             #region Calculate Annual Taxable Income
-            PHRPYMW0601 annualTaxIncome = this.SearchPayPeriodConfiguration(annualTaxIncomeTotCode);
+            PHRPYMW0601 annualTaxIncomeTotConf = this.SearchPayPeriodConfiguration(annualTaxIncomeTotCode);
             // Tampung nilai PTKP
             decimal annualPTKPIncome =
                     resultWT.Where(x => x.Configuration.WageTypeDefinition == annualPTKPCode).Select(s => s.Amount).FirstOrDefault();
@@ -497,7 +497,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 resultWT.Add(payBasic.Select(x => new WageType()
                 {
                     Code = annualTaxIncomeTotCode,
-                    Description = annualTaxIncome?.WTDefinitionDesc,
+                    Description = annualTaxIncomeTotConf?.WTDefinitionDesc,
                     Number = 1,
                     Rate = sumAnnualTaxIncomeTot,
                     Amount = sumAnnualTaxIncomeTot,
@@ -506,8 +506,8 @@ namespace SoldeVex.PriveBex.Business.PY
                         StartDate = x["StartDate"].ToString(),
                         EndDate = x["EndDate"].ToString(),
                         WageTypeDefinition = annualTaxIncomeTotCode,
-                        WTDefinitionDesc = annualTaxIncome?.WTDefinitionDesc,
-                        CalculationDescription = annualTaxIncome?.CalculationDescription,
+                        WTDefinitionDesc = annualTaxIncomeTotConf?.WTDefinitionDesc,
+                        CalculationDescription = annualTaxIncomeTotConf?.CalculationDescription,
                         Sequence = x["Sequence"].ToString(),
                         GrossupSequence = x["GrossupSequence"].ToString(),
                         WageGroup = x["WageGroup"].ToString(),
@@ -556,7 +556,7 @@ namespace SoldeVex.PriveBex.Business.PY
             #endregion
 
             #region Calculate Annual Taxable Income Regular
-            PHRPYMW0601 annualTaxIncomeCode = this.SearchPayPeriodConfiguration(annualTaxIncomeRegCode);
+            PHRPYMW0601 annualTaxIncomeRegConf = this.SearchPayPeriodConfiguration(annualTaxIncomeRegCode);
             // Taxable regular income is the regular value from the salary row minus the same PTKP
             // amount. For example, a regular value of 50,000,000 and a PTKP of 54,000,000 give
             // -4,000,000. No entry is added, but the negative value still reaches the annual
@@ -569,7 +569,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 resultWT.Add(payBasic.Select(x => new WageType()
                 {
                     Code = annualTaxIncomeRegCode,
-                    Description = annualTaxIncomeCode?.WTDefinitionDesc,
+                    Description = annualTaxIncomeRegConf?.WTDefinitionDesc,
                     Number = 1,
                     Rate = sumAnnualTaxIncomeReg,
                     Amount = sumAnnualTaxIncomeReg,
@@ -578,8 +578,8 @@ namespace SoldeVex.PriveBex.Business.PY
                         StartDate = x["StartDate"].ToString(),
                         EndDate = x["EndDate"].ToString(),
                         WageTypeDefinition = annualTaxIncomeRegCode,
-                        WTDefinitionDesc = annualTaxIncomeCode?.WTDefinitionDesc,
-                        CalculationDescription = annualTaxIncomeCode?.CalculationDescription,
+                        WTDefinitionDesc = annualTaxIncomeRegConf?.WTDefinitionDesc,
+                        CalculationDescription = annualTaxIncomeRegConf?.CalculationDescription,
                         Sequence = x["Sequence"].ToString(),
                         GrossupSequence = x["GrossupSequence"].ToString(),
                         WageGroup = x["WageGroup"].ToString(),
@@ -630,17 +630,17 @@ namespace SoldeVex.PriveBex.Business.PY
 
 
             #region Calculate Annual Total Tax
-            PHRPYMW0601 annualTotalTaxIncomeCode = this.SearchPayPeriodConfiguration(annualTotTaxCode);
+            PHRPYMW0601 annualTotTaxConf = this.SearchPayPeriodConfiguration(annualTotTaxCode);
 
             // The annual total tax is evaluated only when its code is configured. Otherwise the
             // taxable total income computed above is used for nothing further.
-            if (annualTotalTaxIncomeCode != null)
+            if (annualTotTaxConf != null)
             {
                 // The employee's tax ID (NPWP) is kept on the salary rows.
-                var testWTG = DbContext.GetQueryResult("SELECT EmployeeID, NPWP FROM PHRPYTR0201 WHERE EmployeeID = @empID", paramPayBasic);
-                var testNPWP = testWTG.Where(x => x["EmployeeID"].ToString() == payUser.EmpID && x["NPWP"].ToString().Length > 1);
+                var npwpRows = DbContext.GetQueryResult("SELECT EmployeeID, NPWP FROM PHRPYTR0201 WHERE EmployeeID = @empID", paramPayBasic);
+                var rowsWithNPWP = npwpRows.Where(x => x["EmployeeID"].ToString() == payUser.EmpID && x["NPWP"].ToString().Length > 1);
 
-                if (testNPWP.Count() > 0)
+                if (rowsWithNPWP.Count() > 0)
                 {
                     // The tax function receives the taxable total income as computed, even when it
                     // is zero or negative. Only a positive tax adds an entry.
@@ -649,8 +649,8 @@ namespace SoldeVex.PriveBex.Business.PY
                     {
                         resultWT.Add(payBasic.Select(x => new WageType()
                         {
-                            Code = annualTotalTaxIncomeCode.WageTypeDefinition,
-                            Description = annualTotalTaxIncomeCode.WTDefinitionDesc,
+                            Code = annualTotTaxConf.WageTypeDefinition,
+                            Description = annualTotTaxConf.WTDefinitionDesc,
                             Number = 1,
                             Rate = sumAnnualTotTax,
                             Amount = sumAnnualTotTax,
@@ -658,9 +658,9 @@ namespace SoldeVex.PriveBex.Business.PY
                             {
                                 StartDate = x["StartDate"].ToString(),
                                 EndDate = x["EndDate"].ToString(),
-                                WageTypeDefinition = annualTotalTaxIncomeCode.WageTypeDefinition,
-                                WTDefinitionDesc = annualTotalTaxIncomeCode.WTDefinitionDesc,
-                                CalculationDescription = annualTotalTaxIncomeCode.CalculationDescription,
+                                WageTypeDefinition = annualTotTaxConf.WageTypeDefinition,
+                                WTDefinitionDesc = annualTotTaxConf.WTDefinitionDesc,
+                                CalculationDescription = annualTotTaxConf.CalculationDescription,
                                 Sequence = x["Sequence"].ToString(),
                                 GrossupSequence = x["GrossupSequence"].ToString(),
                                 WageGroup = x["WageGroup"].ToString(),
