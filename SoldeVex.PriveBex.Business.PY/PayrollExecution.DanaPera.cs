@@ -200,14 +200,14 @@ namespace SoldeVex.PriveBex.Business.PY
                                                 hk = personalWorkSheduleProrate.Where(s => s.DayType.Flag == "WORK").AsParallel().Count();
                                             }
 
-                                            int BaseProrateFixWD;
-                                            if (!int.TryParse(codeBaseProrateFix, out BaseProrateFixWD)) BaseProrateFixWD = 30;
+                                            int BaseProrateFix;
+                                            if (!int.TryParse(codeBaseProrateFix, out BaseProrateFix)) BaseProrateFix = 30;
                                             // For a fixed base, the days not worked are the base
                                             // minus the days of the prorate schedule (calendar days,
                                             // or WORK days). For example, with base 30 and 22 WORK
                                             // days, hk is 8. The base falls back to 30 when the
                                             // payroll parameter is missing or not an integer.
-                                            hk = BaseProrateFixWD - hk;
+                                            hk = BaseProrateFix - hk;
                                         }
                                         int KPr = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, employerWT.Configuration.ProrateType, employerWT.Configuration.ProrateMethod, startPeriod, endPeriod);
                                         // Resignation proration removes the days not worked. With
@@ -317,9 +317,9 @@ namespace SoldeVex.PriveBex.Business.PY
                                                 hk = personalWorkSheduleProrate.Where(a => a.DayType.Flag == "WORK").AsParallel().Count();
                                             }
 
-                                            int BaseProrateFixWD;
-                                            if (!int.TryParse(codeBaseProrateFix, out BaseProrateFixWD)) BaseProrateFixWD = 30;
-                                            hk = BaseProrateFixWD - hk;
+                                            int BaseProrateFix;
+                                            if (!int.TryParse(codeBaseProrateFix, out BaseProrateFix)) BaseProrateFix = 30;
+                                            hk = BaseProrateFix - hk;
                                         }
                                         int KPr = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, employeeWT.Configuration.ProrateType, employeeWT.Configuration.ProrateMethod, startPeriod, endPeriod);
                                         employeeWT.Rate = employeeWT.Rate - (employeeWT.Rate * hk / KPr);
