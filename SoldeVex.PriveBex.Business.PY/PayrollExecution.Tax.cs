@@ -1058,7 +1058,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
             //annual taxable income total
             decimal sumAnnualTaxIncomeTot = 0;
-            sumAnnualTaxIncomeTot = sumAnnualGrossIncome - Convert.ToDecimal(ptkp);
+            sumAnnualTaxIncomeTot = sumAnnualGrossIncome - ptkp;
             if (taxTreatment == "2")
             {
                 // Tax treatment "2" taxes only half of the annual taxable income. The halving
@@ -1095,7 +1095,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
 
             //annual taxable income regular
-            decimal sumAnnualTaxIncomeReg = sumAnnualRegIncome - Convert.ToDecimal(ptkp);
+            decimal sumAnnualTaxIncomeReg = sumAnnualRegIncome - ptkp;
             sumAnnualTaxIncomeReg = SolreraRound(sumAnnualTaxIncomeReg, TAX_ROUNDING_DECIMAL, TAX_ROUNDING_DIRECTION);
             // Regular taxable income ignores tax treatment "2", so it is not halved, unlike the
             // total.
@@ -1597,8 +1597,8 @@ namespace SoldeVex.PriveBex.Business.PY
                 {
                     List<Dictionary<string, object>> dicTaxPotonganPajak2024 = new List<Dictionary<string, object>>();
 
-                    var executeSQL1Code = new StringBuilder();
-                    var returnString1 = string.Empty;
+                    var executeSQLCode = new StringBuilder();
+                    var returnString = string.Empty;
 
                     //get db connection string
                     var ConfigDBConnection = ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
@@ -1613,13 +1613,13 @@ namespace SoldeVex.PriveBex.Business.PY
 
 
                     DbAccess da = new DbAccess(ConfigDBConnection.DatabaseType, ConfigDBConnection.Server, ConfigDBConnection.Database, ConfigDBConnection.User, ConfigDBConnection.Password);
-                    executeSQL1Code.Append(sqlQRY);
-                    dicTaxPotonganPajak2024 = da.ExecuteToDictionary(inputParameter, ref outputParameter, executeSQL1Code.ToString(), ref returnString1);
+                    executeSQLCode.Append(sqlQRY);
+                    dicTaxPotonganPajak2024 = da.ExecuteToDictionary(inputParameter, ref outputParameter, executeSQLCode.ToString(), ref returnString);
 
                     // The procedure must return at least one row with TaxPercentage, given in
                     // percent, so it is divided by 100. Example: gross 10,000,000 at 2.5 gives
                     // 250,000.
-                    sumMonthRegTax = Convert.ToDecimal(sumTotGrossInWT) * (Convert.ToDecimal(dicTaxPotonganPajak2024.FirstOrDefault()["TaxPercentage"].ToString()) / 100);
+                    sumMonthRegTax = sumTotGrossInWT * (Convert.ToDecimal(dicTaxPotonganPajak2024.FirstOrDefault()["TaxPercentage"].ToString()) / 100);
                     sumMonthRegTax = SolreraRound(sumMonthRegTax, HR_PY_TAX_ROUNDING_DECIMAL, "D");
 
                 }
@@ -1829,18 +1829,18 @@ namespace SoldeVex.PriveBex.Business.PY
                     // the digits after the point are a half ("5", "50", "50000"...) is the quotient
                     // rounded with direction "U". For example, 1234.5 and 1234.50000 go to that
                     // branch. Any other fraction goes to Math.Round.
-                    string[] thpParts = (Convert.ToDecimal(sumTHP) / Convert.ToDecimal(thpRoundAmount)).ToString(CultureInfo.InvariantCulture).Split('.');
+                    string[] thpParts = (sumTHP / Convert.ToDecimal(thpRoundAmount)).ToString(CultureInfo.InvariantCulture).Split('.');
                     string thpFraction = thpParts.Length > 1 ? thpParts[1] : "0";
 
                     if (thpFraction.TrimEnd('0') == "5")
                     {
-                        sumTHPR = SolreraRound(Convert.ToDecimal(sumTHP) / Convert.ToDecimal(thpRoundAmount), HR_PY_TAX_ROUNDING_DECIMAL, "U") * Convert.ToDecimal(thpRoundAmount);
+                        sumTHPR = SolreraRound(sumTHP / Convert.ToDecimal(thpRoundAmount), HR_PY_TAX_ROUNDING_DECIMAL, "U") * Convert.ToDecimal(thpRoundAmount);
                     }
                     else
                     {
                         // Math.Round on a decimal with no MidpointRounding argument uses
                         // round-half-to-even; a half never reaches it.
-                        sumTHPR = Math.Round(((Convert.ToDecimal(sumTHP) / Convert.ToDecimal(thpRoundAmount))), 0) * Convert.ToDecimal(thpRoundAmount);
+                        sumTHPR = Math.Round(((sumTHP / Convert.ToDecimal(thpRoundAmount))), 0) * Convert.ToDecimal(thpRoundAmount);
                     }
 
                     var wtSumTHPR = wageTypesConf.AsParallel().Where(o => o["wage_type"].ToString().Equals(thpRoundWTCode)).Select(o =>
