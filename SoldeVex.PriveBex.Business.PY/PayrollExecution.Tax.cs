@@ -501,7 +501,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 sumTotPrevAwalTahunIrregIncome = string.IsNullOrEmpty(sumTotPreviuosIrregIncome) ? 0 : Decimal.Parse(sumTotPreviuosIrregIncome);
             }
 
-            var wtSumTGIBEOI = wageTypesConf.AsParallel().Where(o => o["wage_type"].ToString().Equals(IG_Sum_TII_BEOY)).Select(o =>
+            var wtSumTIIBEOY = wageTypesConf.AsParallel().Where(o => o["wage_type"].ToString().Equals(IG_Sum_TII_BEOY)).Select(o =>
                             new PY_Contract.WageType
                             {
                                 Code = o["wage_type"].ToString(),
@@ -517,11 +517,11 @@ namespace SoldeVex.PriveBex.Business.PY
                             }
                      ).FirstOrDefault();
 
-            wtList.Add(wtSumTGIBEOI);
+            wtList.Add(wtSumTIIBEOY);
 
             if (isLog == true)
             {
-                string logDetail = LogFromWageType(wtSumTGIBEOI);
+                string logDetail = LogFromWageType(wtSumTIIBEOY);
                 log.children.Add(CreateLog("" + logDetail + " ==> Collect Cumulative Previous Taxable Irregular Income (APII) before Beginning of the Year Tax", "icon-report_link"));
             }
 
