@@ -424,7 +424,7 @@ namespace SoldeVex.PriveBex.Business.PY
             // the period (attendances and absences by their start date, so that each is paid once) gives the wage types of
             // the rules that match it and the employee's assignment and payroll attributes at the end of the period (special
             // dates PHRPYCU0310, attendances and absences PHRPYCU0311, with the wage type definitions): a special date or an
-            // attendance a day, an absence its days, none when its record holds no count (cjo's -1). The wage types of
+            // attendance a day, an absence its days, none when its record holds no count (a Number of -1). The wage types of
             // one code make one, whose Number counts them; the valuation prices them.
             stepLog = Step("Time Management");
             ai run = new ai { cgk = new ag { cfw = this }, stStartPeriod = stStartPeriod, stEndPeriod = stEndPeriod,
