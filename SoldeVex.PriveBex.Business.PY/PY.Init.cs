@@ -47,22 +47,22 @@ namespace SoldeVex.PriveBex.Business.PY
         {
             get
             {
-                return aqh;
+                return landscapeValue;
             }
             set
             {
-                aqh = value;
+                landscapeValue = value;
             }
         }
         public string _userId
         {
             get
             {
-                return aqi;
+                return userIdValue;
             }
             set
             {
-                aqi = value;
+                userIdValue = value;
             }
         }
 
@@ -70,11 +70,11 @@ namespace SoldeVex.PriveBex.Business.PY
         {
             get
             {
-                return aqj;
+                return sessionAuthenticatedValue;
             }
             set
             {
-                aqj = value;
+                sessionAuthenticatedValue = value;
             }
         }
         /// <summary>
@@ -92,33 +92,33 @@ namespace SoldeVex.PriveBex.Business.PY
         {
             get
             {
-                return aqk;
+                return forceRetroValue;
             }
             set
             {
-                aqk = value;
+                forceRetroValue = value;
             }
         }
         public string _forceRetroMonth
         {
             get
             {
-                return aql;
+                return forceRetroMonthValue;
             }
             set
             {
-                aql = value;
+                forceRetroMonthValue = value;
             }
         }
         public string _forceRetroYear
         {
             get
             {
-                return aqm;
+                return forceRetroYearValue;
             }
             set
             {
-                aqm = value;
+                forceRetroYearValue = value;
             }
         }
         /// <summary>

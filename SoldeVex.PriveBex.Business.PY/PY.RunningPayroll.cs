@@ -14,12 +14,12 @@ namespace SoldeVex.PriveBex.Business.PY
         /// Backing fields of _landscape, _userId, _sessionAuthenticated, _forceRetro,
         /// _forceRetroMonth and _forceRetroYear (PY.Init.cs).
         /// </summary>
-        private string aqh;
-        private string aqi;
-        private bool aqj;
-        private bool aqk;
-        private string aql;
-        private string aqm;
+        private string landscapeValue;
+        private string userIdValue;
+        private bool sessionAuthenticatedValue;
+        private bool forceRetroValue;
+        private string forceRetroMonthValue;
+        private string forceRetroYearValue;
 
         /// <summary>
         /// Column names of the wage type configuration rows (PHRPYCU0300, wageTypesConf) that the
