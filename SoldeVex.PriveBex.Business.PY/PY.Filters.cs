@@ -5,11 +5,11 @@ namespace SoldeVex.PriveBex.Business.PY
 {
     public partial class PY
     {
-        private sealed partial class  fw  
+        private sealed partial class  SeveranceTaxScope  
         {
        /// <summary>
        /// Builds the severance-tax wage type from one configuration row. Rate and Amount both take
-       /// taxPesangonAmount as it stands when this runs, and the dates come from dfc's current
+       /// taxPesangonAmount as it stands when this runs, and the dates come from the current
        /// period. Valuation must be non-empty, because its first character becomes Flag. Blank
        /// MinAmount or MaxAmount becomes 0, but a blank Percentage or WTGeneratedPercentage makes
        /// Convert.ToDecimal throw FormatException.
@@ -24,8 +24,8 @@ namespace SoldeVex.PriveBex.Business.PY
                         Number = 1,
                         Rate =  taxPesangonAmount,
                         Amount =  taxPesangonAmount,
-                        StartDate = dfc.stStartPeriod,
-                        EndDate = dfc.stEndPeriod,
+                        StartDate = period.stStartPeriod,
+                        EndDate = period.stEndPeriod,
                         Configuration = new PY_Contract.PHRPYCU0300
                         {
                             StartDate = y ["StartDate"]. ToString(),
@@ -80,9 +80,9 @@ namespace SoldeVex.PriveBex.Business.PY
       }        
         private sealed class   DeductionFilter   
         {  
-       public   es  payrollScope;
+       public   PrevPayMonthScope  prevPayMonthScope;
             
-       public     er  periodScope  ;
+       public     PeriodScope  periodScope  ;
         
        public     PY_Contract.WageType  potongan  ;
          public DeductionFilter        (    )
@@ -105,9 +105,9 @@ namespace SoldeVex.PriveBex.Business.PY
 /// </summary>
 private sealed class  WageTypeCodeFilter  
      {
-       public     es  payrollScope  ;
+       public     PrevPayMonthScope  prevPayMonthScope  ;
             
-       public     er  periodScope  ;
+       public     PeriodScope  periodScope  ;
         
        public     string  item  ;
          public WageTypeCodeFilter        (    )
@@ -125,9 +125,9 @@ private sealed class  WageTypeCodeFilter
     }
 private sealed class  WageTypeCodeFilter2  
      {
-       public    es  payrollScope  ;
+       public    PrevPayMonthScope  prevPayMonthScope  ;
             
-       public     er  periodScope  ;
+       public     PeriodScope  periodScope  ;
         
        public     string  item  ;
          public WageTypeCodeFilter2        (    )
@@ -146,9 +146,9 @@ private sealed class  WageTypeCodeFilter2
 
 private sealed class  PreviousCumulationFilter  
      {
-       public     es  payrollScope  ;
+       public     PrevPayMonthScope  prevPayMonthScope  ;
             
-       public     er  periodScope  ;
+       public     PeriodScope  periodScope  ;
         
        public     PY_Contract.WageType  item  ;
          public PreviousCumulationFilter        (    )
@@ -161,15 +161,15 @@ private sealed class  PreviousCumulationFilter
        /// </summary>
        internal  bool  IsUpToPreviousMonth(PY_Contract.PHRPYTR0301CUM x)
  {
- return       x.WageType == item.Code && !(x.PayPeriodMonth.CompareTo(payrollScope.prevPayMonth) > 0);
+ return       x.WageType == item.Code && !(x.PayPeriodMonth.CompareTo(prevPayMonthScope.prevPayMonth) > 0);
  }
     } 
     
 private sealed class  ConfigurationCumulationFilter  
      {
-       public     es  payrollScope  ;
+       public     PrevPayMonthScope  prevPayMonthScope  ;
             
-       public     er  periodScope  ;
+       public     PeriodScope  periodScope  ;
         
        public     PY_Contract.PHRPYCU0300  item  ;
          public ConfigurationCumulationFilter        (    )
@@ -187,15 +187,15 @@ private sealed class  ConfigurationCumulationFilter
  }
        internal  bool  IsUpToPreviousMonth(PY_Contract.PHRPYTR0301CUM x)
  {
- return       x.WageType == item.WageTypeDefinition && !(x.PayPeriodMonth.CompareTo(payrollScope.prevPayMonth) > 0);
+ return       x.WageType == item.WageTypeDefinition && !(x.PayPeriodMonth.CompareTo(prevPayMonthScope.prevPayMonth) > 0);
  }
     } 
     
 private sealed class  EarlierRunFilter  
      {
-       public     es  payrollScope ;
+       public     PrevPayMonthScope  prevPayMonthScope ;
             
-       public     er  periodScope  ;
+       public     PeriodScope  periodScope  ;
         
        public     PY_Contract.WageType  item  ;
          public EarlierRunFilter        (    )
@@ -218,9 +218,9 @@ private sealed class  EarlierRunFilter
 
 private sealed class  ConfigurationEarlierRunFilter  
      {
-       public     es  payrollScope  ;
+       public     PrevPayMonthScope  prevPayMonthScope  ;
             
-       public     er  periodScope  ;
+       public     PeriodScope  periodScope  ;
         
        public     PY_Contract.PHRPYCU0300  item  ;
          public ConfigurationEarlierRunFilter        (    )

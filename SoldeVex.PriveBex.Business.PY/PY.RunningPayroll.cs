@@ -153,12 +153,12 @@ namespace SoldeVex.PriveBex.Business.PY
                 RunningPayroll(retroUser, user, true, ref retroLog);
                 retroLog.text = "Retro " + periodPay;
                 string now = DateConverter.Instance.DatetimeToDateStrDB14(DateTime.Now);
-                es payrollScope = new es { prevPayMonth = (int.Parse(periodPay.Substring(4, 2)) - 1).ToString("00") };
-                er periodScope = new er { periodPay = periodPay, periodRun = period };
+                PrevPayMonthScope prevPayMonthScope = new PrevPayMonthScope { prevPayMonth = (int.Parse(periodPay.Substring(4, 2)) - 1).ToString("00") };
+                PeriodScope periodScope = new PeriodScope { periodPay = periodPay, periodRun = period };
                 foreach (PY_Contract.PHRPYCU0300 item in wageTypesConf.Select(ToWageTypeRow).ToList())
                 {
-                    ConfigurationEarlierRunFilter earlierFilter = new ConfigurationEarlierRunFilter { payrollScope = payrollScope, periodScope = periodScope, item = item };
-                    ConfigurationCumulationFilter cumulationFilter = new ConfigurationCumulationFilter { payrollScope = payrollScope, periodScope = periodScope, item = item };
+                    ConfigurationEarlierRunFilter earlierFilter = new ConfigurationEarlierRunFilter { prevPayMonthScope = prevPayMonthScope, periodScope = periodScope, item = item };
+                    ConfigurationCumulationFilter cumulationFilter = new ConfigurationCumulationFilter { prevPayMonthScope = prevPayMonthScope, periodScope = periodScope, item = item };
                     List<PY_Contract.WageType> recalculated = retroUser.WTData.Where(earlierFilter.MatchesWageType).ToList();
                     List<PY_Contract.PHRPYTR0301> earlier = payUser.monthlyPayroll.Where(earlierFilter.IsEarlierRunInPayMonth).ToList();
                     if (recalculated.Count == 0 && earlier.Count == 0)
@@ -352,7 +352,7 @@ namespace SoldeVex.PriveBex.Business.PY
             if (pesangon > 0)
             {
                 PY_Contract.PayrollLog pesangonLog = step("Pesangon");
-                fw severance = new fw { dfc = new fv { stStartPeriod = stStartPeriod, stEndPeriod = stEndPeriod } };
+                SeveranceTaxScope severance = new SeveranceTaxScope { period = new SeveranceTaxPeriod { stStartPeriod = stStartPeriod, stEndPeriod = stEndPeriod } };
                 decimal rest = pesangon, lastBracket = 0;
                 int bracketNo = 0, bracketCount = taxBracketPesangonConf.Count();
                 foreach (Dictionary<string, object> bracket in taxBracketPesangonConf.OrderBy(x => Convert.ToInt32(x["Sequence"])))
@@ -414,8 +414,8 @@ namespace SoldeVex.PriveBex.Business.PY
                 PayrollCurrency = currency, PayrollCurrencyRate = 1,
                 CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
             });
-            es payrollScope = new es { prevPayMonth = (int.Parse(periodMonth) - 1).ToString("00") };
-            er periodScope = new er { periodPay = period, periodRun = period };
+            PrevPayMonthScope prevPayMonthScope = new PrevPayMonthScope { prevPayMonth = (int.Parse(periodMonth) - 1).ToString("00") };
+            PeriodScope periodScope = new PeriodScope { periodPay = period, periodRun = period };
             foreach (PY_Contract.WageType wt in payUser.WTData)
             {
                 payUser.monthlyPayroll.Add(new PY_Contract.PHRPYTR0301
@@ -430,7 +430,7 @@ namespace SoldeVex.PriveBex.Business.PY
             foreach (IGrouping<string, PY_Contract.WageType> lines in payUser.WTData.GroupBy(x => x.Code))
             {
                 PY_Contract.WageType wt = lines.First();
-                PreviousCumulationFilter previousFilter = new PreviousCumulationFilter { payrollScope = payrollScope, periodScope = periodScope, item = wt };
+                PreviousCumulationFilter previousFilter = new PreviousCumulationFilter { prevPayMonthScope = prevPayMonthScope, periodScope = periodScope, item = wt };
                 PY_Contract.PHRPYTR0301CUM previous = payUser.cumPayroll.Where(previousFilter.IsUpToPreviousMonth).OrderByDescending(PayPeriodMonthKey).ThenByDescending(RunPeriodMonthKey).FirstOrDefault();
                 decimal previousAmount = previous == null ? 0 : decimal.Parse(CumulativeAmount(previous), CultureInfo.InvariantCulture);
                 payUser.cumPayroll.Add(new PY_Contract.PHRPYTR0301CUM
@@ -459,7 +459,7 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// The pay and run periods (yyyyMM) the cumulation filters of PY.Filters.cs compare with.
         /// </summary>
-        private sealed class er
+        private sealed class PeriodScope
         {
             public string periodPay;
             public string periodRun;
@@ -468,16 +468,15 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// The previous pay month (MM) the cumulation filters of PY.Filters.cs compare with.
         /// </summary>
-        private sealed class es
+        private sealed class PrevPayMonthScope
         {
             public string prevPayMonth;
         }
 
         /// <summary>
-        /// The closure fw reads its period from; the decompiled name of this class is not in the
-        /// sources.
+        /// The period SeveranceTaxScope dates the severance-tax wage type with.
         /// </summary>
-        private sealed class fv
+        private sealed class SeveranceTaxPeriod
         {
             public string stStartPeriod;
             public string stEndPeriod;
@@ -486,10 +485,10 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// The captured severance tax amount and the period of the severance-tax wage type.
         /// </summary>
-        private sealed partial class fw
+        private sealed partial class SeveranceTaxScope
         {
             public decimal taxPesangonAmount;
-            public fv dfc;
+            public SeveranceTaxPeriod period;
         }
 
         /// <summary>
