@@ -440,7 +440,7 @@ private sealed class  OvertimeRuleFilter
        /// <summary>
        /// Both the day type and the schedule type must match for a rule to apply.
        /// </summary>
-       internal  bool  MatchesDayAndScheduleType(cg < string, string, string, string, string, string, string, string, PY_Contract.PHRPYCU0300 >  x  )
+       internal  bool  MatchesDayAndScheduleType(OvertimeRuleRow < string, string, string, string, string, string, string, string, PY_Contract.PHRPYCU0300 >  x  )
  {
  return       x.day_type == overtimeItem.daytype && x.ws_type == overtimeItem.wstype;
  }
@@ -552,33 +552,33 @@ private sealed class  BasicPayWageJoin
        /// wage type's code, and the wage type is valued "I2". Each of PayrollArea, PayrollClass,
        /// PayrollGrade and PayrollType equals the paired row's value or is the wildcard "*".
        /// </summary>
-       internal  bool  IsBasicPayOverlap(gl < j < System.Collections.Generic.Dictionary < string, object >  , System.Collections.Generic.Dictionary < string, object >  > , PY_Contract.WageType >  a  )
+       internal  bool  IsBasicPayOverlap(RowPairWithWageType < j < System.Collections.Generic.Dictionary < string, object >  , System.Collections.Generic.Dictionary < string, object >  > , PY_Contract.WageType >  a  )
  {
- return       ((a. dgx (). x ["StartDate"]. ToString().CompareTo(stDate) <= 0 && a. dgx (). x ["EndDate"]. ToString().CompareTo(stDate) >= 0) || (a. dgx (). x ["StartDate"]. ToString().CompareTo(eDate) <= 0 && a. dgx (). x ["EndDate"]. ToString().CompareTo(eDate) >= 0) || (a. dgx (). x ["StartDate"]. ToString().CompareTo(stDate) >= 0 && a. dgx (). x ["EndDate"]. ToString().CompareTo(eDate) <= 0))
-                    && a. dgx (). x ["WageType"]. ToString() == a.z.Code
-                    && (a. dgx (). x ["PayrollArea"]. ToString() == a. dgx (). y ["PayrollArea"]. ToString() || a. dgx (). x ["PayrollArea"]. ToString() == "*")
-                    && (a. dgx (). x ["PayrollClass"]. ToString() == a. dgx (). y ["PayrollClass"]. ToString() || a. dgx (). x ["PayrollClass"]. ToString() == "*")
-                    && (a. dgx (). x ["PayrollGrade"]. ToString() == a. dgx (). y ["PayrollGrade"]. ToString() || a. dgx (). x ["PayrollGrade"]. ToString() == "*")
-                    && (a. dgx (). x ["PayrollType"]. ToString() == a. dgx (). y ["PayrollType"]. ToString() || a. dgx (). x ["PayrollType"]. ToString() == "*")
-                    && ((a. dgx (). x ["StartDate"]. ToString().CompareTo(a. dgx (). y ["StartDate"]. ToString()) <= 0 && a. dgx (). x ["EndDate"]. ToString().CompareTo(a. dgx (). y ["StartDate"]. ToString()) >= 0) || (a. dgx (). x ["StartDate"]. ToString().CompareTo(a. dgx (). y ["EndDate"]. ToString()) <= 0 && a. dgx (). x ["EndDate"]. ToString().CompareTo(a. dgx (). y ["EndDate"]. ToString()) >= 0) || (a. dgx (). x ["StartDate"]. ToString().CompareTo(a. dgx (). y ["StartDate"]. ToString()) >= 0 && a. dgx (). x ["EndDate"]. ToString().CompareTo(a. dgx (). y ["EndDate"]. ToString()) <= 0))
-                    && ((a. dgx (). x ["StartDate"]. ToString().CompareTo(a.z.StartDate) <= 0 && a. dgx (). x ["EndDate"]. ToString().CompareTo(a.z.StartDate) >= 0) || (a. dgx (). x ["StartDate"]. ToString().CompareTo(a.z.EndDate) <= 0 && a. dgx (). x ["EndDate"]. ToString().CompareTo(a.z.EndDate) >= 0) || (a. dgx (). x ["StartDate"]. ToString().CompareTo(a.z.StartDate) >= 0 && a. dgx (). x ["EndDate"]. ToString().CompareTo(a.z.EndDate) <= 0))
+ return       ((a. RowPair (). x ["StartDate"]. ToString().CompareTo(stDate) <= 0 && a. RowPair (). x ["EndDate"]. ToString().CompareTo(stDate) >= 0) || (a. RowPair (). x ["StartDate"]. ToString().CompareTo(eDate) <= 0 && a. RowPair (). x ["EndDate"]. ToString().CompareTo(eDate) >= 0) || (a. RowPair (). x ["StartDate"]. ToString().CompareTo(stDate) >= 0 && a. RowPair (). x ["EndDate"]. ToString().CompareTo(eDate) <= 0))
+                    && a. RowPair (). x ["WageType"]. ToString() == a.z.Code
+                    && (a. RowPair (). x ["PayrollArea"]. ToString() == a. RowPair (). y ["PayrollArea"]. ToString() || a. RowPair (). x ["PayrollArea"]. ToString() == "*")
+                    && (a. RowPair (). x ["PayrollClass"]. ToString() == a. RowPair (). y ["PayrollClass"]. ToString() || a. RowPair (). x ["PayrollClass"]. ToString() == "*")
+                    && (a. RowPair (). x ["PayrollGrade"]. ToString() == a. RowPair (). y ["PayrollGrade"]. ToString() || a. RowPair (). x ["PayrollGrade"]. ToString() == "*")
+                    && (a. RowPair (). x ["PayrollType"]. ToString() == a. RowPair (). y ["PayrollType"]. ToString() || a. RowPair (). x ["PayrollType"]. ToString() == "*")
+                    && ((a. RowPair (). x ["StartDate"]. ToString().CompareTo(a. RowPair (). y ["StartDate"]. ToString()) <= 0 && a. RowPair (). x ["EndDate"]. ToString().CompareTo(a. RowPair (). y ["StartDate"]. ToString()) >= 0) || (a. RowPair (). x ["StartDate"]. ToString().CompareTo(a. RowPair (). y ["EndDate"]. ToString()) <= 0 && a. RowPair (). x ["EndDate"]. ToString().CompareTo(a. RowPair (). y ["EndDate"]. ToString()) >= 0) || (a. RowPair (). x ["StartDate"]. ToString().CompareTo(a. RowPair (). y ["StartDate"]. ToString()) >= 0 && a. RowPair (). x ["EndDate"]. ToString().CompareTo(a. RowPair (). y ["EndDate"]. ToString()) <= 0))
+                    && ((a. RowPair (). x ["StartDate"]. ToString().CompareTo(a.z.StartDate) <= 0 && a. RowPair (). x ["EndDate"]. ToString().CompareTo(a.z.StartDate) >= 0) || (a. RowPair (). x ["StartDate"]. ToString().CompareTo(a.z.EndDate) <= 0 && a. RowPair (). x ["EndDate"]. ToString().CompareTo(a.z.EndDate) >= 0) || (a. RowPair (). x ["StartDate"]. ToString().CompareTo(a.z.StartDate) >= 0 && a. RowPair (). x ["EndDate"]. ToString().CompareTo(a.z.EndDate) <= 0))
                     && a.z.Configuration.Valuation == "I2";
  }
        /// <summary>
-       /// Same merge as the structured join, taking the row from a.dgx().x and the wage type from
+       /// Same merge as the structured join, taking the row from a.RowPair().x and the wage type from
        /// a.z. It uses the same overlap dates and the same Overwrite and currency rule for Rate.
        /// </summary>
-       internal  PY_Contract.WageType  ToWageType(gl < j < System.Collections.Generic.Dictionary < string, object >  , System.Collections.Generic.Dictionary < string, object >  > , PY_Contract.WageType >  a  )
+       internal  PY_Contract.WageType  ToWageType(RowPairWithWageType < j < System.Collections.Generic.Dictionary < string, object >  , System.Collections.Generic.Dictionary < string, object >  > , PY_Contract.WageType >  a  )
  {
  return        new    PY_Contract.WageType
                     {
-                        StartDate = a. dgx (). x ["StartDate"]. ToString().CompareTo(a.z.StartDate) <= 0 ? a.z.StartDate : a. dgx (). x ["StartDate"]. ToString(),
-                        EndDate = a. dgx (). x ["EndDate"]. ToString().CompareTo(a.z.EndDate) <= 0 ? a. dgx (). x ["EndDate"]. ToString() : a.z.EndDate,
-                        Code = a. dgx (). x ["WageType"]. ToString(),
+                        StartDate = a. RowPair (). x ["StartDate"]. ToString().CompareTo(a.z.StartDate) <= 0 ? a.z.StartDate : a. RowPair (). x ["StartDate"]. ToString(),
+                        EndDate = a. RowPair (). x ["EndDate"]. ToString().CompareTo(a.z.EndDate) <= 0 ? a. RowPair (). x ["EndDate"]. ToString() : a.z.EndDate,
+                        Code = a. RowPair (). x ["WageType"]. ToString(),
                         Description = a.z.Description,
                         Flag = a.z.Flag,
                         Number = a.z.Number,
-                        Rate = a.z.Configuration.Overwrite == "Y" ? a.z.Rate : String.IsNullOrWhiteSpace( a. dgx (). x ["Currency"]. ToString()) || a. dgx (). x ["Currency"]. ToString() == defaultCurrPayroll ? (decimal ) a. dgx (). x ["Amount"] : (decimal ) a. dgx (). x ["Amount"] * payroll.GetCurrRate(PY.convTypeCurrHRPayroll, a. dgx (). x ["Currency"]. ToString(), defaultCurrPayroll, tglPayroll) ,
+                        Rate = a.z.Configuration.Overwrite == "Y" ? a.z.Rate : String.IsNullOrWhiteSpace( a. RowPair (). x ["Currency"]. ToString()) || a. RowPair (). x ["Currency"]. ToString() == defaultCurrPayroll ? (decimal ) a. RowPair (). x ["Amount"] : (decimal ) a. RowPair (). x ["Amount"] * payroll.GetCurrRate(PY.convTypeCurrHRPayroll, a. RowPair (). x ["Currency"]. ToString(), defaultCurrPayroll, tglPayroll) ,
                         Configuration = a.z.Configuration
                     }
  ;
@@ -711,7 +711,7 @@ private sealed class  CumulationFilter
      {  
       public    System.Collections.Generic.List < PY_Contract.WageType >  wtListCum  ;
             
-       public     System.Collections.Generic.IEnumerable < cv < string, decimal >  >  cumulationBaseAmount  ;
+       public     System.Collections.Generic.IEnumerable < CumulationBaseEntry < string, decimal >  >  cumulationBaseAmount  ;
             
        public     string  startPeriod  ;
             
@@ -787,7 +787,7 @@ private sealed class  CumulationFilter
        /// <summary>
        /// Ignores its argument, so every row is paired with every cumulation base entry.
        /// </summary>
-       internal  System.Collections.Generic.IEnumerable < cv < string, decimal >  >  CumulationBase(System.Collections.Generic.Dictionary < string, object >  x  )
+       internal  System.Collections.Generic.IEnumerable < CumulationBaseEntry < string, decimal >  >  CumulationBase(System.Collections.Generic.Dictionary < string, object >  x  )
  {
  return       cumulationBaseAmount;
  }
@@ -795,7 +795,7 @@ private sealed class  CumulationFilter
        /// Keeps a row when it overlaps startPeriod–endPeriod and its WageTypeDefinition equals the
        /// cumulation entry's cum_wt.
        /// </summary>
-       internal  bool  IsCumulationBaseInPeriod(j < System.Collections.Generic.Dictionary < string, object >  , cv < string, decimal >  >  pair  )
+       internal  bool  IsCumulationBaseInPeriod(j < System.Collections.Generic.Dictionary < string, object >  , CumulationBaseEntry < string, decimal >  >  pair  )
  {
  return       ((pair.x ["StartDate"]. ToString().CompareTo(startPeriod) <= 0 && pair.x ["EndDate"]. ToString().CompareTo(startPeriod) >= 0) || (pair.x ["StartDate"]. ToString().CompareTo(endPeriod) <= 0 && pair.x ["EndDate"]. ToString().CompareTo(endPeriod) >= 0) || (pair.x ["StartDate"]. ToString().CompareTo(startPeriod) >= 0 && pair.x ["EndDate"]. ToString().CompareTo(endPeriod) <= 0)) && pair.x ["WageTypeDefinition"]. ToString() == pair.y.cum_wt;
  }

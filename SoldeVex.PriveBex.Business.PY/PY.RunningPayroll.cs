@@ -91,7 +91,7 @@ namespace SoldeVex.PriveBex.Business.PY
             List<Dictionary<string, object>> payBasic = PHRPA0003.Where(periodFilter.IsEmployeeInPeriod).OrderBy(x => x["StartDate"].ToString()).ToList();
             // Hired or leaving within the period: the assignments in a payroll status (PCMEPEMPSTAT, as PY.Run.cs pairs
             // them) start after the period start or end before its end.
-            List<v<string, string>> activeAssignment = empAssignment.SelectMany(SelectEmployeeStatuses, PairCustomizingWithEmpStat)
+            List<ValidityPeriod<string, string>> activeAssignment = empAssignment.SelectMany(SelectEmployeeStatuses, PairCustomizingWithEmpStat)
                 .Where(x => x.a["EmployeeStatus"].ToString() == x.y["EmployeeStatus"].ToString()).OrderBy(EmpStatStartDateKey).Select(SelectEmpStatPeriod).ToList();
             if (activeAssignment.Count == 0)
                 throw new Exception("No assignment in period " + period);
@@ -537,12 +537,12 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// A customizing row paired with a status row (decompiled anonymous type).
     /// </summary>
-    internal sealed class u<T1, T2>
+    internal sealed class AssignmentStatusPair<T1, T2>
     {
         public T1 a { get; private set; }
         public T2 y { get; private set; }
 
-        public u(T1 a, T2 y)
+        public AssignmentStatusPair(T1 a, T2 y)
         {
             this.a = a;
             this.y = y;
@@ -552,12 +552,12 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// A validity period (decompiled anonymous type).
     /// </summary>
-    internal sealed class v<T1, T2>
+    internal sealed class ValidityPeriod<T1, T2>
     {
         public T1 StartDate { get; private set; }
         public T2 EndDate { get; private set; }
 
-        public v(T1 StartDate, T2 EndDate)
+        public ValidityPeriod(T1 StartDate, T2 EndDate)
         {
             this.StartDate = StartDate;
             this.EndDate = EndDate;
@@ -567,7 +567,7 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// A loan header row (decompiled anonymous type).
     /// </summary>
-    internal sealed class w<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11>
+    internal sealed class LoanHeader<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11>
     {
         public T1 StartDate { get; private set; }
         public T2 EndDate { get; private set; }
@@ -581,7 +581,7 @@ namespace SoldeVex.PriveBex.Business.PY
         public T10 Currency { get; private set; }
         public T11 Amount { get; private set; }
 
-        public w(T1 StartDate, T2 EndDate, T3 EmployeeID, T4 HeaderSequence, T5 RepaymentType, T6 Notes, T7 LoanType, T8 AgreementNumber, T9 ApprovalDate, T10 Currency, T11 Amount)
+        public LoanHeader(T1 StartDate, T2 EndDate, T3 EmployeeID, T4 HeaderSequence, T5 RepaymentType, T6 Notes, T7 LoanType, T8 AgreementNumber, T9 ApprovalDate, T10 Currency, T11 Amount)
         {
             this.StartDate = StartDate;
             this.EndDate = EndDate;
@@ -600,7 +600,7 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// A loan payment row (decompiled anonymous type).
     /// </summary>
-    internal sealed class ab<T1, T2, T3, T4, T5, T6, T7, T8, T9>
+    internal sealed class LoanPayment<T1, T2, T3, T4, T5, T6, T7, T8, T9>
     {
         public T1 StartDate { get; private set; }
         public T2 EndDate { get; private set; }
@@ -612,7 +612,7 @@ namespace SoldeVex.PriveBex.Business.PY
         public T8 Amount { get; private set; }
         public T9 Notes { get; private set; }
 
-        public ab(T1 StartDate, T2 EndDate, T3 EmployeeID, T4 HeaderSequence, T5 Sequence, T6 PaymentType, T7 Currency, T8 Amount, T9 Notes)
+        public LoanPayment(T1 StartDate, T2 EndDate, T3 EmployeeID, T4 HeaderSequence, T5 Sequence, T6 PaymentType, T7 Currency, T8 Amount, T9 Notes)
         {
             this.StartDate = StartDate;
             this.EndDate = EndDate;
@@ -629,11 +629,11 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// A payment total per loan type (decompiled anonymous type).
     /// </summary>
-    internal sealed class ae<T>
+    internal sealed class LoanPaymentTotal<T>
     {
         public T Amount { get; private set; }
 
-        public ae(T Amount)
+        public LoanPaymentTotal(T Amount)
         {
             this.Amount = Amount;
         }
@@ -642,7 +642,7 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// A loan repayment row (decompiled anonymous type).
     /// </summary>
-    internal sealed class ep<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10>
+    internal sealed class LoanRepayment<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10>
     {
         public T1 StartDate { get; private set; }
         public T2 EndDate { get; private set; }
@@ -655,7 +655,7 @@ namespace SoldeVex.PriveBex.Business.PY
         public T9 Repayment { get; private set; }
         public T10 Balance { get; private set; }
 
-        public ep(T1 StartDate, T2 EndDate, T3 EmployeeID, T4 HeaderSequence, T5 Sequence, T6 Period, T7 Principal, T8 Interest, T9 Repayment, T10 Balance)
+        public LoanRepayment(T1 StartDate, T2 EndDate, T3 EmployeeID, T4 HeaderSequence, T5 Sequence, T6 Period, T7 Principal, T8 Interest, T9 Repayment, T10 Balance)
         {
             this.StartDate = StartDate;
             this.EndDate = EndDate;
@@ -673,13 +673,13 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// Repayment totals per loan type (decompiled anonymous type).
     /// </summary>
-    internal sealed class eq<T1, T2, T3>
+    internal sealed class LoanRepaymentTotal<T1, T2, T3>
     {
         public T1 Principal { get; private set; }
         public T2 Interest { get; private set; }
         public T3 Balance { get; private set; }
 
-        public eq(T1 Principal, T2 Interest, T3 Balance)
+        public LoanRepaymentTotal(T1 Principal, T2 Interest, T3 Balance)
         {
             this.Principal = Principal;
             this.Interest = Interest;
@@ -688,20 +688,20 @@ namespace SoldeVex.PriveBex.Business.PY
     }
 
     /// <summary>
-    /// A joined row pair with the wage type it is matched to (decompiled anonymous type); dgx() is its first member.
+    /// A joined row pair with the wage type it is matched to (decompiled anonymous type); RowPair() is its first member.
     /// </summary>
-    internal sealed class gl<T1, T2>
+    internal sealed class RowPairWithWageType<T1, T2>
     {
         private readonly T1 x;
         public T2 z { get; private set; }
 
-        public gl(T1 x, T2 z)
+        public RowPairWithWageType(T1 x, T2 z)
         {
             this.x = x;
             this.z = z;
         }
 
-        public T1 dgx()
+        public T1 RowPair()
         {
             return x;
         }
@@ -710,7 +710,7 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// An overtime rule row with its day type and work schedule type (decompiled anonymous type).
     /// </summary>
-    internal sealed class cg<T1, T2, T3, T4, T5, T6, T7, T8, T9>
+    internal sealed class OvertimeRuleRow<T1, T2, T3, T4, T5, T6, T7, T8, T9>
     {
         public T1 day_type { get; set; }
         public T2 ws_type { get; set; }
@@ -719,7 +719,7 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// A cumulation base entry, keyed by its cumulated wage type (decompiled anonymous type).
     /// </summary>
-    internal sealed class cv<T1, T2>
+    internal sealed class CumulationBaseEntry<T1, T2>
     {
         public T1 cum_wt { get; set; }
     }

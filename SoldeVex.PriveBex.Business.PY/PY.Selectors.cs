@@ -18,7 +18,7 @@ namespace SoldeVex.PriveBex.Business.PY
         /// Takes both dates from the first item of the pair, the customizing row, not the status
         /// row. Both keys must be present and non-null, or the lookup or ToString throws.
         /// </summary>
-        private static v<string, string> SelectEmpStatPeriod(u<Dictionary<string, object>, Dictionary<string, object>> pair) => new v<string, string>(pair.a["StartDate"].ToString(), pair.a["EndDate"].ToString());
+        private static ValidityPeriod<string, string> SelectEmpStatPeriod(AssignmentStatusPair<Dictionary<string, object>, Dictionary<string, object>> pair) => new ValidityPeriod<string, string>(pair.a["StartDate"].ToString(), pair.a["EndDate"].ToString());
 
         /// <summary>
         /// Ignores its argument and returns the whole PCMEPEMPSTAT set, so pairing each customizing
@@ -27,13 +27,13 @@ namespace SoldeVex.PriveBex.Business.PY
         /// </summary>
         private IEnumerable<Dictionary<string, object>> SelectEmployeeStatuses(Dictionary<string, object> a) => PCMEPEMPSTAT;
 
-        private static u<Dictionary<string, object>, Dictionary<string, object>> PairCustomizingWithEmpStat(Dictionary<string, object> a, Dictionary<string, object> y) => new u<Dictionary<string, object>, Dictionary<string, object>>(a, y);
+        private static AssignmentStatusPair<Dictionary<string, object>, Dictionary<string, object>> PairCustomizingWithEmpStat(Dictionary<string, object> a, Dictionary<string, object> y) => new AssignmentStatusPair<Dictionary<string, object>, Dictionary<string, object>>(a, y);
 
         /// <summary>
         /// Sorts by the date text, not by a parsed date, so the order is only chronological when
         /// every StartDate is written in the same sortable, zero-padded format.
         /// </summary>
-        private static string EmpStatStartDateKey(u<Dictionary<string, object>, Dictionary<string, object>> pair) => pair.a["StartDate"].ToString();
+        private static string EmpStatStartDateKey(AssignmentStatusPair<Dictionary<string, object>, Dictionary<string, object>> pair) => pair.a["StartDate"].ToString();
         #endregion GenerateLoanDetail1
 
         #region GenerateLoanDetail2
@@ -42,14 +42,14 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// Reads the period from the first item of the pair, as SelectEmpStatPeriod does.
         /// </summary>
-        private static v<string, string> SelectLoanPaymentPeriod(u<Dictionary<string, object>, Dictionary<string, object>> pair) => new v<string, string>(pair.a["StartDate"].ToString(), pair.a["EndDate"].ToString());
+        private static ValidityPeriod<string, string> SelectLoanPaymentPeriod(AssignmentStatusPair<Dictionary<string, object>, Dictionary<string, object>> pair) => new ValidityPeriod<string, string>(pair.a["StartDate"].ToString(), pair.a["EndDate"].ToString());
 
         /// <summary>
         /// Maps a loan header row in a fixed field order. Amount goes through ToString and then
         /// Convert.ToDecimal, so it is parsed with the current culture; an empty or non-numeric
         /// value throws FormatException, and a missing key throws KeyNotFoundException.
         /// </summary>
-        private static w<string, string, string, string, string, string, string, string, string, string, decimal> ToLoanHeader(Dictionary<string, object> x) => new w<string, string, string, string, string, string, string, string, string, string, decimal>(
+        private static LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal> ToLoanHeader(Dictionary<string, object> x) => new LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>(
             x["StartDate"].ToString(),
             x["EndDate"].ToString(),
             x["EmployeeID"].ToString(),
@@ -67,7 +67,7 @@ namespace SoldeVex.PriveBex.Business.PY
         /// Builds a loan payment. Its Amount is the value that SumPaymentAmount adds up per loan
         /// type.
         /// </summary>
-        private static ab<string, string, string, string, string, string, string, decimal, string> ToLoanPayment(Dictionary<string, object> x) => new ab<string, string, string, string, string, string, string, decimal, string>(
+        private static LoanPayment<string, string, string, string, string, string, string, decimal, string> ToLoanPayment(Dictionary<string, object> x) => new LoanPayment<string, string, string, string, string, string, string, decimal, string>(
             x["StartDate"].ToString(),
             x["EndDate"].ToString(),
             x["EmployeeID"].ToString(),
@@ -82,7 +82,7 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// Field for field the same mapping as ToLoanPayment, applied to special payment rows.
         /// </summary>
-        private static ab<string, string, string, string, string, string, string, decimal, string> ToLoanSpecialPayment(Dictionary<string, object> x) => new ab<string, string, string, string, string, string, string, decimal, string>(
+        private static LoanPayment<string, string, string, string, string, string, string, decimal, string> ToLoanSpecialPayment(Dictionary<string, object> x) => new LoanPayment<string, string, string, string, string, string, string, decimal, string>(
             x["StartDate"].ToString(),
             x["EndDate"].ToString(),
             x["EmployeeID"].ToString(),
@@ -98,7 +98,7 @@ namespace SoldeVex.PriveBex.Business.PY
         /// Principal, Interest, Repayment and Balance are all parsed with the current culture; any
         /// one that is empty or not a number throws and stops the whole mapping.
         /// </summary>
-        private static ep<string, string, string, string, string, string, decimal, decimal, decimal, decimal> ToLoanRepayment(Dictionary<string, object> x) => new ep<string, string, string, string, string, string, decimal, decimal, decimal, decimal>(
+        private static LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal> ToLoanRepayment(Dictionary<string, object> x) => new LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal>(
             x["StartDate"].ToString(),
             x["EndDate"].ToString(),
             x["EmployeeID"].ToString(),
@@ -115,21 +115,21 @@ namespace SoldeVex.PriveBex.Business.PY
         /// Pairs a payment with its header so the payment can be grouped by the header's LoanType;
         /// the payment row has no loan type of its own.
         /// </summary>
-        private static j<ab<string, string, string, string, string, string, string, decimal, string>, w<string, string, string, string, string, string, string, string, string, string, decimal>> JoinPaymentWithHeader(ab<string, string, string, string, string, string, string, decimal, string> x, w<string, string, string, string, string, string, string, string, string, string, decimal> y) => new j<ab<string, string, string, string, string, string, string, decimal, string>, w<string, string, string, string, string, string, string, string, string, string, decimal>>(x, y);
+        private static j<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> JoinPaymentWithHeader(LoanPayment<string, string, string, string, string, string, string, decimal, string> x, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal> y) => new j<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>>(x, y);
 
         /// <summary>
         /// The grouping key is the header's LoanType, so payments under different headers that
         /// share a LoanType are totalled together.
         /// </summary>
-        private static string PaymentLoanTypeKey(j<ab<string, string, string, string, string, string, string, decimal, string>, w<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.y.LoanType;
+        private static string PaymentLoanTypeKey(j<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.y.LoanType;
 
-        private static ab<string, string, string, string, string, string, string, decimal, string> SelectPayment(j<ab<string, string, string, string, string, string, string, decimal, string>, w<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.x;
+        private static LoanPayment<string, string, string, string, string, string, string, decimal, string> SelectPayment(j<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.x;
 
         /// <summary>
         /// Decimal Sum over the group. A group has at least one item, and the sum throws
         /// OverflowException only if it goes past decimal's range.
         /// </summary>
-        private static ae<decimal> SumPaymentAmount(IGrouping<string, ab<string, string, string, string, string, string, string, decimal, string>> g) => new ae<decimal>(g.Sum(xx => xx.Amount));
+        private static LoanPaymentTotal<decimal> SumPaymentAmount(IGrouping<string, LoanPayment<string, string, string, string, string, string, string, decimal, string>> g) => new LoanPaymentTotal<decimal>(g.Sum(xx => xx.Amount));
         #endregion LoanPayment
 
         #region LoanSpecialPayment
@@ -142,19 +142,19 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// The same pairing as JoinPaymentWithHeader, kept separate for the special payment path.
         /// </summary>
-        private static j<ab<string, string, string, string, string, string, string, decimal, string>, w<string, string, string, string, string, string, string, string, string, string, decimal>> JoinSpecialPaymentWithHeader(ab<string, string, string, string, string, string, string, decimal, string> x, w<string, string, string, string, string, string, string, string, string, string, decimal> y) => new j<ab<string, string, string, string, string, string, string, decimal, string>, w<string, string, string, string, string, string, string, string, string, string, decimal>>(x, y);
+        private static j<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> JoinSpecialPaymentWithHeader(LoanPayment<string, string, string, string, string, string, string, decimal, string> x, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal> y) => new j<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>>(x, y);
 
         /// <summary>
         /// Special payments are grouped by the header's LoanType as well.
         /// </summary>
-        private static string SpecialPaymentLoanTypeKey(j<ab<string, string, string, string, string, string, string, decimal, string>, w<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.y.LoanType;
+        private static string SpecialPaymentLoanTypeKey(j<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.y.LoanType;
 
-        private static ab<string, string, string, string, string, string, string, decimal, string> SelectSpecialPayment(j<ab<string, string, string, string, string, string, string, decimal, string>, w<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.x;
+        private static LoanPayment<string, string, string, string, string, string, string, decimal, string> SelectSpecialPayment(j<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.x;
 
         /// <summary>
         /// Totals special payment amounts per loan type, in the same way as SumPaymentAmount.
         /// </summary>
-        private static ae<decimal> SumSpecialPaymentAmount(IGrouping<string, ab<string, string, string, string, string, string, string, decimal, string>> g) => new ae<decimal>(g.Sum(xx => xx.Amount));
+        private static LoanPaymentTotal<decimal> SumSpecialPaymentAmount(IGrouping<string, LoanPayment<string, string, string, string, string, string, string, decimal, string>> g) => new LoanPaymentTotal<decimal>(g.Sum(xx => xx.Amount));
         #endregion LoanSpecialPayment
 
         #region LoanRepayment
@@ -164,21 +164,21 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// Pairs a repayment with its header so it can be grouped by LoanType.
         /// </summary>
-        private static j<ep<string, string, string, string, string, string, decimal, decimal, decimal, decimal>, w<string, string, string, string, string, string, string, string, string, string, decimal>> JoinRepaymentWithHeader(ep<string, string, string, string, string, string, decimal, decimal, decimal, decimal> x, w<string, string, string, string, string, string, string, string, string, string, decimal> y) => new j<ep<string, string, string, string, string, string, decimal, decimal, decimal, decimal>, w<string, string, string, string, string, string, string, string, string, string, decimal>>(x, y);
+        private static j<LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> JoinRepaymentWithHeader(LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal> x, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal> y) => new j<LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>>(x, y);
 
         /// <summary>
         /// Repayments sharing a LoanType across headers fall into one group.
         /// </summary>
-        private static string RepaymentLoanTypeKey(j<ep<string, string, string, string, string, string, decimal, decimal, decimal, decimal>, w<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.y.LoanType;
+        private static string RepaymentLoanTypeKey(j<LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.y.LoanType;
 
-        private static ep<string, string, string, string, string, string, decimal, decimal, decimal, decimal> SelectRepayment(j<ep<string, string, string, string, string, string, decimal, decimal, decimal, decimal>, w<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.x;
+        private static LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal> SelectRepayment(j<LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.x;
 
         /// <summary>
         /// Adds up Principal, Interest and Balance for the group. Repayment is not totalled.
         /// Balance is a sum of the rows' balances, not the latest one: two rows with balances 800
         /// and 600 give 1400.
         /// </summary>
-        private static eq<decimal, decimal, decimal> SumRepayment(IGrouping<string, ep<string, string, string, string, string, string, decimal, decimal, decimal, decimal>> g) => new eq<decimal, decimal, decimal>(g.Sum(xx => xx.Principal), g.Sum(xx => xx.Interest), g.Sum(xx => xx.Balance));
+        private static LoanRepaymentTotal<decimal, decimal, decimal> SumRepayment(IGrouping<string, LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal>> g) => new LoanRepaymentTotal<decimal, decimal, decimal>(g.Sum(xx => xx.Principal), g.Sum(xx => xx.Interest), g.Sum(xx => xx.Balance));
 
         private bool IsLoanRepaymentPrincipalAccum(PY_Contract.PHRPYCU0300 x) => x.WageTypeDefinition == loanRepaymentPrincipalAccumWTCode;
 
