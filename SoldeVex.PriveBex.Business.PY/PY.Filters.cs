@@ -801,14 +801,14 @@ private sealed class  CumulationFilter
  }
       }     
   
-private sealed class  WorkDayFilter3  
+private sealed class  ActiveAssignmentWorkDayFilter  
      {  
       public    PY  payroll  ;
             
        public     string  stDate  ;
             
        public     string  eDate  ;
-         public WorkDayFilter3        (    )
+         public ActiveAssignmentWorkDayFilter        (    )
         {
          
         }
@@ -821,14 +821,14 @@ private sealed class  WorkDayFilter3
  }
     } 
 
-private sealed class  WorkDayFilter4  
+private sealed class  YearWorkDayFilter  
      {
       public    PY  payroll  ;
             
        public     string  stDate  ;
             
        public     string  eDate  ;
-         public WorkDayFilter4        (    )
+         public YearWorkDayFilter        (    )
         {
          
         }
@@ -841,14 +841,14 @@ private sealed class  WorkDayFilter4
  }
     } 
 
-private sealed class  WorkDayFilter5  
+private sealed class  YearProrateWorkDayFilter  
      {
       public    PY  payroll  ;
             
        public     string  stDate  ;
             
        public     string  eDate  ;
-         public WorkDayFilter5        (    )
+         public YearProrateWorkDayFilter        (    )
         {
          
         }

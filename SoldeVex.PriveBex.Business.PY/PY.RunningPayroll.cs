@@ -127,9 +127,9 @@ namespace SoldeVex.PriveBex.Business.PY
                 day.Adjustment = day.PublicHoliday.PublicHoliday;
             string yearStart = period.Substring(0, 4) + "0101", yearEnd = period.Substring(0, 4) + "1231";
             List<PY_Contract.PersonalWorkShedule> personalWorkShedule = workShedule.Where(workDayFilter.IsWorkDayInRange).ToList();
-            List<PY_Contract.PersonalWorkShedule> personalWorkSheduleProrate = workShedule.Where(new WorkDayFilter3 { payroll = this, stDate = startActiveAssignment, eDate = endActiveAssignment }.IsWorkDayInRange).ToList();
-            List<PY_Contract.PersonalWorkShedule> personalWorkSheduleAlongYear = workShedule.Where(new WorkDayFilter4 { payroll = this, stDate = yearStart, eDate = yearEnd }.IsWorkDayInRange).ToList();
-            List<PY_Contract.PersonalWorkShedule> personalWorkSheduleAlongYearProrate = workShedule.Where(new WorkDayFilter5 { payroll = this,
+            List<PY_Contract.PersonalWorkShedule> personalWorkSheduleProrate = workShedule.Where(new ActiveAssignmentWorkDayFilter { payroll = this, stDate = startActiveAssignment, eDate = endActiveAssignment }.IsWorkDayInRange).ToList();
+            List<PY_Contract.PersonalWorkShedule> personalWorkSheduleAlongYear = workShedule.Where(new YearWorkDayFilter { payroll = this, stDate = yearStart, eDate = yearEnd }.IsWorkDayInRange).ToList();
+            List<PY_Contract.PersonalWorkShedule> personalWorkSheduleAlongYearProrate = workShedule.Where(new YearProrateWorkDayFilter { payroll = this,
                 stDate = string.Compare(hiringDate, yearStart) > 0 ? hiringDate : yearStart, eDate = thereTermination ? endActiveAssignment : yearEnd }.IsWorkDayInRange).ToList();
 
             // The employee's earlier results of the tax year.
