@@ -91,8 +91,8 @@ namespace SoldeVex.PriveBex.Business.PY
             List<Dictionary<string, object>> payBasic = PHRPA0003.Where(periodFilter.IsEmployeeInPeriod).OrderBy(x => x["StartDate"].ToString()).ToList();
             // Hired or leaving within the period: the assignments in a payroll status (PCMEPEMPSTAT, as PY.Run.cs pairs
             // them) start after the period start or end before its end.
-            List<ValidityPeriod<string, string>> activeAssignment = empAssignment.SelectMany(SelectEmployeeStatuses, PairCustomizingWithEmpStat)
-                .Where(x => x.a["EmployeeStatus"].ToString() == x.y["EmployeeStatus"].ToString()).OrderBy(EmpStatStartDateKey).Select(SelectEmpStatPeriod).ToList();
+            List<ValidityPeriod<string, string>> activeAssignment = empAssignment.SelectMany(SelectEmployeeStatuses, PairAssignmentWithEmpStat)
+                .Where(x => x.assignment["EmployeeStatus"].ToString() == x.status["EmployeeStatus"].ToString()).OrderBy(EmpStatStartDateKey).Select(SelectEmpStatPeriod).ToList();
             if (activeAssignment.Count == 0)
                 throw new Exception("No assignment in period " + period);
             string startActiveAssignment = activeAssignment.First().StartDate;
@@ -535,17 +535,17 @@ namespace SoldeVex.PriveBex.Business.PY
     }
 
     /// <summary>
-    /// A customizing row paired with a status row (decompiled anonymous type).
+    /// An assignment row paired with an employee status row (decompiled anonymous type).
     /// </summary>
     internal sealed class AssignmentStatusPair<T1, T2>
     {
-        public T1 a { get; private set; }
-        public T2 y { get; private set; }
+        public T1 assignment { get; private set; }
+        public T2 status { get; private set; }
 
-        public AssignmentStatusPair(T1 a, T2 y)
+        public AssignmentStatusPair(T1 assignment, T2 status)
         {
-            this.a = a;
-            this.y = y;
+            this.assignment = assignment;
+            this.status = status;
         }
     }
 

@@ -15,25 +15,25 @@ namespace SoldeVex.PriveBex.Business.PY
         #region GenerateLoanDetail1
 
         /// <summary>
-        /// Takes both dates from the first item of the pair, the customizing row, not the status
+        /// Takes both dates from the first item of the pair, the assignment row, not the status
         /// row. Both keys must be present and non-null, or the lookup or ToString throws.
         /// </summary>
-        private static ValidityPeriod<string, string> SelectEmpStatPeriod(AssignmentStatusPair<Dictionary<string, object>, Dictionary<string, object>> pair) => new ValidityPeriod<string, string>(pair.a["StartDate"].ToString(), pair.a["EndDate"].ToString());
+        private static ValidityPeriod<string, string> SelectEmpStatPeriod(AssignmentStatusPair<Dictionary<string, object>, Dictionary<string, object>> pair) => new ValidityPeriod<string, string>(pair.assignment["StartDate"].ToString(), pair.assignment["EndDate"].ToString());
 
         /// <summary>
-        /// Ignores its argument and returns the whole PCMEPEMPSTAT set, so pairing each customizing
-        /// row with it yields every combination. For 3 customizing rows and 4 status rows, 12 pairs
+        /// Ignores its argument and returns the whole PCMEPEMPSTAT set, so pairing each assignment
+        /// row with it yields every combination. For 3 assignment rows and 4 status rows, 12 pairs
         /// reach the next step.
         /// </summary>
         private IEnumerable<Dictionary<string, object>> SelectEmployeeStatuses(Dictionary<string, object> a) => PCMEPEMPSTAT;
 
-        private static AssignmentStatusPair<Dictionary<string, object>, Dictionary<string, object>> PairCustomizingWithEmpStat(Dictionary<string, object> a, Dictionary<string, object> y) => new AssignmentStatusPair<Dictionary<string, object>, Dictionary<string, object>>(a, y);
+        private static AssignmentStatusPair<Dictionary<string, object>, Dictionary<string, object>> PairAssignmentWithEmpStat(Dictionary<string, object> assignment, Dictionary<string, object> status) => new AssignmentStatusPair<Dictionary<string, object>, Dictionary<string, object>>(assignment, status);
 
         /// <summary>
         /// Sorts by the date text, not by a parsed date, so the order is only chronological when
         /// every StartDate is written in the same sortable, zero-padded format.
         /// </summary>
-        private static string EmpStatStartDateKey(AssignmentStatusPair<Dictionary<string, object>, Dictionary<string, object>> pair) => pair.a["StartDate"].ToString();
+        private static string EmpStatStartDateKey(AssignmentStatusPair<Dictionary<string, object>, Dictionary<string, object>> pair) => pair.assignment["StartDate"].ToString();
         #endregion GenerateLoanDetail1
 
         #region GenerateLoanDetail2
@@ -42,7 +42,7 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// Reads the period from the first item of the pair, as SelectEmpStatPeriod does.
         /// </summary>
-        private static ValidityPeriod<string, string> SelectLoanPaymentPeriod(AssignmentStatusPair<Dictionary<string, object>, Dictionary<string, object>> pair) => new ValidityPeriod<string, string>(pair.a["StartDate"].ToString(), pair.a["EndDate"].ToString());
+        private static ValidityPeriod<string, string> SelectLoanPaymentPeriod(AssignmentStatusPair<Dictionary<string, object>, Dictionary<string, object>> pair) => new ValidityPeriod<string, string>(pair.assignment["StartDate"].ToString(), pair.assignment["EndDate"].ToString());
 
         /// <summary>
         /// Maps a loan header row in a fixed field order. Amount goes through ToString and then
