@@ -14,12 +14,12 @@ namespace SoldeVex.PriveBex.Business.PY
         /// Backing fields of _landscape, _userId, _sessionAuthenticated, _forceRetro,
         /// _forceRetroMonth and _forceRetroYear (PY.Init.cs).
         /// </summary>
-        private string aqh;
-        private string aqi;
-        private bool aqj;
-        private bool aqk;
-        private string aql;
-        private string aqm;
+        private string landscapeValue;
+        private string userIdValue;
+        private bool sessionAuthenticatedValue;
+        private bool forceRetroValue;
+        private string forceRetroMonthValue;
+        private string forceRetroYearValue;
 
         /// <summary>
         /// Column names of the wage type configuration rows (PHRPYCU0300, wageTypesConf) that the
@@ -91,8 +91,8 @@ namespace SoldeVex.PriveBex.Business.PY
             List<Dictionary<string, object>> payBasic = PHRPA0003.Where(periodFilter.IsEmployeeInPeriod).OrderBy(x => x["StartDate"].ToString()).ToList();
             // Hired or leaving within the period: the assignments in a payroll status (PCMEPEMPSTAT, as PY.Run.cs pairs
             // them) start after the period start or end before its end.
-            List<v<string, string>> activeAssignment = empAssignment.SelectMany(SelectEmployeeStatuses, PairCustomizingWithEmpStat)
-                .Where(x => x.a["EmployeeStatus"].ToString() == x.y["EmployeeStatus"].ToString()).OrderBy(EmpStatStartDateKey).Select(SelectEmpStatPeriod).ToList();
+            List<ValidityPeriod<string, string>> activeAssignment = empAssignment.SelectMany(SelectEmployeeStatuses, PairAssignmentWithEmpStat)
+                .Where(x => x.assignment["EmployeeStatus"].ToString() == x.status["EmployeeStatus"].ToString()).OrderBy(EmpStatStartDateKey).Select(SelectEmpStatPeriod).ToList();
             if (activeAssignment.Count == 0)
                 throw new Exception("No assignment in period " + period);
             string startActiveAssignment = activeAssignment.First().StartDate;
@@ -127,9 +127,9 @@ namespace SoldeVex.PriveBex.Business.PY
                 day.Adjustment = day.PublicHoliday.PublicHoliday;
             string yearStart = period.Substring(0, 4) + "0101", yearEnd = period.Substring(0, 4) + "1231";
             List<PY_Contract.PersonalWorkShedule> personalWorkShedule = workShedule.Where(workDayFilter.IsWorkDayInRange).ToList();
-            List<PY_Contract.PersonalWorkShedule> personalWorkSheduleProrate = workShedule.Where(new WorkDayFilter3 { payroll = this, stDate = startActiveAssignment, eDate = endActiveAssignment }.IsWorkDayInRange).ToList();
-            List<PY_Contract.PersonalWorkShedule> personalWorkSheduleAlongYear = workShedule.Where(new WorkDayFilter4 { payroll = this, stDate = yearStart, eDate = yearEnd }.IsWorkDayInRange).ToList();
-            List<PY_Contract.PersonalWorkShedule> personalWorkSheduleAlongYearProrate = workShedule.Where(new WorkDayFilter5 { payroll = this,
+            List<PY_Contract.PersonalWorkShedule> personalWorkSheduleProrate = workShedule.Where(new ActiveAssignmentWorkDayFilter { payroll = this, stDate = startActiveAssignment, eDate = endActiveAssignment }.IsWorkDayInRange).ToList();
+            List<PY_Contract.PersonalWorkShedule> personalWorkSheduleAlongYear = workShedule.Where(new YearWorkDayFilter { payroll = this, stDate = yearStart, eDate = yearEnd }.IsWorkDayInRange).ToList();
+            List<PY_Contract.PersonalWorkShedule> personalWorkSheduleAlongYearProrate = workShedule.Where(new YearProrateWorkDayFilter { payroll = this,
                 stDate = string.Compare(hiringDate, yearStart) > 0 ? hiringDate : yearStart, eDate = thereTermination ? endActiveAssignment : yearEnd }.IsWorkDayInRange).ToList();
 
             // The employee's earlier results of the tax year.
@@ -153,12 +153,12 @@ namespace SoldeVex.PriveBex.Business.PY
                 RunningPayroll(retroUser, user, true, ref retroLog);
                 retroLog.text = "Retro " + periodPay;
                 string now = DateConverter.Instance.DatetimeToDateStrDB14(DateTime.Now);
-                es payrollScope = new es { prevPayMonth = (int.Parse(periodPay.Substring(4, 2)) - 1).ToString("00") };
-                er periodScope = new er { periodPay = periodPay, periodRun = period };
+                PrevPayMonthScope prevPayMonthScope = new PrevPayMonthScope { prevPayMonth = (int.Parse(periodPay.Substring(4, 2)) - 1).ToString("00") };
+                PeriodScope periodScope = new PeriodScope { periodPay = periodPay, periodRun = period };
                 foreach (PY_Contract.PHRPYCU0300 item in wageTypesConf.Select(ToWageTypeRow).ToList())
                 {
-                    ConfigurationEarlierRunFilter earlierFilter = new ConfigurationEarlierRunFilter { payrollScope = payrollScope, periodScope = periodScope, item = item };
-                    ConfigurationCumulationFilter cumulationFilter = new ConfigurationCumulationFilter { payrollScope = payrollScope, periodScope = periodScope, item = item };
+                    ConfigurationEarlierRunFilter earlierFilter = new ConfigurationEarlierRunFilter { prevPayMonthScope = prevPayMonthScope, periodScope = periodScope, item = item };
+                    ConfigurationCumulationFilter cumulationFilter = new ConfigurationCumulationFilter { prevPayMonthScope = prevPayMonthScope, periodScope = periodScope, item = item };
                     List<PY_Contract.WageType> recalculated = retroUser.WTData.Where(earlierFilter.MatchesWageType).ToList();
                     List<PY_Contract.PHRPYTR0301> earlier = payUser.monthlyPayroll.Where(earlierFilter.IsEarlierRunInPayMonth).ToList();
                     if (recalculated.Count == 0 && earlier.Count == 0)
@@ -352,7 +352,7 @@ namespace SoldeVex.PriveBex.Business.PY
             if (pesangon > 0)
             {
                 PY_Contract.PayrollLog pesangonLog = step("Pesangon");
-                fw severance = new fw { dfc = new fv { stStartPeriod = stStartPeriod, stEndPeriod = stEndPeriod } };
+                SeveranceTaxScope severance = new SeveranceTaxScope { period = new SeveranceTaxPeriod { stStartPeriod = stStartPeriod, stEndPeriod = stEndPeriod } };
                 decimal rest = pesangon, lastBracket = 0;
                 int bracketNo = 0, bracketCount = taxBracketPesangonConf.Count();
                 foreach (Dictionary<string, object> bracket in taxBracketPesangonConf.OrderBy(x => Convert.ToInt32(x["Sequence"])))
@@ -414,8 +414,8 @@ namespace SoldeVex.PriveBex.Business.PY
                 PayrollCurrency = currency, PayrollCurrencyRate = 1,
                 CreateBy = user.UserName, CreateDate = now, ChangeBy = user.UserName, ChangeDate = now
             });
-            es payrollScope = new es { prevPayMonth = (int.Parse(periodMonth) - 1).ToString("00") };
-            er periodScope = new er { periodPay = period, periodRun = period };
+            PrevPayMonthScope prevPayMonthScope = new PrevPayMonthScope { prevPayMonth = (int.Parse(periodMonth) - 1).ToString("00") };
+            PeriodScope periodScope = new PeriodScope { periodPay = period, periodRun = period };
             foreach (PY_Contract.WageType wt in payUser.WTData)
             {
                 payUser.monthlyPayroll.Add(new PY_Contract.PHRPYTR0301
@@ -430,7 +430,7 @@ namespace SoldeVex.PriveBex.Business.PY
             foreach (IGrouping<string, PY_Contract.WageType> lines in payUser.WTData.GroupBy(x => x.Code))
             {
                 PY_Contract.WageType wt = lines.First();
-                PreviousCumulationFilter previousFilter = new PreviousCumulationFilter { payrollScope = payrollScope, periodScope = periodScope, item = wt };
+                PreviousCumulationFilter previousFilter = new PreviousCumulationFilter { prevPayMonthScope = prevPayMonthScope, periodScope = periodScope, item = wt };
                 PY_Contract.PHRPYTR0301CUM previous = payUser.cumPayroll.Where(previousFilter.IsUpToPreviousMonth).OrderByDescending(PayPeriodMonthKey).ThenByDescending(RunPeriodMonthKey).FirstOrDefault();
                 decimal previousAmount = previous == null ? 0 : decimal.Parse(CumulativeAmount(previous), CultureInfo.InvariantCulture);
                 payUser.cumPayroll.Add(new PY_Contract.PHRPYTR0301CUM
@@ -459,7 +459,7 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// The pay and run periods (yyyyMM) the cumulation filters of PY.Filters.cs compare with.
         /// </summary>
-        private sealed class er
+        private sealed class PeriodScope
         {
             public string periodPay;
             public string periodRun;
@@ -468,16 +468,15 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// The previous pay month (MM) the cumulation filters of PY.Filters.cs compare with.
         /// </summary>
-        private sealed class es
+        private sealed class PrevPayMonthScope
         {
             public string prevPayMonth;
         }
 
         /// <summary>
-        /// The closure fw reads its period from; the decompiled name of this class is not in the
-        /// sources.
+        /// The period SeveranceTaxScope dates the severance-tax wage type with.
         /// </summary>
-        private sealed class fv
+        private sealed class SeveranceTaxPeriod
         {
             public string stStartPeriod;
             public string stEndPeriod;
@@ -486,10 +485,10 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// The captured severance tax amount and the period of the severance-tax wage type.
         /// </summary>
-        private sealed partial class fw
+        private sealed partial class SeveranceTaxScope
         {
             public decimal taxPesangonAmount;
-            public fv dfc;
+            public SeveranceTaxPeriod period;
         }
 
         /// <summary>
@@ -536,29 +535,29 @@ namespace SoldeVex.PriveBex.Business.PY
     }
 
     /// <summary>
-    /// A customizing row paired with a status row (decompiled anonymous type).
+    /// An assignment row paired with an employee status row (decompiled anonymous type).
     /// </summary>
-    internal sealed class u<T1, T2>
+    internal sealed class AssignmentStatusPair<T1, T2>
     {
-        public T1 a { get; private set; }
-        public T2 y { get; private set; }
+        public T1 assignment { get; private set; }
+        public T2 status { get; private set; }
 
-        public u(T1 a, T2 y)
+        public AssignmentStatusPair(T1 assignment, T2 status)
         {
-            this.a = a;
-            this.y = y;
+            this.assignment = assignment;
+            this.status = status;
         }
     }
 
     /// <summary>
     /// A validity period (decompiled anonymous type).
     /// </summary>
-    internal sealed class v<T1, T2>
+    internal sealed class ValidityPeriod<T1, T2>
     {
         public T1 StartDate { get; private set; }
         public T2 EndDate { get; private set; }
 
-        public v(T1 StartDate, T2 EndDate)
+        public ValidityPeriod(T1 StartDate, T2 EndDate)
         {
             this.StartDate = StartDate;
             this.EndDate = EndDate;
@@ -568,7 +567,7 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// A loan header row (decompiled anonymous type).
     /// </summary>
-    internal sealed class w<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11>
+    internal sealed class LoanHeader<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11>
     {
         public T1 StartDate { get; private set; }
         public T2 EndDate { get; private set; }
@@ -582,7 +581,7 @@ namespace SoldeVex.PriveBex.Business.PY
         public T10 Currency { get; private set; }
         public T11 Amount { get; private set; }
 
-        public w(T1 StartDate, T2 EndDate, T3 EmployeeID, T4 HeaderSequence, T5 RepaymentType, T6 Notes, T7 LoanType, T8 AgreementNumber, T9 ApprovalDate, T10 Currency, T11 Amount)
+        public LoanHeader(T1 StartDate, T2 EndDate, T3 EmployeeID, T4 HeaderSequence, T5 RepaymentType, T6 Notes, T7 LoanType, T8 AgreementNumber, T9 ApprovalDate, T10 Currency, T11 Amount)
         {
             this.StartDate = StartDate;
             this.EndDate = EndDate;
@@ -601,7 +600,7 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// A loan payment row (decompiled anonymous type).
     /// </summary>
-    internal sealed class ab<T1, T2, T3, T4, T5, T6, T7, T8, T9>
+    internal sealed class LoanPayment<T1, T2, T3, T4, T5, T6, T7, T8, T9>
     {
         public T1 StartDate { get; private set; }
         public T2 EndDate { get; private set; }
@@ -613,7 +612,7 @@ namespace SoldeVex.PriveBex.Business.PY
         public T8 Amount { get; private set; }
         public T9 Notes { get; private set; }
 
-        public ab(T1 StartDate, T2 EndDate, T3 EmployeeID, T4 HeaderSequence, T5 Sequence, T6 PaymentType, T7 Currency, T8 Amount, T9 Notes)
+        public LoanPayment(T1 StartDate, T2 EndDate, T3 EmployeeID, T4 HeaderSequence, T5 Sequence, T6 PaymentType, T7 Currency, T8 Amount, T9 Notes)
         {
             this.StartDate = StartDate;
             this.EndDate = EndDate;
@@ -630,11 +629,11 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// A payment total per loan type (decompiled anonymous type).
     /// </summary>
-    internal sealed class ae<T>
+    internal sealed class LoanPaymentTotal<T>
     {
         public T Amount { get; private set; }
 
-        public ae(T Amount)
+        public LoanPaymentTotal(T Amount)
         {
             this.Amount = Amount;
         }
@@ -643,7 +642,7 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// A loan repayment row (decompiled anonymous type).
     /// </summary>
-    internal sealed class ep<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10>
+    internal sealed class LoanRepayment<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10>
     {
         public T1 StartDate { get; private set; }
         public T2 EndDate { get; private set; }
@@ -656,7 +655,7 @@ namespace SoldeVex.PriveBex.Business.PY
         public T9 Repayment { get; private set; }
         public T10 Balance { get; private set; }
 
-        public ep(T1 StartDate, T2 EndDate, T3 EmployeeID, T4 HeaderSequence, T5 Sequence, T6 Period, T7 Principal, T8 Interest, T9 Repayment, T10 Balance)
+        public LoanRepayment(T1 StartDate, T2 EndDate, T3 EmployeeID, T4 HeaderSequence, T5 Sequence, T6 Period, T7 Principal, T8 Interest, T9 Repayment, T10 Balance)
         {
             this.StartDate = StartDate;
             this.EndDate = EndDate;
@@ -674,13 +673,13 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// Repayment totals per loan type (decompiled anonymous type).
     /// </summary>
-    internal sealed class eq<T1, T2, T3>
+    internal sealed class LoanRepaymentTotal<T1, T2, T3>
     {
         public T1 Principal { get; private set; }
         public T2 Interest { get; private set; }
         public T3 Balance { get; private set; }
 
-        public eq(T1 Principal, T2 Interest, T3 Balance)
+        public LoanRepaymentTotal(T1 Principal, T2 Interest, T3 Balance)
         {
             this.Principal = Principal;
             this.Interest = Interest;
@@ -689,20 +688,20 @@ namespace SoldeVex.PriveBex.Business.PY
     }
 
     /// <summary>
-    /// A joined row pair with the wage type it is matched to (decompiled anonymous type); dgx() is its first member.
+    /// A joined row pair with the wage type it is matched to (decompiled anonymous type); RowPair() is its first member.
     /// </summary>
-    internal sealed class gl<T1, T2>
+    internal sealed class RowPairWithWageType<T1, T2>
     {
         private readonly T1 x;
         public T2 z { get; private set; }
 
-        public gl(T1 x, T2 z)
+        public RowPairWithWageType(T1 x, T2 z)
         {
             this.x = x;
             this.z = z;
         }
 
-        public T1 dgx()
+        public T1 RowPair()
         {
             return x;
         }
@@ -711,7 +710,7 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// An overtime rule row with its day type and work schedule type (decompiled anonymous type).
     /// </summary>
-    internal sealed class cg<T1, T2, T3, T4, T5, T6, T7, T8, T9>
+    internal sealed class OvertimeRuleRow<T1, T2, T3, T4, T5, T6, T7, T8, T9>
     {
         public T1 day_type { get; set; }
         public T2 ws_type { get; set; }
@@ -720,7 +719,7 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// A cumulation base entry, keyed by its cumulated wage type (decompiled anonymous type).
     /// </summary>
-    internal sealed class cv<T1, T2>
+    internal sealed class CumulationBaseEntry<T1, T2>
     {
         public T1 cum_wt { get; set; }
     }
