@@ -60,12 +60,12 @@ namespace SoldeVex.PriveBex.Business.PY
 
             // The first configuration row for the regular gross definition receives the sum. Every
             // header below follows the same pattern with its own definition code.
-            var headerTypeMapping = wageTypesConf.AsParallel().Where(x => x["WageTypeDefinition"].ToString() == regGrossWTCode).Select(x => createWageType(x, sumRegGross)).FirstOrDefault();
-            wtList.Add(headerTypeMapping);
+            var regularGrossSumHeaderWType = wageTypesConf.AsParallel().Where(x => x["WageTypeDefinition"].ToString() == regGrossWTCode).Select(x => createWageType(x, sumRegGross)).FirstOrDefault();
+            wtList.Add(regularGrossSumHeaderWType);
 
             if (isLog)
             {
-                var logString = LogFromWageType(headerTypeMapping);
+                var logString = LogFromWageType(regularGrossSumHeaderWType);
                 log.children.Add(CreateLog(logString + " ==> Collect Sum Regular Gross", "icon-report_link"));
             }
 
@@ -88,12 +88,12 @@ namespace SoldeVex.PriveBex.Business.PY
             // Process records the step and every regular net allowance found, which helps trace
             // this employee's run.
             payUser.Process = "Hitung Pajak Regular Net";
-            foreach (var v in regularNetIncomeTaxAllowance)
+            foreach (var allowance in regularNetIncomeTaxAllowance)
             {
-                payUser.Process += " - " + v.Code;
-                payUser.Process += " - " + v.Description;
-                payUser.Process += " - " + v.Rate;
-                payUser.Process += " - " + v.Amount;
+                payUser.Process += " - " + allowance.Code;
+                payUser.Process += " - " + allowance.Description;
+                payUser.Process += " - " + allowance.Rate;
+                payUser.Process += " - " + allowance.Amount;
             }
             var sumRegNetIncomeTaxAllowance = regularNetIncomeTaxAllowance.Sum(x => x.Amount);
 
@@ -313,13 +313,13 @@ namespace SoldeVex.PriveBex.Business.PY
             }
 
             //Looping table CUM to calculate for accumulation before current period
-            int monthA = 12;
+            int monthsInTaxYear = 12;
             string awalTahun = "";
             var monthBeforeAwalPenyetahunan = "";
-            // This sets monthA (months in the tax year, 12 by default), awalTahun (tax year start
+            // This sets monthsInTaxYear (12 by default), awalTahun (tax year start
             // as yyyyMMdd) and the cumulative lookup month. Everything below assumes awalTahun has
             // at least 6 characters.
-            GetVariablePenyetahunan(payUser, periodPay, periodRun, ref monthA, ref awalTahun, ref monthBeforeAwalPenyetahunan);
+            GetVariablePenyetahunan(payUser, periodPay, periodRun, ref monthsInTaxYear, ref awalTahun, ref monthBeforeAwalPenyetahunan);
 
             //Collect Cumulative Regular Income before Beginning of the year                    
             decimal sumTotPrevAwalTahunRegIncome = 0;
@@ -494,10 +494,10 @@ namespace SoldeVex.PriveBex.Business.PY
             // In the final month of the tax year the cost is recomputed on the whole year's gross.
             // If that allows more than was taken so far, the difference is added now, so
             // under-deductions in earlier months are caught up.
-            if (monthPeriodPay == monthA)
+            if (monthPeriodPay == monthsInTaxYear)
             {
                 decimal annualBiayaJabRegular = decimal.Parse("0.05", CultureInfo.CreateSpecificCulture("en-US")) * (sumRegGrossInWT + prevRegGross);
-                annualBiayaJabRegular = annualBiayaJabRegular > (decimal)(500000 * monthA) ? (decimal)(500000 * monthA) : annualBiayaJabRegular;
+                annualBiayaJabRegular = annualBiayaJabRegular > (decimal)(500000 * monthsInTaxYear) ? (decimal)(500000 * monthsInTaxYear) : annualBiayaJabRegular;
                 annualBiayaJabRegular = Math.Round(annualBiayaJabRegular, HR_PY_TAX_ROUNDING_DECIMAL);
                 // The annual figure only raises this month's cost; it never lowers it below the
                 // monthly result.
@@ -555,12 +555,12 @@ namespace SoldeVex.PriveBex.Business.PY
             if (maxBiayaJabTotal < 0) maxBiayaJabTotal = 0;
             biayaJabTotalIncome = biayaJabTotalIncome > maxBiayaJabTotal ? maxBiayaJabTotal : biayaJabTotalIncome;
             biayaJabTotalIncome = Math.Round(biayaJabTotalIncome, HR_PY_TAX_ROUNDING_DECIMAL);
-            if (monthPeriodPay == monthA)
+            if (monthPeriodPay == monthsInTaxYear)
             {
                 // The final-month total recalculation uses the year's regular and irregular gross
                 // together.
                 decimal annualBiayaJabTotal = decimal.Parse("0.05", CultureInfo.CreateSpecificCulture("en-US")) * (sumRegGrossInWT + prevRegGross + (sumIrregGrossInWT + prevIrregGross));
-                annualBiayaJabTotal = annualBiayaJabTotal > (decimal)(500000 * monthA) ? (decimal)(500000 * monthA) : annualBiayaJabTotal;
+                annualBiayaJabTotal = annualBiayaJabTotal > (decimal)(500000 * monthsInTaxYear) ? (decimal)(500000 * monthsInTaxYear) : annualBiayaJabTotal;
                 annualBiayaJabTotal = Math.Round(annualBiayaJabTotal, HR_PY_TAX_ROUNDING_DECIMAL);
                 // This raises the total cost only when the full-year figure exceeds all deductions
                 // taken so far plus this month's.
@@ -633,8 +633,8 @@ namespace SoldeVex.PriveBex.Business.PY
             if (monthPeriodPay < 1) monthPeriodPay = 1;
             // Regular taxable income so far in the tax year is scaled up to a full year, and
             // income from before the tax year start is added unscaled. Example: RTI 8,000,000, PRI
-            // 16,000,000, monthA 12 and month 3 give 24,000,000 × 12 / 3 = 96,000,000, plus APRI.
-            decimal sumAnnualRegIncome = (sumRegTaxInWT + sumTotPrevRegIncome) * monthA / monthPeriodPay + sumTotPrevAwalTahunRegIncome;
+            // 16,000,000, monthsInTaxYear 12 and month 3 give 24,000,000 × 12 / 3 = 96,000,000, plus APRI.
+            decimal sumAnnualRegIncome = (sumRegTaxInWT + sumTotPrevRegIncome) * monthsInTaxYear / monthPeriodPay + sumTotPrevAwalTahunRegIncome;
             sumAnnualRegIncome = SolreraRound(sumAnnualRegIncome, HR_PY_TAX_ROUNDING_DECIMAL, "D");
 
             var annualRegInHeaderWType = wageTypesConf.AsParallel().Where(x => x["WageTypeDefinition"].ToString() == annualRegInWTCode).Select(x => createWageType(x, sumAnnualRegIncome)).FirstOrDefault();
@@ -643,7 +643,7 @@ namespace SoldeVex.PriveBex.Business.PY
             if (isLog)
             {
                 var logString = LogFromWageType(annualRegInHeaderWType);
-                log.children.Add(CreateLog(logString + " ==> ARI = ((RTI + PRI) * (" + monthA + "/" + monthPeriodPay + ") )(Summarize Amount Total along Year Tax) + APRI", "icon-report_link"));
+                log.children.Add(CreateLog(logString + " ==> ARI = ((RTI + PRI) * (" + monthsInTaxYear + "/" + monthPeriodPay + ") )(Summarize Amount Total along Year Tax) + APRI", "icon-report_link"));
             }
 
             //Annual Gross Income
@@ -839,11 +839,11 @@ namespace SoldeVex.PriveBex.Business.PY
 
             if (awalTahun.Substring(4, 2).CompareTo("01") != 0)
             {
-                string temproa = null;
-                temproa = payUser.cumPayroll.AsParallel().Where(x => x.PayPeriodMonth.CompareTo(awalTahun) == 0 &&
+                string cumulativeIrregTaxBeforeBeginningOfYear = null;
+                cumulativeIrregTaxBeforeBeginningOfYear = payUser.cumPayroll.AsParallel().Where(x => x.PayPeriodMonth.CompareTo(awalTahun) == 0 &&
                                                       x.RunPeriodMonth.CompareTo(awalTahun) < 0 && x.WageType == monthIrregTaxCode).OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
 
-                sumCurPrevAwalTahunAccIrregularTax = string.IsNullOrEmpty(temproa) ? 0 : decimal.Parse(temproa, CultureInfo.CreateSpecificCulture("en-US"));
+                sumCurPrevAwalTahunAccIrregularTax = string.IsNullOrEmpty(cumulativeIrregTaxBeforeBeginningOfYear) ? 0 : decimal.Parse(cumulativeIrregTaxBeforeBeginningOfYear, CultureInfo.CreateSpecificCulture("en-US"));
             }
 
             var previousIrregTaxBeginningOfYearMapping = wageTypesConf.AsParallel().Where(x => x["WageTypeDefinition"].ToString() == prevAwalTahunIrregTaxWTCode).Select(x => createWageType(x, sumCurPrevAwalTahunAccIrregularTax)).FirstOrDefault();
@@ -860,12 +860,12 @@ namespace SoldeVex.PriveBex.Business.PY
 
             if (currentPeriodPayPeriod1.CompareTo(awalTahun) > 0)
             {
-                string temprof = null;
+                string cumulativeRegTaxPeriodBefore = null;
 
-                temprof = payUser.cumPayroll.AsParallel().Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPeriodPay) <= 0 &&
+                cumulativeRegTaxPeriodBefore = payUser.cumPayroll.AsParallel().Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPeriodPay) <= 0 &&
                                                       x.WageType == monthRegTaxCode).OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
 
-                sumPrevPeriodAccRegularTax = string.IsNullOrEmpty(temprof) ? 0 : decimal.Parse(temprof, CultureInfo.CreateSpecificCulture("en-US"));
+                sumPrevPeriodAccRegularTax = string.IsNullOrEmpty(cumulativeRegTaxPeriodBefore) ? 0 : decimal.Parse(cumulativeRegTaxPeriodBefore, CultureInfo.CreateSpecificCulture("en-US"));
                 // PRT is the regular tax withheld earlier in this tax year, with the part from
                 // before the tax year start removed.
                 sumPrevPeriodAccRegularTax = sumPrevPeriodAccRegularTax - sumCurPrevAwalTahunAccRegularTax;
@@ -885,11 +885,11 @@ namespace SoldeVex.PriveBex.Business.PY
 
             if (currentPeriodPayPeriod1.CompareTo(awalTahun) > 0)
             {
-                string temproh = null;
-                temproh = payUser.cumPayroll.AsParallel().Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPeriodPay) <= 0 &&
+                string cumulativeIrregTaxPeriodBefore = null;
+                cumulativeIrregTaxPeriodBefore = payUser.cumPayroll.AsParallel().Where(x => x.PayPeriodMonth.CompareTo(monthBeforeAwalPeriodPay) <= 0 &&
                                                    x.WageType == monthIrregTaxCode).OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
 
-                sumPrevPeriodAccIrregularTax = string.IsNullOrEmpty(temproh) ? 0 : decimal.Parse(temproh, CultureInfo.CreateSpecificCulture("en-US"));
+                sumPrevPeriodAccIrregularTax = string.IsNullOrEmpty(cumulativeIrregTaxPeriodBefore) ? 0 : decimal.Parse(cumulativeIrregTaxPeriodBefore, CultureInfo.CreateSpecificCulture("en-US"));
                 // PIT is the irregular tax withheld earlier in this tax year, with APIT removed.
                 sumPrevPeriodAccIrregularTax = sumPrevPeriodAccIrregularTax - sumCurPrevAwalTahunAccIrregularTax;
             }
@@ -917,7 +917,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
 
             //PPh 'PAJAK BULAN - REG' by Sebandingkan
-            decimal sumMonthRegTax = (sumAnnualRegTax - sumCurPrevAwalTahunAccRegularTax) * monthPeriodPay / monthA - sumPrevPeriodAccRegularTax;
+            decimal sumMonthRegTax = (sumAnnualRegTax - sumCurPrevAwalTahunAccRegularTax) * monthPeriodPay / monthsInTaxYear - sumPrevPeriodAccRegularTax;
             sumMonthRegTax = SolreraRound(sumMonthRegTax, HR_PY_TAX_ROUNDING_DECIMAL, "D");
 
             var monthRegTaxHeaderWType = wageTypesConf.AsParallel().Where(x => x["WageTypeDefinition"].ToString() == monthRegTaxCode).Select(x => createWageType(x, sumMonthRegTax)).FirstOrDefault();
@@ -926,7 +926,7 @@ namespace SoldeVex.PriveBex.Business.PY
             if (isLog)
             {
                 var logString = LogFromWageType(monthRegTaxHeaderWType);
-                log.children.Add(CreateLog(logString + " ==> MRT = ((ART - APRT) * (" + monthPeriodPay + " / " + monthA + ")) - (PRT)", "icon-report_link"));
+                log.children.Add(CreateLog(logString + " ==> MRT = ((ART - APRT) * (" + monthPeriodPay + " / " + monthsInTaxYear + ")) - (PRT)", "icon-report_link"));
             }
 
             //PPh 'PAJAK BULAN'
