@@ -244,10 +244,9 @@ namespace SoldeVex.PriveBex.Business.PY
             }
 
             //Summarize all Non Taxable Income Item
-            var sumNonTaxableIncomeItem = wtList.AsParallel().Where(x => x.Configuration.Taxable == "N" &&
+            var sumNonTaxableIncome = wtList.AsParallel().Where(x => x.Configuration.Taxable == "N" &&
                                                                   x.Configuration.WageGroup == "I" &&
                                                           (x.Configuration.IsPesangon != "Y")).Sum(x => SolreraRound(x.Number * x.Rate, HR_PY_TAX_ROUNDING_DECIMAL, "D"));
-            var sumNonTaxableIncome = sumNonTaxableIncomeItem;
 
             // Create Non Taxable Income Wage Type from WageTypes Configuration
             var allNonTaxableIncomeHeaderWType = wageTypesConf.AsParallel().Where(x => x["WageTypeDefinition"].ToString() == nonTaxableIncomeWTCode).Select(x => createWageType(x, sumNonTaxableIncome)).FirstOrDefault();
@@ -675,7 +674,7 @@ namespace SoldeVex.PriveBex.Business.PY
             decimal sumAnnualTaxIncomeTot = 0;
             // PTKP is subtracted from the annual total. After rounding, a negative result becomes
             // 0, which skips the bracket loop and gives zero annual tax.
-            sumAnnualTaxIncomeTot = sumAnnualGrossIncome - Convert.ToDecimal(ptkp);
+            sumAnnualTaxIncomeTot = sumAnnualGrossIncome - ptkp;
             sumAnnualTaxIncomeTot = SolreraRound(sumAnnualTaxIncomeTot, TAX_ROUNDING_DECIMAL, TAX_ROUNDING_DIRECTION);
             if (sumAnnualTaxIncomeTot < 0) sumAnnualTaxIncomeTot = 0;
 
@@ -689,7 +688,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
 
             //Annual Taxable Income Regular
-            decimal sumAnnualTaxIncomeReg = sumAnnualRegIncome - Convert.ToDecimal(ptkp);
+            decimal sumAnnualTaxIncomeReg = sumAnnualRegIncome - ptkp;
             sumAnnualTaxIncomeReg = SolreraRound(sumAnnualTaxIncomeReg, TAX_ROUNDING_DECIMAL, TAX_ROUNDING_DIRECTION);
             if (sumAnnualTaxIncomeReg < 0) sumAnnualTaxIncomeReg = 0;
 
