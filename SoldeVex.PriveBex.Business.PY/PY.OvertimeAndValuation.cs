@@ -141,17 +141,17 @@ namespace SoldeVex.PriveBex.Business.PY
                     orderby decimal.Parse(x.min, CultureInfo.CreateSpecificCulture("en-US"))
                     select x;
 
-                decimal total_B = 0, total_C = 0, total_A_2 = 0, total_B_2 = 0, total_C_2 = 0;
+                decimal total_jam_A = 0, total_jam_B = 0, bracket_jam_A = 0, bracket_jam_B = 0, bracket_jam_AB = 0;
                 #region Lembur
                 foreach (var x in overtimeItemData)
                 {
                     // The totals are reset for each bracket, so each bracket emits its own rows.
                     // The grouping at the end sums them per wage-type code.
-                    total_B = 0; total_C = 0; total_A_2 = 0; total_B_2 = 0; total_C_2 = 0;
+                    total_jam_A = 0; total_jam_B = 0; bracket_jam_A = 0; bracket_jam_B = 0; bracket_jam_AB = 0;
 
                     if (!String.IsNullOrWhiteSpace(overtimeItem.time_start_A) && !String.IsNullOrWhiteSpace(overtimeItem.time_end_A))
                     {
-                        total_B = GetTotalJam(
+                        total_jam_A = GetTotalJam(
                             overtimeItem.wstype,
                             overtimeItem.daytype,
                             x.wage_type,
@@ -167,7 +167,7 @@ namespace SoldeVex.PriveBex.Business.PY
                     if (!String.IsNullOrWhiteSpace(overtimeItem.time_start_B) && !String.IsNullOrWhiteSpace(overtimeItem.time_end_B))
                     {
 
-                        total_C = GetTotalJam(
+                        total_jam_B = GetTotalJam(
                             overtimeItem.wstype,
                             overtimeItem.daytype,
                             x.wage_type,
@@ -183,7 +183,7 @@ namespace SoldeVex.PriveBex.Business.PY
                     // own rows.
                     if (bracketCombineInADay)
                     {
-                        decimal totalHour = total_B + total_C;
+                        decimal totalHour = total_jam_A + total_jam_B;
                         if (totalHour > 0)
                         {
                             // Brackets are counted in whole hours. A bracket with min m and max M
@@ -194,9 +194,9 @@ namespace SoldeVex.PriveBex.Business.PY
                             // check below skips it.
                             if ((decimal.Parse(x.min.ToString()) - 1) * 100 <= totalHour)
                             {
-                                decimal anew = Math.Min(decimal.Parse(x.max.ToString()) * 100, totalHour);
-                                decimal jam_lembur = anew - decimal.Parse(x.min.ToString()) * 100 + 100;
-                                total_C_2 += decimal.Parse(jam_lembur.ToString()) / 100;
+                                decimal capped_jam = Math.Min(decimal.Parse(x.max.ToString()) * 100, totalHour);
+                                decimal jam_lembur = capped_jam - decimal.Parse(x.min.ToString()) * 100 + 100;
+                                bracket_jam_AB += decimal.Parse(jam_lembur.ToString()) / 100;
                             }
                         }
                     }
@@ -204,24 +204,24 @@ namespace SoldeVex.PriveBex.Business.PY
                     {
                         if (!String.IsNullOrWhiteSpace(overtimeItem.time_start_A) && !String.IsNullOrWhiteSpace(overtimeItem.time_end_A))
                         {
-                            if ((decimal.Parse(x.min.ToString()) - 1) * 100 <= total_B)
+                            if ((decimal.Parse(x.min.ToString()) - 1) * 100 <= total_jam_A)
                             {
-                                decimal anew = Math.Min(decimal.Parse(x.max.ToString()) * 100, total_B);
-                                decimal jam_lembur = anew - decimal.Parse(x.min.ToString()) * 100 + 100;
-                                total_A_2 += decimal.Parse(jam_lembur.ToString()) / 100;
+                                decimal capped_jam = Math.Min(decimal.Parse(x.max.ToString()) * 100, total_jam_A);
+                                decimal jam_lembur = capped_jam - decimal.Parse(x.min.ToString()) * 100 + 100;
+                                bracket_jam_A += decimal.Parse(jam_lembur.ToString()) / 100;
                             }
                         }
                         if (!String.IsNullOrWhiteSpace(overtimeItem.time_start_B) && !String.IsNullOrWhiteSpace(overtimeItem.time_end_B))
                         {
-                            if ((decimal.Parse(x.min.ToString()) - 1) * 100 <= total_C)
+                            if ((decimal.Parse(x.min.ToString()) - 1) * 100 <= total_jam_B)
                             {
-                                decimal anew = Math.Min(decimal.Parse(x.max.ToString()) * 100, total_C);
-                                decimal jam_lembur = anew - decimal.Parse(x.min.ToString()) * 100 + 100;
-                                total_B_2 += decimal.Parse(jam_lembur.ToString()) / 100;
+                                decimal capped_jam = Math.Min(decimal.Parse(x.max.ToString()) * 100, total_jam_B);
+                                decimal jam_lembur = capped_jam - decimal.Parse(x.min.ToString()) * 100 + 100;
+                                bracket_jam_B += decimal.Parse(jam_lembur.ToString()) / 100;
                             }
                         }
                     }
-                    if (total_A_2 > 0)
+                    if (bracket_jam_A > 0)
                     {
                         PY_Contract.WageType tmpWT = new PY_Contract.WageType();
 
@@ -230,7 +230,7 @@ namespace SoldeVex.PriveBex.Business.PY
                         tmpWT.Code = x.wage_type;
                         tmpWT.Description = x.WTDefinitionDesc;
                         tmpWT.Configuration = x.conf;
-                        tmpWT.Number = total_A_2;
+                        tmpWT.Number = bracket_jam_A;
                         // Overtime rows carry hours only. Rate and Amount are filled later by the
                         // valuation steps.
                         tmpWT.Amount = tmpWT.Rate = 0;
@@ -238,7 +238,7 @@ namespace SoldeVex.PriveBex.Business.PY
                         overtimeDecimal.Add(tmpWT);
                     }
 
-                    if (total_B_2 > 0)
+                    if (bracket_jam_B > 0)
                     {
                         PY_Contract.WageType tmpWT = new PY_Contract.WageType();
 
@@ -247,13 +247,13 @@ namespace SoldeVex.PriveBex.Business.PY
                         tmpWT.Code = x.wage_type;
                         tmpWT.Description = x.WTDefinitionDesc;
                         tmpWT.Configuration = x.conf;
-                        tmpWT.Number = total_B_2;
+                        tmpWT.Number = bracket_jam_B;
                         tmpWT.Amount = tmpWT.Rate = 0;
 
                         overtimeDecimal.Add(tmpWT);
                     }
 
-                    if (total_C_2 > 0)
+                    if (bracket_jam_AB > 0)
                     {
                         PY_Contract.WageType tmpWT = new PY_Contract.WageType();
 
@@ -262,7 +262,7 @@ namespace SoldeVex.PriveBex.Business.PY
                         tmpWT.Code = x.wage_type;
                         tmpWT.Description = x.WTDefinitionDesc;
                         tmpWT.Configuration = x.conf;
-                        tmpWT.Number = total_C_2;
+                        tmpWT.Number = bracket_jam_AB;
                         tmpWT.Amount = tmpWT.Rate = 0;
 
                         overtimeDecimal.Add(tmpWT);
@@ -274,7 +274,7 @@ namespace SoldeVex.PriveBex.Business.PY
             // Rows with the same code are merged. Number and Amount are summed, and the other
             // fields come from the first row. The query is deferred and runs when the caller
             // enumerates it.
-            var aa =
+            var mergedOvertime =
                 from g in
                     (from x in overtimeDecimal
                      group x by x.Code)
@@ -289,7 +289,7 @@ namespace SoldeVex.PriveBex.Business.PY
                     Rate = g.Select(y => y.Rate).First(),
                     Amount = g.Sum(y => y.Amount)
                 };
-            return aa;
+            return mergedOvertime;
         }
 
         /// <summary>
@@ -540,18 +540,18 @@ namespace SoldeVex.PriveBex.Business.PY
         public static decimal SolreraRound(decimal Amount, int RoundingDecimal, string RoundingDirection)
         {
             decimal Result = 0;
-            decimal Tempo = Convert.ToDecimal(System.Math.Pow(10, Convert.ToDouble(RoundingDecimal)));
-            decimal TempoSatu = Tempo / 2;
+            decimal Step = Convert.ToDecimal(System.Math.Pow(10, Convert.ToDouble(RoundingDecimal)));
+            decimal HalfStep = Step / 2;
 
             RoundingDirection = RoundingDirection.ToString().ToUpper();
             // Floor moves negative amounts further from zero. For example, -1234 with 2 and "D"
             // gives -1300.
-            Result = System.Math.Floor(Amount / Tempo) * Tempo;
+            Result = System.Math.Floor(Amount / Step) * Step;
             if (Result != Amount)
             {
-                if (RoundingDirection == "U" || (RoundingDirection == "N" && Amount - Result > TempoSatu))
+                if (RoundingDirection == "U" || (RoundingDirection == "N" && Amount - Result > HalfStep))
                 {
-                    Result += Tempo;
+                    Result += Step;
                 }
             }
             return Result;
