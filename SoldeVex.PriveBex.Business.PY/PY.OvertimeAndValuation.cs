@@ -335,10 +335,10 @@ namespace SoldeVex.PriveBex.Business.PY
             // A flag of "1" means the overtime ends on the next day, so 24 hours are added to the
             // end hour. Without the flag, a window that crosses midnight comes out negative.
             if (day_before_flag == "1") time_end_hour += 24;
-            int hour_diff = int.Parse((time_end_hour - time_start_hour).ToString());
+            int hour_diff = time_end_hour - time_start_hour;
             int time_end_min = int.Parse(time_end.Substring(2, 2));
             int time_start_min = int.Parse(time_start.Substring(2, 2));
-            int min_diff = int.Parse((time_end_min - time_start_min).ToString());
+            int min_diff = time_end_min - time_start_min;
 
             // Minutes are turned into hundredths of an hour, and a negative minute difference is
             // allowed. Example: 0845 to 1015 gives 2 hours and -30 minutes, so 200 - 50 = 150,
@@ -543,7 +543,7 @@ namespace SoldeVex.PriveBex.Business.PY
             decimal Step = Convert.ToDecimal(System.Math.Pow(10, Convert.ToDouble(RoundingDecimal)));
             decimal HalfStep = Step / 2;
 
-            RoundingDirection = RoundingDirection.ToString().ToUpper();
+            RoundingDirection = RoundingDirection.ToUpper();
             // Floor moves negative amounts further from zero. For example, -1234 with 2 and "D"
             // gives -1300.
             Result = System.Math.Floor(Amount / Step) * Step;
