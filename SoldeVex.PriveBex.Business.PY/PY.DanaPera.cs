@@ -23,15 +23,15 @@ namespace SoldeVex.PriveBex.Business.PY
             a["EffectiveEndDate"].ToString().CompareTo(startPeriod) >= 0) ||
             (a["EffectiveStartDate"].ToString().CompareTo(endPeriod) <= 0 && a["EffectiveEndDate"].ToString().CompareTo(endPeriod) >= 0));
 
-            foreach (var Items in dataPHRPA0022)
+            foreach (var empDanaPera in dataPHRPA0022)
             {
                 var dataPCHRPYDANAPERA = CHRPYDANAPERA.AsParallel()
-                    .Where(x => x["EffectiveStartDate"].ToString() == Items["EffectiveStartDate"].ToString() && x["PayrollPath"].ToString() == Items["PayrollPath"].ToString()
-                     && x["GradeStepID"].ToString() == Items["GradeStepID"].ToString() && x["EmployeePositionID"].ToString() == Items["EmployeePositionID"].ToString());
+                    .Where(x => x["EffectiveStartDate"].ToString() == empDanaPera["EffectiveStartDate"].ToString() && x["PayrollPath"].ToString() == empDanaPera["PayrollPath"].ToString()
+                     && x["GradeStepID"].ToString() == empDanaPera["GradeStepID"].ToString() && x["EmployeePositionID"].ToString() == empDanaPera["EmployeePositionID"].ToString());
 
                 if (dataPCHRPYDANAPERA.Count() == 0) continue;
 
-                foreach (var Items2 in dataPCHRPYDANAPERA)
+                foreach (var danaPeraRule in dataPCHRPYDANAPERA)
                 {
                     DateTime tmpDate = new DateTime();
                     // If HiringDate is later than endPeriod, the span is negative and the Add
@@ -44,15 +44,15 @@ namespace SoldeVex.PriveBex.Business.PY
                     decimal yearFrom = 0, yearTo = 0;
                     // If YearFrom or YearTo fails to parse, it stays 0, which makes the band empty
                     // or open from zero.
-                    decimal.TryParse(Items2["YearFrom"].ToString(), out yearFrom);
-                    decimal.TryParse(Items2["YearTo"].ToString(), out yearTo);
+                    decimal.TryParse(danaPeraRule["YearFrom"].ToString(), out yearFrom);
+                    decimal.TryParse(danaPeraRule["YearTo"].ToString(), out yearTo);
                     // The lower bound is exclusive and the upper bound inclusive. With diffYears
                     // 3, a band 2–5 matches and a band 3–5 does not.
                     if (yearFrom < diffYears && yearTo >= diffYears)
                     {
                         // Every rule matching the service band is applied. Two overlapping bands
                         // for the same row would each add entries.
-                        var WTCheck = wageTypesConf.AsParallel().Where(a => a["WageTypeCode"].ToString() == Items2["WageType"].ToString()).Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
+                        var WTCheck = wageTypesConf.AsParallel().Where(a => a["WageTypeCode"].ToString() == danaPeraRule["WageType"].ToString()).Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
                         if (string.IsNullOrEmpty(WTCheck)) continue;
                         // The base wage type must already be in wtData. Without it the rule is
                         // skipped and nothing is added.
@@ -62,30 +62,30 @@ namespace SoldeVex.PriveBex.Business.PY
                         decimal wtAmount = dataWT.Amount;
                         // This is an unboxing cast, so it throws unless the stored value is
                         // exactly a decimal.
-                        decimal employerPercentage = (decimal)Items2["EmployerPercentage"];
-                        decimal employeePercentage = (decimal)Items2["EmployeePercentage"];
+                        decimal employerPercentage = (decimal)danaPeraRule["EmployerPercentage"];
+                        decimal employeePercentage = (decimal)danaPeraRule["EmployeePercentage"];
 
                         decimal AmountBaseEmployer = employerPercentage * wtAmount / 100;
                         decimal AmountBaseEmployee = employeePercentage * wtAmount / 100;
 
-                        var amount = new decimal(0);
-                        var amount2 = new decimal(0);
+                        var bookedEmployeeAmount = new decimal(0);
+                        var bookedEmployerAmount = new decimal(0);
 
-                        var EmployerWTBPJS = Items2["EmployerWTBPJS"].ToString();
-                        var EmployeeWTBPJS = Items2["EmployeeWTBPJS"].ToString();
+                        var EmployerWTBPJS = danaPeraRule["EmployerWTBPJS"].ToString();
+                        var EmployeeWTBPJS = danaPeraRule["EmployeeWTBPJS"].ToString();
 
                         // This is the amount already booked this run under the employee code. It
                         // is subtracted later so only the remainder is added.
-                        var wt1 = _PYWT.AsParallel().Where(x => x.WageTypeIncomeCode == EmployeeWTBPJS).FirstOrDefault();
-                        if (wt1 != null)
-                            amount = wt1.Amount;
+                        var bookedEmployeeWT = _PYWT.AsParallel().Where(x => x.WageTypeIncomeCode == EmployeeWTBPJS).FirstOrDefault();
+                        if (bookedEmployeeWT != null)
+                            bookedEmployeeAmount = bookedEmployeeWT.Amount;
 
-                        var wt2 = _PYWT.AsParallel().Where(x => x.WageTypeIncomeCode == EmployerWTBPJS).FirstOrDefault();
-                        if (wt2 != null)
-                            amount2 = wt2.Amount;
+                        var bookedEmployerWT = _PYWT.AsParallel().Where(x => x.WageTypeIncomeCode == EmployerWTBPJS).FirstOrDefault();
+                        if (bookedEmployerWT != null)
+                            bookedEmployerAmount = bookedEmployerWT.Amount;
 
-                        var WTTargetR = wageTypesConf.AsParallel().Where(a => a["WageTypeCode"].ToString() == Items2["WageTypeTargetBPJSR"].ToString()).Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
-                        var WTTargetE = wageTypesConf.AsParallel().Where(a => a["WageTypeCode"].ToString() == Items2["WageTypeTargetBPJSE"].ToString()).Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
+                        var WTTargetR = wageTypesConf.AsParallel().Where(a => a["WageTypeCode"].ToString() == danaPeraRule["WageTypeTargetBPJSR"].ToString()).Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
+                        var WTTargetE = wageTypesConf.AsParallel().Where(a => a["WageTypeCode"].ToString() == danaPeraRule["WageTypeTargetBPJSE"].ToString()).Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
 
                         if (!string.IsNullOrEmpty(WTTargetR))
                         {
@@ -232,7 +232,7 @@ namespace SoldeVex.PriveBex.Business.PY
                             // The amount already booked under the employer code is netted out, so
                             // the added entry carries only the difference. For example, 500,000 −
                             // 300,000 = 200,000. The result can be zero or negative.
-                            _wt.Rate = _wt.Amount - amount2;
+                            _wt.Rate = _wt.Amount - bookedEmployerAmount;
                             _wt.Amount = _wt.Rate;
 
                             // The entry goes into _PYWT, so later lookups of the same code in this
@@ -242,7 +242,7 @@ namespace SoldeVex.PriveBex.Business.PY
                         }
 
                         // This mirrors the block above for the employee target and nets against
-                        // amount, which was read from the employee code.
+                        // bookedEmployeeAmount, which was read from the employee code.
                         if (!string.IsNullOrEmpty(WTTargetE))
                         {
                             var _wt = wtData.AsParallel().Where(x => x.WageTypeIncomeCode == WTCheck).Select(a => new WageType
@@ -354,7 +354,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
                             // Only the difference from the amount already booked under the
                             // employee code is added.
-                            _wt.Rate = _wt.Amount - amount;
+                            _wt.Rate = _wt.Amount - bookedEmployeeAmount;
                             _wt.Amount = _wt.Rate;
 
                             _PYWT.Add(_wt);
