@@ -211,11 +211,10 @@ namespace SoldeVex.PriveBex.Business.PY
                                             int dayConvProrate = 0;
                                             // A missing or non-numeric parameter falls back to 30.
                                             if (!int.TryParse(convDayProrate, out dayConvProrate)) dayConvProrate = 30;
-                                            var dayActualProrate = dayConvProrate;
                                             // The cut is the base minus the counted days. For
                                             // example, 30 − 18 = 12 days are cut. This is negative
                                             // if more days are counted than the base.
-                                            workingDayTerminationCut = dayActualProrate - workingDayTerminationCut;
+                                            workingDayTerminationCut = dayConvProrate - workingDayTerminationCut;
                                         }
                                         var baseProratehiring = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, _wt.Configuration.ProrateType, _wt.Configuration.ProrateMethod, startPeriod, endPeriod);
                                         // This removes the cut share of the rate. For example,
@@ -341,8 +340,7 @@ namespace SoldeVex.PriveBex.Business.PY
                                             // A missing or non-numeric parameter falls back to 30
                                             // days.
                                             if (!int.TryParse(convDayProrate, out dayConvProrate)) dayConvProrate = 30;
-                                            var dayActualProrate = dayConvProrate;
-                                            workingDayTerminationCut = dayActualProrate - workingDayTerminationCut;
+                                            workingDayTerminationCut = dayConvProrate - workingDayTerminationCut;
                                         }
                                         var baseProratehiring = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear, _wt.Configuration.ProrateType, _wt.Configuration.ProrateMethod, startPeriod, endPeriod);
                                         _wt.Rate = _wt.Rate - (_wt.Rate * workingDayTerminationCut / baseProratehiring);
