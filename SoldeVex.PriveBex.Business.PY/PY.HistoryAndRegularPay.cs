@@ -40,43 +40,43 @@ namespace SoldeVex.PriveBex.Business.PY
             {
                 foreach (Dictionary<string, Object> data in PHRPYTR0300)
                 {
-                    PY_Contract.PHRPYTR0300 prm1 = new PY_Contract.PHRPYTR0300();
+                    PY_Contract.PHRPYTR0300 payHeader = new PY_Contract.PHRPYTR0300();
 
-                    prm1.EmployeeID = data["EmployeeID"].ToString();
-                    prm1.PayPeriodMonth = data["PayPeriodMonth"].ToString();
-                    prm1.PayPeriodYear = data["PayPeriodYear"].ToString();
-                    prm1.RunPeriodMonth = data["RunPeriodMonth"].ToString();
-                    prm1.RunPeriodYear = data["RunPeriodYear"].ToString();
-                    prm1.SplitIndicator = data["SplitIndicator"].ToString();
-                    prm1.StartDate = data["StartDate"].ToString();
-                    prm1.EndDate = data["EndDate"].ToString();
-                    prm1.DataStatus = data["DataStatus"].ToString();
-                    prm1.CompanyID = data["CompanyID"].ToString();
-                    prm1.CostCenter = data["CostCenter"].ToString();
-                    prm1.EmployeeArea = data["EmployeeArea"].ToString();
-                    prm1.EmployeeOffice = data["EmployeeOffice"].ToString();
-                    prm1.EmployeeStatus = data["EmployeeStatus"].ToString();
-                    prm1.EmployeeType = data["EmployeeType"].ToString();
-                    prm1.EmployeeSubType = data["EmployeeSubType"].ToString();
-                    prm1.PayrollGroup = data["PayrollGroup"].ToString();
-                    prm1.Organization = data["Organization"].ToString();
-                    prm1.Position = data["Position"].ToString();
-                    prm1.Job = data["Job"].ToString();
-                    prm1.PayrollType = data["PayrollType"].ToString();
-                    prm1.PayrollClass = data["PayrollClass"].ToString();
-                    prm1.PayrollGrade = data["PayrollGrade"].ToString();
-                    prm1.PayrollArea = data["PayrollArea"].ToString();
-                    prm1.PayrollCurrency = data["PayrollCurrency"].ToString();
+                    payHeader.EmployeeID = data["EmployeeID"].ToString();
+                    payHeader.PayPeriodMonth = data["PayPeriodMonth"].ToString();
+                    payHeader.PayPeriodYear = data["PayPeriodYear"].ToString();
+                    payHeader.RunPeriodMonth = data["RunPeriodMonth"].ToString();
+                    payHeader.RunPeriodYear = data["RunPeriodYear"].ToString();
+                    payHeader.SplitIndicator = data["SplitIndicator"].ToString();
+                    payHeader.StartDate = data["StartDate"].ToString();
+                    payHeader.EndDate = data["EndDate"].ToString();
+                    payHeader.DataStatus = data["DataStatus"].ToString();
+                    payHeader.CompanyID = data["CompanyID"].ToString();
+                    payHeader.CostCenter = data["CostCenter"].ToString();
+                    payHeader.EmployeeArea = data["EmployeeArea"].ToString();
+                    payHeader.EmployeeOffice = data["EmployeeOffice"].ToString();
+                    payHeader.EmployeeStatus = data["EmployeeStatus"].ToString();
+                    payHeader.EmployeeType = data["EmployeeType"].ToString();
+                    payHeader.EmployeeSubType = data["EmployeeSubType"].ToString();
+                    payHeader.PayrollGroup = data["PayrollGroup"].ToString();
+                    payHeader.Organization = data["Organization"].ToString();
+                    payHeader.Position = data["Position"].ToString();
+                    payHeader.Job = data["Job"].ToString();
+                    payHeader.PayrollType = data["PayrollType"].ToString();
+                    payHeader.PayrollClass = data["PayrollClass"].ToString();
+                    payHeader.PayrollGrade = data["PayrollGrade"].ToString();
+                    payHeader.PayrollArea = data["PayrollArea"].ToString();
+                    payHeader.PayrollCurrency = data["PayrollCurrency"].ToString();
                     // The rate is parsed with the current culture, unlike the en-US parsing used
                     // for wage amounts.
-                    prm1.PayrollCurrencyRate = decimal.Parse(data["PayrollCurrencyRate"].ToString());
+                    payHeader.PayrollCurrencyRate = decimal.Parse(data["PayrollCurrencyRate"].ToString());
 
-                    prm1.CreateBy = data["CreateBy"].ToString();
-                    prm1.CreateDate = data["CreateDate"].ToString();
-                    prm1.ChangeBy = data["ChangeBy"].ToString();
-                    prm1.ChangeDate = data["ChangeDate"].ToString();
+                    payHeader.CreateBy = data["CreateBy"].ToString();
+                    payHeader.CreateDate = data["CreateDate"].ToString();
+                    payHeader.ChangeBy = data["ChangeBy"].ToString();
+                    payHeader.ChangeDate = data["ChangeDate"].ToString();
 
-                    payHeaderData.Add(prm1);
+                    payHeaderData.Add(payHeader);
 
                 }
             }
@@ -88,28 +88,28 @@ namespace SoldeVex.PriveBex.Business.PY
             {
                 foreach (Dictionary<string, Object> data in PHRPYTR0301)
                 {
-                    PY_Contract.PHRPYTR0301 prm2 = new PY_Contract.PHRPYTR0301();
+                    PY_Contract.PHRPYTR0301 monthlyLine = new PY_Contract.PHRPYTR0301();
 
-                    prm2.EmployeeID = data["EmployeeID"].ToString();
-                    prm2.PayPeriodMonth = data["PayPeriodMonth"].ToString();
-                    prm2.PayPeriodYear = data["PayPeriodYear"].ToString();
-                    prm2.RunPeriodMonth = data["RunPeriodMonth"].ToString();
-                    prm2.RunPeriodYear = data["RunPeriodYear"].ToString();
-                    prm2.SplitIndicator = data["SplitIndicator"].ToString();
-                    prm2.WageType = data["WageType"].ToString();
+                    monthlyLine.EmployeeID = data["EmployeeID"].ToString();
+                    monthlyLine.PayPeriodMonth = data["PayPeriodMonth"].ToString();
+                    monthlyLine.PayPeriodYear = data["PayPeriodYear"].ToString();
+                    monthlyLine.RunPeriodMonth = data["RunPeriodMonth"].ToString();
+                    monthlyLine.RunPeriodYear = data["RunPeriodYear"].ToString();
+                    monthlyLine.SplitIndicator = data["SplitIndicator"].ToString();
+                    monthlyLine.WageType = data["WageType"].ToString();
                     // Number is parsed with the current culture and throws on an empty value.
-                    prm2.Number = decimal.Parse(data["Number"].ToString());
-                    prm2.Rate = data["Rate"].ToString();
-                    prm2.Amount = data["Amount"].ToString();
-                    prm2.Currency = data["Currency"].ToString();
-                    prm2.Flag = data["Flag"].ToString();
-                    prm2.CreateBy = data["CreateBy"].ToString();
-                    prm2.CreateDate = data["CreateDate"].ToString();
-                    prm2.ChangeBy = data["ChangeBy"].ToString();
-                    prm2.ChangeDate = data["ChangeDate"].ToString();
+                    monthlyLine.Number = decimal.Parse(data["Number"].ToString());
+                    monthlyLine.Rate = data["Rate"].ToString();
+                    monthlyLine.Amount = data["Amount"].ToString();
+                    monthlyLine.Currency = data["Currency"].ToString();
+                    monthlyLine.Flag = data["Flag"].ToString();
+                    monthlyLine.CreateBy = data["CreateBy"].ToString();
+                    monthlyLine.CreateDate = data["CreateDate"].ToString();
+                    monthlyLine.ChangeBy = data["ChangeBy"].ToString();
+                    monthlyLine.ChangeDate = data["ChangeDate"].ToString();
 
 
-                    monthlyPayroll.Add(prm2);
+                    monthlyPayroll.Add(monthlyLine);
                 }
             }
 
@@ -323,24 +323,24 @@ namespace SoldeVex.PriveBex.Business.PY
                             }
                         };
 
-            foreach(PY_Contract.WageTypeDecrypt wt1 in WTDEC){
+            foreach(PY_Contract.WageTypeDecrypt wtDecrypt in WTDEC){
 
                 PY_Contract.WageType wtnew = new PY_Contract.WageType();
-                wtnew.Code = wt1.Code;
-                wtnew.StartDate = wt1.StartDate;
-                wtnew.EndDate = wt1.EndDate;
-                wtnew.Description = wt1.Description;
-                wtnew.Number = wt1.Number;
+                wtnew.Code = wtDecrypt.Code;
+                wtnew.StartDate = wtDecrypt.StartDate;
+                wtnew.EndDate = wtDecrypt.EndDate;
+                wtnew.Description = wtDecrypt.Description;
+                wtnew.Number = wtDecrypt.Number;
                 // The stored Amount field holds the unit rate. It is decrypted when isEncrypted is
                 // "1" and is otherwise parsed with en-US formatting, so "." is always the decimal
                 // separator.
-                wtnew.Rate = isEncrypted == "1" ? decimal.Parse(SQLUtil.SDE(wt1.Amount, "<payroll-encryption-key>")) : decimal.Parse(wt1.Amount, CultureInfo.CreateSpecificCulture("en-US"));
+                wtnew.Rate = isEncrypted == "1" ? decimal.Parse(SQLUtil.SDE(wtDecrypt.Amount, "<payroll-encryption-key>")) : decimal.Parse(wtDecrypt.Amount, CultureInfo.CreateSpecificCulture("en-US"));
                 // The amount is Number times rate, rounded with the tax rounding settings. For
                 // example, Number 2 and rate 150000.5 give 300001 before rounding.
-                wtnew.Amount = isEncrypted == "1" ? SolreraRound(wt1.Number * decimal.Parse(SQLUtil.SDE(wt1.Amount, "<payroll-encryption-key>")), HR_PY_TAX_ROUNDING_DECIMAL, HR_PY_TAX_ROUNDING_DIRECTION) : SolreraRound(wt1.Number * decimal.Parse(wt1.Amount, CultureInfo.CreateSpecificCulture("en-US")), HR_PY_TAX_ROUNDING_DECIMAL, HR_PY_TAX_ROUNDING_DIRECTION);
-                wtnew.Curr = wt1.Curr;
-                wtnew.Flag = wt1.Flag;
-                wtnew.Configuration = wt1.Configuration;
+                wtnew.Amount = isEncrypted == "1" ? SolreraRound(wtDecrypt.Number * decimal.Parse(SQLUtil.SDE(wtDecrypt.Amount, "<payroll-encryption-key>")), HR_PY_TAX_ROUNDING_DECIMAL, HR_PY_TAX_ROUNDING_DIRECTION) : SolreraRound(wtDecrypt.Number * decimal.Parse(wtDecrypt.Amount, CultureInfo.CreateSpecificCulture("en-US")), HR_PY_TAX_ROUNDING_DECIMAL, HR_PY_TAX_ROUNDING_DIRECTION);
+                wtnew.Curr = wtDecrypt.Curr;
+                wtnew.Flag = wtDecrypt.Flag;
+                wtnew.Configuration = wtDecrypt.Configuration;
 
                 newWageTypes.Add(wtnew);
                 
