@@ -18,12 +18,12 @@ namespace SoldeVex.PriveBex.Business.PY
       // The member list comes from obj1's runtime type, so obj1 must not be null, and obj2 must
       // expose the same members.
       Type type = obj1.GetType();
-      object var1, var2;
+      object value1, value2;
       FieldInfo[] Fields = type.GetFields();
       for (int i = 0; i < Fields.Length; i++)
       {
-        var1 = Fields[i].GetValue(obj1);
-        var2 = Fields[i].GetValue(obj2);
+        value1 = Fields[i].GetValue(obj1);
+        value2 = Fields[i].GetValue(obj2);
         // An empty include list means every member is compared; a non-empty one limits the
         // comparison to the listed names.
         if (include.Length > 0 && !(include.ToList().Exists(a => Fields[i].Name == a)))
@@ -31,12 +31,12 @@ namespace SoldeVex.PriveBex.Business.PY
         // Exclude is checked after include, so a name in both lists is skipped.
         if ((exclude.ToList().Exists(a => Fields[i].Name == a)))
           continue;
-        if (var1 == null && var2 == null) { }
-        else if (var1 == null && var2 != null)
+        if (value1 == null && value2 == null) { }
+        else if (value1 == null && value2 != null)
           return false;
-        else if (var1 != null && var2 == null)
+        else if (value1 != null && value2 == null)
           return false;
-        else if (var1.ToString() != var2.ToString())
+        else if (value1.ToString() != value2.ToString())
           return false;
       }
 
@@ -49,18 +49,18 @@ namespace SoldeVex.PriveBex.Business.PY
         if (properties[i].Name == "EntityState")
           continue;
 
-        var1 = properties[i].GetValue(obj1, null);
-        var2 = properties[i].GetValue(obj2, null);
+        value1 = properties[i].GetValue(obj1, null);
+        value2 = properties[i].GetValue(obj2, null);
         if (include.Length > 0 && !(include.ToList().Exists(a => properties[i].Name == a)))
           continue;
         if ((exclude.ToList().Exists(a => properties[i].Name == a)))
           continue;
-        if (var1 == null && var2 == null) { }
-        else if (var1 == null && var2 != null)
+        if (value1 == null && value2 == null) { }
+        else if (value1 == null && value2 != null)
           return false;
-        else if (var1 != null && var2 == null)
+        else if (value1 != null && value2 == null)
           return false;
-        else if (var1.ToString() != var2.ToString())
+        else if (value1.ToString() != value2.ToString())
           return false;
       }
       // Reached only when no compared member differed; two objects with no compared members are
@@ -158,7 +158,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
       var cumulationBase = cumulationConf.SelectMany(x => wtListCum, (x, y) => new { x, y }).Where(a => a.y.Code == a.x["WageType"].ToString()).Select(a => new { WageType = a.x["WageType"].ToString(), WageTypeCum = a.x["WageTypeCum"].ToString(), Percentage = (decimal)a.x["Percentage"], Amount = a.y.Amount });
       // Example: sources of 1000 at 50% and 200 at 100% for the same target give 700.
-      var cumulationBaseAmount = cumulationBase.GroupBy(x => x.WageTypeCum).Select(g => new { WageTypeCum = g.Key, amount = g.Sum(xx => (xx.Amount * xx.Percentage / 100)) });
+      var cumulationBaseAmount = cumulationBase.GroupBy(x => x.WageTypeCum).Select(g => new { WageTypeCum = g.Key, amount = g.Sum(source => (source.Amount * source.Percentage / 100)) });
 
       // Only definitions whose code matches a cumulated target produce an item. With a 700 base
       // and a 10% definition, Rate and Amount are both the rounded 70.
