@@ -89,11 +89,11 @@ namespace SoldeVex.PriveBex.Business.PY
                 Dictionary<string, object> _drEmp = null;
                 Queue<PayrollDataUser> payrollList = new Queue<PayrollDataUser>();
 
-                Dictionary<string,object> dataA = new Dictionary<string,object>();
-                dataA.Add("0PayrollGroup",payGroup);
+                Dictionary<string,object> _payControlKey = new Dictionary<string,object>();
+                _payControlKey.Add("0PayrollGroup",payGroup);
                 // Reads one control row per pay group. Without it nothing can be validated, so the
                 // run stops with PY0001.
-                _payControl = PY_DBACCESS.Instance.getData("PHRPYPGCTRL", dataA).FirstOrDefault();
+                _payControl = PY_DBACCESS.Instance.getData("PHRPYPGCTRL", _payControlKey).FirstOrDefault();
 
                 if (_payControl == null)
                 {
@@ -157,17 +157,17 @@ namespace SoldeVex.PriveBex.Business.PY
                     }
 
                     //paygroup
-                    Dictionary<string, object> _dataA = new Dictionary<string, object>();
-                    _dataA.Add("0PayrollGroup", payGroup);
-                    var cek_pygroup2 = PY_DBACCESS.Instance.getData("PHRPYPGRUP", _dataA).FirstOrDefault();
+                    Dictionary<string, object> _payGroupKey = new Dictionary<string, object>();
+                    _payGroupKey.Add("0PayrollGroup", payGroup);
+                    var _payGroupRow = PY_DBACCESS.Instance.getData("PHRPYPGRUP", _payGroupKey).FirstOrDefault();
                     // The group row supplies the period type that selects the calendar rows below.
                     // The same row supplies PayrollDate later on.
-                    string _payrollPeriod = cek_pygroup2["PayrollPeriod"].ToString();
+                    string _payrollPeriod = _payGroupRow["PayrollPeriod"].ToString();
 
-                    Dictionary<string, object> _dataB = new Dictionary<string, object>();
-                    _dataB.Add("0PayrollPeriod", _payrollPeriod);
+                    Dictionary<string, object> _payPeriodKey = new Dictionary<string, object>();
+                    _payPeriodKey.Add("0PayrollPeriod", _payrollPeriod);
 
-                    PHRPYTRPAYPERIOD = PY_DBACCESS.Instance.getData("PHRPYTRPAYPERIOD", _dataB);
+                    PHRPYTRPAYPERIOD = PY_DBACCESS.Instance.getData("PHRPYTRPAYPERIOD", _payPeriodKey);
                     if (PHRPYTRPAYPERIOD.Count() == 0)
                     {
                         msg = GetMessage.Get("PY0013", _pgmod.LangId);
@@ -179,8 +179,8 @@ namespace SoldeVex.PriveBex.Business.PY
                         // The run starts at the StartDate of the calendar row flagged BeginCutoff
                         // "1". It ends at the EndDate of the row flagged EndCutoff "1". A missing
                         // flag on either side stops the run with PY0013.
-                        var _periods = PHRPYTRPAYPERIOD.Where(x => x["Year"].ToString() + x["Month"].ToString() == period && x["BeginCutoff"].ToString() == "1").Select(a => a).FirstOrDefault();
-                        if (_periods == null)
+                        var _beginCutoffPeriod = PHRPYTRPAYPERIOD.Where(x => x["Year"].ToString() + x["Month"].ToString() == period && x["BeginCutoff"].ToString() == "1").Select(a => a).FirstOrDefault();
+                        if (_beginCutoffPeriod == null)
                         {
                             msg = GetMessage.Get("PY0013", _pgmod.LangId);
                             result.success = false;
@@ -188,9 +188,9 @@ namespace SoldeVex.PriveBex.Business.PY
                         }
                         else
                         {
-                            periodRunAwal = _periods["StartDate"].ToString();
-                            var _period2 = PHRPYTRPAYPERIOD.Where(x => x["Year"].ToString() + x["Month"].ToString() == period && x["EndCutoff"].ToString() == "1").Select(a => a).FirstOrDefault();
-                            if (_period2 == null)
+                            periodRunAwal = _beginCutoffPeriod["StartDate"].ToString();
+                            var _endCutoffPeriod = PHRPYTRPAYPERIOD.Where(x => x["Year"].ToString() + x["Month"].ToString() == period && x["EndCutoff"].ToString() == "1").Select(a => a).FirstOrDefault();
+                            if (_endCutoffPeriod == null)
                             {
                                 msg = GetMessage.Get("PY0013", _pgmod.LangId);
                                 result.success = false;
@@ -198,7 +198,7 @@ namespace SoldeVex.PriveBex.Business.PY
                             }
                             else
                             {
-                                periodRunAkhir = _period2["EndDate"].ToString();
+                                periodRunAkhir = _endCutoffPeriod["EndDate"].ToString();
                                 this.empType = PY_DBACCESS.Instance.getData("PCMEPEMPTYP", new Dictionary<string, object>());
                                 movementReason = PY_DBACCESS.Instance.getData("PCMEPMOVR", new Dictionary<string, object>());
                                 DateTime _startDateData = DateTime.Now;
@@ -222,24 +222,24 @@ namespace SoldeVex.PriveBex.Business.PY
                                         this.PHRPA0015 = this.PHRPA0015.AsParallel().Where(x => Convert.ToInt32(Convert.ToDecimal((x["EmployeeStatus"])))
                                     == Convert.ToInt32(Convert.ToDecimal("3"))).Select(x => x);
 
-                                    foreach (var emp_id in PHRPA0015)
+                                    foreach (var _md15Row in PHRPA0015)
                                     {
 
 
-                                        Dictionary<string, object> _md01 = PHRPA0001.AsParallel().Where(x => x["EmployeeID"].Equals(emp_id["EmployeeID"])).Select(x => x).FirstOrDefault();
+                                        Dictionary<string, object> _md01 = PHRPA0001.AsParallel().Where(x => x["EmployeeID"].Equals(_md15Row["EmployeeID"])).Select(x => x).FirstOrDefault();
 
-                                        var _md02List = PHRPA0002.AsParallel().Where(x => x["EmployeeID"].Equals(emp_id["EmployeeID"])).Select(x => x);
+                                        var _md02List = PHRPA0002.AsParallel().Where(x => x["EmployeeID"].Equals(_md15Row["EmployeeID"])).Select(x => x);
 
                                         // Keeps only the PHRPA0002 rows whose EmployeeStatus
                                         // exists in PCMEPEMPSTAT. An employee with no such row is
                                         // skipped, and the first matching row supplies group, type
                                         // and subtype.
-                                        var _md15 = _md02List.SelectMany(a => PCMEPEMPSTAT, (a, b) => new { a, b })
+                                        var _md02WithStatus = _md02List.SelectMany(a => PCMEPEMPSTAT, (a, b) => new { a, b })
                                             .Where(a => a.a["EmployeeStatus"].ToString() == a.b["EmployeeStatus"].ToString()).Select(a => a.a);
-                                        if (_md15.Count() == 0)
+                                        if (_md02WithStatus.Count() == 0)
                                             continue;
 
-                                        Dictionary<string, object> _md02 = _md15.FirstOrDefault();
+                                        Dictionary<string, object> _md02 = _md02WithStatus.FirstOrDefault();
 
 
                                         if (_md01 != null)
@@ -304,7 +304,7 @@ namespace SoldeVex.PriveBex.Business.PY
                                     empIDuser.AddRange(payrollList.OrderBy(x => x.EmpID).Select(x => x.EmpID).ToList());
                                     DateTime processStart = DateTime.Now;
                                     double beginningprocess = DateTime.Now.Subtract(processStart).TotalSeconds;
-                                    pyDate = cek_pygroup2["PayrollDate"].ToString();
+                                    pyDate = _payGroupRow["PayrollDate"].ToString();
                                     //Process payroll 
 
                                    int countEmp = payrollList.Count();
