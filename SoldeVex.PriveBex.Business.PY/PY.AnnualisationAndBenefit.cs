@@ -207,25 +207,25 @@ namespace SoldeVex.PriveBex.Business.PY
             string.Compare(x["EndDate"].ToString(), startPeriod) >= 0 && string.Compare(x["StartDate"].ToString(), endPeriod) <= 0);
 
             // Active benefits marked as basic-pay benefits that overlap the period.
-            foreach (var _items in empBenefit)
+            foreach (var _empBenefit in empBenefit)
             {
                 // BENCAL rows that match the benefit's AEBEN, overlap its validity and are not
                 // excluded from payroll or cancelled.
                 var benefit = PHRPYBENCAL.AsParallel().Where(x =>
                     x["NoPayroll"] != "X" && x["CancelPayroll"] != "X" &&
-                    string.Compare(x["EndDate"].ToString(), _items["StartDate"].ToString()) >= 0 && string.Compare(x["StartDate"].ToString(), _items["EndDate"].ToString()) <= 0 &&
-                    x["AEBEN"].ToString() == _items["AEBEN"].ToString());
+                    string.Compare(x["EndDate"].ToString(), _empBenefit["StartDate"].ToString()) >= 0 && string.Compare(x["StartDate"].ToString(), _empBenefit["EndDate"].ToString()) <= 0 &&
+                    x["AEBEN"].ToString() == _empBenefit["AEBEN"].ToString());
 
                 if (benefit.Count() == 0) // tidak ada benefit pada BENCAL
                 {
                     continue;
                 }
 
-                foreach (var _items2 in benefit)
+                foreach (var _benCal in benefit)
                 {
                     string _WTCheckEP;
                     string _WTCheckER;
-                    string _WTCheck = wageTypesConf.AsParallel().Where(a => a["TmpKey"].ToString() == _items2["NWTPeranusahaan"].ToString()).
+                    string _WTCheck = wageTypesConf.AsParallel().Where(a => a["TmpKey"].ToString() == _benCal["NWTPeranusahaan"].ToString()).
                         Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
 
                     if (string.IsNullOrEmpty(_WTCheck))
@@ -235,22 +235,22 @@ namespace SoldeVex.PriveBex.Business.PY
 
                     // The base wage type must already be in wtData; its amount is the monthly base
                     // that gets prorated.
-                    var wtCheckEP = wtData.AsParallel().Where(a => a.Code == _WTCheck).FirstOrDefault();
+                    var baseWT = wtData.AsParallel().Where(a => a.Code == _WTCheck).FirstOrDefault();
 
-                    if (wtCheckEP == null)
+                    if (baseWT == null)
                     {
                         continue;
                     }
 
                     // tipe tunjangan
-                    decimal monthlyAmount = wtCheckEP.Amount;
+                    decimal monthlyAmount = baseWT.Amount;
 
-                    _WTCheckEP = wageTypesConf.AsParallel().Where(a => a["TmpKey"].ToString() == _items2["NWTPsrhaan"].ToString()).
+                    _WTCheckEP = wageTypesConf.AsParallel().Where(a => a["TmpKey"].ToString() == _benCal["NWTPsrhaan"].ToString()).
                         Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
                     // A percentage that fails to parse becomes 0.
-                    decimal.TryParse(_items2["EmployerPercentage"].ToString(), out decimal _ampersEmployer);
-                    decimal.TryParse(_items2["EmployeePercentage"].ToString(), out decimal _ampersEmployee);
-                    _WTCheckER = wageTypesConf.AsParallel().Where(a => a["TmpKey"].ToString() == _items2["NWTKaryawan"].ToString()).
+                    decimal.TryParse(_benCal["EmployerPercentage"].ToString(), out decimal _ampersEmployer);
+                    decimal.TryParse(_benCal["EmployeePercentage"].ToString(), out decimal _ampersEmployee);
+                    _WTCheckER = wageTypesConf.AsParallel().Where(a => a["TmpKey"].ToString() == _benCal["NWTKaryawan"].ToString()).
                         Select(a => a["WageTypeDefinition"].ToString()).FirstOrDefault();
 
                     PY_Contract.WageType prorateBenefit = new PY_Contract.WageType();
@@ -262,7 +262,7 @@ namespace SoldeVex.PriveBex.Business.PY
                         // The employer share is added only when its wage type is configured. The
                         // employee share below follows the same rule, so either, both or neither
                         // may be added.
-                        prorateBenefit = GetProrateBenefit(thereHiring, thereTermination, startPeriod, endPeriod, startActiveAssignment, endActiveAssignment, _WTCheckEP, _ampersEmployer, monthlyAmount, _items2, empAssignment, personalWorkShedule,
+                        prorateBenefit = GetProrateBenefit(thereHiring, thereTermination, startPeriod, endPeriod, startActiveAssignment, endActiveAssignment, _WTCheckEP, _ampersEmployer, monthlyAmount, _benCal, empAssignment, personalWorkShedule,
                             personalWorkSheduleProrate, personalWorkSheduleAlongYear, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base);
                         _PYWT.Add(prorateBenefit);
                     }
@@ -270,7 +270,7 @@ namespace SoldeVex.PriveBex.Business.PY
                     if (!string.IsNullOrEmpty(_WTCheckER))
                     {
                         prorateBenefitEE = GetProrateBenefit(thereHiring, thereTermination, startPeriod, endPeriod, startActiveAssignment, endActiveAssignment, _WTCheckER, _ampersEmployee,
-                            monthlyAmount, _items2, empAssignment, personalWorkShedule, personalWorkSheduleProrate, personalWorkSheduleAlongYear, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base);
+                            monthlyAmount, _benCal, empAssignment, personalWorkShedule, personalWorkSheduleProrate, personalWorkSheduleAlongYear, personalWorkSheduleAlongYearProrate, personalWorkSheduleAlongYearProrate_base);
 
                         _PYWT.Add(prorateBenefitEE);
                     }
