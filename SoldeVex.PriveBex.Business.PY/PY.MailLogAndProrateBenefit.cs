@@ -381,10 +381,9 @@ namespace SoldeVex.PriveBex.Business.PY
                             if (!int.TryParse(configDaySuspend, out dWork))
                                 dWork = 30;
 
-                            int totalDayWork = dWork;
                             // The fixed method counts suspended days as the configured base minus
                             // the prorate-schedule days of the matching type, e.g. 30 − 22 WD = 8.
-                            workingDaySuspend = (totalDayWork - workingDaySuspend);
+                            workingDaySuspend = (dWork - workingDaySuspend);
                         }
 
                         int BaseDay = GetBaseProrateResign(personalWorkShedule, personalWorkSheduleAlongYear,
