@@ -199,10 +199,10 @@ namespace SoldeVex.PriveBex.Business.PY
             StringBuilder result = new StringBuilder();
 
             //READ FILE DatabaseConfig
-            DataConfigSection session = ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
-            DbAccess dbAccess = new DbAccess(session.DatabaseType, session.Server, session.Database, session.User, session.Password);
-            string database = session.DatabaseType.ToString();
-            decimal rowCount = 0;
+            DataConfigSection config = ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
+            DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
+            string database = config.DatabaseType.ToString();
+            decimal conditionCount = 0;
             string isLock = @" WITH (nolock)";
             if ( database != "SQLServer" )
             {
@@ -221,7 +221,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 {
                     foreach (KeyValuePair<string, Object> kvp in _param)
                     {
-                        if (rowCount == 0)
+                        if (conditionCount == 0)
                         {
                             query += @"WHERE ";
                         }
@@ -229,7 +229,7 @@ namespace SoldeVex.PriveBex.Business.PY
                         {
                             query += @" AND ";
                         }
-                        rowCount++;
+                        conditionCount++;
 
                         string key = kvp.Key.ToString();
                         string value = kvp.Value.ToString().Replace("'", "''");
@@ -419,11 +419,11 @@ namespace SoldeVex.PriveBex.Business.PY
             DbParameter[] outParam = new DbParameter[] { };
 
             //READ FILE DatabaseConfig
-            DataConfigSection session = ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
-            DbAccess dbaccess = new DbAccess(session.DatabaseType, session.Server, session.Database, session.User, session.Password);
+            DataConfigSection config = ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
+            DbAccess dbaccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
             string lastInsertID = string.Empty;
 
-            string database = session.DatabaseType.ToString();
+            string database = config.DatabaseType.ToString();
             
              data = dbaccess.ExecuteToDictionary(inParam, ref outParam, _sql, ref lastInsertID);
             
