@@ -43,7 +43,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 _year_from = _year_to;
 
             param.Add("0PayrollPeriod", _PayrollPeriod);
-            var getDateFrom = PY_DBACCESS.Instance.getData("PHRPYPPGRUPPERIOD", param).FirstOrDefault();
+            var groupPeriod = PY_DBACCESS.Instance.getData("PHRPYPPGRUPPERIOD", param).FirstOrDefault();
             param.Add("5Year", _year_from);
             param.Add("3Year", _year_to);
             var getData = PY_DBACCESS.Instance.getData("PHRPYTRPAYPERIOD", param);
@@ -85,7 +85,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
             else
             {
-                start = _year_from + "01" + getDateFrom["DateTo"] as string;
+                start = _year_from + "01" + groupPeriod["DateTo"] as string;
                 year = _year_from;
                 while (year.CompareTo(_year_to) <= 0)
                 {
@@ -95,7 +95,7 @@ namespace SoldeVex.PriveBex.Business.PY
                     string yearStart = DateConverter.Instance.DatetimeToDateStrDB8(StartDate).Substring(0, 4);
                     string monthStart = DateConverter.Instance.DatetimeToDateStrDB8(StartDate).Substring(4, 2) ;
 
-                    string DateStart = yearStart + monthStart + getDateFrom["DateFrom"] as string;
+                    string DateStart = yearStart + monthStart + groupPeriod["DateFrom"] as string;
                     string DateEnd = DateConverter.Instance.DatetimeToDateStrDB8(EndDate);
                     string Month = DateEnd.Substring(4, 2);
 
@@ -285,12 +285,12 @@ namespace SoldeVex.PriveBex.Business.PY
                     {
                         string _month = period.Substring(4, 2);
                         string _year = period.Substring(0, 4);
-                        Dictionary<string, object> param2 = new Dictionary<string, object>();
-                        param2.Add("0PayrollPeriod", payrollPeriod);
-                        param2.Add("0Year", _year);
-                        param2.Add("0Month", _month);
+                        Dictionary<string, object> payPeriodParam = new Dictionary<string, object>();
+                        payPeriodParam.Add("0PayrollPeriod", payrollPeriod);
+                        payPeriodParam.Add("0Year", _year);
+                        payPeriodParam.Add("0Month", _month);
                         Dictionary<string, object>
-                            _PHRPYTRPAYPERIOD = PY_DBACCESS.Instance.getData("PHRPYTRPAYPERIOD", param2)
+                            _PHRPYTRPAYPERIOD = PY_DBACCESS.Instance.getData("PHRPYTRPAYPERIOD", payPeriodParam)
                                 .FirstOrDefault();
 
                         if (_PHRPYTRPAYPERIOD == null)
@@ -301,26 +301,26 @@ namespace SoldeVex.PriveBex.Business.PY
                             return;
                         }
 
-                        Dictionary<string, object> param6 = new Dictionary<string, object>();
-                        Dictionary<string, object> param7 = new Dictionary<string, object>();
-                        param6.Add("0Payroll", "1");
-                        param7.Add("0RunPeriodMonth", _month);
-                        param7.Add("0RunPeriodYear", _year);
+                        Dictionary<string, object> payrollStatusParam = new Dictionary<string, object>();
+                        Dictionary<string, object> runPeriodParam = new Dictionary<string, object>();
+                        payrollStatusParam.Add("0Payroll", "1");
+                        runPeriodParam.Add("0RunPeriodMonth", _month);
+                        runPeriodParam.Add("0RunPeriodYear", _year);
                         List<Dictionary<string, object>> _PCMEPEMPSTAT =
-                            PY_DBACCESS.Instance.getData("PCMEPEMPSTAT", param6).ToList();
+                            PY_DBACCESS.Instance.getData("PCMEPEMPSTAT", payrollStatusParam).ToList();
 
-                        List<Dictionary<string, object>> _PHRPYTRPAYPERIODAll = PY_DBACCESS.Instance.getData_SQL("PHRPA0002", param).ToList().Where(x => ((x["StartDate"].ToString().CompareTo(_PHRPYTRPAYPERIOD["StartDate"].ToString()) > 0 || x["EndDate"].ToString().CompareTo(_PHRPYTRPAYPERIOD["StartDate"].ToString()) < 0) &&
+                        List<Dictionary<string, object>> _PHRPA0002 = PY_DBACCESS.Instance.getData_SQL("PHRPA0002", param).ToList().Where(x => ((x["StartDate"].ToString().CompareTo(_PHRPYTRPAYPERIOD["StartDate"].ToString()) > 0 || x["EndDate"].ToString().CompareTo(_PHRPYTRPAYPERIOD["StartDate"].ToString()) < 0) &&
                                                       (x["StartDate"].ToString().CompareTo(_PHRPYTRPAYPERIOD["EndDate"].ToString()) > 0 || x["EndDate"].ToString().CompareTo(_PHRPYTRPAYPERIOD["EndDate"].ToString()) < 0)) != true ||
                                                       (x["StartDate"].ToString().CompareTo(_PHRPYTRPAYPERIOD["StartDate"].ToString()) >= 0 && x["EndDate"].ToString().CompareTo(_PHRPYTRPAYPERIOD["EndDate"].ToString()) <= 0))
                             .ToList();
 
                         List<Dictionary<string, object>> _PHRPA0015 = PY_DBACCESS.Instance.getData_SQL("PHRPA0015", null).ToList();
-                        List<Dictionary<string, object>> _PHRPYTR0302 = PY_DBACCESS.Instance.getData_SQL("PHRPYTR0302", param7).ToList();
+                        List<Dictionary<string, object>> _PHRPYTR0302 = PY_DBACCESS.Instance.getData_SQL("PHRPYTR0302", runPeriodParam).ToList();
 
-                        List<string> employeeRunningPayroll = _PHRPYTRPAYPERIODAll
-                            .SelectMany(x => _PHRPA0015, (x, aa) => new {x, aa})
-                            .SelectMany(a => _PCMEPEMPSTAT, (a, zz) => new {a, zz}).Where(a => a.a.x["EmployeeStatus"] as string == a.zz["EmployeeStatus"] as string
-                                                                                               && a.a.x["EmployeeID"] as string == a.a.aa["EmployeeID"] as string).Select(a => a.a.x["EmployeeID"] as string).Distinct().ToList();
+                        List<string> employeeRunningPayroll = _PHRPA0002
+                            .SelectMany(x => _PHRPA0015, (x, payrollMaster) => new {x, payrollMaster})
+                            .SelectMany(a => _PCMEPEMPSTAT, (a, empStatus) => new {a, empStatus}).Where(a => a.a.x["EmployeeStatus"] as string == a.empStatus["EmployeeStatus"] as string
+                                                                                               && a.a.x["EmployeeID"] as string == a.a.payrollMaster["EmployeeID"] as string).Select(a => a.a.x["EmployeeID"] as string).Distinct().ToList();
 
                         long countPayrollMasterData = _PHRPA0015.AsParallel()
                             .Where(x => employeeRunningPayroll.Contains(x["EmployeeID"] as string) && ((x["CorrectStatus"] as string) == "1"))
@@ -350,19 +350,19 @@ namespace SoldeVex.PriveBex.Business.PY
                         period = DateConverter.Instance.DatetimeToDateStrDB8(date.AddMonths(1));
                     }
 
-                    Dictionary<string, object> param4 = new Dictionary<string, object>();
+                    Dictionary<string, object> controlUpdate = new Dictionary<string, object>();
 
-                    param4.Add("0PayrollControlStatus", status);
-                    param4.Add("0PayrollPeriod", period.Substring(0,6));
+                    controlUpdate.Add("0PayrollControlStatus", status);
+                    controlUpdate.Add("0PayrollPeriod", period.Substring(0,6));
 
                     string _changeDate = DateConverter.Instance.DatetimeToDateStrDB14(DateTime.Now);
-                    param4.Add("0ChangeBy", userData.UserName);
-                    param4.Add("0ChangeDate", _changeDate);
+                    controlUpdate.Add("0ChangeBy", userData.UserName);
+                    controlUpdate.Add("0ChangeDate", _changeDate);
 
                     if (month == "12" && status == "F")
-                        param4.Add("0RetroLimitation", period.Substring(0,6));
+                        controlUpdate.Add("0RetroLimitation", period.Substring(0,6));
 
-                    var _dataPreview = PY_DBACCESS.Instance.getData("PHRPYPGCTRL", param, null, param4, PY_DBACCESS.Action.Update, ref msg);
+                    var _dataPreview = PY_DBACCESS.Instance.getData("PHRPYPGCTRL", param, null, controlUpdate, PY_DBACCESS.Action.Update, ref msg);
                     if (msg.type == MessageType.Error)
                     {
                         result.success = false;
@@ -396,11 +396,11 @@ namespace SoldeVex.PriveBex.Business.PY
                         param.Clear();
                         param.Add("0EmployeeID", empId);
 
-                        Dictionary<string, object> param4 = new Dictionary<string, object>();
-                        param4.Add("0PaymentUpTo", Period);
-                        param4.Add("0RetroDate","");
+                        Dictionary<string, object> paymentUpdate = new Dictionary<string, object>();
+                        paymentUpdate.Add("0PaymentUpTo", Period);
+                        paymentUpdate.Add("0RetroDate","");
 
-                        var _data = PY_DBACCESS.Instance.getData("PHRPA0015", param, null, param4, PY_DBACCESS.Action.Update, ref msg);
+                        var _data = PY_DBACCESS.Instance.getData("PHRPA0015", param, null, paymentUpdate, PY_DBACCESS.Action.Update, ref msg);
                     }
                 }
             }
@@ -440,7 +440,7 @@ namespace SoldeVex.PriveBex.Business.PY
             Dictionary<string, object> param = new Dictionary<string, object>();
             Dictionary<string, object> itemData = new Dictionary<string, object>();
             IEnumerable<Dictionary<string, object>> getData;
-            lock (GetRunID)
+            lock (RunIDLock)
             {
                 _id = 1;
 
@@ -483,7 +483,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
             return msg;
         }
-        private static readonly object GetRunID = new object();
+        private static readonly object RunIDLock = new object();
 
         public SolreraMessage saveDetailRunPayroll(string period, string payGroup, List<string> empID, string Token,long _id)
         {
@@ -609,17 +609,17 @@ namespace SoldeVex.PriveBex.Business.PY
                 param.Clear();
                 param.Add("0EmployeeID", empId);
                 var _dataPayrollRunning = PY_DBACCESS.Instance.getData("PHRPYTR0300", param);
-                var Data3 = _dataPayrollRunning.Where(a => (a["CompanyID"].ToString() == CompanyID || CompanyID == "") &&
+                var lastRun = _dataPayrollRunning.Where(a => (a["CompanyID"].ToString() == CompanyID || CompanyID == "") &&
                     (a["PayrollGroup"].ToString() == PayrollGroup || PayrollGroup == "")).OrderByDescending(a => a["RunPeriodYear"].ToString()).ThenByDescending(a => a["RunPeriodMonth"].ToString()).FirstOrDefault();
 
-                if (Data3 != null)
+                if (lastRun != null)
                 {
                     string resultEmployeeName = PY_DBACCESS.Instance.getData("PHRPA0001", param).OrderByDescending(a => a["StartDate"].ToString()).Select(a => a["FullName"].ToString()).FirstOrDefault();
 
                     _itemDataRunPayroll.Add("EmployeeID", empId);
-                    _itemDataRunPayroll.Add("CompanyID", Data3["CompanyID"].ToString());
-                    _itemDataRunPayroll.Add("PayrollGroup", Data3["PayrollGroup"].ToString());
-                    _itemDataRunPayroll.Add("RunPeriod", Data3["RunPeriodMonth"].ToString() + Data3["RunPeriodYear"].ToString());
+                    _itemDataRunPayroll.Add("CompanyID", lastRun["CompanyID"].ToString());
+                    _itemDataRunPayroll.Add("PayrollGroup", lastRun["PayrollGroup"].ToString());
+                    _itemDataRunPayroll.Add("RunPeriod", lastRun["RunPeriodMonth"].ToString() + lastRun["RunPeriodYear"].ToString());
                     _itemDataRunPayroll.Add("EmployeeName", resultEmployeeName);
                     finalResult.Add(_itemDataRunPayroll);
                 }
@@ -883,8 +883,8 @@ namespace SoldeVex.PriveBex.Business.PY
                     param.Add("3StartDate", Date);
                     param.Add("5EndDate", Date);
 
-                    IEnumerable<Dictionary<string, object>> _PHRPYPDT = PY_DBACCESS.getData("PHRPYCU0304", param);
-                    IEnumerable<Dictionary<string, object>> dataList = _PHRPYPDT.Where(a => (a["PayrollType"].ToString() == PayrollType || a["PayrollType"].ToString() == "*") &&
+                    IEnumerable<Dictionary<string, object>> _PHRPYCU0304 = PY_DBACCESS.getData("PHRPYCU0304", param);
+                    IEnumerable<Dictionary<string, object>> dataList = _PHRPYCU0304.Where(a => (a["PayrollType"].ToString() == PayrollType || a["PayrollType"].ToString() == "*") &&
                         (a["PayrollArea"].ToString() == PayrollArea || a["PayrollArea"].ToString() == "*") &&
                         (a["PayrollClass"].ToString() == PayrollClass || a["PayrollClass"].ToString() == "*") &&
                         (a["PayrollGrade"].ToString() == PayrollGrade || a["PayrollGrade"].ToString() == "*"));
