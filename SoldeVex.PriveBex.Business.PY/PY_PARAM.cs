@@ -46,8 +46,8 @@ namespace SoldeVex.PriveBex.Business.PY
             var groupPeriod = PY_DBACCESS.Instance.getData("PHRPYPPGRUPPERIOD", param).FirstOrDefault();
             param.Add("5Year", _year_from);
             param.Add("3Year", _year_to);
-            var getData = PY_DBACCESS.Instance.getData("PHRPYTRPAYPERIOD", param);
-            if (getData.Count() > 0) {
+            var existingPeriods = PY_DBACCESS.Instance.getData("PHRPYTRPAYPERIOD", param);
+            if (existingPeriods.Count() > 0) {
                 PY_DBACCESS.Instance.deleteData("PHRPYTRPAYPERIOD", param, userData, ref msg);
             }
 
@@ -439,15 +439,15 @@ namespace SoldeVex.PriveBex.Business.PY
             List<Dictionary<string, object>> saveDataList = new List<Dictionary<string, object>>();
             Dictionary<string, object> param = new Dictionary<string, object>();
             Dictionary<string, object> itemData = new Dictionary<string, object>();
-            IEnumerable<Dictionary<string, object>> getData;
+            IEnumerable<Dictionary<string, object>> runHeaders;
             lock (RunIDLock)
             {
                 _id = 1;
 
-                getData = PY_DBACCESS.Instance.getDataAccess("PHRPYTR0303", param, userData, ref msg);
+                runHeaders = PY_DBACCESS.Instance.getDataAccess("PHRPYTR0303", param, userData, ref msg);
 
-                if (getData != null && getData.Count() > 0)
-                    _id = getData.OrderByDescending(x => (long)x["ID"]).Select(x => (long)x["ID"]).FirstOrDefault() + 1;
+                if (runHeaders != null && runHeaders.Count() > 0)
+                    _id = runHeaders.OrderByDescending(x => (long)x["ID"]).Select(x => (long)x["ID"]).FirstOrDefault() + 1;
                 
                 itemData.Add("ID", _id);
                 itemData.Add("UserID", userData.UserName);
@@ -590,8 +590,8 @@ namespace SoldeVex.PriveBex.Business.PY
             if (AO != "")
             {
                 _newData = AO_ADMIN.ListEmpIDAuth(MenuID, Token);
-                string EmpId = _newData.FirstOrDefault()["EmployeeID"].ToString().Replace(" ", "");
-                listEmployeeID = EmpId.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                string authorizedEmpIds = _newData.FirstOrDefault()["EmployeeID"].ToString().Replace(" ", "");
+                listEmployeeID = authorizedEmpIds.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries).ToList();
                 listEmployeeID = listEmployeeID.Where(a => (a.CompareTo(empmin) >= 0 && a.CompareTo(empmax) <= 0)).ToList();
             }
             else
