@@ -9,21 +9,21 @@ namespace SoldeVex.PriveBex.Business.PY
 {
     public partial class PayrollDataAccess
     {
-        static readonly object GetRunID = new object();
+        static readonly object RunIDLock = new object();
         public SolreraResult SaveHeaderPayrollLog(string Period, string PayrollGroup, string EmployeeIDStart, string EmployeeIDEnd,
             bool PayrollStatus, string PayrollAction, int TotalEmployee, UserData User, ref long Id)
         {
             var ListData = new List<Dictionary<string, object>>();
             var Param = new Dictionary<string, object>();
             var NewData = new Dictionary<string, object>();
-            lock (GetRunID)
+            lock (RunIDLock)
             {
                 try
                 {
                     Id = 1;
-                    var RunID = GetData("PHRPYTR0303", Param, ref Message);
-                    if (RunID != null && RunID.Count() > 0)
-                        Id = RunID.OrderByDescending(x => (Int64)(x["ID"])).Select(x => (Int64)(x["ID"])).FirstOrDefault() + 1;
+                    var RunHeaders = GetData("PHRPYTR0303", Param, ref Message);
+                    if (RunHeaders != null && RunHeaders.Count() > 0)
+                        Id = RunHeaders.OrderByDescending(x => (Int64)(x["ID"])).Select(x => (Int64)(x["ID"])).FirstOrDefault() + 1;
                     NewData.Add("ID", Id);
                     NewData.Add("UserID", User.UserName);
                     NewData.Add("PeriodMonth", Period.Substring(4, 2));

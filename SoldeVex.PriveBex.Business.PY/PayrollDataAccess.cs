@@ -87,9 +87,9 @@ namespace SoldeVex.PriveBex.Business.PY
                 i++;
                 string KeyValue = Param.Key.ToString();
                 string TargetVal = Param.Value.ToString().Replace("'", "''");
-                string key1 = KeyValue.Substring(0, 1);
+                string OperatorCode = KeyValue.Substring(0, 1);
                 sql += KeyValue.Substring(1, KeyValue.Length - 1) + " ";
-                switch (key1)
+                switch (OperatorCode)
                 {
                     case "0":
                         sql += " = '" + TargetVal + "'";
@@ -121,15 +121,15 @@ namespace SoldeVex.PriveBex.Business.PY
             var ListDataField = new List<SolreraDataField>();
             string KeyVal;
             string Val;
-            string keyid;
+            string DataTypeCode;
 
             foreach (KeyValuePair<string, object> Data in _data)
             {
                 KeyVal = Data.Key.ToString();
                 Val = Data.Value.ToString();
-                keyid = KeyVal.Substring(0, 1);
+                DataTypeCode = KeyVal.Substring(0, 1);
 
-                switch (keyid)
+                switch (DataTypeCode)
                 {
                     case "0":
                         ListDataField.Add(
@@ -161,7 +161,7 @@ namespace SoldeVex.PriveBex.Business.PY
             IEnumerable<Dictionary<string, object>> Dict = new List<Dictionary<string, object>>();
             var ListWhereClause = new List<WhereClause>();
             DbParameter[] ListParameter = new DbParameter[0];
-            DbParameter[] InsertParam = new DbParameter[0];
+            DbParameter[] OutParam = new DbParameter[0];
             string errorMessage = string.Empty;
             StringBuilder _sqlScript = new StringBuilder();
             DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess")
@@ -184,7 +184,7 @@ namespace SoldeVex.PriveBex.Business.PY
                     Sql += this.setSQLWhereClause(Param);
                 }
 
-                Dict = Db.ExecuteToDictionary(ListParameter, ref InsertParam, Sql, ref errorMessage);
+                Dict = Db.ExecuteToDictionary(ListParameter, ref OutParam, Sql, ref errorMessage);
                 if (errorMessage != string.Empty) throw new Exception(errorMessage);
             }
             catch (Exception)
@@ -247,12 +247,12 @@ namespace SoldeVex.PriveBex.Business.PY
         }
         public SolreraResult SaveData(string TableName, List<Dictionary<string, object>> ListData, UserData User)
         {
-            IEnumerable<Dictionary<string, object>> numberrecordsaffected = new List<Dictionary<string, object>>();
+            IEnumerable<Dictionary<string, object>> SavedRows = new List<Dictionary<string, object>>();
             Result = new SolreraResult { success = true };
             Message = new SolreraMessage { type = MessageType.Information };
             try
             {
-                numberrecordsaffected = InsertData.Instance.SaveTableData(TableName, ListData, ActionSave.Save, User.Token, ref Message);
+                SavedRows = InsertData.Instance.SaveTableData(TableName, ListData, ActionSave.Save, User.Token, ref Message);
                 if (Message.type != MessageType.Information)
                 {
                     Result.message = Message;
