@@ -62,8 +62,8 @@ namespace SoldeVex.PriveBex.Business.PY
                         string key = kvp.Key.ToString();
                         string value = kvp.Value.ToString();
 
-                        string text_split = key.Substring(0, 1);
-                        switch (text_split)
+                        string operatorCode = key.Substring(0, 1);
+                        switch (operatorCode)
                         {
                             case "0":
                                 whereClause.Add(new WhereClause { FieldName = key.Substring(1, key.Length - 1), Operator = WhereClauseOperator.Equal, TargetValue = value });
@@ -100,8 +100,8 @@ namespace SoldeVex.PriveBex.Business.PY
                         string key = kvp.Key.ToString();
                         string value = kvp.Value.ToString();
 
-                        string text_split = key.Substring(0, 1);
-                        switch (text_split)
+                        string dataTypeCode = key.Substring(0, 1);
+                        switch (dataTypeCode)
                         {
                             case "0":
                                 _dataField.Add(new SolreraDataField { FieldName = key.Substring(1, key.Length - 1), FieldDataType = DataType.VarChar, DataValue = value });
@@ -234,10 +234,10 @@ namespace SoldeVex.PriveBex.Business.PY
                         string key = kvp.Key.ToString();
                         string value = kvp.Value.ToString().Replace("'", "''");
 
-                        string text_split = key.Substring(0, 1);
+                        string operatorCode = key.Substring(0, 1);
                         query += @"" + key.Substring(1, key.Length - 1) + @" ";
 
-                        switch (text_split)
+                        switch (operatorCode)
                         {
                             case "0":
                                 query += @" = '" + value + @"'";
@@ -345,8 +345,8 @@ namespace SoldeVex.PriveBex.Business.PY
                 string key = kvp.Key.ToString();
                 string value = kvp.Value.ToString();
 
-                string text_split = key.Substring(0, 1);
-                switch (text_split)
+                string operatorCode = key.Substring(0, 1);
+                switch (operatorCode)
                 {
                     case "0":
                         whereClause.Add(new WhereClause { FieldName = key.Substring(1, key.Length - 1), Operator = WhereClauseOperator.Equal, TargetValue = value });
@@ -384,8 +384,8 @@ namespace SoldeVex.PriveBex.Business.PY
                 string key = kvp.Key.ToString();
                 string value = kvp.Value.ToString();
 
-                string text_split = key.Substring(0, 1);
-                switch (text_split)
+                string dataTypeCode = key.Substring(0, 1);
+                switch (dataTypeCode)
                 {
                     case "0":
                         _dataField.Add(new SolreraDataField { FieldName = key.Substring(1, key.Length - 1), FieldDataType = DataType.VarChar, DataValue = value });
