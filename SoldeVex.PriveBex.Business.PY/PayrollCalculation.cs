@@ -46,8 +46,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 object value;
                 if (token.Value.StartsWith("'") || variables == null || !variables.TryGetValue(token.Value, out value))
                     return token.Value;
-                string literal = ToLiteral(value);
-                return literal ?? token.Value;
+                return ToLiteral(value) ?? token.Value;
             });
 
             return new DataTable().Compute(expression, null);
