@@ -62,8 +62,8 @@ namespace SoldeVex.PriveBex.Business.PY
                         string key = kvp.Key.ToString();
                         string value = kvp.Value.ToString();
 
-                        string text_split = key.Substring(0, 1);
-                        switch (text_split)
+                        string operatorCode = key.Substring(0, 1);
+                        switch (operatorCode)
                         {
                             case "0":
                                 whereClause.Add(new WhereClause { FieldName = key.Substring(1, key.Length - 1), Operator = WhereClauseOperator.Equal, TargetValue = value });
@@ -100,8 +100,8 @@ namespace SoldeVex.PriveBex.Business.PY
                         string key = kvp.Key.ToString();
                         string value = kvp.Value.ToString();
 
-                        string text_split = key.Substring(0, 1);
-                        switch (text_split)
+                        string dataTypeCode = key.Substring(0, 1);
+                        switch (dataTypeCode)
                         {
                             case "0":
                                 _dataField.Add(new SolreraDataField { FieldName = key.Substring(1, key.Length - 1), FieldDataType = DataType.VarChar, DataValue = value });
@@ -199,10 +199,10 @@ namespace SoldeVex.PriveBex.Business.PY
             StringBuilder result = new StringBuilder();
 
             //READ FILE DatabaseConfig
-            DataConfigSection session = ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
-            DbAccess dbAccess = new DbAccess(session.DatabaseType, session.Server, session.Database, session.User, session.Password);
-            string database = session.DatabaseType.ToString();
-            decimal rowCount = 0;
+            DataConfigSection config = ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
+            DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
+            string database = config.DatabaseType.ToString();
+            decimal conditionCount = 0;
             string isLock = @" WITH (nolock)";
             if ( database != "SQLServer" )
             {
@@ -221,7 +221,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 {
                     foreach (KeyValuePair<string, Object> kvp in _param)
                     {
-                        if (rowCount == 0)
+                        if (conditionCount == 0)
                         {
                             query += @"WHERE ";
                         }
@@ -229,15 +229,15 @@ namespace SoldeVex.PriveBex.Business.PY
                         {
                             query += @" AND ";
                         }
-                        rowCount++;
+                        conditionCount++;
 
                         string key = kvp.Key.ToString();
                         string value = kvp.Value.ToString().Replace("'", "''");
 
-                        string text_split = key.Substring(0, 1);
+                        string operatorCode = key.Substring(0, 1);
                         query += @"" + key.Substring(1, key.Length - 1) + @" ";
 
-                        switch (text_split)
+                        switch (operatorCode)
                         {
                             case "0":
                                 query += @" = '" + value + @"'";
@@ -345,8 +345,8 @@ namespace SoldeVex.PriveBex.Business.PY
                 string key = kvp.Key.ToString();
                 string value = kvp.Value.ToString();
 
-                string text_split = key.Substring(0, 1);
-                switch (text_split)
+                string operatorCode = key.Substring(0, 1);
+                switch (operatorCode)
                 {
                     case "0":
                         whereClause.Add(new WhereClause { FieldName = key.Substring(1, key.Length - 1), Operator = WhereClauseOperator.Equal, TargetValue = value });
@@ -384,8 +384,8 @@ namespace SoldeVex.PriveBex.Business.PY
                 string key = kvp.Key.ToString();
                 string value = kvp.Value.ToString();
 
-                string text_split = key.Substring(0, 1);
-                switch (text_split)
+                string dataTypeCode = key.Substring(0, 1);
+                switch (dataTypeCode)
                 {
                     case "0":
                         _dataField.Add(new SolreraDataField { FieldName = key.Substring(1, key.Length - 1), FieldDataType = DataType.VarChar, DataValue = value });
@@ -419,11 +419,11 @@ namespace SoldeVex.PriveBex.Business.PY
             DbParameter[] outParam = new DbParameter[] { };
 
             //READ FILE DatabaseConfig
-            DataConfigSection session = ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
-            DbAccess dbaccess = new DbAccess(session.DatabaseType, session.Server, session.Database, session.User, session.Password);
+            DataConfigSection config = ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
+            DbAccess dbaccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
             string lastInsertID = string.Empty;
 
-            string database = session.DatabaseType.ToString();
+            string database = config.DatabaseType.ToString();
             
              data = dbaccess.ExecuteToDictionary(inParam, ref outParam, _sql, ref lastInsertID);
             
