@@ -43,7 +43,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
 
             try
             {
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -58,7 +58,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
 
                 inClauseBuilder.Append(selectString);
 
-                data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 // Falls back to the country-wide work schedule calendar only when the employee has
                 // no qualifying own rows. The two sources are never added together.
@@ -82,7 +82,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                      "'  AND DayType IN (SELECT DayType FROM  dbo.PHRTMDAYTYP WHERE Flag = 'WORK') ");
                     inClauseBuilderHoliday.Append(selectStringHoliday);
 
-                    dataHoliday = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseHolidayParams, out parametersHoliday, inClauseBuilderHoliday.ToString(), out dbId);
+                    dataHoliday = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseHolidayParams, out parametersHoliday, inClauseBuilderHoliday.ToString(), out message);
                     retVal = dataHoliday.Count().ToString();
                 }
 
@@ -111,7 +111,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -121,7 +121,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 // and in every other parameter lookup in this class.
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'TMTOPYAMOUNTTYPE' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -154,7 +154,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -162,7 +162,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_BASEWT_BULAN' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -184,7 +184,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         "  ORDER BY a.EndDate DESC " +
                         "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(settingData["Value1"].ToString()));
                     inClauseBuilder1.Append(Query1);
-                    setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                    setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
                     // When no wage record matches, settingData1 is null. The indexer then throws,
                     // the exception is caught, and the method returns "0".
@@ -217,7 +217,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -225,7 +225,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_BASEWT_PENGURANGZAKAT' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -246,7 +246,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         "  AND b.WageTypeCum = '{3}' " +
                         "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(settingData["Value1"].ToString()));
                     inClauseBuilder1.Append(Query1);
-                    setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                    setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
                     var settingData1 = setting1.FirstOrDefault();
 
@@ -259,7 +259,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                     // sum of 1,000,000 with Percentage 0.05 gives 50,000.
                     string Query2 = string.Format(" SELECT Percentage FROM dbo.PHRPYCU0300 WHERE WageTypeDefinition = '{0}' ", EscapeSql(settingData["Value1"].ToString()));
                     inClauseBuilder2.Append(Query2);
-                    setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out dbId);
+                    setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out message);
 
                     var settingData2 = setting2.FirstOrDefault();
 
@@ -293,7 +293,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -301,7 +301,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_WORKHOUR' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -341,7 +341,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -349,7 +349,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_IZINCODE' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -374,7 +374,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             "  AND a.AbsenceType = '{3}' " +
                             "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
                         inClauseBuilder1.Append(Query1);
-                        setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                        setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
                         totalizin += setting1.Count();
                     }
@@ -408,7 +408,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -416,7 +416,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = string.Format(" EXECUTE CACEHTMTOPYALPA '{0}', '{1}', '{2}' ", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()));
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 totalalpa = setting.Count();
 
@@ -447,7 +447,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -455,7 +455,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = string.Format(" EXECUTE CACEHTMTOPYJAMTELAT '{0}', '{1}', '{2}' ", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()));
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 totaltelat = Convert.ToDecimal(settingData["jamtelat"].ToString());
@@ -489,7 +489,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
 
                 string dayValue = GetTotalWorkDay(personalData);
                 string basevalue = GetAmountBaseBulanan(personalData);
@@ -527,7 +527,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
 
                 string dayValue = GetTotalWorkDay(personalData);
                 string basevalue = GetAmountBaseBulanan(personalData);
@@ -563,7 +563,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
 
                 string jamKerja = GetTotalJamKerja(personalData);
                 string basevalue = GetAmountBaseBulanan(personalData);
@@ -601,7 +601,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -609,7 +609,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_BASEWT_TPK_FORMULA' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -623,7 +623,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         IEnumerable<Dictionary<string, object>> setting1 = new List<Dictionary<string, object>>();
                         string Query1 = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_BASEWT_TPK' ";
                         inClauseBuilder1.Append(Query1);
-                        setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                        setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
                         var settingData1 = setting1.FirstOrDefault();
                         if (settingData1 != null)
@@ -644,7 +644,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                                 string Query2 = string.Format("EXECUTE CACEHTMTOPYBASETPK '{1}', '{0}', '{2}' "
                                      , EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
                                 inClauseBuilder2.Append(Query2);
-                                setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out dbId);
+                                setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out message);
 
                                 var settingData2 = setting2.FirstOrDefault();
 
@@ -697,7 +697,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -705,7 +705,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_BASEWT_TPK_2024' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -730,7 +730,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
 
                         inClauseBuilder2.Append(Query2);
-                        setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out dbId);
+                        setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out message);
 
                         var settingData2 = setting2.FirstOrDefault();
 
@@ -749,7 +749,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
 
                         inClauseBuilder3.Append(Query3);
-                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out dbId);
+                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out message);
 
                         // Only the first PHRPA0005 row is added, even when DISTINCT returns
                         // several different amounts.
@@ -796,7 +796,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -804,7 +804,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_SAKITTKCODE' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -827,7 +827,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             "  AND a.AbsenceType = '{3}' " +
                             "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
                         inClauseBuilder1.Append(Query1);
-                        setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                        setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
                         totalsakit += setting1.Count();
                     }
@@ -861,7 +861,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
 
                 string dayValue = GetTotalWorkDay(personalData);
                 string basevalue = GetAmountBaseTPK(personalData);
@@ -897,7 +897,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
 
                 string dayValue = GetTotalWorkDay(personalData);
                 string basevalue = GetAmountBaseTPK(personalData);
@@ -934,7 +934,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
 
                 IEnumerable<Dictionary<string, object>> data = new List<Dictionary<string, object>>();
 
@@ -945,7 +945,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting9 = new List<Dictionary<string, object>>();
                 string Query9 = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TMTOPY_KETERLAMBATAN_PARAM' ";
                 inClauseBuilder9.Append(Query9);
-                setting9 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams9, out parameters9, inClauseBuilder9.ToString(), out dbId);
+                setting9 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams9, out parameters9, inClauseBuilder9.ToString(), out message);
 
                 var settingData9 = setting9.FirstOrDefault();
                 if (settingData9 != null)
@@ -962,7 +962,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         string selectString = string.Format(" EXECUTE CACEHTMTOPYLATEBRACKET '{0}', '{1}', '{2}' ", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()));
 
                         inClauseBuilder.Append(selectString);
-                        data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                        data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
                     }
                     else
                     {
@@ -976,7 +976,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         IEnumerable<Dictionary<string, object>> setting3 = new List<Dictionary<string, object>>();
                         string Query3 = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPA_BAS_EMPSUB_TYP_PARAM' ";
                         inClauseBuilder3.Append(Query3);
-                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out dbId);
+                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out message);
 
                         var settingData3 = setting3.FirstOrDefault();
                         if (settingData3 != null)
@@ -1000,7 +1000,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                                     string selectString1 = string.Format(" EXECUTE CACEHTMTOPYLATEBRACKETV2 '{0}', '{1}', '{2}', '{3}' ", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(employeeSubType));
 
                                     inClauseBuilder1.Append(selectString1);
-                                    data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                                    data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
                                     break;
                                 }
@@ -1014,7 +1014,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                                 string selectString1 = string.Format(" EXECUTE CACEHTMTOPYLATEBRACKETV2 '{0}', '{1}', '{2}', '{3}' ", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(employeeSubType));
 
                                 inClauseBuilder1.Append(selectString1);
-                                data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                                data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
                             }
 
 
@@ -1093,7 +1093,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
 
                 string dayValue = GetTotalWorkDay(personalData);
                 string basevalue = GetAmountBaseTPK(personalData);
@@ -1129,7 +1129,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
 
                 // Each call below repeats its own parameter and work-day lookups, so one total
                 // costs many database round trips.
@@ -1170,7 +1170,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -1178,7 +1178,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_BASEWT_JASPROD_FORMULA' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -1192,7 +1192,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         IEnumerable<Dictionary<string, object>> setting1 = new List<Dictionary<string, object>>();
                         string Query1 = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_BASEWT_JASPROD' ";
                         inClauseBuilder1.Append(Query1);
-                        setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                        setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
                         var settingData1 = setting1.FirstOrDefault();
                         if (settingData1 != null)
@@ -1216,7 +1216,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                                     "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
 
                                 inClauseBuilder2.Append(Query2);
-                                setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out dbId);
+                                setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out message);
 
                                 var settingData2 = setting2.FirstOrDefault();
 
@@ -1232,7 +1232,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                                     "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
 
                                 inClauseBuilder3.Append(Query3);
-                                setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out dbId);
+                                setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out message);
 
                                 var settingData3 = setting3.FirstOrDefault();
 
@@ -1285,7 +1285,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -1293,7 +1293,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_BASEWT_JASPROD_2024' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -1317,7 +1317,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
 
                         inClauseBuilder2.Append(Query2);
-                        setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out dbId);
+                        setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out message);
 
                         var settingData2 = setting2.FirstOrDefault();
 
@@ -1333,7 +1333,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
 
                         inClauseBuilder3.Append(Query3);
-                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out dbId);
+                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out message);
 
                         var settingData3 = setting3.FirstOrDefault();
 
@@ -1376,7 +1376,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
 
                 string dayValue = GetTotalWorkDay(personalData);
                 string basevalue = GetAmountBaseJasprod(personalData);
@@ -1409,7 +1409,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
 
                 string dayValue = GetTotalWorkDay(personalData);
                 string basevalue = GetAmountBaseJasprod(personalData);
@@ -1443,7 +1443,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
 
                 IEnumerable<Dictionary<string, object>> data = new List<Dictionary<string, object>>();
 
@@ -1454,7 +1454,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting9 = new List<Dictionary<string, object>>();
                 string Query9 = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TMTOPY_KETERLAMBATAN_PARAM' ";
                 inClauseBuilder9.Append(Query9);
-                setting9 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams9, out parameters9, inClauseBuilder9.ToString(), out dbId);
+                setting9 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams9, out parameters9, inClauseBuilder9.ToString(), out message);
 
                 var settingData9 = setting9.FirstOrDefault();
                 if (settingData9 != null)
@@ -1468,7 +1468,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         string selectString = string.Format(" EXECUTE CACEHTMTOPYLATEBRACKET '{0}', '{1}', '{2}' ", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()));
 
                         inClauseBuilder.Append(selectString);
-                        data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                        data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
                     }
                     else
                     {
@@ -1482,7 +1482,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         IEnumerable<Dictionary<string, object>> setting3 = new List<Dictionary<string, object>>();
                         string Query3 = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPA_BAS_EMPSUB_TYP_PARAM' ";
                         inClauseBuilder3.Append(Query3);
-                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out dbId);
+                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out message);
 
                         var settingData3 = setting3.FirstOrDefault();
                         if (settingData3 != null)
@@ -1502,7 +1502,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                                     string selectString1 = string.Format(" EXECUTE CACEHTMTOPYLATEBRACKETV2 '{0}', '{1}', '{2}', '{3}' ", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(employeeSubType));
 
                                     inClauseBuilder1.Append(selectString1);
-                                    data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                                    data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
                                     break;
                                 }
@@ -1516,7 +1516,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                                 string selectString1 = string.Format(" EXECUTE CACEHTMTOPYLATEBRACKETV2 '{0}', '{1}', '{2}', '{3}' ", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(employeeSubType));
 
                                 inClauseBuilder1.Append(selectString1);
-                                data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                                data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
                             }
 
 
@@ -1587,7 +1587,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
 
                 string dayValue = GetTotalWorkDay(personalData);
                 string basevalue = GetAmountBaseJasprod(personalData);
@@ -1621,7 +1621,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
 
                 string pizin = GetPotIzinJasprod(personalData);
                 string palpa = GetPotAlpaJasprod(personalData);
@@ -1659,7 +1659,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -1667,7 +1667,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_EMPTYP_ZAKAT' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -1685,7 +1685,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             IEnumerable<Dictionary<string, object>> setting1 = new List<Dictionary<string, object>>();
                             string Query1 = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_BASEWT_ZAKAT' ";
                             inClauseBuilder1.Append(Query1);
-                            setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                            setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
                             var settingData1 = setting1.FirstOrDefault();
                             if (settingData1 != null)
@@ -1710,7 +1710,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                                         "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
 
                                     inClauseBuilder2.Append(Query2);
-                                    setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out dbId);
+                                    setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out message);
 
                                     var settingData2 = setting2.FirstOrDefault();
 
@@ -1726,7 +1726,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                                         "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
 
                                     inClauseBuilder3.Append(Query3);
-                                    setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out dbId);
+                                    setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out message);
 
                                     var settingData3 = setting3.FirstOrDefault();
 
@@ -1779,7 +1779,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -1787,7 +1787,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BASEZAKAT' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 string nisabzakat = settingData["Value1"].ToString();
@@ -1799,7 +1799,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting1 = new List<Dictionary<string, object>>();
                 string Query1 = "SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_BENTYPE_IURAN_PESERTA' ";
                 inClauseBuilder1.Append(Query1);
-                setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
                 var settingData1 = setting1.FirstOrDefault();
                 string infoType = settingData1["Value1"].ToString();
@@ -1815,7 +1815,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                       "' AND EndDate >= '" + EscapeSql(personalData["Column2"].ToString()) +
                       "' ";
                 inClauseBuilder2.Append(Query2);
-                setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out dbId);
+                setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out message);
 
                 var settingData2 = setting2.FirstOrDefault();
 
@@ -1877,7 +1877,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -1885,7 +1885,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_BASEWT_DANKES' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -1908,7 +1908,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
 
                         inClauseBuilder2.Append(Query2);
-                        setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out dbId);
+                        setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out message);
 
                         var settingData2 = setting2.FirstOrDefault();
 
@@ -1924,7 +1924,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
 
                         inClauseBuilder3.Append(Query3);
-                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out dbId);
+                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out message);
 
                         var settingData3 = setting3.FirstOrDefault();
 
@@ -1972,7 +1972,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -1980,7 +1980,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_EMPTYP_DANKES' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -2034,7 +2034,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -2042,7 +2042,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_BASEWT_DANKES_KAR' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -2065,7 +2065,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
 
                         inClauseBuilder2.Append(Query2);
-                        setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out dbId);
+                        setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out message);
 
                         var settingData2 = setting2.FirstOrDefault();
 
@@ -2081,7 +2081,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
 
                         inClauseBuilder3.Append(Query3);
-                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out dbId);
+                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out message);
 
                         var settingData3 = setting3.FirstOrDefault();
 
@@ -2128,7 +2128,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -2136,7 +2136,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_EMPTYP_DANKES' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -2188,7 +2188,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -2196,7 +2196,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TTP_BASEWT_POTTELATNEW' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -2220,7 +2220,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
 
                         inClauseBuilder2.Append(Query2);
-                        setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out dbId);
+                        setting2 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams2, out parameters2, inClauseBuilder2.ToString(), out message);
 
                         var settingData2 = setting2.FirstOrDefault();
 
@@ -2236,7 +2236,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
 
                         inClauseBuilder3.Append(Query3);
-                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out dbId);
+                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out message);
 
                         var settingData3 = setting3.FirstOrDefault();
 
@@ -2280,7 +2280,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -2288,7 +2288,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TMTOPY_KETERLAMBATAN_PARAM' ";
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
@@ -2302,7 +2302,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         IEnumerable<Dictionary<string, object>> setting1 = new List<Dictionary<string, object>>();
                         string Query1 = string.Format(" EXECUTE CACEHTMTOPYLATEBRACKET '{0}', '{1}', '{2}' ", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()));
                         inClauseBuilder1.Append(Query1);
-                        setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                        setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
                         var settingData1 = setting1.FirstOrDefault();
                         if (setting1.Count() > 0)
@@ -2321,7 +2321,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         IEnumerable<Dictionary<string, object>> setting3 = new List<Dictionary<string, object>>();
                         string Query3 = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPA_BAS_EMPSUB_TYP_PARAM' ";
                         inClauseBuilder3.Append(Query3);
-                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out dbId);
+                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out message);
 
                         var settingData3 = setting3.FirstOrDefault();
                         if (settingData3 != null)
@@ -2342,7 +2342,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                                     string Query1 = string.Format(" EXECUTE CACEHTMTOPYLATEBRACKETV2 '{0}', '{1}', '{2}', '{3}' ", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(employeeSubType));
 
                                     inClauseBuilder1.Append(Query1);
-                                    setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                                    setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
                                     var settingData1 = setting1.FirstOrDefault();
                                     if (setting1.Count() > 0)
@@ -2364,7 +2364,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                                 string Query1 = string.Format(" EXECUTE CACEHTMTOPYLATEBRACKETV2 '{0}', '{1}', '{2}', '{3}' ", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(employeeSubType));
 
                                 inClauseBuilder1.Append(Query1);
-                                setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                                setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
                                 var settingData1 = setting1.FirstOrDefault();
                                 if (setting1.Count() > 0)
@@ -2405,7 +2405,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
 
                 IEnumerable<Dictionary<string, object>> data = new List<Dictionary<string, object>>();
 
@@ -2416,7 +2416,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting9 = new List<Dictionary<string, object>>();
                 string Query9 = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TMTOPY_KETERLAMBATAN_PARAM' ";
                 inClauseBuilder9.Append(Query9);
-                setting9 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams9, out parameters9, inClauseBuilder9.ToString(), out dbId);
+                setting9 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams9, out parameters9, inClauseBuilder9.ToString(), out message);
 
                 var settingData9 = setting9.FirstOrDefault();
                 if (settingData9 != null)
@@ -2429,7 +2429,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         string selectString = string.Format(" EXECUTE CACEHTMTOPYLATEBRACKET '{0}', '{1}', '{2}' ", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()));
 
                         inClauseBuilder.Append(selectString);
-                        data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                        data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
                     }
                     else
                     {
@@ -2442,7 +2442,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         IEnumerable<Dictionary<string, object>> setting3 = new List<Dictionary<string, object>>();
                         string Query3 = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPA_BAS_EMPSUB_TYP_PARAM' ";
                         inClauseBuilder3.Append(Query3);
-                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out dbId);
+                        setting3 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams3, out parameters3, inClauseBuilder3.ToString(), out message);
 
                         var settingData3 = setting3.FirstOrDefault();
                         if (settingData3 != null)
@@ -2462,7 +2462,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                                     string selectString1 = string.Format(" EXECUTE CACEHTMTOPYLATEBRACKETV2 '{0}', '{1}', '{2}', '{3}' ", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(employeeSubType));
 
                                     inClauseBuilder1.Append(selectString1);
-                                    data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                                    data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
                                     break;
                                 }
@@ -2476,7 +2476,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                                 string selectString1 = string.Format(" EXECUTE CACEHTMTOPYLATEBRACKETV2 '{0}', '{1}', '{2}', '{3}' ", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(employeeSubType));
 
                                 inClauseBuilder1.Append(selectString1);
-                                data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out dbId);
+                                data = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
                             }
 
 
@@ -2546,7 +2546,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -2554,7 +2554,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = string.Format(" EXECUTE CACEHTMTOPYALPATPK '{0}', '{1}', '{2}' ", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()));
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 totalalpa = setting.Count();
 
@@ -2584,7 +2584,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             {
                 DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
                 DbAccess dbAccess = new DbAccess(config.DatabaseType, config.Server, config.Database, config.User, config.Password);
-                string dbId = string.Empty;
+                string message = string.Empty;
                 DbParameter[] inClauseParams = new DbParameter[0];
                 DbParameter[] parameters = new DbParameter[0];
                 System.Text.StringBuilder inClauseBuilder = new System.Text.StringBuilder();
@@ -2592,7 +2592,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 IEnumerable<Dictionary<string, object>> setting = new List<Dictionary<string, object>>();
                 string Query = string.Format(" EXECUTE CACEHTMTOPYALPAJASPROD '{0}', '{1}', '{2}' ", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()));
                 inClauseBuilder.Append(Query);
-                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out dbId);
+                setting = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams, out parameters, inClauseBuilder.ToString(), out message);
 
                 totalalpa = setting.Count();
 
