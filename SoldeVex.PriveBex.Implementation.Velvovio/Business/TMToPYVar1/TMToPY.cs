@@ -39,7 +39,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             IDatabase database = DatabaseFactory.Create();
             DataConfigSection config = System.Configuration.ConfigurationManager.GetSection("SolreraDataAccess") as DataConfigSection;
             IEnumerable<Dictionary<string, object>> data = new List<Dictionary<string, object>>();
-            IEnumerable<Dictionary<string, object>> dataHoliday = new List<Dictionary<string, object>>();
+            IEnumerable<Dictionary<string, object>> dataCalendar = new List<Dictionary<string, object>>();
 
             try
             {
@@ -68,22 +68,22 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 }
                 else
                 {
-                    DbParameter[] inClauseHolidayParams = new DbParameter[0];
-                    DbParameter[] parametersHoliday = new DbParameter[0];
-                    System.Text.StringBuilder inClauseBuilderHoliday = new System.Text.StringBuilder();
+                    DbParameter[] inClauseCalendarParams = new DbParameter[0];
+                    DbParameter[] parametersCalendar = new DbParameter[0];
+                    System.Text.StringBuilder inClauseBuilderCalendar = new System.Text.StringBuilder();
 
 
                     // Country is fixed to '0001'. Days come from the calendar of the employee's
                     // WorkScheduleType, inclusive at both ends of the period.
-                    string selectStringHoliday = string.Format(@" SELECT * FROM dbo.PHRTMWSCAL WITH ( NOLOCK ) " +
+                    string selectStringCalendar = string.Format(@" SELECT * FROM dbo.PHRTMWSCAL WITH ( NOLOCK ) " +
                      " WHERE Country = '0001' " +
                      " AND WorkScheduleType = '" + EscapeSql(personalData["WorkScheduleType"].ToString()) +
                      "'  AND DateSpecified >= '" + EscapeSql(personalData["Column1"].ToString()) + "' AND DateSpecified <= '" + EscapeSql(personalData["Column2"].ToString()) +
                      "'  AND DayType IN (SELECT DayType FROM  dbo.PHRTMDAYTYP WHERE Flag = 'WORK') ");
-                    inClauseBuilderHoliday.Append(selectStringHoliday);
+                    inClauseBuilderCalendar.Append(selectStringCalendar);
 
-                    dataHoliday = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseHolidayParams, out parametersHoliday, inClauseBuilderHoliday.ToString(), out message);
-                    retVal = dataHoliday.Count().ToString();
+                    dataCalendar = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseCalendarParams, out parametersCalendar, inClauseBuilderCalendar.ToString(), out message);
+                    retVal = dataCalendar.Count().ToString();
                 }
 
 
