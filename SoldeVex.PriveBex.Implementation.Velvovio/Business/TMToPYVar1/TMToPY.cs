@@ -967,7 +967,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                     else
                     {
 
-                        string[] izinCode = new string[0];
+                        string[] subTypeCode = new string[0];
                         string[] izinCode2 = new string[0];
                         DbParameter[] inClauseParams3 = new DbParameter[0];
                         DbParameter[] parameters3 = new DbParameter[0];
@@ -982,16 +982,16 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         if (settingData3 != null)
                         {
 
-                            string szIzinCode = settingData3["Value1"].ToString();
-                            izinCode = szIzinCode.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                            string szSubType = settingData3["Value1"].ToString();
+                            subTypeCode = szSubType.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
                             string employeeSubType = "";
-                            foreach (string infotype in izinCode)
+                            foreach (string subType in subTypeCode)
                             {
                                 // The employee's sub type is passed through only when it appears
                                 // in PHRPA_BAS_EMPSUB_TYP_PARAM. Otherwise the check below calls
                                 // the same procedure with an empty sub type. If that parameter
                                 // itself is missing, neither call runs and the result is "0".
-                                if (personalData["EmployeeSubType"].ToString() == infotype)
+                                if (personalData["EmployeeSubType"].ToString() == subType)
                                 {
                                     employeeSubType = personalData["EmployeeSubType"].ToString();
                                     DbParameter[] inClauseParams1 = new DbParameter[0];
@@ -1473,7 +1473,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                     else
                     {
 
-                        string[] izinCode = new string[0];
+                        string[] subTypeCode = new string[0];
                         string[] izinCode2 = new string[0];
                         DbParameter[] inClauseParams3 = new DbParameter[0];
                         DbParameter[] parameters3 = new DbParameter[0];
@@ -1488,12 +1488,12 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         if (settingData3 != null)
                         {
 
-                            string szIzinCode = settingData3["Value1"].ToString();
-                            izinCode = szIzinCode.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                            string szSubType = settingData3["Value1"].ToString();
+                            subTypeCode = szSubType.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
                             string employeeSubType = "";
-                            foreach (string infotype in izinCode)
+                            foreach (string subType in subTypeCode)
                             {
-                                if (personalData["EmployeeSubType"].ToString() == infotype)
+                                if (personalData["EmployeeSubType"].ToString() == subType)
                                 {
                                     employeeSubType = personalData["EmployeeSubType"].ToString();
                                     DbParameter[] inClauseParams1 = new DbParameter[0];
@@ -2312,7 +2312,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                     }
                     else
                     {
-                        string[] izinCode = new string[0];
+                        string[] subTypeCode = new string[0];
                         string[] izinCode2 = new string[0];
                         DbParameter[] inClauseParams3 = new DbParameter[0];
                         DbParameter[] parameters3 = new DbParameter[0];
@@ -2327,12 +2327,12 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         if (settingData3 != null)
                         {
 
-                            string szIzinCode = settingData3["Value1"].ToString();
-                            izinCode = szIzinCode.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                            string szSubType = settingData3["Value1"].ToString();
+                            subTypeCode = szSubType.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
                             string employeeSubType = "";
-                            foreach (string infotype in izinCode)
+                            foreach (string subType in subTypeCode)
                             {
-                                if (personalData["EmployeeSubType"].ToString() == infotype)
+                                if (personalData["EmployeeSubType"].ToString() == subType)
                                 {
                                     employeeSubType = personalData["EmployeeSubType"].ToString();
                                     DbParameter[] inClauseParams1 = new DbParameter[0];
@@ -2433,7 +2433,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                     }
                     else
                     {
-                        string[] izinCode = new string[0];
+                        string[] subTypeCode = new string[0];
                         string[] izinCode2 = new string[0];
                         DbParameter[] inClauseParams3 = new DbParameter[0];
                         DbParameter[] parameters3 = new DbParameter[0];
@@ -2448,12 +2448,12 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                         if (settingData3 != null)
                         {
 
-                            string szIzinCode = settingData3["Value1"].ToString();
-                            izinCode = szIzinCode.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                            string szSubType = settingData3["Value1"].ToString();
+                            subTypeCode = szSubType.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
                             string employeeSubType = "";
-                            foreach (string infotype in izinCode)
+                            foreach (string subType in subTypeCode)
                             {
-                                if (personalData["EmployeeSubType"].ToString() == infotype)
+                                if (personalData["EmployeeSubType"].ToString() == subType)
                                 {
                                     employeeSubType = personalData["EmployeeSubType"].ToString();
                                     DbParameter[] inClauseParams1 = new DbParameter[0];
