@@ -1768,10 +1768,10 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         public string GetPotZakat(Dictionary<string, object> personalData)
         {
             string retVal = string.Empty;
-            decimal amountbase = 0;
+            decimal attendanceDeduction = 0;
             decimal penguranganzakat = 0;
             decimal potzakat = 0;
-            double value = 0.025;
+            double rate = 0.025;
 
             IDatabase database = DatabaseFactory.Create();
 
@@ -1831,23 +1831,23 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 // 2.5% rate.
                 if (Convert.ToDecimal(basezakat.ToString()) < Math.Round(Convert.ToDecimal(nisabzakat.ToString())))
                 {
-                    value = 0.01;
+                    rate = 0.01;
                 }
 
                 // The deduction parts are already multiplied by the amount type inside each Pot
                 // method, and this line multiplies by it again. A factor of 1 leaves the sum
                 // unchanged.
-                amountbase = Math.Round((Convert.ToDecimal(potizin.ToString()) + Convert.ToDecimal(potalpa.ToString()) + Convert.ToDecimal(pottelat.ToString())) * Convert.ToDecimal(amountType.ToString()), 0);
+                attendanceDeduction = Math.Round((Convert.ToDecimal(potizin.ToString()) + Convert.ToDecimal(potalpa.ToString()) + Convert.ToDecimal(pottelat.ToString())) * Convert.ToDecimal(amountType.ToString()), 0);
                 penguranganzakat = Math.Round(Convert.ToDecimal(pengurangZakat.ToString()));
                 if (settingData2 != null)
                 {
                     // Example: (6,000,000 + 0 + 50,000) × 0.025 = 151,250. The double rate is
                     // converted to decimal before multiplying.
-                    potzakat = Math.Round((Convert.ToDecimal(basezakat.ToString()) + amountbase + penguranganzakat) * Convert.ToDecimal(value), 0);
+                    potzakat = Math.Round((Convert.ToDecimal(basezakat.ToString()) + attendanceDeduction + penguranganzakat) * Convert.ToDecimal(rate), 0);
                 }
                 else
                 {
-                    potzakat = Math.Round((Convert.ToDecimal(basezakat.ToString()) + amountbase) * Convert.ToDecimal(value), 0);
+                    potzakat = Math.Round((Convert.ToDecimal(basezakat.ToString()) + attendanceDeduction) * Convert.ToDecimal(rate), 0);
                 }
 
             }
@@ -1961,9 +1961,9 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         public string GetPotDankes(Dictionary<string, object> personalData)
         {
             string retVal = string.Empty;
-            decimal pottelat = 0;
+            decimal attendanceDeduction = 0;
             decimal potdankes = 0;
-            double value = 0.04;
+            double rate = 0.04;
             string[] empType = new string[0];
 
             IDatabase database = DatabaseFactory.Create();
@@ -1996,10 +1996,10 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             string potalpa = GetPotAlpa(personalData);
                             string pottelatvalue = GetPotTelat(personalData);
                             string amountType = GetTotalAmountType(personalData);
-                            pottelat = Math.Round((Convert.ToDecimal(potizin.ToString()) + Convert.ToDecimal(potalpa.ToString()) + Convert.ToDecimal(pottelatvalue.ToString())) * Convert.ToDecimal(amountType.ToString()), 0);
+                            attendanceDeduction = Math.Round((Convert.ToDecimal(potizin.ToString()) + Convert.ToDecimal(potalpa.ToString()) + Convert.ToDecimal(pottelatvalue.ToString())) * Convert.ToDecimal(amountType.ToString()), 0);
                             // Math.Round without a digit count rounds to a whole number with
                             // banker's rounding.
-                            potdankes = Math.Round((Convert.ToDecimal(baseamount.ToString()) + pottelat) * Convert.ToDecimal(value));
+                            potdankes = Math.Round((Convert.ToDecimal(baseamount.ToString()) + attendanceDeduction) * Convert.ToDecimal(rate));
                         }
 
 
@@ -2117,9 +2117,9 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         public string GetPotDankesKar(Dictionary<string, object> personalData)
         {
             string retVal = string.Empty;
-            decimal pottelat = 0;
+            decimal attendanceDeduction = 0;
             decimal potdankes = 0;
-            double value = 0.04;
+            double rate = 0.04;
             string[] empType = new string[0];
 
             IDatabase database = DatabaseFactory.Create();
@@ -2152,8 +2152,8 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             string potalpa = GetPotAlpa(personalData);
                             string pottelatvalue = GetPotTelat(personalData);
                             string amountType = GetTotalAmountType(personalData);
-                            pottelat = Math.Round((Convert.ToDecimal(potizin.ToString()) + Convert.ToDecimal(potalpa.ToString()) + Convert.ToDecimal(pottelatvalue.ToString())) * Convert.ToDecimal(amountType.ToString()), 0);
-                            potdankes = Math.Round((Convert.ToDecimal(baseamount.ToString()) + pottelat) * Convert.ToDecimal(value));
+                            attendanceDeduction = Math.Round((Convert.ToDecimal(potizin.ToString()) + Convert.ToDecimal(potalpa.ToString()) + Convert.ToDecimal(pottelatvalue.ToString())) * Convert.ToDecimal(amountType.ToString()), 0);
+                            potdankes = Math.Round((Convert.ToDecimal(baseamount.ToString()) + attendanceDeduction) * Convert.ToDecimal(rate));
                         }
 
 
