@@ -1672,8 +1672,8 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
                 {
-                    string szInfoType = settingData["Value1"].ToString();
-                    empType = szInfoType.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                    string szEmpType = settingData["Value1"].ToString();
+                    empType = szEmpType.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (string etype in empType)
                     {
                         if (personalData["EmployeeType"].ToString() == etype)
@@ -1690,8 +1690,8 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             var settingData1 = setting1.FirstOrDefault();
                             if (settingData1 != null)
                             {
-                                string szInfoType2 = settingData1["Value1"].ToString();
-                                infoTypeCode = szInfoType2.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                                string szInfoType = settingData1["Value1"].ToString();
+                                infoTypeCode = szInfoType.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
                                 foreach (string infotype in infoTypeCode)
                                 {
 
@@ -1802,7 +1802,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
                 var settingData1 = setting1.FirstOrDefault();
-                string infoType = settingData1["Value1"].ToString();
+                string benefitType = settingData1["Value1"].ToString();
 
                 DbParameter[] inClauseParams2 = new DbParameter[0];
                 DbParameter[] parameters2 = new DbParameter[0];
@@ -1810,7 +1810,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
 
                 IEnumerable<Dictionary<string, object>> setting2 = new List<Dictionary<string, object>>();
                 string Query2 = "SELECT DISTINCT * FROM dbo.PHRPA0022 WHERE EmployeeID = '" + EscapeSql(personalData["EmployeeID"].ToString()) +
-                    "' AND BenefitType = '" + EscapeSql(infoType) +
+                    "' AND BenefitType = '" + EscapeSql(benefitType) +
                       "' AND StartDate <= '" + EscapeSql(personalData["Column2"].ToString()) +
                       "' AND EndDate >= '" + EscapeSql(personalData["Column2"].ToString()) +
                       "' ";
@@ -1985,8 +1985,8 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
                 {
-                    string szInfoType = settingData["Value1"].ToString();
-                    empType = szInfoType.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                    string szEmpType = settingData["Value1"].ToString();
+                    empType = szEmpType.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (string etype in empType)
                     {
                         if (personalData["EmployeeType"].ToString() == etype)
@@ -2141,8 +2141,8 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 var settingData = setting.FirstOrDefault();
                 if (settingData != null)
                 {
-                    string szInfoType = settingData["Value1"].ToString();
-                    empType = szInfoType.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                    string szEmpType = settingData["Value1"].ToString();
+                    empType = szEmpType.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (string etype in empType)
                     {
                         if (personalData["EmployeeType"].ToString() == etype)
