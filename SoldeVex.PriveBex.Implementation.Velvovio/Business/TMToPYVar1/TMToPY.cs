@@ -938,22 +938,22 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
 
                 IEnumerable<Dictionary<string, object>> data = new List<Dictionary<string, object>>();
 
-                DbParameter[] inClauseParams9 = new DbParameter[0];
-                DbParameter[] parameters9 = new DbParameter[0];
-                System.Text.StringBuilder inClauseBuilder9 = new System.Text.StringBuilder();
+                DbParameter[] inClauseKeterlambatanParams = new DbParameter[0];
+                DbParameter[] parametersKeterlambatan = new DbParameter[0];
+                System.Text.StringBuilder inClauseBuilderKeterlambatan = new System.Text.StringBuilder();
 
-                IEnumerable<Dictionary<string, object>> setting9 = new List<Dictionary<string, object>>();
-                string Query9 = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TMTOPY_KETERLAMBATAN_PARAM' ";
-                inClauseBuilder9.Append(Query9);
-                setting9 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams9, out parameters9, inClauseBuilder9.ToString(), out message);
+                IEnumerable<Dictionary<string, object>> settingKeterlambatan = new List<Dictionary<string, object>>();
+                string QueryKeterlambatan = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TMTOPY_KETERLAMBATAN_PARAM' ";
+                inClauseBuilderKeterlambatan.Append(QueryKeterlambatan);
+                settingKeterlambatan = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseKeterlambatanParams, out parametersKeterlambatan, inClauseBuilderKeterlambatan.ToString(), out message);
 
-                var settingData9 = setting9.FirstOrDefault();
-                if (settingData9 != null)
+                var settingDataKeterlambatan = settingKeterlambatan.FirstOrDefault();
+                if (settingDataKeterlambatan != null)
                 {
                     // "01" selects the three-argument CACEHTMTOPYLATEBRACKET. Any other value
                     // selects CACEHTMTOPYLATEBRACKETV2, whose fourth argument is the sub type. A
                     // missing parameter leaves data empty, and the result is "0".
-                    if (settingData9["Value1"].ToString() == "01")
+                    if (settingDataKeterlambatan["Value1"].ToString() == "01")
                     {
 
                         DbParameter[] inClauseParams = new DbParameter[0];
@@ -1447,19 +1447,19 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
 
                 IEnumerable<Dictionary<string, object>> data = new List<Dictionary<string, object>>();
 
-                DbParameter[] inClauseParams9 = new DbParameter[0];
-                DbParameter[] parameters9 = new DbParameter[0];
-                System.Text.StringBuilder inClauseBuilder9 = new System.Text.StringBuilder();
+                DbParameter[] inClauseKeterlambatanParams = new DbParameter[0];
+                DbParameter[] parametersKeterlambatan = new DbParameter[0];
+                System.Text.StringBuilder inClauseBuilderKeterlambatan = new System.Text.StringBuilder();
 
-                IEnumerable<Dictionary<string, object>> setting9 = new List<Dictionary<string, object>>();
-                string Query9 = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TMTOPY_KETERLAMBATAN_PARAM' ";
-                inClauseBuilder9.Append(Query9);
-                setting9 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams9, out parameters9, inClauseBuilder9.ToString(), out message);
+                IEnumerable<Dictionary<string, object>> settingKeterlambatan = new List<Dictionary<string, object>>();
+                string QueryKeterlambatan = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TMTOPY_KETERLAMBATAN_PARAM' ";
+                inClauseBuilderKeterlambatan.Append(QueryKeterlambatan);
+                settingKeterlambatan = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseKeterlambatanParams, out parametersKeterlambatan, inClauseBuilderKeterlambatan.ToString(), out message);
 
-                var settingData9 = setting9.FirstOrDefault();
-                if (settingData9 != null)
+                var settingDataKeterlambatan = settingKeterlambatan.FirstOrDefault();
+                if (settingDataKeterlambatan != null)
                 {
-                    if (settingData9["Value1"].ToString() == "01")
+                    if (settingDataKeterlambatan["Value1"].ToString() == "01")
                     {
 
                         DbParameter[] inClauseParams = new DbParameter[0];
@@ -2409,19 +2409,19 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
 
                 IEnumerable<Dictionary<string, object>> data = new List<Dictionary<string, object>>();
 
-                DbParameter[] inClauseParams9 = new DbParameter[0];
-                DbParameter[] parameters9 = new DbParameter[0];
-                System.Text.StringBuilder inClauseBuilder9 = new System.Text.StringBuilder();
+                DbParameter[] inClauseKeterlambatanParams = new DbParameter[0];
+                DbParameter[] parametersKeterlambatan = new DbParameter[0];
+                System.Text.StringBuilder inClauseBuilderKeterlambatan = new System.Text.StringBuilder();
 
-                IEnumerable<Dictionary<string, object>> setting9 = new List<Dictionary<string, object>>();
-                string Query9 = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TMTOPY_KETERLAMBATAN_PARAM' ";
-                inClauseBuilder9.Append(Query9);
-                setting9 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams9, out parameters9, inClauseBuilder9.ToString(), out message);
+                IEnumerable<Dictionary<string, object>> settingKeterlambatan = new List<Dictionary<string, object>>();
+                string QueryKeterlambatan = " SELECT DISTINCT * FROM dbo.PCMEPGENPARAM WITH (NOLOCK) WHERE Parameter = 'PHRPY_BAS_TMTOPY_KETERLAMBATAN_PARAM' ";
+                inClauseBuilderKeterlambatan.Append(QueryKeterlambatan);
+                settingKeterlambatan = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseKeterlambatanParams, out parametersKeterlambatan, inClauseBuilderKeterlambatan.ToString(), out message);
 
-                var settingData9 = setting9.FirstOrDefault();
-                if (settingData9 != null)
+                var settingDataKeterlambatan = settingKeterlambatan.FirstOrDefault();
+                if (settingDataKeterlambatan != null)
                 {
-                    if (settingData9["Value1"].ToString() == "01")
+                    if (settingDataKeterlambatan["Value1"].ToString() == "01")
                     {
                         DbParameter[] inClauseParams = new DbParameter[0];
                         DbParameter[] parameters = new DbParameter[0];
