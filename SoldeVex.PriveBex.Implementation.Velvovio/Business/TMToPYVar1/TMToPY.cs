@@ -360,7 +360,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                     // kept, so " B" does not match "B".
                     izinCode = szIzinCode.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
 
-                    foreach (string infotype in izinCode)
+                    foreach (string absenceType in izinCode)
                     {
 
                         DbParameter[] inClauseParams1 = new DbParameter[0];
@@ -372,7 +372,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             "  WHERE   a.EmployeeID = '{0}'" +
                             "  AND a.StartDate >= '{1}' AND a.EndDate <= '{2}'" +
                             "  AND a.AbsenceType = '{3}' " +
-                            "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
+                            "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(absenceType.ToString()));
                         inClauseBuilder1.Append(Query1);
                         setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
@@ -787,7 +787,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         public string GetTotalSakitTPK(Dictionary<string, object> personalData)
         {
             string retVal = string.Empty;
-            string[] izinCode = new string[0];
+            string[] sakitCode = new string[0];
             decimal totalsakit = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -810,10 +810,10 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                 if (settingData != null)
                 {
 
-                    string szIzinCode = settingData["Value1"].ToString();
-                    izinCode = szIzinCode.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                    string szSakitCode = settingData["Value1"].ToString();
+                    sakitCode = szSakitCode.ToString().Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
 
-                    foreach (string infotype in izinCode)
+                    foreach (string absenceType in sakitCode)
                     {
 
                         DbParameter[] inClauseParams1 = new DbParameter[0];
@@ -825,7 +825,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
                             "  WHERE   a.EmployeeID = '{0}'" +
                             "  AND a.StartDate >= '{1}' AND a.EndDate <= '{2}'" +
                             "  AND a.AbsenceType = '{3}' " +
-                            "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(infotype.ToString()));
+                            "", EscapeSql(personalData["EmployeeID"].ToString()), EscapeSql(personalData["Column1"].ToString()), EscapeSql(personalData["Column2"].ToString()), EscapeSql(absenceType.ToString()));
                         inClauseBuilder1.Append(Query1);
                         setting1 = (List<Dictionary<string, object>>)dbAccess.ExecuteToDictionary(inClauseParams1, out parameters1, inClauseBuilder1.ToString(), out message);
 
