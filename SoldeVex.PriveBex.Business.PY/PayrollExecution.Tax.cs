@@ -1614,7 +1614,7 @@ namespace SoldeVex.PriveBex.Business.PY
 
                     DbAccess da = new DbAccess(ConfigDBConnection.DatabaseType, ConfigDBConnection.Server, ConfigDBConnection.Database, ConfigDBConnection.User, ConfigDBConnection.Password);
                     executeSQLCode.Append(sqlQRY);
-                    dicTaxPotonganPajak2024 = da.ExecuteToDictionary(inputParameter, ref outputParameter, executeSQLCode.ToString(), ref returnString);
+                    dicTaxPotonganPajak2024 = (List<Dictionary<string, object>>)da.ExecuteToDictionary(inputParameter, ref outputParameter, executeSQLCode.ToString(), ref returnString);
 
                     // The procedure must return at least one row with TaxPercentage, given in
                     // percent, so it is divided by 100. Example: gross 10,000,000 at 2.5 gives
