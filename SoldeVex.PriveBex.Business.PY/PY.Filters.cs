@@ -326,7 +326,7 @@ private sealed class  EmployeePeriodFilter
             }
         })();
  }
-       internal  bool  IsConfiguredInPeriod(j < PY_Contract.WageTypeDecrypt, System.Collections.Generic.Dictionary < string, object >  >  pair  )
+       internal  bool  IsConfiguredInPeriod(ValuePair < PY_Contract.WageTypeDecrypt, System.Collections.Generic.Dictionary < string, object >  >  pair  )
  {
  // A configuration row qualifies only when its WageTypeDefinition equals the code and the row is
  // valid on startPeriod or on endPeriod.
@@ -398,7 +398,7 @@ private sealed class  WageTypeConfigurationJoin
        /// Same three-case overlap test as IsEmployeeInPeriod, run after the wage-type row's
        /// WageType is matched to the configuration's WageTypeDefinition.
        /// </summary>
-       internal  bool  IsConfiguredInPeriod(j < System.Collections.Generic.Dictionary < string, object >  , System.Collections.Generic.Dictionary < string, object >  >  pair  )
+       internal  bool  IsConfiguredInPeriod(ValuePair < System.Collections.Generic.Dictionary < string, object >  , System.Collections.Generic.Dictionary < string, object >  >  pair  )
  {
  return       new    Func < bool > (() =>
          {
@@ -480,7 +480,7 @@ private sealed class  OvertimeRuleFilter
        /// Dates are compared as strings, so every date must use one fixed-width sortable format
        /// such as yyyyMMdd.
        /// </summary>
-       internal  bool  IsStructuredOverlap(j < System.Collections.Generic.Dictionary < string, object >  , PY_Contract.WageType >  a  )
+       internal  bool  IsStructuredOverlap(ValuePair < System.Collections.Generic.Dictionary < string, object >  , PY_Contract.WageType >  a  )
  {
  return       ((a.x ["StartDate"]. ToString().CompareTo(stDate) <= 0 && a.x ["EndDate"]. ToString().CompareTo(stDate) >= 0) || (a.x ["StartDate"]. ToString().CompareTo(eDate) <= 0 && a.x ["EndDate"]. ToString().CompareTo(eDate) >= 0) || (a.x ["StartDate"]. ToString().CompareTo(stDate) >= 0 && a.x ["EndDate"]. ToString().CompareTo(eDate) <= 0))
                 && ((a.x ["StartDate"]. ToString().CompareTo(a.y.StartDate) <= 0 && a.x ["EndDate"]. ToString().CompareTo(a.y.StartDate) >= 0) || (a.x ["StartDate"]. ToString().CompareTo(a.y.EndDate) <= 0 && a.x ["EndDate"]. ToString().CompareTo(a.y.EndDate) >= 0) || (a.x ["StartDate"]. ToString().CompareTo(a.y.StartDate) >= 0 && a.x ["EndDate"]. ToString().CompareTo(a.y.EndDate) <= 0))
@@ -491,7 +491,7 @@ private sealed class  OvertimeRuleFilter
        /// start and the earlier end. A row for 20240105–20240220 against a wage type for
        /// 20240101–20240131 gives 20240105–20240131.
        /// </summary>
-       internal  PY_Contract.WageType  ToWageType(j < System.Collections.Generic.Dictionary < string, object >  , PY_Contract.WageType >  a  )
+       internal  PY_Contract.WageType  ToWageType(ValuePair < System.Collections.Generic.Dictionary < string, object >  , PY_Contract.WageType >  a  )
  {
  // If Overwrite is "Y", the wage type keeps its own Rate. Otherwise the row Amount is used. It is
  // taken as is when the row Currency is blank or equals defaultCurrPayroll. For any other currency
@@ -542,7 +542,7 @@ private sealed class  BasicPayWageJoin
  {
  return       payBasic;
  }
-       internal  System.Collections.Generic.IEnumerable < PY_Contract.WageType >  WageTypesParallel(j < System.Collections.Generic.Dictionary < string, object >  , System.Collections.Generic.Dictionary < string, object >  >  a  )
+       internal  System.Collections.Generic.IEnumerable < PY_Contract.WageType >  WageTypesParallel(ValuePair < System.Collections.Generic.Dictionary < string, object >  , System.Collections.Generic.Dictionary < string, object >  >  a  )
  {
  return       wtDataNew.AsParallel();
  }
@@ -552,7 +552,7 @@ private sealed class  BasicPayWageJoin
        /// wage type's code, and the wage type is valued "I2". Each of PayrollArea, PayrollClass,
        /// PayrollGrade and PayrollType equals the paired row's value or is the wildcard "*".
        /// </summary>
-       internal  bool  IsBasicPayOverlap(RowPairWithWageType < j < System.Collections.Generic.Dictionary < string, object >  , System.Collections.Generic.Dictionary < string, object >  > , PY_Contract.WageType >  a  )
+       internal  bool  IsBasicPayOverlap(RowPairWithWageType < ValuePair < System.Collections.Generic.Dictionary < string, object >  , System.Collections.Generic.Dictionary < string, object >  > , PY_Contract.WageType >  a  )
  {
  return       ((a. RowPair (). x ["StartDate"]. ToString().CompareTo(stDate) <= 0 && a. RowPair (). x ["EndDate"]. ToString().CompareTo(stDate) >= 0) || (a. RowPair (). x ["StartDate"]. ToString().CompareTo(eDate) <= 0 && a. RowPair (). x ["EndDate"]. ToString().CompareTo(eDate) >= 0) || (a. RowPair (). x ["StartDate"]. ToString().CompareTo(stDate) >= 0 && a. RowPair (). x ["EndDate"]. ToString().CompareTo(eDate) <= 0))
                     && a. RowPair (). x ["WageType"]. ToString() == a.z.Code
@@ -568,7 +568,7 @@ private sealed class  BasicPayWageJoin
        /// Same merge as the structured join, taking the row from a.RowPair().x and the wage type from
        /// a.z. It uses the same overlap dates and the same Overwrite and currency rule for Rate.
        /// </summary>
-       internal  PY_Contract.WageType  ToWageType(RowPairWithWageType < j < System.Collections.Generic.Dictionary < string, object >  , System.Collections.Generic.Dictionary < string, object >  > , PY_Contract.WageType >  a  )
+       internal  PY_Contract.WageType  ToWageType(RowPairWithWageType < ValuePair < System.Collections.Generic.Dictionary < string, object >  , System.Collections.Generic.Dictionary < string, object >  > , PY_Contract.WageType >  a  )
  {
  return        new    PY_Contract.WageType
                     {
@@ -756,7 +756,7 @@ private sealed class  CumulationFilter
        /// The codes must match first. After that, the same three-case overlap test as IsInPeriod
        /// applies.
        /// </summary>
-       internal  bool  IsWageTypeInPeriod(j < System.Collections.Generic.Dictionary < string, object >  , PY_Contract.WageType >  pair  )
+       internal  bool  IsWageTypeInPeriod(ValuePair < System.Collections.Generic.Dictionary < string, object >  , PY_Contract.WageType >  pair  )
  {
  return       new    Func < bool > (() =>
                                 {
@@ -795,7 +795,7 @@ private sealed class  CumulationFilter
        /// Keeps a row when it overlaps startPeriod–endPeriod and its WageTypeDefinition equals the
        /// cumulation entry's cum_wt.
        /// </summary>
-       internal  bool  IsCumulationBaseInPeriod(j < System.Collections.Generic.Dictionary < string, object >  , CumulationBaseEntry < string, decimal >  >  pair  )
+       internal  bool  IsCumulationBaseInPeriod(ValuePair < System.Collections.Generic.Dictionary < string, object >  , CumulationBaseEntry < string, decimal >  >  pair  )
  {
  return       ((pair.x ["StartDate"]. ToString().CompareTo(startPeriod) <= 0 && pair.x ["EndDate"]. ToString().CompareTo(startPeriod) >= 0) || (pair.x ["StartDate"]. ToString().CompareTo(endPeriod) <= 0 && pair.x ["EndDate"]. ToString().CompareTo(endPeriod) >= 0) || (pair.x ["StartDate"]. ToString().CompareTo(startPeriod) >= 0 && pair.x ["EndDate"]. ToString().CompareTo(endPeriod) <= 0)) && pair.x ["WageTypeDefinition"]. ToString() == pair.y.cum_wt;
  }
@@ -881,7 +881,7 @@ private sealed class  WorkDayFilter6
  }
     } 
     
-private sealed partial class  gy  
+private sealed partial class  TaxCalculationScope  
 {
 
        /// <summary>
@@ -960,7 +960,7 @@ private sealed partial class  gy
        public     PY_Contract.PayrollDataUser  payUser  ;
             
        public     System.Collections.Generic.List < System.Collections.Generic.Dictionary < string, object >  >  payBasic  ;
-         public gy        (    )
+         public TaxCalculationScope        (    )
         {
          
         }

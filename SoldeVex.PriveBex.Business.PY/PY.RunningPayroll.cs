@@ -330,9 +330,9 @@ namespace SoldeVex.PriveBex.Business.PY
             // Tax subsidy: a net taxable income wage type whose TaxSubsidy names a wage type definition carries
             // that wage type of the tax. In GrossupSequence order each is grossed up: the tax up to the month tax
             // (wtUntilMonthTax) is calculated again with the subsidy at the amount it gave, until it stays.
-            List<j<PY_Contract.WageType, Dictionary<string, object>>> subsidies = wtData.SelectMany(SelectWageTypeConfigs, PairWageTypeWithConfig).Where(IsTaxSubsidyMatch).OrderBy(GrossupSequenceKey).ToList();
+            List<ValuePair<PY_Contract.WageType, Dictionary<string, object>>> subsidies = wtData.SelectMany(SelectWageTypeConfigs, PairWageTypeWithConfig).Where(IsTaxSubsidyMatch).OrderBy(GrossupSequenceKey).ToList();
             List<PY_Contract.WageType> taxSubsidyWT = subsidies.Select(x => x.x).ToList();
-            foreach (j<PY_Contract.WageType, Dictionary<string, object>> subsidy in subsidies)
+            foreach (ValuePair<PY_Contract.WageType, Dictionary<string, object>> subsidy in subsidies)
             {
                 WageTypeCodeFilter taxFilter = new WageTypeCodeFilter { item = subsidy.y["WageTypeDefinition"].ToString() };
                 PY_Contract.PayrollLog passLog = step("Tax Subsidy " + subsidy.x.Code);
@@ -494,9 +494,9 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// The PY whose wage type codes the tax filters of PY.TaxWageTypes.cs read.
         /// </summary>
-        private sealed partial class gy
+        private sealed partial class TaxCalculationScope
         {
-            public PY dic;
+            public PY wageTypeCodes;
         }
     }
 
@@ -522,12 +522,12 @@ namespace SoldeVex.PriveBex.Business.PY
     /// <summary>
     /// A pair of values (decompiled anonymous type).
     /// </summary>
-    internal sealed class j<T1, T2>
+    internal sealed class ValuePair<T1, T2>
     {
         public T1 x { get; private set; }
         public T2 y { get; private set; }
 
-        public j(T1 x, T2 y)
+        public ValuePair(T1 x, T2 y)
         {
             this.x = x;
             this.y = y;

@@ -115,15 +115,15 @@ namespace SoldeVex.PriveBex.Business.PY
         /// Pairs a payment with its header so the payment can be grouped by the header's LoanType;
         /// the payment row has no loan type of its own.
         /// </summary>
-        private static j<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> JoinPaymentWithHeader(LoanPayment<string, string, string, string, string, string, string, decimal, string> x, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal> y) => new j<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>>(x, y);
+        private static ValuePair<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> JoinPaymentWithHeader(LoanPayment<string, string, string, string, string, string, string, decimal, string> x, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal> y) => new ValuePair<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>>(x, y);
 
         /// <summary>
         /// The grouping key is the header's LoanType, so payments under different headers that
         /// share a LoanType are totalled together.
         /// </summary>
-        private static string PaymentLoanTypeKey(j<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.y.LoanType;
+        private static string PaymentLoanTypeKey(ValuePair<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.y.LoanType;
 
-        private static LoanPayment<string, string, string, string, string, string, string, decimal, string> SelectPayment(j<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.x;
+        private static LoanPayment<string, string, string, string, string, string, string, decimal, string> SelectPayment(ValuePair<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.x;
 
         /// <summary>
         /// Decimal Sum over the group. A group has at least one item, and the sum throws
@@ -142,14 +142,14 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// The same pairing as JoinPaymentWithHeader, kept separate for the special payment path.
         /// </summary>
-        private static j<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> JoinSpecialPaymentWithHeader(LoanPayment<string, string, string, string, string, string, string, decimal, string> x, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal> y) => new j<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>>(x, y);
+        private static ValuePair<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> JoinSpecialPaymentWithHeader(LoanPayment<string, string, string, string, string, string, string, decimal, string> x, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal> y) => new ValuePair<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>>(x, y);
 
         /// <summary>
         /// Special payments are grouped by the header's LoanType as well.
         /// </summary>
-        private static string SpecialPaymentLoanTypeKey(j<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.y.LoanType;
+        private static string SpecialPaymentLoanTypeKey(ValuePair<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.y.LoanType;
 
-        private static LoanPayment<string, string, string, string, string, string, string, decimal, string> SelectSpecialPayment(j<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.x;
+        private static LoanPayment<string, string, string, string, string, string, string, decimal, string> SelectSpecialPayment(ValuePair<LoanPayment<string, string, string, string, string, string, string, decimal, string>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.x;
 
         /// <summary>
         /// Totals special payment amounts per loan type, in the same way as SumPaymentAmount.
@@ -164,14 +164,14 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// Pairs a repayment with its header so it can be grouped by LoanType.
         /// </summary>
-        private static j<LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> JoinRepaymentWithHeader(LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal> x, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal> y) => new j<LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>>(x, y);
+        private static ValuePair<LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> JoinRepaymentWithHeader(LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal> x, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal> y) => new ValuePair<LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>>(x, y);
 
         /// <summary>
         /// Repayments sharing a LoanType across headers fall into one group.
         /// </summary>
-        private static string RepaymentLoanTypeKey(j<LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.y.LoanType;
+        private static string RepaymentLoanTypeKey(ValuePair<LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.y.LoanType;
 
-        private static LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal> SelectRepayment(j<LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.x;
+        private static LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal> SelectRepayment(ValuePair<LoanRepayment<string, string, string, string, string, string, decimal, decimal, decimal, decimal>, LoanHeader<string, string, string, string, string, string, string, string, string, string, decimal>> pair) => pair.x;
 
         /// <summary>
         /// Adds up Principal, Interest and Balance for the group. Repayment is not totalled.
@@ -189,12 +189,12 @@ namespace SoldeVex.PriveBex.Business.PY
         #endregion GenerateLoanDetail2
 
         #region GenerateLoanDetail3
-        private static j<PY_Contract.WageType, string> PairWageTypeWithCode(PY_Contract.WageType x, string y) => new j<PY_Contract.WageType, string>(x, y);
+        private static ValuePair<PY_Contract.WageType, string> PairWageTypeWithCode(PY_Contract.WageType x, string y) => new ValuePair<PY_Contract.WageType, string>(x, y);
         /// <summary>
         /// Needs both the exact code and a Valuation of "I3". Configuration must not be null.
         /// </summary>
-        private static bool IsValuationI3Match(j<PY_Contract.WageType, string> pair) => pair.x.Code == pair.y && pair.x.Configuration.Valuation == "I3";
-        private static PY_Contract.WageType SelectPairedWageType(j<PY_Contract.WageType, string> pair) => pair.x;
+        private static bool IsValuationI3Match(ValuePair<PY_Contract.WageType, string> pair) => pair.x.Code == pair.y && pair.x.Configuration.Valuation == "I3";
+        private static PY_Contract.WageType SelectPairedWageType(ValuePair<PY_Contract.WageType, string> pair) => pair.x;
         #endregion GenerateLoanDetail3
 
         #region IrregularCode
@@ -495,7 +495,7 @@ namespace SoldeVex.PriveBex.Business.PY
         /// </summary>
         private IEnumerable<Dictionary<string, object>> SelectWageTypeConfigs(PY_Contract.WageType x) => wageTypesConf.AsParallel();
 
-        private static j<PY_Contract.WageType, Dictionary<string, object>> PairWageTypeWithConfig(PY_Contract.WageType x, Dictionary<string, object> y) => new j<PY_Contract.WageType, Dictionary<string, object>>(x, y);
+        private static ValuePair<PY_Contract.WageType, Dictionary<string, object>> PairWageTypeWithConfig(PY_Contract.WageType x, Dictionary<string, object> y) => new ValuePair<PY_Contract.WageType, Dictionary<string, object>>(x, y);
 
         /// <summary>
         /// Matches when the wage type is a net ("N"), income-group ("I"), taxable row that is not
@@ -503,13 +503,13 @@ namespace SoldeVex.PriveBex.Business.PY
         /// WageTypeDefinition. A missing WageTypeDefinition key throws, and a null value makes
         /// ToString throw a NullReferenceException.
         /// </summary>
-        private static bool IsTaxSubsidyMatch(j<PY_Contract.WageType, Dictionary<string, object>> pair) => pair.x.Configuration.Type == "N" && pair.x.Configuration.WageGroup == "I" && pair.x.Configuration.Taxable == "Y" && pair.x.Configuration.IsPesangon != "Y" && pair.x.Configuration.TaxSubsidy == pair.y["WageTypeDefinition"].ToString();
+        private static bool IsTaxSubsidyMatch(ValuePair<PY_Contract.WageType, Dictionary<string, object>> pair) => pair.x.Configuration.Type == "N" && pair.x.Configuration.WageGroup == "I" && pair.x.Configuration.Taxable == "Y" && pair.x.Configuration.IsPesangon != "Y" && pair.x.Configuration.TaxSubsidy == pair.y["WageTypeDefinition"].ToString();
 
         /// <summary>
         /// The key is compared as text, so "10" sorts before "9" unless the sequences are
         /// zero-padded.
         /// </summary>
-        private static string GrossupSequenceKey(j<PY_Contract.WageType, Dictionary<string, object>> pair) => pair.x.Configuration.GrossupSequence;
+        private static string GrossupSequenceKey(ValuePair<PY_Contract.WageType, Dictionary<string, object>> pair) => pair.x.Configuration.GrossupSequence;
         #endregion TaxSubsidy
 
         /// <summary>

@@ -380,7 +380,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 // This is the cumulative amount up to the month before this one, taken from the
                 // latest run not later than that month.
                 var cumulativeRegularIncomePeriodBefore = payUser.cumPayroll.AsParallel()
-                                                                .Where(new gy { dic = this, monthBeforeAwalPeriodPay = monthBeforeAwalPeriodPay }.IsRegTaxBeforePayPeriodStart
+                                                                .Where(new TaxCalculationScope { wageTypeCodes = this, monthBeforeAwalPeriodPay = monthBeforeAwalPeriodPay }.IsRegTaxBeforePayPeriodStart
                                                                 ).OrderByDescending(x => x.PayPeriodMonth).ThenByDescending(x => x.RunPeriodMonth).Select(x => x.Amount).FirstOrDefault();
 
                 sumTotPrevRegIncome = string.IsNullOrEmpty(cumulativeRegularIncomePeriodBefore) ? 0 : decimal.Parse(cumulativeRegularIncomePeriodBefore, CultureInfo.CreateSpecificCulture("en-US"));

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace SoldeVex.PriveBex.Business.PY {
     public partial class PY {
-        private sealed partial class gy {
+        private sealed partial class TaxCalculationScope {
             /// <summary>
             /// Every column listed here must be present in the row, or the indexer throws
             /// KeyNotFoundException; a null value throws on ToString, and an empty or non-numeric
@@ -104,7 +104,7 @@ namespace SoldeVex.PriveBex.Business.PY {
             /// bound is inclusive, so the month before the start itself is selected.
             /// </summary>
             public bool IsRegTaxBeforeAnnualStart( PY_Contract.PHRPYTR0301CUM x ) =>
-                x.PayPeriodMonth.CompareTo( monthBeforeAwalPenyetahunan ) <= 0 && x.WageType == dic.regTaxInWTCode;
+                x.PayPeriodMonth.CompareTo( monthBeforeAwalPenyetahunan ) <= 0 && x.WageType == wageTypeCodes.regTaxInWTCode;
 
             /// <summary>
             /// Uses the income accumulated before the annualisation start, filled from results
@@ -113,7 +113,7 @@ namespace SoldeVex.PriveBex.Business.PY {
             public PY_Contract.WageType ToPrevAnnualRegIncomeWageType( Dictionary<string, object> x ) => CreateWageType( x, sumTotPrevAwalTahunRegIncome );
 
             public bool IsIrregTaxBeforeAnnualStart( PY_Contract.PHRPYTR0301CUM x ) =>
-                x.PayPeriodMonth.CompareTo( monthBeforeAwalPenyetahunan ) <= 0 && x.WageType == dic.irregTaxInWTCode;
+                x.PayPeriodMonth.CompareTo( monthBeforeAwalPenyetahunan ) <= 0 && x.WageType == wageTypeCodes.irregTaxInWTCode;
 
             /// <summary>
             /// Irregular counterpart, filled from results picked by IsIrregTaxBeforeAnnualStart.
@@ -125,7 +125,7 @@ namespace SoldeVex.PriveBex.Business.PY {
             /// the regular tax wage type; irregular results are not selected by this cut-off.
             /// </summary>
             public bool IsRegTaxBeforePayPeriodStart( PY_Contract.PHRPYTR0301CUM x ) =>
-                x.PayPeriodMonth.CompareTo( monthBeforeAwalPeriodPay ) <= 0 && x.WageType == dic.regTaxInWTCode;
+                x.PayPeriodMonth.CompareTo( monthBeforeAwalPeriodPay ) <= 0 && x.WageType == wageTypeCodes.regTaxInWTCode;
         }
     }
 }

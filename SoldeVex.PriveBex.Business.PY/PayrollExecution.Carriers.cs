@@ -9,13 +9,13 @@ namespace SoldeVex.PriveBex.Business.PY
     public partial class PayrollExecution
     {
         // Closure of the per-employee run (PayrollExecution.Closures.cs): the locals its lambdas read.
-        private sealed partial class ai
+        private sealed partial class EmployeeRunScope
         {
             // The closure that captured the PayrollExecution instance.
-            public ag cgk;
+            public ExecutionScope executionScope;
             // The employee's assignment row (PHRPA0002) in force in the pay period.
             public Dictionary<string, object> empAssignmentEffPayPeriod;
-            // The employee's basic pay row (PHRPA0004) in force in the pay period.
+            // The employee's payroll attributes row (PHRPA0003) in force in the pay period.
             public Dictionary<string, object> payBasicEffPayPeriod;
             // The last month before the annualisation start, compared with PHRPYTR0301CUM.PayPeriodMonth.
             public string monthBeforeAwalPeriodPay;
@@ -24,11 +24,11 @@ namespace SoldeVex.PriveBex.Business.PY
             public string stEndPeriod;
         }
 
-        // Closure holding the PayrollExecution instance that the closures of PayrollExecution.Closures.cs reach through cfw.
-        private sealed class ag
+        // Closure holding the PayrollExecution instance that the closures of PayrollExecution.Closures.cs reach through execution.
+        private sealed class ExecutionScope
         {
             // The captured PayrollExecution instance.
-            public PayrollExecution cfw;
+            public PayrollExecution execution;
         }
 
         // Anonymous-type stand-in for a salary row paired with its wage type definition row (PairWageTypeDefinition).
@@ -44,7 +44,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its day type row (PairDayType1): SchedulePair() the pair, z the day type.
+        // Anonymous-type stand-in for a schedule pair with its day type row (PairPersonalDayWithDayType): SchedulePair() the pair, z the day type.
         private sealed class PersonalDayWithDayType<T1, T2>
         {
             private readonly T1 first;
@@ -80,7 +80,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its day type row (PairDayType3): cdl() the pair, z the day type.
+        // Anonymous-type stand-in for a schedule pair with its day type row (PairCalendarDayWithDayType): SchedulePair() the pair, z the day type.
         private sealed class CalendarDayWithDayType<T1, T2>
         {
             private readonly T1 first;
@@ -92,7 +92,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 this.z = z;
             }
             // The schedule pair.
-            public T1 cdl()
+            public T1 SchedulePair()
             {
                 return first;
             }
@@ -124,7 +124,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a wage type or row with its configuration row (ai.cid): x and y.
+        // Anonymous-type stand-in for a wage type or row with its configuration row (EmployeeRunScope.ToGeneratedWageType): x and y.
         private sealed class Duo<T1, T2>
         {
             public readonly T1 x;
@@ -138,12 +138,12 @@ namespace SoldeVex.PriveBex.Business.PY
         }
 
         // Anonymous-type stand-in for a time-management rule row (y) with its wage type definition row (z).
-        private sealed class Trio<T1, T2>
+        private sealed class RuleWithDefinition<T1, T2>
         {
             public readonly T1 y;
             public readonly T2 z;
             // Builds the carrier from the rule row and the definition row.
-            public Trio(T1 y, T2 z)
+            public RuleWithDefinition(T1 y, T2 z)
             {
                 this.y = y;
                 this.z = z;
@@ -186,7 +186,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its holiday row (ao.civ): cdl() the pair, z the row.
+        // Anonymous-type stand-in for a schedule pair with its holiday row (ao.civ): SchedulePair() the pair, z the row.
         private sealed class Quin<T1, T2>
         {
             private readonly T1 first;
@@ -198,7 +198,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 this.z = z;
             }
             // The schedule pair.
-            public T1 cdl()
+            public T1 SchedulePair()
             {
                 return first;
             }

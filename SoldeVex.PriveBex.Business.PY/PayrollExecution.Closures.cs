@@ -5,7 +5,7 @@ namespace SoldeVex.PriveBex.Business.PY
 {
     public partial class PayrollExecution
     {
-        private sealed partial class ai
+        private sealed partial class EmployeeRunScope
         {
             /// <summary>
             /// Builds a wage-type entry from one configuration row, spanning the whole pay period,
@@ -151,10 +151,10 @@ namespace SoldeVex.PriveBex.Business.PY
             /// the amount to be set later, unlike the 25 x 1 default in cib and cic. Only a.y is
             /// read here.
             /// </summary>
-            public PY_Contract.WageType cid(Duo<PY_Contract.WageType, Dictionary<string, object>> a)
+            public PY_Contract.WageType ToGeneratedWageType(Duo<PY_Contract.WageType, Dictionary<string, object>> a)
             {
                 // Valuation[0] throws IndexOutOfRangeException when Valuation is empty, so every
-                // row must carry at least one character there. The period dates come from ai, not
+                // row must carry at least one character there. The period dates come from EmployeeRunScope, not
                 // from the row.
                 return new PY_Contract.WageType()
                 {
@@ -225,33 +225,33 @@ namespace SoldeVex.PriveBex.Business.PY
             /// </summary>
             public bool IsEarlierIrregularNetCumulation(PY_Contract.PHRPYTR0301CUM x)
             {
-                return x.PayPeriodMonth.CompareTo(this.monthBeforeAwalPeriodPay) <= 0 && x.WageType == this.cgk.cfw.irregNetWTCode;
+                return x.PayPeriodMonth.CompareTo(this.monthBeforeAwalPeriodPay) <= 0 && x.WageType == this.executionScope.execution.irregNetWTCode;
             }
         }
 
-        private sealed class aj
+        private sealed class WageTypeCodeScope
         {
             /// <summary>
             /// Holds the values captured for a lookup by wage-type code. Only _wtCode is read here.
             /// </summary>
-            public ai runScope;
-            public ag executionScope;
+            public EmployeeRunScope runScope;
+            public ExecutionScope executionScope;
             public string _wtCode;
 
             /// <summary>
             /// Matches an entry by exact, case-sensitive Code equality with _wtCode.
             /// </summary>
-            public bool cih(PY_Contract.WageType x)
+            public bool MatchesCode(PY_Contract.WageType x)
             {
                 return x.Code == _wtCode;
             }
         }
 
-        private sealed class ak
+        private sealed class AdditionalPayScope
         {
-            public aj cii;
-            public ai runScope;
-            public ag executionScope;
+            public WageTypeCodeScope codeScope;
+            public EmployeeRunScope runScope;
+            public ExecutionScope executionScope;
             public PY_Contract.WageType _firstRecordAdditional;
 
             /// <summary>
@@ -259,24 +259,24 @@ namespace SoldeVex.PriveBex.Business.PY
             /// _firstRecordAdditional must be set before this runs, or the call throws
             /// NullReferenceException.
             /// </summary>
-            public bool cil(PY_Contract.WageType x)
+            public bool MatchesAdditionalCode(PY_Contract.WageType x)
             {
                 return x.Code == _firstRecordAdditional.Code;
             }
 
             /// <summary>
-            /// Same test as cil.
+            /// Same test as MatchesAdditionalCode.
             /// </summary>
-            public bool cim(PY_Contract.WageType x)
+            public bool IsReplacedByAdditional(PY_Contract.WageType x)
             {
                 return x.Code == _firstRecordAdditional.Code;
             }
         }
 
-        private sealed class al
+        private sealed class SpecialDateScope
         {
-            public ai cin;
-            public ag executionScope;
+            public EmployeeRunScope runScope;
+            public ExecutionScope executionScope;
             /// <summary>
             /// The special-date row being processed. It supplies DateType for matching and Date for
             /// the entry's dates.
@@ -292,12 +292,12 @@ namespace SoldeVex.PriveBex.Business.PY
             /// start on or before the period end and must not end before it. A rule that ends in
             /// the middle of the period therefore does not match.
             /// </summary>
-            public bool cip(Trio<Dictionary<string, object>, Dictionary<string, object>> a)
+            public bool IsMatchingSpecialDateRule(RuleWithDefinition<Dictionary<string, object>, Dictionary<string, object>> a)
             {
                 // Every field is read with ToString(). A missing key throws KeyNotFoundException,
                 // and a null value throws NullReferenceException. A DBNull value becomes "" and
                 // matches nothing except an empty field on the other side.
-                return (dateSpec["DateType"].ToString() == a.y["DateType"].ToString() && a.y["WageTypeGenerated"].ToString() == a.z["WageTypeDefinition"].ToString() && (a.y["EmployeeStatus"].ToString() == this.cin.empAssignmentEffPayPeriod["EmployeeStatus"].ToString() || a.y["EmployeeStatus"].ToString() == "*") && (a.y["EmployeeSubType"].ToString() == this.cin.empAssignmentEffPayPeriod["EmployeeSubType"].ToString() || a.y["EmployeeSubType"].ToString() == "*") && (a.y["EmployeeType"].ToString() == this.cin.empAssignmentEffPayPeriod["EmployeeType"].ToString() || a.y["EmployeeType"].ToString() == "*") && (a.y["PayrollArea"].ToString() == this.cin.payBasicEffPayPeriod["PayrollArea"].ToString() || a.y["PayrollArea"].ToString() == "*") && (a.y["PayrollClass"].ToString() == this.cin.payBasicEffPayPeriod["PayrollClass"].ToString() || a.y["PayrollClass"].ToString() == "*") && (a.y["PayrollType"].ToString() == this.cin.payBasicEffPayPeriod["PayrollType"].ToString() || a.y["PayrollType"].ToString() == "*") && (a.y["PayrollGradeMin"].ToString() == "*" || a.y["PayrollGradeMin"].ToString().CompareTo(this.cin.payBasicEffPayPeriod["PayrollGrade"].ToString()) <= 0) && (a.y["PayrollGradeMax"].ToString() == "*" || a.y["PayrollGradeMax"].ToString().CompareTo(this.cin.payBasicEffPayPeriod["PayrollGrade"].ToString()) >= 0) && a.y["StartDate"].ToString().CompareTo(this.cin.stEndPeriod) <= 0 && !(a.y["EndDate"].ToString().CompareTo(this.cin.stEndPeriod) < 0));
+                return (dateSpec["DateType"].ToString() == a.y["DateType"].ToString() && a.y["WageTypeGenerated"].ToString() == a.z["WageTypeDefinition"].ToString() && (a.y["EmployeeStatus"].ToString() == this.runScope.empAssignmentEffPayPeriod["EmployeeStatus"].ToString() || a.y["EmployeeStatus"].ToString() == "*") && (a.y["EmployeeSubType"].ToString() == this.runScope.empAssignmentEffPayPeriod["EmployeeSubType"].ToString() || a.y["EmployeeSubType"].ToString() == "*") && (a.y["EmployeeType"].ToString() == this.runScope.empAssignmentEffPayPeriod["EmployeeType"].ToString() || a.y["EmployeeType"].ToString() == "*") && (a.y["PayrollArea"].ToString() == this.runScope.payBasicEffPayPeriod["PayrollArea"].ToString() || a.y["PayrollArea"].ToString() == "*") && (a.y["PayrollClass"].ToString() == this.runScope.payBasicEffPayPeriod["PayrollClass"].ToString() || a.y["PayrollClass"].ToString() == "*") && (a.y["PayrollType"].ToString() == this.runScope.payBasicEffPayPeriod["PayrollType"].ToString() || a.y["PayrollType"].ToString() == "*") && (a.y["PayrollGradeMin"].ToString() == "*" || a.y["PayrollGradeMin"].ToString().CompareTo(this.runScope.payBasicEffPayPeriod["PayrollGrade"].ToString()) <= 0) && (a.y["PayrollGradeMax"].ToString() == "*" || a.y["PayrollGradeMax"].ToString().CompareTo(this.runScope.payBasicEffPayPeriod["PayrollGrade"].ToString()) >= 0) && a.y["StartDate"].ToString().CompareTo(this.runScope.stEndPeriod) <= 0 && !(a.y["EndDate"].ToString().CompareTo(this.runScope.stEndPeriod) < 0));
             }
 
             /// <summary>
@@ -305,7 +305,7 @@ namespace SoldeVex.PriveBex.Business.PY
             /// EndDate are both dateSpec["Date"], so a special date yields one entry per matching
             /// rule.
             /// </summary>
-            public Pair<Dictionary<string, object>, PY_Contract.WageType> ciq(Trio<Dictionary<string, object>, Dictionary<string, object>> a)
+            public Pair<Dictionary<string, object>, PY_Contract.WageType> ToSpecialDateWageType(RuleWithDefinition<Dictionary<string, object>, Dictionary<string, object>> a)
             {
                 // Percentage and WTGeneratedPercentage are cast with (decimal) here, not
                 // converted. This only works when the row holds a boxed decimal. A double, an int
@@ -408,7 +408,7 @@ namespace SoldeVex.PriveBex.Business.PY
             /// </summary>
             public bool ciw(Dictionary<string, object> a)
             {
-                return a["PublicHoliday"].ToString() == this.civ.cdl().x["PublicHoliday"].ToString();
+                return a["PublicHoliday"].ToString() == this.civ.SchedulePair().x["PublicHoliday"].ToString();
             }
         }
 
@@ -451,10 +451,10 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        private sealed class at
+        private sealed class AttendanceScope
         {
-            public ai cjd;
-            public ag executionScope;
+            public EmployeeRunScope runScope;
+            public ExecutionScope executionScope;
             /// <summary>
             /// The attendance record being processed. It supplies AttendanceType and StartDate.
             /// </summary>
@@ -464,12 +464,12 @@ namespace SoldeVex.PriveBex.Business.PY
             /// Matches an attendance record against a time-management rule. TableReference must
             /// equal "PHRPA0019", the rule must be Active "1", and its TimeManagementType must
             /// equal the record's AttendanceType. The employee and payroll filters work as in
-            /// al.cip: exact value or "*", with string-ordered grade bounds. This predicate does
+            /// SpecialDateScope.IsMatchingSpecialDateRule: exact value or "*", with string-ordered grade bounds. This predicate does
             /// not check the rule's StartDate or EndDate.
             /// </summary>
-            public bool cjf(Trio<Dictionary<string, object>, Dictionary<string, object>> a)
+            public bool IsMatchingAttendanceRule(RuleWithDefinition<Dictionary<string, object>, Dictionary<string, object>> a)
             {
-                return (this.attData["AttendanceType"].ToString() == a.y["TimeManagementType"].ToString() && a.y["TableReference"].ToString().CompareTo("PHRPA0019") == 0 && a.y["WageTypeGenerated"].ToString() == a.z["WageTypeDefinition"].ToString() && (a.y["EmployeeStatus"].ToString() == this.cjd.empAssignmentEffPayPeriod["EmployeeStatus"].ToString() || a.y["EmployeeStatus"].ToString() == "*") && (a.y["EmployeeSubType"].ToString() == this.cjd.empAssignmentEffPayPeriod["EmployeeSubType"].ToString() || a.y["EmployeeSubType"].ToString() == "*") && (a.y["EmployeeType"].ToString() == this.cjd.empAssignmentEffPayPeriod["EmployeeType"].ToString() || a.y["EmployeeType"].ToString() == "*") && (a.y["PayrollArea"].ToString() == this.cjd.payBasicEffPayPeriod["PayrollArea"].ToString() || a.y["PayrollArea"].ToString() == "*") && (a.y["PayrollClass"].ToString() == this.cjd.payBasicEffPayPeriod["PayrollClass"].ToString() || a.y["PayrollClass"].ToString() == "*") && (a.y["PayrollType"].ToString() == this.cjd.payBasicEffPayPeriod["PayrollType"].ToString() || a.y["PayrollType"].ToString() == "*") && (a.y["PayrollGradeMin"].ToString() == "*" || a.y["PayrollGradeMin"].ToString().CompareTo(this.cjd.payBasicEffPayPeriod["PayrollGrade"].ToString()) <= 0) && (a.y["PayrollGradeMax"].ToString() == "*" || a.y["PayrollGradeMax"].ToString().CompareTo(this.cjd.payBasicEffPayPeriod["PayrollGrade"].ToString()) >= 0) && a.y["Active"].ToString() == "1");
+                return (this.attData["AttendanceType"].ToString() == a.y["TimeManagementType"].ToString() && a.y["TableReference"].ToString().CompareTo("PHRPA0019") == 0 && a.y["WageTypeGenerated"].ToString() == a.z["WageTypeDefinition"].ToString() && (a.y["EmployeeStatus"].ToString() == this.runScope.empAssignmentEffPayPeriod["EmployeeStatus"].ToString() || a.y["EmployeeStatus"].ToString() == "*") && (a.y["EmployeeSubType"].ToString() == this.runScope.empAssignmentEffPayPeriod["EmployeeSubType"].ToString() || a.y["EmployeeSubType"].ToString() == "*") && (a.y["EmployeeType"].ToString() == this.runScope.empAssignmentEffPayPeriod["EmployeeType"].ToString() || a.y["EmployeeType"].ToString() == "*") && (a.y["PayrollArea"].ToString() == this.runScope.payBasicEffPayPeriod["PayrollArea"].ToString() || a.y["PayrollArea"].ToString() == "*") && (a.y["PayrollClass"].ToString() == this.runScope.payBasicEffPayPeriod["PayrollClass"].ToString() || a.y["PayrollClass"].ToString() == "*") && (a.y["PayrollType"].ToString() == this.runScope.payBasicEffPayPeriod["PayrollType"].ToString() || a.y["PayrollType"].ToString() == "*") && (a.y["PayrollGradeMin"].ToString() == "*" || a.y["PayrollGradeMin"].ToString().CompareTo(this.runScope.payBasicEffPayPeriod["PayrollGrade"].ToString()) <= 0) && (a.y["PayrollGradeMax"].ToString() == "*" || a.y["PayrollGradeMax"].ToString().CompareTo(this.runScope.payBasicEffPayPeriod["PayrollGrade"].ToString()) >= 0) && a.y["Active"].ToString() == "1");
             }
 
             /// <summary>
@@ -477,7 +477,7 @@ namespace SoldeVex.PriveBex.Business.PY
             /// attData["StartDate"], so a multi-day attendance record still yields an entry dated
             /// on its first day only. Number 1 and Rate 0.
             /// </summary>
-            public PY_Contract.WageType cjg(Trio<Dictionary<string, object>, Dictionary<string, object>> a)
+            public PY_Contract.WageType ToAttendanceWageType(RuleWithDefinition<Dictionary<string, object>, Dictionary<string, object>> a)
             {
                 return new PY_Contract.WageType()
                 {
@@ -540,27 +540,27 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        private sealed class au
+        private sealed class AttendanceEntryScope
         {
-            public at cjh;
-            public ai runScope;
-            public ag executionScope;
+            public AttendanceScope attendance;
+            public EmployeeRunScope runScope;
+            public ExecutionScope executionScope;
             public PY_Contract.WageType item;
 
             /// <summary>
             /// Finds an entry with the same Code as item, so that an attendance entry for a code
             /// already present can be located.
             /// </summary>
-            public bool cjk(PY_Contract.WageType x)
+            public bool HasSameCode(PY_Contract.WageType x)
             {
                 return (x.Code == item.Code);
             }
         }
 
-        private sealed class av
+        private sealed class AbsenceScope
         {
-            public ai cjl;
-            public ag executionScope;
+            public EmployeeRunScope runScope;
+            public ExecutionScope executionScope;
             /// <summary>
             /// The absence record being processed. It supplies AbsenceType, the dates and
             /// TotalAbsenceTaken.
@@ -568,19 +568,19 @@ namespace SoldeVex.PriveBex.Business.PY
             public Dictionary<string, object> absenceData;
 
             /// <summary>
-            /// Same matching as at.cjf, but for absence records. TableReference must be
+            /// Same matching as AttendanceScope.IsMatchingAttendanceRule, but for absence records. TableReference must be
             /// "PHRPA0018", and the rule's TimeManagementType is compared with AbsenceType.
             /// </summary>
-            public bool cjn(Trio<Dictionary<string, object>, Dictionary<string, object>> a)
+            public bool IsMatchingAbsenceRule(RuleWithDefinition<Dictionary<string, object>, Dictionary<string, object>> a)
             {
-                return (this.absenceData["AbsenceType"].ToString() == a.y["TimeManagementType"].ToString() && a.y["TableReference"].ToString().CompareTo("PHRPA0018") == 0 && a.y["WageTypeGenerated"].ToString() == a.z["WageTypeDefinition"].ToString() && (a.y["EmployeeStatus"].ToString() == this.cjl.empAssignmentEffPayPeriod["EmployeeStatus"].ToString() || a.y["EmployeeStatus"].ToString() == "*") && (a.y["EmployeeSubType"].ToString() == this.cjl.empAssignmentEffPayPeriod["EmployeeSubType"].ToString() || a.y["EmployeeSubType"].ToString() == "*") && (a.y["EmployeeType"].ToString() == this.cjl.empAssignmentEffPayPeriod["EmployeeType"].ToString() || a.y["EmployeeType"].ToString() == "*") && (a.y["PayrollArea"].ToString() == this.cjl.payBasicEffPayPeriod["PayrollArea"].ToString() || a.y["PayrollArea"].ToString() == "*") && (a.y["PayrollClass"].ToString() == this.cjl.payBasicEffPayPeriod["PayrollClass"].ToString() || a.y["PayrollClass"].ToString() == "*") && (a.y["PayrollType"].ToString() == this.cjl.payBasicEffPayPeriod["PayrollType"].ToString() || a.y["PayrollType"].ToString() == "*") && (a.y["PayrollGradeMin"].ToString() == "*" || a.y["PayrollGradeMin"].ToString().CompareTo(this.cjl.payBasicEffPayPeriod["PayrollGrade"].ToString()) <= 0) && (a.y["PayrollGradeMax"].ToString() == "*" || a.y["PayrollGradeMax"].ToString().CompareTo(this.cjl.payBasicEffPayPeriod["PayrollGrade"].ToString()) >= 0) && a.y["Active"].ToString() == "1");
+                return (this.absenceData["AbsenceType"].ToString() == a.y["TimeManagementType"].ToString() && a.y["TableReference"].ToString().CompareTo("PHRPA0018") == 0 && a.y["WageTypeGenerated"].ToString() == a.z["WageTypeDefinition"].ToString() && (a.y["EmployeeStatus"].ToString() == this.runScope.empAssignmentEffPayPeriod["EmployeeStatus"].ToString() || a.y["EmployeeStatus"].ToString() == "*") && (a.y["EmployeeSubType"].ToString() == this.runScope.empAssignmentEffPayPeriod["EmployeeSubType"].ToString() || a.y["EmployeeSubType"].ToString() == "*") && (a.y["EmployeeType"].ToString() == this.runScope.empAssignmentEffPayPeriod["EmployeeType"].ToString() || a.y["EmployeeType"].ToString() == "*") && (a.y["PayrollArea"].ToString() == this.runScope.payBasicEffPayPeriod["PayrollArea"].ToString() || a.y["PayrollArea"].ToString() == "*") && (a.y["PayrollClass"].ToString() == this.runScope.payBasicEffPayPeriod["PayrollClass"].ToString() || a.y["PayrollClass"].ToString() == "*") && (a.y["PayrollType"].ToString() == this.runScope.payBasicEffPayPeriod["PayrollType"].ToString() || a.y["PayrollType"].ToString() == "*") && (a.y["PayrollGradeMin"].ToString() == "*" || a.y["PayrollGradeMin"].ToString().CompareTo(this.runScope.payBasicEffPayPeriod["PayrollGrade"].ToString()) <= 0) && (a.y["PayrollGradeMax"].ToString() == "*" || a.y["PayrollGradeMax"].ToString().CompareTo(this.runScope.payBasicEffPayPeriod["PayrollGrade"].ToString()) >= 0) && a.y["Active"].ToString() == "1");
             }
 
             /// <summary>
             /// Entry spanning the absence's own StartDate to EndDate. The rule row in a.y decides
             /// how the Number is derived.
             /// </summary>
-            public PY_Contract.WageType cjo(Trio<Dictionary<string, object>, Dictionary<string, object>> a)
+            public PY_Contract.WageType ToAbsenceWageType(RuleWithDefinition<Dictionary<string, object>, Dictionary<string, object>> a)
             {
                 // Number is chosen in this order. If NumberType is "FIX", NumberFix is used, for
                 // example 3. Otherwise TotalAbsenceTaken is parsed, for example "2.5" gives 2.5.
@@ -650,33 +650,33 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        private sealed class aw
+        private sealed class AbsenceEntryScope
         {
-            public av cjp;
-            public ai runScope;
-            public ag executionScope;
+            public AbsenceScope absence;
+            public EmployeeRunScope runScope;
+            public ExecutionScope executionScope;
             public PY_Contract.WageType item;
 
             /// <summary>
             /// Finds an entry with the same Code as item, for absence entries.
             /// </summary>
-            public bool cjs(PY_Contract.WageType x)
+            public bool HasSameCode(PY_Contract.WageType x)
             {
                 return (x.Code == item.Code);
             }
         }
 
-        private sealed class ax
+        private sealed class SpecialDateEntryScope
         {
-            public ai cjt;
-            public ag executionScope;
+            public EmployeeRunScope runScope;
+            public ExecutionScope executionScope;
             public PY_Contract.WageType item;
 
             /// <summary>
             /// Finds an entry with the same Code as item. The match is exact and case-sensitive,
             /// like the other code matchers.
             /// </summary>
-            public bool cjv(PY_Contract.WageType x)
+            public bool HasSameCode(PY_Contract.WageType x)
             {
                 return x.Code == item.Code;
             }

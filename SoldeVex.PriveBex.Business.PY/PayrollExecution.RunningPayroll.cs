@@ -247,34 +247,34 @@ namespace SoldeVex.PriveBex.Business.PY
             // status takes part in payroll are the active ones; a hire or leave within the period starts or ends them.
             stepLog = Step("Period");
             List<Dictionary<string, object>> empAssignment = PHRPA0002.Where(x => x["EmployeeID"].ToString() == PayrollDataUser.EmpID
-                && GetStartDate1(x).CompareTo(stEndPeriod) <= 0 && GetEndDate1(x).CompareTo(stStartPeriod) >= 0).OrderBy(GetStartDate1).ToList();
+                && GetAssignmentStartDate(x).CompareTo(stEndPeriod) <= 0 && GetAssignmentEndDate(x).CompareTo(stStartPeriod) >= 0).OrderBy(GetAssignmentStartDate).ToList();
             List<Dictionary<string, object>> payBasic = PHRPA0003.Where(x => x["EmployeeID"].ToString() == PayrollDataUser.EmpID
-                && GetStartDate2(x).CompareTo(stEndPeriod) <= 0 && GetEndDate2(x).CompareTo(stStartPeriod) >= 0).OrderBy(GetStartDate2).ToList();
+                && GetPayBasicStartDate(x).CompareTo(stEndPeriod) <= 0 && GetPayBasicEndDate(x).CompareTo(stStartPeriod) >= 0).OrderBy(GetPayBasicStartDate).ToList();
             List<Dictionary<string, object>> activeAssignment = empAssignment.SelectMany(GetEmployeeStatusRows, PairEmployeeStatus)
-                .Where(IsSameEmployeeStatus).Select(pair => pair.x).Distinct().OrderBy(GetStartDate1).ToList();
+                .Where(IsSameEmployeeStatus).Select(pair => pair.x).Distinct().OrderBy(GetAssignmentStartDate).ToList();
             if (activeAssignment.Count == 0)
                 throw new Exception("No assignment in payroll for period " + stStartPeriod + " - " + stEndPeriod);
-            string startActiveAssignment = GetStartDate1(activeAssignment.First());
-            string endActiveAssignment = activeAssignment.Max(GetEndDate1);
+            string startActiveAssignment = GetAssignmentStartDate(activeAssignment.First());
+            string endActiveAssignment = activeAssignment.Max(GetAssignmentEndDate);
             bool thereHiring = startActiveAssignment.CompareTo(stStartPeriod) > 0;
             bool thereTermination = endActiveAssignment.CompareTo(stEndPeriod) < 0;
             if (!thereHiring) startActiveAssignment = stStartPeriod;
             if (!thereTermination) endActiveAssignment = stEndPeriod;
-            string hiringDate = PHRPA0002.Where(x => x["EmployeeID"].ToString() == PayrollDataUser.EmpID).Min(GetStartDate1);
+            string hiringDate = PHRPA0002.Where(x => x["EmployeeID"].ToString() == PayrollDataUser.EmpID).Min(GetAssignmentStartDate);
             PayrollDataUser.PersonID = activeAssignment.Last()["PersonID"].ToString();
             PayrollDataUser.AssignmentID = activeAssignment.Last()["AssignmentID"].ToString();
             stepLog.children.Add(CreateLog(string.Format("Period {0} - {1}, active {2} - {3}", stStartPeriod, stEndPeriod, startActiveAssignment, endActiveAssignment), "icon-report_link"));
 
             // The personal day records (PHRPA0125) and the calendar of the employee's work schedule (PHRTMWSCAL) in the
             // period, each day with its day type; the calendar days of the active assignment are the prorated ones.
-            List<PersonalWorkShedule> personalWorkShedule = PHRPA0125.Where(x => GetStartDate3(x).CompareTo(stStartPeriod) >= 0 && GetStartDate3(x).CompareTo(stEndPeriod) <= 0)
-                .SelectMany(x => PHRPA0025, PairWorkSchedule1).SelectMany(GetDayTypeRows1, PairDayType1).Where(IsMatchingDayType1).Select(ToPersonalWorkSchedule1).ToList();
+            List<PersonalWorkShedule> personalWorkShedule = PHRPA0125.Where(x => GetRecordStartDate(x).CompareTo(stStartPeriod) >= 0 && GetRecordStartDate(x).CompareTo(stEndPeriod) <= 0)
+                .SelectMany(x => PHRPA0025, PairPersonalDayWithSchedule).SelectMany(GetDayTypeRowsForPersonalDay, PairPersonalDayWithDayType).Where(IsMatchingPersonalDayType).Select(ToPersonalDayWorkSchedule).ToList();
             List<PersonalWorkShedule> workShedule = wsCalConf.Where(x => x["DateSpecified"].ToString().CompareTo(stStartPeriod) >= 0 && x["DateSpecified"].ToString().CompareTo(stEndPeriod) <= 0)
-                .SelectMany(x => PHRPA0025, PairWorkSchedule3)
+                .SelectMany(x => PHRPA0025, PairCalendarDayWithSchedule)
                 .Where(pair => pair.x["WorkScheduleType"].ToString() == pair.y["WorkScheduleType"].ToString()
-                    && GetStartDate4(pair.y).CompareTo(pair.x["DateSpecified"].ToString()) <= 0 && GetEndDate4(pair.y).CompareTo(pair.x["DateSpecified"].ToString()) >= 0)
-                .SelectMany(GetDayTypeRows3, PairDayType3).Where(item => item.cdl().x["DayType"].ToString() == item.z["DayType"].ToString())
-                .Select(ToPersonalWorkSchedule3).OrderBy(x => x.DateSpecified).ToList();
+                    && GetScheduleStartDate(pair.y).CompareTo(pair.x["DateSpecified"].ToString()) <= 0 && GetScheduleEndDate(pair.y).CompareTo(pair.x["DateSpecified"].ToString()) >= 0)
+                .SelectMany(GetDayTypeRowsForCalendarDay, PairCalendarDayWithDayType).Where(item => item.SchedulePair().x["DayType"].ToString() == item.z["DayType"].ToString())
+                .Select(ToCalendarDayWorkSchedule).OrderBy(x => x.DateSpecified).ToList();
             List<PersonalWorkShedule> workSheduleProrate = workShedule.Where(x => x.DateSpecified.CompareTo(startActiveAssignment) >= 0 && x.DateSpecified.CompareTo(endActiveAssignment) <= 0).ToList();
 
             // The employee's earlier results of the tax year, from the forced retro period when one is given, else from the
@@ -285,7 +285,7 @@ namespace SoldeVex.PriveBex.Business.PY
             // The tax reads a month's totals of the tax year from any cumulation row of that month, under names of its
             // own: the cumulated tax wage types of the month (regular, irregular and total gross income, functional
             // cost, regular and irregular tax), and the run and status of the month.
-            foreach (IGrouping<string, PHRPYTR0301CUM> month in PayrollDataUser.cumPayroll.GroupBy(x => x.PayPeriodYear + GetPayPeriodMonth2(x)))
+            foreach (IGrouping<string, PHRPYTR0301CUM> month in PayrollDataUser.cumPayroll.GroupBy(x => x.PayPeriodYear + GetPayPeriodMonth(x)))
             {
                 string CumulatedAmount(string code) => month.Where(x => x.WageType == code).Select(GetCumulativeAmount).FirstOrDefault();
                 string monthStatus = PayrollDataUser.payHeaderData.Where(x => x.PayPeriodYear + GetHeaderPayPeriod(x) == month.Key).Select(x => x.EmployeeStatus).FirstOrDefault();
@@ -382,18 +382,18 @@ namespace SoldeVex.PriveBex.Business.PY
             // of one code give one wage type, the first record with the sum of their amounts, which takes the place of a
             // wage type of that code already there.
             stepLog = Step("Additional Pay");
-            List<WageType> additionalWT = PHRPA0005.Where(x => GetStartDate3(x).CompareTo(stEndPeriod) <= 0 && GetEndDate3(x).CompareTo(stStartPeriod) >= 0)
+            List<WageType> additionalWT = PHRPA0005.Where(x => GetRecordStartDate(x).CompareTo(stEndPeriod) <= 0 && GetRecordEndDate(x).CompareTo(stStartPeriod) >= 0)
                 .SelectMany(GetWageTypeConfigRows, PairWageTypeConfig).Where(pair => pair.x["WageType"].ToString() == pair.y["WageTypeDefinition"].ToString())
                 .OrderBy(GetPairedStartDate).ThenBy(GetPairedEndDate).Select(ToWageTypeDecrypt).Select(ToWageType).ToList();
-            if (additionalWT.Any(HasForeignWageType2))
+            if (additionalWT.Any(HasForeignWageType))
                 GenerateForeignWT(ref additionalWT, true, convTypeCurrHRPayroll, tglPayroll, defaultCurrPayroll, defaultCurrPayroll);
             foreach (string code in additionalWT.Select(GetWageTypeCode).Distinct().ToList())
             {
-                aj codeScope = new aj { _wtCode = code };
-                ak additional = new ak { cii = codeScope, _firstRecordAdditional = additionalWT.First(codeScope.cih) };
-                additional._firstRecordAdditional.Amount = additionalWT.Where(codeScope.cih).Sum(GetWageTypeAmount);
-                if (wtData.Any(additional.cil))
-                    wtData.RemoveAll(additional.cim);
+                WageTypeCodeScope codeScope = new WageTypeCodeScope { _wtCode = code };
+                AdditionalPayScope additional = new AdditionalPayScope { codeScope = codeScope, _firstRecordAdditional = additionalWT.First(codeScope.MatchesCode) };
+                additional._firstRecordAdditional.Amount = additionalWT.Where(codeScope.MatchesCode).Sum(GetWageTypeAmount);
+                if (wtData.Any(additional.MatchesAdditionalCode))
+                    wtData.RemoveAll(additional.IsReplacedByAdditional);
                 wtData.Add(additional._firstRecordAdditional);
             }
             LogWageTypes(stepLog, additionalWT.Where(wtData.Contains));
@@ -401,10 +401,10 @@ namespace SoldeVex.PriveBex.Business.PY
             // Overtime of the period by bracket (the whole day's hours), by time rule and by duration rule; the
             // indirect valuation prices the hours.
             stepLog = Step("Overtime");
-            List<PersonalOvertime> personalOvertime = PHRPA0016.Where(x => GetStartDate3(x).CompareTo(stStartPeriod) >= 0 && GetStartDate3(x).CompareTo(stEndPeriod) <= 0)
+            List<PersonalOvertime> personalOvertime = PHRPA0016.Where(x => GetRecordStartDate(x).CompareTo(stStartPeriod) >= 0 && GetRecordStartDate(x).CompareTo(stEndPeriod) <= 0)
                 .Select(x => new PersonalOvertime
                 {
-                    wstype = PHRPA0025.Where(y => GetStartDate4(y).CompareTo(GetStartDate3(x)) <= 0 && GetEndDate4(y).CompareTo(GetStartDate3(x)) >= 0)
+                    wstype = PHRPA0025.Where(y => GetScheduleStartDate(y).CompareTo(GetRecordStartDate(x)) <= 0 && GetScheduleEndDate(y).CompareTo(GetRecordStartDate(x)) >= 0)
                         .Select(y => y["WorkScheduleType"].ToString()).FirstOrDefault(),
                     daytype = x["DayType"].ToString(),
                     overtime_data = new PHRPA0016
@@ -427,10 +427,10 @@ namespace SoldeVex.PriveBex.Business.PY
             // attendance a day, an absence its days, none when its record holds no count (a Number of -1). The wage types of
             // one code make one, whose Number counts them; the valuation prices them.
             stepLog = Step("Time Management");
-            ai run = new ai { cgk = new ag { cfw = this }, stStartPeriod = stStartPeriod, stEndPeriod = stEndPeriod,
+            EmployeeRunScope run = new EmployeeRunScope { executionScope = new ExecutionScope { execution = this }, stStartPeriod = stStartPeriod, stEndPeriod = stEndPeriod,
                 empAssignmentEffPayPeriod = activeAssignment.Last(), payBasicEffPayPeriod = payBasic.LastOrDefault() };
-            Trio<Dictionary<string, object>, Dictionary<string, object>> PairRule(Dictionary<string, object> rule, Dictionary<string, object> definition)
-                => new Trio<Dictionary<string, object>, Dictionary<string, object>>(rule, definition);
+            RuleWithDefinition<Dictionary<string, object>, Dictionary<string, object>> PairRule(Dictionary<string, object> rule, Dictionary<string, object> definition)
+                => new RuleWithDefinition<Dictionary<string, object>, Dictionary<string, object>>(rule, definition);
             List<WageType> timeWT = new List<WageType>();
             void AddTimeWageType(WageType item, Func<WageType, bool> sameCode)
             {
@@ -441,23 +441,23 @@ namespace SoldeVex.PriveBex.Business.PY
             List<Pair<Dictionary<string, object>, WageType>> specialDateWT = new List<Pair<Dictionary<string, object>, WageType>>();
             foreach (Dictionary<string, object> dateSpec in PHRPA0039.Where(x => x["Date"].ToString().CompareTo(stStartPeriod) >= 0 && x["Date"].ToString().CompareTo(stEndPeriod) <= 0))
             {
-                al specialDate = new al { cin = run, dateSpec = dateSpec };
-                specialDateWT.AddRange(PHRPYCU0310.SelectMany(GetWageTypeDefinitionRows, PairRule).Where(specialDate.cip).Select(specialDate.ciq));
+                SpecialDateScope specialDate = new SpecialDateScope { runScope = run, dateSpec = dateSpec };
+                specialDateWT.AddRange(PHRPYCU0310.SelectMany(GetWageTypeDefinitionRows, PairRule).Where(specialDate.IsMatchingSpecialDateRule).Select(specialDate.ToSpecialDateWageType));
             }
-            foreach (Dictionary<string, object> attData in PHRPA0019.Where(x => GetStartDate3(x).CompareTo(stStartPeriod) >= 0 && GetStartDate3(x).CompareTo(stEndPeriod) <= 0))
+            foreach (Dictionary<string, object> attData in PHRPA0019.Where(x => GetRecordStartDate(x).CompareTo(stStartPeriod) >= 0 && GetRecordStartDate(x).CompareTo(stEndPeriod) <= 0))
             {
-                at attendance = new at { cjd = run, attData = attData };
-                foreach (WageType item in PHRPYCU0311.SelectMany(GetWageTypeDefinitionRows, PairRule).Where(attendance.cjf).Select(attendance.cjg).ToList())
-                    AddTimeWageType(item, new au { cjh = attendance, item = item }.cjk);
+                AttendanceScope attendance = new AttendanceScope { runScope = run, attData = attData };
+                foreach (WageType item in PHRPYCU0311.SelectMany(GetWageTypeDefinitionRows, PairRule).Where(attendance.IsMatchingAttendanceRule).Select(attendance.ToAttendanceWageType).ToList())
+                    AddTimeWageType(item, new AttendanceEntryScope { attendance = attendance, item = item }.HasSameCode);
             }
-            foreach (Dictionary<string, object> absenceData in PHRPA0018.Where(x => GetStartDate3(x).CompareTo(stStartPeriod) >= 0 && GetStartDate3(x).CompareTo(stEndPeriod) <= 0))
+            foreach (Dictionary<string, object> absenceData in PHRPA0018.Where(x => GetRecordStartDate(x).CompareTo(stStartPeriod) >= 0 && GetRecordStartDate(x).CompareTo(stEndPeriod) <= 0))
             {
-                av absence = new av { cjl = run, absenceData = absenceData };
-                foreach (WageType item in PHRPYCU0311.SelectMany(GetWageTypeDefinitionRows, PairRule).Where(absence.cjn).Select(absence.cjo).Where(x => x.Number != -1.0M).ToList())
-                    AddTimeWageType(item, new aw { cjp = absence, item = item }.cjs);
+                AbsenceScope absence = new AbsenceScope { runScope = run, absenceData = absenceData };
+                foreach (WageType item in PHRPYCU0311.SelectMany(GetWageTypeDefinitionRows, PairRule).Where(absence.IsMatchingAbsenceRule).Select(absence.ToAbsenceWageType).Where(x => x.Number != -1.0M).ToList())
+                    AddTimeWageType(item, new AbsenceEntryScope { absence = absence, item = item }.HasSameCode);
             }
             foreach (Pair<Dictionary<string, object>, WageType> special in specialDateWT)
-                AddTimeWageType(special.y, new ax { cjt = run, item = special.y }.cjv);
+                AddTimeWageType(special.y, new SpecialDateEntryScope { runScope = run, item = special.y }.HasSameCode);
             LogWageTypes(stepLog, timeWT);
             wtData.AddRange(timeWT);
 
@@ -497,7 +497,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 foreach (Duo<WageType, Dictionary<string, object>> source in wtData.Where(x => x.Code == generating.WageTypeDefinition)
                     .SelectMany(x => wageTypesConf.Where(y => y["WageTypeDefinition"].ToString() == generating.WageTypeGenerated), (x, y) => new Duo<WageType, Dictionary<string, object>>(x, y)))
                 {
-                    WageType generated = run.cid(source);
+                    WageType generated = run.ToGeneratedWageType(source);
                     generated.Rate = source.x.Amount * generating.WTGeneratedPercentage / 100;
                     generated.Amount = SolreraRound(generated.Number * generated.Rate, HR_PY_TAX_ROUNDING_DECIMAL, "D");
                     generatedWT.Add(generated);
@@ -512,7 +512,7 @@ namespace SoldeVex.PriveBex.Business.PY
             LogWageTypes(stepLog, cumulationWT);
             List<WageType> indirectWT = wtData.Where(x => x.Configuration.Valuation == "I3").ToList();
             BacaTarifWageTypeI3(cumulationWT, ref wtData, ref stepLog);
-            List<WageType> pricedWT = indirectWT.Where(x => wtData.Where(new aj { _wtCode = x.Code }.cih).Any(y => !indirectWT.Contains(y))).ToList();
+            List<WageType> pricedWT = indirectWT.Where(x => wtData.Where(new WageTypeCodeScope { _wtCode = x.Code }.MatchesCode).Any(y => !indirectWT.Contains(y))).ToList();
             wtData.RemoveAll(pricedWT.Contains);
             wtData.AddRange(cumulationWT);
 
@@ -546,13 +546,13 @@ namespace SoldeVex.PriveBex.Business.PY
             {
                 stepLog = Step("Pesangon");
                 decimal severanceTax = BracketTax(taxBracketPesangonConf, severanceWT.Sum(GetRoundedSeveranceAmount) - severanceWT.Where(IsNonTaxablePesangonIncome).Sum(GetRoundedSeveranceAmount));
-                List<WageType> severanceTaxWT = wageTypesConf.Where(IsPesangonTax).Select(ToWageType1).ToList();
-                if (severanceWT.Any(IsNetType1))
-                    severanceTaxWT.AddRange(wageTypesConf.Where(IsPesangonTaxAllowance).Select(ToWageType2));
+                List<WageType> severanceTaxWT = wageTypesConf.Where(IsPesangonTax).Select(ToSeveranceTaxWageType).ToList();
+                if (severanceWT.Any(IsNetType))
+                    severanceTaxWT.AddRange(wageTypesConf.Where(IsPesangonTaxAllowance).Select(ToSeveranceTaxAllowanceWageType));
                 foreach (WageType wt in severanceTaxWT)
                 {
                     wt.Rate = severanceTax;
-                    wt.Amount = ComputeAmount7(wt);
+                    wt.Amount = ComputeSeveranceTaxAmount(wt);
                 }
                 LogWageTypes(stepLog, severanceTaxWT);
                 wtData.AddRange(severanceTaxWT);

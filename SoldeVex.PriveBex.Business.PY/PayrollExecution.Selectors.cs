@@ -78,10 +78,10 @@ namespace SoldeVex.PriveBex.Business.PY
         /// treated as outside the forced back-dated period.
         /// </summary>
         private bool IsForcedRetroPeriod(Dictionary<string, object> row) => row["Month"].ToString() == _forceRetroMonth && row["Year"].ToString() == _forceRetroYear;
-        private static string GetEndDate1(Dictionary<string, object> row) => row["EndDate"].ToString();
+        private static string GetAssignmentEndDate(Dictionary<string, object> row) => row["EndDate"].ToString();
         private static Dictionary<string, object> SelectRow2(Dictionary<string, object> row) => (row);
         private static Dictionary<string, object> SelectRow3(Dictionary<string, object> row) => (row);
-        private static string GetStartDate1(Dictionary<string, object> row) => row["StartDate"].ToString();
+        private static string GetAssignmentStartDate(Dictionary<string, object> row) => row["StartDate"].ToString();
         private static Dictionary<string, object> SelectRow4(Dictionary<string, object> row) => (row);
         private static Dictionary<string, object> SelectRow5(Dictionary<string, object> row) => (row);
         private static Dictionary<string, object> SelectRow6(Dictionary<string, object> row) => (row);
@@ -103,17 +103,17 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// x holds the first row and y the second; the later helpers depend on that order.
         /// </summary>
-        private static j<Dictionary<string, object>, Dictionary<string, object>> PairEmployeeStatus(Dictionary<string, object> first, Dictionary<string, object> second) => new j<Dictionary<string, object>, Dictionary<string, object>>(first, second);
+        private static ValuePair<Dictionary<string, object>, Dictionary<string, object>> PairEmployeeStatus(Dictionary<string, object> first, Dictionary<string, object> second) => new ValuePair<Dictionary<string, object>, Dictionary<string, object>>(first, second);
         /// <summary>
         /// Two employee status rows pair up only when their EmployeeStatus strings are equal; case
         /// and padding count.
         /// </summary>
-        private static bool IsSameEmployeeStatus(j<Dictionary<string, object>, Dictionary<string, object>> pair) => pair.x["EmployeeStatus"].ToString() == pair.y["EmployeeStatus"].ToString();
+        private static bool IsSameEmployeeStatus(ValuePair<Dictionary<string, object>, Dictionary<string, object>> pair) => pair.x["EmployeeStatus"].ToString() == pair.y["EmployeeStatus"].ToString();
         /// <summary>
         /// Takes EmployeeID from x, the first row of the pair, not from the status row it was
         /// paired with.
         /// </summary>
-        private static string GetPairedEmployeeId(j<Dictionary<string, object>, Dictionary<string, object>> pair) => pair.x["EmployeeID"].ToString();
+        private static string GetPairedEmployeeId(ValuePair<Dictionary<string, object>, Dictionary<string, object>> pair) => pair.x["EmployeeID"].ToString();
         private static object GetStartDateValue2(Dictionary<string, object> row) => row["StartDate"];
         private static object GetEndDateValue2(Dictionary<string, object> row) => row["EndDate"];
         /// <summary>
@@ -130,15 +130,15 @@ namespace SoldeVex.PriveBex.Business.PY
         /// x is the wage row and y the configuration row; ToWageTypeDecrypt reads them in that
         /// order.
         /// </summary>
-        private static j<Dictionary<string, object>, Dictionary<string, object>> PairWageTypeConfig(Dictionary<string, object> first, Dictionary<string, object> second) => new j<Dictionary<string, object>, Dictionary<string, object>>(first, second);
+        private static ValuePair<Dictionary<string, object>, Dictionary<string, object>> PairWageTypeConfig(Dictionary<string, object> first, Dictionary<string, object> second) => new ValuePair<Dictionary<string, object>, Dictionary<string, object>>(first, second);
         /// <summary>
         /// Reads StartDate from x, the wage row, not from the configuration row y.
         /// </summary>
-        private static string GetPairedStartDate(j<Dictionary<string, object>, Dictionary<string, object>> pair) => pair.x["StartDate"].ToString();
+        private static string GetPairedStartDate(ValuePair<Dictionary<string, object>, Dictionary<string, object>> pair) => pair.x["StartDate"].ToString();
         /// <summary>
         /// Reads EndDate from x, the wage row, not from the configuration row y.
         /// </summary>
-        private static string GetPairedEndDate(j<Dictionary<string, object>, Dictionary<string, object>> pair) => pair.x["EndDate"].ToString();
+        private static string GetPairedEndDate(ValuePair<Dictionary<string, object>, Dictionary<string, object>> pair) => pair.x["EndDate"].ToString();
         /// <summary>
         /// Builds a wage type from x, the stored wage row, and y, its configuration row. Number and
         /// Percentage are direct casts, so the column must hold a boxed decimal; a DBNull or an int
@@ -146,7 +146,7 @@ namespace SoldeVex.PriveBex.Business.PY
         /// Valuation throws ArgumentOutOfRangeException. Unlike ToWageTypeConfiguration, a blank
         /// MinAmount, MaxAmount or WTGeneratedPercentage becomes 0 here instead of throwing.
         /// </summary>
-        private static PY_Contract.WageTypeDecrypt ToWageTypeDecrypt(j<Dictionary<string, object>, Dictionary<string, object>> pair) => new WageTypeDecrypt
+        private static PY_Contract.WageTypeDecrypt ToWageTypeDecrypt(ValuePair<Dictionary<string, object>, Dictionary<string, object>> pair) => new WageTypeDecrypt
         {
             StartDate = pair.x["StartDate"].ToString(),
             EndDate = pair.x["EndDate"].ToString(),
@@ -231,38 +231,38 @@ namespace SoldeVex.PriveBex.Business.PY
         /// <summary>
         /// Same test as HasForeignWageType1: blank or whitespace means no foreign wage type.
         /// </summary>
-        private static bool HasForeignWageType2(PY_Contract.WageType wageType) => !string.IsNullOrWhiteSpace(wageType.Configuration.WageTypeForeign);
-        private static string GetStartDate2(Dictionary<string, object> row) => row["StartDate"].ToString();
-        private static string GetEndDate2(Dictionary<string, object> row) => row["EndDate"].ToString();
+        private static bool HasForeignWageType(PY_Contract.WageType wageType) => !string.IsNullOrWhiteSpace(wageType.Configuration.WageTypeForeign);
+        private static string GetPayBasicStartDate(Dictionary<string, object> row) => row["StartDate"].ToString();
+        private static string GetPayBasicEndDate(Dictionary<string, object> row) => row["EndDate"].ToString();
         /// <summary>
         /// Ignores the row and returns every PHRPYCU0300 row in parallel, so the caller gets a
         /// cross join.
         /// </summary>
         private IEnumerable<Dictionary<string, object>> GetWageTypeDefinitionRows(Dictionary<string, object> row) => PHRPYCU0300_.AsParallel();
         private static WageTypeDefinitionPair<Dictionary<string, object>, Dictionary<string, object>> PairWageTypeDefinition(Dictionary<string, object> first, Dictionary<string, object> second) => new WageTypeDefinitionPair<Dictionary<string, object>, Dictionary<string, object>>(first, second);
-        private static string GetStartDate3(Dictionary<string, object> row) => row["StartDate"].ToString();
-        private static string GetEndDate3(Dictionary<string, object> row) => row["EndDate"].ToString();
-        private static string GetStartDate4(Dictionary<string, object> row) => row["StartDate"].ToString();
-        private static string GetEndDate4(Dictionary<string, object> row) => row["EndDate"].ToString();
+        private static string GetRecordStartDate(Dictionary<string, object> row) => row["StartDate"].ToString();
+        private static string GetRecordEndDate(Dictionary<string, object> row) => row["EndDate"].ToString();
+        private static string GetScheduleStartDate(Dictionary<string, object> row) => row["StartDate"].ToString();
+        private static string GetScheduleEndDate(Dictionary<string, object> row) => row["EndDate"].ToString();
         /// <summary>
         /// x is the schedule row and y the configuration row whose range and WorkScheduleType are
         /// read later.
         /// </summary>
-        private static j<Dictionary<string, object>, Dictionary<string, object>> PairWorkSchedule1(Dictionary<string, object> first, Dictionary<string, object> second) => new j<Dictionary<string, object>, Dictionary<string, object>>(first, second);
+        private static ValuePair<Dictionary<string, object>, Dictionary<string, object>> PairPersonalDayWithSchedule(Dictionary<string, object> first, Dictionary<string, object> second) => new ValuePair<Dictionary<string, object>, Dictionary<string, object>>(first, second);
         /// <summary>
         /// Ignores its argument and returns every day type row, so each schedule pair is crossed
         /// with all of dayTypeConf and then filtered. Because of AsParallel, the output order is
         /// not guaranteed.
         /// </summary>
-        private IEnumerable<Dictionary<string, object>> GetDayTypeRows1(j<Dictionary<string, object>, Dictionary<string, object>> pair) => dayTypeConf.AsParallel();
-        private static PersonalDayWithDayType<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> PairDayType1(j<Dictionary<string, object>, Dictionary<string, object>> pair, Dictionary<string, object> dayType) => new PersonalDayWithDayType<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>>(pair, dayType);
+        private IEnumerable<Dictionary<string, object>> GetDayTypeRowsForPersonalDay(ValuePair<Dictionary<string, object>, Dictionary<string, object>> pair) => dayTypeConf.AsParallel();
+        private static PersonalDayWithDayType<ValuePair<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> PairPersonalDayWithDayType(ValuePair<Dictionary<string, object>, Dictionary<string, object>> pair, Dictionary<string, object> dayType) => new PersonalDayWithDayType<ValuePair<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>>(pair, dayType);
         /// <summary>
         /// The configuration row y covers the schedule date when y.StartDate &lt;= x.StartDate
         /// &lt;= y.EndDate, both ends inclusive. This uses string CompareTo, so the dates are only
         /// ordered correctly when they are stored in one fixed-width, most-significant-first
         /// layout. The day type code must also match the dayTypeConf row.
         /// </summary>
-        private static bool IsMatchingDayType1(PersonalDayWithDayType<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => item.SchedulePair().y["StartDate"].ToString().CompareTo(item.SchedulePair().x["StartDate"].ToString()) <= 0 && item.SchedulePair().y["EndDate"].ToString().CompareTo(item.SchedulePair().x["StartDate"].ToString()) >= 0 && item.SchedulePair().x["DayType"].ToString() == item.z["DayType"].ToString();
+        private static bool IsMatchingPersonalDayType(PersonalDayWithDayType<ValuePair<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => item.SchedulePair().y["StartDate"].ToString().CompareTo(item.SchedulePair().x["StartDate"].ToString()) <= 0 && item.SchedulePair().y["EndDate"].ToString().CompareTo(item.SchedulePair().x["StartDate"].ToString()) >= 0 && item.SchedulePair().x["DayType"].ToString() == item.z["DayType"].ToString();
         /// <summary>
         /// The public holiday is looked up only among rows whose Fixed is "1" and whose Date equals
         /// characters 4 to 7 of the schedule StartDate. That StartDate must be at least 8
@@ -271,7 +271,7 @@ namespace SoldeVex.PriveBex.Business.PY
         /// FirstOrDefault yields null when no holiday matches and the first one in pubHolidayConf
         /// order when several match.
         /// </summary>
-        private PY_Contract.PersonalWorkShedule ToPersonalWorkSchedule1(PersonalDayWithDayType<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => new PersonalWorkShedule()
+        private PY_Contract.PersonalWorkShedule ToPersonalDayWorkSchedule(PersonalDayWithDayType<ValuePair<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => new PersonalWorkShedule()
         {
             DateSpecified = item.SchedulePair().x["StartDate"].ToString(),
             WorkSheduleType = item.SchedulePair().y["WorkScheduleType"].ToString(),
@@ -305,23 +305,23 @@ namespace SoldeVex.PriveBex.Business.PY
                 CreateDate = t["CreateDate"].ToString()
             }).FirstOrDefault()
         };
-        private static j<Dictionary<string, object>, Dictionary<string, object>> PairWorkSchedule2(Dictionary<string, object> first, Dictionary<string, object> second) => new j<Dictionary<string, object>, Dictionary<string, object>>(first, second);
+        private static ValuePair<Dictionary<string, object>, Dictionary<string, object>> PairWorkSchedule2(Dictionary<string, object> first, Dictionary<string, object> second) => new ValuePair<Dictionary<string, object>, Dictionary<string, object>>(first, second);
         /// <summary>
         /// Ignores its argument and crosses each pair with every day type row in parallel, so the
         /// output order is not guaranteed.
         /// </summary>
-        private IEnumerable<Dictionary<string, object>> GetDayTypeRows2(j<Dictionary<string, object>, Dictionary<string, object>> pair) => dayTypeConf.AsParallel();
-        private static n<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> PairDayType2(j<Dictionary<string, object>, Dictionary<string, object>> pair, Dictionary<string, object> dayType) => new n<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>>(pair, dayType);
+        private IEnumerable<Dictionary<string, object>> GetDayTypeRows2(ValuePair<Dictionary<string, object>, Dictionary<string, object>> pair) => dayTypeConf.AsParallel();
+        private static n<ValuePair<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> PairDayType2(ValuePair<Dictionary<string, object>, Dictionary<string, object>> pair, Dictionary<string, object> dayType) => new n<ValuePair<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>>(pair, dayType);
         /// <summary>
-        /// Same range and day type test as IsMatchingDayType1, applied to the second schedule
+        /// Same range and day type test as IsMatchingPersonalDayType, applied to the second schedule
         /// shape.
         /// </summary>
-        private static bool IsMatchingDayType2(n<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => item.SchedulePair().y["StartDate"].ToString().CompareTo(item.SchedulePair().x["StartDate"].ToString()) <= 0 && item.SchedulePair().y["EndDate"].ToString().CompareTo(item.SchedulePair().x["StartDate"].ToString()) >= 0 && item.SchedulePair().x["DayType"].ToString() == item.z["DayType"].ToString();
+        private static bool IsMatchingDayType2(n<ValuePair<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => item.SchedulePair().y["StartDate"].ToString().CompareTo(item.SchedulePair().x["StartDate"].ToString()) <= 0 && item.SchedulePair().y["EndDate"].ToString().CompareTo(item.SchedulePair().x["StartDate"].ToString()) >= 0 && item.SchedulePair().x["DayType"].ToString() == item.z["DayType"].ToString();
         /// <summary>
-        /// Same mapping and holiday lookup as ToPersonalWorkSchedule1, including the need for a
+        /// Same mapping and holiday lookup as ToPersonalDayWorkSchedule, including the need for a
         /// StartDate of at least 8 characters.
         /// </summary>
-        private PY_Contract.PersonalWorkShedule ToPersonalWorkSchedule2(n<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => new PersonalWorkShedule()
+        private PY_Contract.PersonalWorkShedule ToPersonalWorkSchedule2(n<ValuePair<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => new PersonalWorkShedule()
         {
             DateSpecified = item.SchedulePair().x["StartDate"].ToString(),
             WorkSheduleType = item.SchedulePair().y["WorkScheduleType"].ToString(),
@@ -355,22 +355,22 @@ namespace SoldeVex.PriveBex.Business.PY
                 CreateDate = t["CreateDate"].ToString()
             }).FirstOrDefault()
         };
-        private static j<Dictionary<string, object>, Dictionary<string, object>> PairWorkSchedule3(Dictionary<string, object> first, Dictionary<string, object> second) => new j<Dictionary<string, object>, Dictionary<string, object>>(first, second);
+        private static ValuePair<Dictionary<string, object>, Dictionary<string, object>> PairCalendarDayWithSchedule(Dictionary<string, object> first, Dictionary<string, object> second) => new ValuePair<Dictionary<string, object>, Dictionary<string, object>>(first, second);
         /// <summary>
         /// Returns dayTypeConf without AsParallel, so this cross join keeps source order. The
-        /// AsParallel versions in GetDayTypeRows1 and GetDayTypeRows2 do not promise any order.
+        /// AsParallel versions in GetDayTypeRowsForPersonalDay and GetDayTypeRows2 do not promise any order.
         /// </summary>
-        private IEnumerable<Dictionary<string, object>> GetDayTypeRows3(j<Dictionary<string, object>, Dictionary<string, object>> pair) => dayTypeConf;
-        private static CalendarDayWithDayType<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> PairDayType3(j<Dictionary<string, object>, Dictionary<string, object>> pair, Dictionary<string, object> dayType) => new CalendarDayWithDayType<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>>(pair, dayType);
+        private IEnumerable<Dictionary<string, object>> GetDayTypeRowsForCalendarDay(ValuePair<Dictionary<string, object>, Dictionary<string, object>> pair) => dayTypeConf;
+        private static CalendarDayWithDayType<ValuePair<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> PairCalendarDayWithDayType(ValuePair<Dictionary<string, object>, Dictionary<string, object>> pair, Dictionary<string, object> dayType) => new CalendarDayWithDayType<ValuePair<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>>(pair, dayType);
         /// <summary>
         /// Here the date comes from the DateSpecified column, not StartDate, for the day shown, the
         /// Substring(4, 4) holiday key and both holiday date comparisons. Unlike the first two shapes,
         /// no matching predicate is shown for this shape.
         /// </summary>
-        private PY_Contract.PersonalWorkShedule ToPersonalWorkSchedule3(CalendarDayWithDayType<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => new PersonalWorkShedule()
+        private PY_Contract.PersonalWorkShedule ToCalendarDayWorkSchedule(CalendarDayWithDayType<ValuePair<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> item) => new PersonalWorkShedule()
         {
-            DateSpecified = item.cdl().x["DateSpecified"].ToString(),
-            WorkSheduleType = item.cdl().y["WorkScheduleType"].ToString(),
+            DateSpecified = item.SchedulePair().x["DateSpecified"].ToString(),
+            WorkSheduleType = item.SchedulePair().y["WorkScheduleType"].ToString(),
             DayType = new PHRTMDAYTYP()
             {
                 StartDate = item.z["StartDate"].ToString(),
@@ -389,7 +389,7 @@ namespace SoldeVex.PriveBex.Business.PY
                 ChangeBy = item.z["ChangeBy"].ToString(),
                 ChangeDate = item.z["ChangeDate"].ToString()
             },
-            PublicHoliday = pubHolidayConf.Where(f => f["Fixed"].ToString() == "1" && f["Date"].ToString() == item.cdl().x["DateSpecified"].ToString().Substring(4, 4) && f["StartDate"].ToString().CompareTo(item.cdl().x["DateSpecified"].ToString()) <= 0 && f["EndDate"].ToString().CompareTo(item.cdl().x["DateSpecified"].ToString()) >= 0).Select(t => new PHRTMPUBHOL()
+            PublicHoliday = pubHolidayConf.Where(f => f["Fixed"].ToString() == "1" && f["Date"].ToString() == item.SchedulePair().x["DateSpecified"].ToString().Substring(4, 4) && f["StartDate"].ToString().CompareTo(item.SchedulePair().x["DateSpecified"].ToString()) <= 0 && f["EndDate"].ToString().CompareTo(item.SchedulePair().x["DateSpecified"].ToString()) >= 0).Select(t => new PHRTMPUBHOL()
             {
                 PublicHoliday = t["PublicHoliday"].ToString(),
                 PublicHolidayDesc = t["PublicHolidayDesc"].ToString(),
@@ -401,12 +401,12 @@ namespace SoldeVex.PriveBex.Business.PY
                 CreateDate = t["CreateDate"].ToString()
             }).FirstOrDefault()
         };
-        private static j<Dictionary<string, object>, Dictionary<string, object>> PairWorkSchedule4(Dictionary<string, object> first, Dictionary<string, object> second) => new j<Dictionary<string, object>, Dictionary<string, object>>(first, second);
+        private static ValuePair<Dictionary<string, object>, Dictionary<string, object>> PairWorkSchedule4(Dictionary<string, object> first, Dictionary<string, object> second) => new ValuePair<Dictionary<string, object>, Dictionary<string, object>>(first, second);
         /// <summary>
-        /// Sequential like GetDayTypeRows3, so the results follow dayTypeConf order.
+        /// Sequential like GetDayTypeRowsForCalendarDay, so the results follow dayTypeConf order.
         /// </summary>
-        private IEnumerable<Dictionary<string, object>> GetDayTypeRows4(j<Dictionary<string, object>, Dictionary<string, object>> pair) => dayTypeConf;
-        private static p<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> PairDayType4(j<Dictionary<string, object>, Dictionary<string, object>> pair, Dictionary<string, object> dayType) => new p<j<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>>(pair, dayType);
+        private IEnumerable<Dictionary<string, object>> GetDayTypeRows4(ValuePair<Dictionary<string, object>, Dictionary<string, object>> pair) => dayTypeConf;
+        private static p<ValuePair<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>> PairDayType4(ValuePair<Dictionary<string, object>, Dictionary<string, object>> pair, Dictionary<string, object> dayType) => new p<ValuePair<Dictionary<string, object>, Dictionary<string, object>>, Dictionary<string, object>>(pair, dayType);
         #endregion
     }
     #endregion
