@@ -4,7 +4,6 @@ using System.Linq;
 
 namespace SoldeVex.PriveBex.Business.PY {
     public partial class PayrollExecution {
-        #region Split Method
         /// <summary>
         /// Maps one configuration row into a PHRPYCU0300 record by reading every column by name. A
         /// missing key throws KeyNotFoundException, and a null column value throws on ToString().
@@ -205,6 +204,5 @@ namespace SoldeVex.PriveBex.Business.PY {
         private static string GetTransactionRunPeriodMonth1(PY_Contract.PHRPYTR0301 x) { return x.RunPeriodMonth; }
         private static string GetTransactionRunPeriodMonth2(PY_Contract.PHRPYTR0301 x) { return x.RunPeriodMonth; }
         private bool IsNetIncome2(PY_Contract.WageType x) { return x.Code==netInWTCode; }
-        #endregion
     }
 }
