@@ -52,10 +52,8 @@ namespace SoldeVex.PriveBex.Business.PY
             GPCParams.Add("3StartDate", StartDate);
             GPCParams.Add("5EndDate", EndDate);
             PayInstanceParams.Add("0Payroll", "1");
-            KeyValuePair<string, object> s;
-            foreach (var g in GPCParams)
+            foreach (var s in GPCParams)
             {
-                s = g;
                 // Date keys are copied into a separate dictionary so that adding employee keys
                 // later leaves GPCParams holding dates only for the parameter queries.
                 PersonnelParams.Add(s.Key, s.Value);
@@ -77,9 +75,8 @@ namespace SoldeVex.PriveBex.Business.PY
                     Params.Add("5EmployeeID", employeeIDStart);
                 }
 
-                foreach (var g in Params)
+                foreach (var s in Params)
                 {
-                    s = g;
                     PersonnelParams.Add(s.Key, s.Value);
                 }
             }

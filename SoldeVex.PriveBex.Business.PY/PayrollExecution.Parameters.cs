@@ -229,9 +229,8 @@ namespace SoldeVex.PriveBex.Business.PY
 
             if (RetPHRPYTR0300.Count() > 0)
             {
-                foreach (var dres in RetPHRPYTR0300)
+                foreach (var d in RetPHRPYTR0300)
                 {
-                    var d = dres;
                     var ph = new PHRPYTR0300();
                     ph.EmployeeID = d["EmployeeID"].ToString();
                     ph.PayPeriodMonth = d["PayPeriodMonth"].ToString();
@@ -273,9 +272,8 @@ namespace SoldeVex.PriveBex.Business.PY
             //wt monthly
             if (RetPHRPYTR0301.Count() > 0)
             {
-                foreach (var dres in RetPHRPYTR0301)
+                foreach (var d in RetPHRPYTR0301)
                 {
-                    var d = dres;
                     var mot = new PHRPYTR0301();
                     mot.EmployeeID = d["EmployeeID"].ToString();
                     mot.PayPeriodMonth = d["PayPeriodMonth"].ToString();

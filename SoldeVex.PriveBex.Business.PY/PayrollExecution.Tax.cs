@@ -1727,10 +1727,8 @@ namespace SoldeVex.PriveBex.Business.PY
                 // recalculated period. They are summed first so their total is known before the
                 // next loop stamps Rate on the other deductions.
                 var taxDeductionWT = inputWT.AsParallel().Where(o => o.IG_WT_Group == "2" && o.IG_alasanPajak == 1 && o.IG_taxCalc == 0 && o.RecalculatedPeriod == recalculatedPeriod);
-                foreach (var taxDeduction in taxDeductionWT)
+                foreach (PY_Contract.WageType _DeductionItem in taxDeductionWT)
                 {
-                    PY_Contract.WageType _DeductionItem = taxDeduction;
-
                     sumTotalDeduction = sumTotalDeduction + _DeductionItem.Amount;
 
                     if (isLog == true)
@@ -1747,10 +1745,9 @@ namespace SoldeVex.PriveBex.Business.PY
                 var otherDeductionWT = inputWT.AsParallel().Where(o => o.IG_WT_Group == "2" && o.IG_alasanPajak == 0 && o.IG_taxCalc == 0 && o.RecalculatedPeriod == recalculatedPeriod);
                 decimal sumOtherDeduction = 0;
 
-                foreach (var otherDeduction in otherDeductionWT)
+                foreach (PY_Contract.WageType _DeductionItem in otherDeductionWT)
                 {
 
-                    PY_Contract.WageType _DeductionItem = otherDeduction;
                     // _DeductionItem refers to the same object that is in inputWT and in wtList,
                     // not a copy. Setting Rate here changes the caller's item too. Each matching
                     // item gets the same value: net income minus the deductions summed in the
