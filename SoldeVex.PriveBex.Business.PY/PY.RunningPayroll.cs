@@ -520,7 +520,7 @@ namespace SoldeVex.PriveBex.Business.PY
     }
 
     /// <summary>
-    /// A pair of values (decompiled anonymous type).
+    /// A pair of values (an anonymous-type carrier).
     /// </summary>
     internal sealed class ValuePair<T1, T2>
     {
@@ -535,7 +535,7 @@ namespace SoldeVex.PriveBex.Business.PY
     }
 
     /// <summary>
-    /// An assignment row paired with an employee status row (decompiled anonymous type).
+    /// An assignment row paired with an employee status row (an anonymous-type carrier).
     /// </summary>
     internal sealed class AssignmentStatusPair<T1, T2>
     {
@@ -550,7 +550,7 @@ namespace SoldeVex.PriveBex.Business.PY
     }
 
     /// <summary>
-    /// A validity period (decompiled anonymous type).
+    /// A validity period (an anonymous-type carrier).
     /// </summary>
     internal sealed class ValidityPeriod<T1, T2>
     {
@@ -565,7 +565,7 @@ namespace SoldeVex.PriveBex.Business.PY
     }
 
     /// <summary>
-    /// A loan header row (decompiled anonymous type).
+    /// A loan header row (an anonymous-type carrier).
     /// </summary>
     internal sealed class LoanHeader<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11>
     {
@@ -598,7 +598,7 @@ namespace SoldeVex.PriveBex.Business.PY
     }
 
     /// <summary>
-    /// A loan payment row (decompiled anonymous type).
+    /// A loan payment row (an anonymous-type carrier).
     /// </summary>
     internal sealed class LoanPayment<T1, T2, T3, T4, T5, T6, T7, T8, T9>
     {
@@ -627,7 +627,7 @@ namespace SoldeVex.PriveBex.Business.PY
     }
 
     /// <summary>
-    /// A payment total per loan type (decompiled anonymous type).
+    /// A payment total per loan type (an anonymous-type carrier).
     /// </summary>
     internal sealed class LoanPaymentTotal<T>
     {
@@ -640,7 +640,7 @@ namespace SoldeVex.PriveBex.Business.PY
     }
 
     /// <summary>
-    /// A loan repayment row (decompiled anonymous type).
+    /// A loan repayment row (an anonymous-type carrier).
     /// </summary>
     internal sealed class LoanRepayment<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10>
     {
@@ -671,7 +671,7 @@ namespace SoldeVex.PriveBex.Business.PY
     }
 
     /// <summary>
-    /// Repayment totals per loan type (decompiled anonymous type).
+    /// Repayment totals per loan type (an anonymous-type carrier).
     /// </summary>
     internal sealed class LoanRepaymentTotal<T1, T2, T3>
     {
@@ -688,7 +688,7 @@ namespace SoldeVex.PriveBex.Business.PY
     }
 
     /// <summary>
-    /// A joined row pair with the wage type it is matched to (decompiled anonymous type); RowPair() is its first member.
+    /// A joined row pair with the wage type it is matched to (an anonymous-type carrier); RowPair() is its first member.
     /// </summary>
     internal sealed class RowPairWithWageType<T1, T2>
     {
@@ -708,7 +708,7 @@ namespace SoldeVex.PriveBex.Business.PY
     }
 
     /// <summary>
-    /// An overtime rule row with its day type and work schedule type (decompiled anonymous type).
+    /// An overtime rule row with its day type and work schedule type (an anonymous-type carrier).
     /// </summary>
     internal sealed class OvertimeRuleRow<T1, T2, T3, T4, T5, T6, T7, T8, T9>
     {
@@ -717,7 +717,7 @@ namespace SoldeVex.PriveBex.Business.PY
     }
 
     /// <summary>
-    /// A cumulation base entry, keyed by its cumulated wage type (decompiled anonymous type).
+    /// A cumulation base entry, keyed by its cumulated wage type (an anonymous-type carrier).
     /// </summary>
     internal sealed class CumulationBaseEntry<T1, T2>
     {

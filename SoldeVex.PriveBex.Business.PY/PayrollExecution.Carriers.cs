@@ -3,8 +3,8 @@ using System.Collections.Generic;
 namespace SoldeVex.PriveBex.Business.PY
 {
     /// <summary>
-    /// The decompiled closure and anonymous-type carriers that PayrollExecution.Selectors, .TaxSelectors and .Closures use and that no
-    /// part declared: each holds just the members those files read.
+    /// The closure and anonymous-type carriers that PayrollExecution.Selectors, .TaxSelectors and .Closures use:
+    /// each holds just the members those files read.
     /// </summary>
     public partial class PayrollExecution
     {
@@ -31,7 +31,7 @@ namespace SoldeVex.PriveBex.Business.PY
             public PayrollExecution execution;
         }
 
-        // Anonymous-type stand-in for a salary row paired with its wage type definition row (PairWageTypeDefinition).
+        // Anonymous-type carrier of a salary row paired with its wage type definition row (PairWageTypeDefinition).
         private sealed class WageTypeDefinitionPair<T1, T2>
         {
             public readonly T1 x;
@@ -44,7 +44,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its day type row (PairPersonalDayWithDayType): SchedulePair() the pair, z the day type.
+        // Anonymous-type carrier of a schedule pair with its day type row (PairPersonalDayWithDayType): SchedulePair() the pair, z the day type.
         private sealed class PersonalDayWithDayType<T1, T2>
         {
             private readonly T1 first;
@@ -62,7 +62,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its day type row (PairDayType2): SchedulePair() the pair, z the day type.
+        // Anonymous-type carrier of a schedule pair with its day type row (PairDayType2): SchedulePair() the pair, z the day type.
         private sealed class n<T1, T2>
         {
             private readonly T1 first;
@@ -80,7 +80,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its day type row (PairCalendarDayWithDayType): SchedulePair() the pair, z the day type.
+        // Anonymous-type carrier of a schedule pair with its day type row (PairCalendarDayWithDayType): SchedulePair() the pair, z the day type.
         private sealed class CalendarDayWithDayType<T1, T2>
         {
             private readonly T1 first;
@@ -98,7 +98,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its day type row (PairDayType4).
+        // Anonymous-type carrier of a schedule pair with its day type row (PairDayType4).
         private sealed class p<T1, T2>
         {
             public readonly T1 x;
@@ -111,7 +111,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a pair (PayrollExecution.TaxSelectors.cs, .Closures.cs): x the first value, y the second.
+        // Anonymous-type carrier of a pair (PayrollExecution.TaxSelectors.cs, .Closures.cs): x the first value, y the second.
         private sealed class Pair<T1, T2>
         {
             public readonly T1 x;
@@ -124,7 +124,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a wage type or row with its configuration row (EmployeeRunScope.ToGeneratedWageType): x and y.
+        // Anonymous-type carrier of a wage type or row with its configuration row (EmployeeRunScope.ToGeneratedWageType): x and y.
         private sealed class Duo<T1, T2>
         {
             public readonly T1 x;
@@ -137,7 +137,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a time-management rule row (y) with its wage type definition row (z).
+        // Anonymous-type carrier of a time-management rule row (y) with its wage type definition row (z).
         private sealed class RuleWithDefinition<T1, T2>
         {
             public readonly T1 y;
@@ -150,7 +150,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its holiday row (am.cir): SchedulePair() the pair, z the row.
+        // Anonymous-type carrier of a schedule pair with its holiday row (am.cir): SchedulePair() the pair, z the row.
         private sealed class Triple<T1, T2>
         {
             private readonly T1 first;
@@ -168,7 +168,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its holiday row (an.cit): SchedulePair() the pair, z the row.
+        // Anonymous-type carrier of a schedule pair with its holiday row (an.cit): SchedulePair() the pair, z the row.
         private sealed class Quad<T1, T2>
         {
             private readonly T1 first;
@@ -186,7 +186,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its holiday row (ao.civ): SchedulePair() the pair, z the row.
+        // Anonymous-type carrier of a schedule pair with its holiday row (ao.civ): SchedulePair() the pair, z the row.
         private sealed class Quin<T1, T2>
         {
             private readonly T1 first;
@@ -204,7 +204,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its holiday row (ap.cix): SchedulePair() the pair, z the row.
+        // Anonymous-type carrier of a schedule pair with its holiday row (ap.cix): SchedulePair() the pair, z the row.
         private sealed class Sen<T1, T2>
         {
             private readonly T1 first;
@@ -222,7 +222,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its holiday row (aq.ciz): SchedulePair() the pair, z the row.
+        // Anonymous-type carrier of a schedule pair with its holiday row (aq.ciz): SchedulePair() the pair, z the row.
         private sealed class Set<T1, T2>
         {
             private readonly T1 first;
@@ -240,7 +240,7 @@ namespace SoldeVex.PriveBex.Business.PY
             }
         }
 
-        // Anonymous-type stand-in for a schedule pair with its holiday row (ar.cjb): SchedulePair the pair, z the row.
+        // Anonymous-type carrier of a schedule pair with its holiday row (ar.cjb): SchedulePair the pair, z the row.
         private sealed class Ok<T1, T2>
         {
             // The schedule pair.

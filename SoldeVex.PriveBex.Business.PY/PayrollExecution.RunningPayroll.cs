@@ -11,7 +11,7 @@ using static SoldeVex.PriveBex.Business.PY.PY_Contract;
 namespace SoldeVex.PriveBex.Business.PY
 {
     /// <summary>
-    /// The members of PayrollExecution that the other parts use and that no part declared. Where class
+    /// The fields that the other parts of PayrollExecution read, and the per-employee run. Where class
     /// PY declares a field of the same name (PY.Init.cs), the declaration is the same.
     /// </summary>
     public partial class PayrollExecution
