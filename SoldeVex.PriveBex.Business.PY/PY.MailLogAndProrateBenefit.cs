@@ -134,29 +134,29 @@ namespace SoldeVex.PriveBex.Business.PY
 
             if (dataClummulative.Count() > 0)
             {
-                PHRPYTR0301CUM property;
-                foreach (Dictionary<string, object> PHRPYTR0301CUM in dataClummulative)
+                PHRPYTR0301CUM cumulation;
+                foreach (Dictionary<string, object> row in dataClummulative)
                 {
-                    property = new PY_Contract.PHRPYTR0301CUM();
-                    property.EmployeeID = PHRPYTR0301CUM["EmployeeID"].ToString();
-                    property.PayPeriodMonth = PHRPYTR0301CUM["PayPeriodMonth"].ToString();
-                    property.PayPeriodYear = PHRPYTR0301CUM["PayPeriodYear"].ToString();
-                    property.RunPeriodMonth = PHRPYTR0301CUM["RunPeriodMonth"].ToString();
-                    property.RunPeriodYear = PHRPYTR0301CUM["RunPeriodYear"].ToString();
-                    property.SplitIndicator = PHRPYTR0301CUM["SplitIndicator"].ToString();
-                    property.WageType = PHRPYTR0301CUM["WageType"].ToString();
+                    cumulation = new PY_Contract.PHRPYTR0301CUM();
+                    cumulation.EmployeeID = row["EmployeeID"].ToString();
+                    cumulation.PayPeriodMonth = row["PayPeriodMonth"].ToString();
+                    cumulation.PayPeriodYear = row["PayPeriodYear"].ToString();
+                    cumulation.RunPeriodMonth = row["RunPeriodMonth"].ToString();
+                    cumulation.RunPeriodYear = row["RunPeriodYear"].ToString();
+                    cumulation.SplitIndicator = row["SplitIndicator"].ToString();
+                    cumulation.WageType = row["WageType"].ToString();
                     // Number is parsed strictly, so a non-numeric value throws a FormatException.
                     // The other fields stay as text.
-                    property.Number = decimal.Parse(PHRPYTR0301CUM["Number"].ToString());
-                    property.Rate = PHRPYTR0301CUM["Rate"].ToString();
-                    property.Amount = PHRPYTR0301CUM["Amount"].ToString();
-                    property.Currency = PHRPYTR0301CUM["Currency"].ToString();
-                    property.Flag = PHRPYTR0301CUM["Flag"].ToString();
-                    property.CreateBy = PHRPYTR0301CUM["CreateBy"].ToString();
-                    property.CreateDate = PHRPYTR0301CUM["CreateDate"].ToString();
-                    property.ChangeBy = PHRPYTR0301CUM["ChangeBy"].ToString();
-                    property.ChangeDate = PHRPYTR0301CUM["ChangeDate"].ToString();
-                    ListPHRPYTR0301CUM.Add(property);
+                    cumulation.Number = decimal.Parse(row["Number"].ToString());
+                    cumulation.Rate = row["Rate"].ToString();
+                    cumulation.Amount = row["Amount"].ToString();
+                    cumulation.Currency = row["Currency"].ToString();
+                    cumulation.Flag = row["Flag"].ToString();
+                    cumulation.CreateBy = row["CreateBy"].ToString();
+                    cumulation.CreateDate = row["CreateDate"].ToString();
+                    cumulation.ChangeBy = row["ChangeBy"].ToString();
+                    cumulation.ChangeDate = row["ChangeDate"].ToString();
+                    ListPHRPYTR0301CUM.Add(cumulation);
 
                 }
             }

@@ -36,31 +36,31 @@ namespace SoldeVex.PriveBex.Business.PY
 
             if (CumulativeList.Count() > 0)
             {
-                PHRPYTR0301CUM cc;
+                PHRPYTR0301CUM cumulation;
 
                 foreach (Dictionary<string, object> x in CumulativeList)
                 {
-                    cc = new PHRPYTR0301CUM();
-                    cc.EmployeeID = x["EmployeeID"].ToString();
-                    cc.PayPeriodMonth = x["PayPeriodMonth"].ToString();
-                    cc.PayPeriodYear = x["PayPeriodYear"].ToString();
-                    cc.RunPeriodMonth = x["RunPeriodMonth"].ToString();
-                    cc.RunPeriodYear = x["RunPeriodYear"].ToString();
-                    cc.SplitIndicator = x["SplitIndicator"].ToString();
-                    cc.WageType = x["WageType"].ToString();
+                    cumulation = new PHRPYTR0301CUM();
+                    cumulation.EmployeeID = x["EmployeeID"].ToString();
+                    cumulation.PayPeriodMonth = x["PayPeriodMonth"].ToString();
+                    cumulation.PayPeriodYear = x["PayPeriodYear"].ToString();
+                    cumulation.RunPeriodMonth = x["RunPeriodMonth"].ToString();
+                    cumulation.RunPeriodYear = x["RunPeriodYear"].ToString();
+                    cumulation.SplitIndicator = x["SplitIndicator"].ToString();
+                    cumulation.WageType = x["WageType"].ToString();
                     // Number is parsed with the current culture. Every other column is copied as
                     // text, and a missing column throws.
-                    cc.Number = decimal.Parse(x["Number"].ToString());
-                    cc.Rate = x["Rate"].ToString();
-                    cc.Amount = x["Amount"].ToString();
-                    cc.Currency = x["Currency"].ToString();
-                    cc.Flag = x["Flag"].ToString();
-                    cc.CreateBy = x["CreateBy"].ToString();
-                    cc.CreateDate = x["CreateDate"].ToString();
-                    cc.ChangeBy = x["ChangeBy"].ToString();
-                    cc.ChangeDate = x["ChangeDate"].ToString();
+                    cumulation.Number = decimal.Parse(x["Number"].ToString());
+                    cumulation.Rate = x["Rate"].ToString();
+                    cumulation.Amount = x["Amount"].ToString();
+                    cumulation.Currency = x["Currency"].ToString();
+                    cumulation.Flag = x["Flag"].ToString();
+                    cumulation.CreateBy = x["CreateBy"].ToString();
+                    cumulation.CreateDate = x["CreateDate"].ToString();
+                    cumulation.ChangeBy = x["ChangeBy"].ToString();
+                    cumulation.ChangeDate = x["ChangeDate"].ToString();
 
-                    listCmm.Add(cc);
+                    listCmm.Add(cumulation);
                 }
             }
 

@@ -231,38 +231,38 @@ namespace SoldeVex.PriveBex.Business.PY
             {
                 foreach (var d in RetPHRPYTR0300)
                 {
-                    var ph = new PHRPYTR0300();
-                    ph.EmployeeID = d["EmployeeID"].ToString();
-                    ph.PayPeriodMonth = d["PayPeriodMonth"].ToString();
-                    ph.PayPeriodYear = d["PayPeriodYear"].ToString();
-                    ph.RunPeriodMonth = d["RunPeriodMonth"].ToString();
-                    ph.RunPeriodYear = d["RunPeriodYear"].ToString();
-                    ph.SplitIndicator = d["SplitIndicator"].ToString();
-                    ph.StartDate = d["StartDate"].ToString();
-                    ph.EndDate = d["EndDate"].ToString();
-                    ph.DataStatus = d["DataStatus"].ToString();
-                    ph.CompanyID = d["CompanyID"].ToString();
-                    ph.CostCenter = d["CostCenter"].ToString();
-                    ph.EmployeeArea = d["EmployeeArea"].ToString();
-                    ph.EmployeeOffice = d["EmployeeOffice"].ToString();
-                    ph.EmployeeStatus = d["EmployeeStatus"].ToString();
-                    ph.EmployeeType = d["EmployeeType"].ToString();
-                    ph.EmployeeSubType = d["EmployeeSubType"].ToString();
-                    ph.PayrollGroup = d["PayrollGroup"].ToString();
-                    ph.Organization = d["Organization"].ToString();
-                    ph.Position = d["Position"].ToString();
-                    ph.Job = d["Job"].ToString();
-                    ph.PayrollType = d["PayrollType"].ToString();
-                    ph.PayrollClass = d["PayrollClass"].ToString();
-                    ph.PayrollGrade = d["PayrollGrade"].ToString();
-                    ph.PayrollArea = d["PayrollArea"].ToString();
-                    ph.PayrollCurrency = d["PayrollCurrency"].ToString();
-                    ph.PayrollCurrencyRate = decimal.Parse(d["PayrollCurrencyRate"].ToString());
-                    ph.CreateBy = d["CreateBy"].ToString();
-                    ph.CreateDate = d["CreateDate"].ToString();
-                    ph.ChangeBy = d["ChangeBy"].ToString();
-                    ph.ChangeDate = d["ChangeDate"].ToString();
-                    lHeader.Add(ph);
+                    var payHeader = new PHRPYTR0300();
+                    payHeader.EmployeeID = d["EmployeeID"].ToString();
+                    payHeader.PayPeriodMonth = d["PayPeriodMonth"].ToString();
+                    payHeader.PayPeriodYear = d["PayPeriodYear"].ToString();
+                    payHeader.RunPeriodMonth = d["RunPeriodMonth"].ToString();
+                    payHeader.RunPeriodYear = d["RunPeriodYear"].ToString();
+                    payHeader.SplitIndicator = d["SplitIndicator"].ToString();
+                    payHeader.StartDate = d["StartDate"].ToString();
+                    payHeader.EndDate = d["EndDate"].ToString();
+                    payHeader.DataStatus = d["DataStatus"].ToString();
+                    payHeader.CompanyID = d["CompanyID"].ToString();
+                    payHeader.CostCenter = d["CostCenter"].ToString();
+                    payHeader.EmployeeArea = d["EmployeeArea"].ToString();
+                    payHeader.EmployeeOffice = d["EmployeeOffice"].ToString();
+                    payHeader.EmployeeStatus = d["EmployeeStatus"].ToString();
+                    payHeader.EmployeeType = d["EmployeeType"].ToString();
+                    payHeader.EmployeeSubType = d["EmployeeSubType"].ToString();
+                    payHeader.PayrollGroup = d["PayrollGroup"].ToString();
+                    payHeader.Organization = d["Organization"].ToString();
+                    payHeader.Position = d["Position"].ToString();
+                    payHeader.Job = d["Job"].ToString();
+                    payHeader.PayrollType = d["PayrollType"].ToString();
+                    payHeader.PayrollClass = d["PayrollClass"].ToString();
+                    payHeader.PayrollGrade = d["PayrollGrade"].ToString();
+                    payHeader.PayrollArea = d["PayrollArea"].ToString();
+                    payHeader.PayrollCurrency = d["PayrollCurrency"].ToString();
+                    payHeader.PayrollCurrencyRate = decimal.Parse(d["PayrollCurrencyRate"].ToString());
+                    payHeader.CreateBy = d["CreateBy"].ToString();
+                    payHeader.CreateDate = d["CreateDate"].ToString();
+                    payHeader.ChangeBy = d["ChangeBy"].ToString();
+                    payHeader.ChangeDate = d["ChangeDate"].ToString();
+                    lHeader.Add(payHeader);
                 }
             }
 
@@ -274,24 +274,24 @@ namespace SoldeVex.PriveBex.Business.PY
             {
                 foreach (var d in RetPHRPYTR0301)
                 {
-                    var mot = new PHRPYTR0301();
-                    mot.EmployeeID = d["EmployeeID"].ToString();
-                    mot.PayPeriodMonth = d["PayPeriodMonth"].ToString();
-                    mot.PayPeriodYear = d["PayPeriodYear"].ToString();
-                    mot.RunPeriodMonth = d["RunPeriodMonth"].ToString();
-                    mot.RunPeriodYear = d["RunPeriodYear"].ToString();
-                    mot.SplitIndicator = d["SplitIndicator"].ToString();
-                    mot.WageType = d["WageType"].ToString();
-                    mot.Number = decimal.Parse(d["Number"].ToString());
-                    mot.Rate = d["Rate"].ToString();
-                    mot.Amount = d["Amount"].ToString();
-                    mot.Currency = d["Currency"].ToString();
-                    mot.Flag = d["Flag"].ToString();
-                    mot.CreateBy = d["CreateBy"].ToString();
-                    mot.CreateDate = d["CreateDate"].ToString();
-                    mot.ChangeBy = d["ChangeBy"].ToString();
-                    mot.ChangeDate = d["ChangeDate"].ToString();
-                    lMonthly.Add(mot);
+                    var monthlyLine = new PHRPYTR0301();
+                    monthlyLine.EmployeeID = d["EmployeeID"].ToString();
+                    monthlyLine.PayPeriodMonth = d["PayPeriodMonth"].ToString();
+                    monthlyLine.PayPeriodYear = d["PayPeriodYear"].ToString();
+                    monthlyLine.RunPeriodMonth = d["RunPeriodMonth"].ToString();
+                    monthlyLine.RunPeriodYear = d["RunPeriodYear"].ToString();
+                    monthlyLine.SplitIndicator = d["SplitIndicator"].ToString();
+                    monthlyLine.WageType = d["WageType"].ToString();
+                    monthlyLine.Number = decimal.Parse(d["Number"].ToString());
+                    monthlyLine.Rate = d["Rate"].ToString();
+                    monthlyLine.Amount = d["Amount"].ToString();
+                    monthlyLine.Currency = d["Currency"].ToString();
+                    monthlyLine.Flag = d["Flag"].ToString();
+                    monthlyLine.CreateBy = d["CreateBy"].ToString();
+                    monthlyLine.CreateDate = d["CreateDate"].ToString();
+                    monthlyLine.ChangeBy = d["ChangeBy"].ToString();
+                    monthlyLine.ChangeDate = d["ChangeDate"].ToString();
+                    lMonthly.Add(monthlyLine);
                 }
             }
 
