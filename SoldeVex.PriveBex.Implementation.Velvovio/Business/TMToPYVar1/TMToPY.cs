@@ -102,7 +102,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetTotalAmountType(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal totalAmountType = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -131,7 +131,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return totalAmountType.ToString();
@@ -145,7 +145,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetAmountBaseBulanan(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal amountbase = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -194,7 +194,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return amountbase.ToString();
@@ -208,7 +208,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetAmountPengurangZakat(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal amountbase = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -271,7 +271,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return amountbase.ToString();
@@ -284,7 +284,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetTotalJamKerja(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal totalJamKerja = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -317,7 +317,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return totalJamKerja.ToString();
@@ -331,7 +331,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetTotalIzin(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             string[] izinCode = new string[0];
             decimal totalizin = 0;
 
@@ -386,7 +386,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return totalizin.ToString();
@@ -399,7 +399,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetTotalAlpa(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal totalalpa = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -425,7 +425,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return totalalpa.ToString();
@@ -438,7 +438,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetJamTelat(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal totaltelat = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -465,7 +465,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return totaltelat.ToString();
@@ -480,7 +480,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotIzin(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal potizin = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -505,7 +505,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return potizin.ToString();
@@ -518,7 +518,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotAlpa(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal potalpa = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -541,7 +541,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return potalpa.ToString();
@@ -554,7 +554,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotTelat(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal pottelat = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -577,7 +577,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return pottelat.ToString();
@@ -591,7 +591,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetAmountBaseTPK(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal amountbase = 0;
             string[] infoTypeCode = new string[0];
 
@@ -673,7 +673,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return amountbase.ToString();
@@ -687,7 +687,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetAmountBaseTPK2024(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal amountbase = 0;
             string[] infoTypeCode = new string[0];
 
@@ -773,7 +773,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return amountbase.ToString();
@@ -786,7 +786,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetTotalSakitTPK(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             string[] sakitCode = new string[0];
             decimal totalsakit = 0;
 
@@ -839,7 +839,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return totalsakit.ToString();
@@ -852,7 +852,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotIzinTPK(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal potizin = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -875,7 +875,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return potizin.ToString();
@@ -888,7 +888,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotAlpaTPK(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal potalpa = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -911,7 +911,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return potalpa.ToString();
@@ -925,7 +925,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotTelatTPK(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal pottelat = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -1071,7 +1071,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return pottelat.ToString();
@@ -1084,7 +1084,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotSakitTPK(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal potsakit = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -1107,7 +1107,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return potsakit.ToString();
@@ -1120,7 +1120,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotTPK(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal pottpk = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -1145,7 +1145,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return pottpk.ToString();
@@ -1160,7 +1160,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetAmountBaseJasprod(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal amountbase = 0;
             string[] infoTypeCode = new string[0];
 
@@ -1262,7 +1262,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return amountbase.ToString();
@@ -1275,7 +1275,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetAmountBaseJasprod2024(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal amountbase = 0;
             string[] infoTypeCode = new string[0];
 
@@ -1355,7 +1355,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return amountbase.ToString();
@@ -1367,7 +1367,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotIzinJasprod(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal potizin = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -1388,7 +1388,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return potizin.ToString();
@@ -1400,7 +1400,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotAlpaJasprod(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal potalpa = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -1421,7 +1421,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return potalpa.ToString();
@@ -1434,7 +1434,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotTelatJasprod(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal pottelat = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -1566,7 +1566,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return pottelat.ToString();
@@ -1578,7 +1578,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotSakitJasprod(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal potsakit = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -1600,7 +1600,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return potsakit.ToString();
@@ -1612,7 +1612,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotJasprod(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal potjasa = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -1634,7 +1634,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return potjasa.ToString();
@@ -1648,7 +1648,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetAmountBaseZakat(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal amountbase = 0;
             string[] infoTypeCode = new string[0];
             string[] empType = new string[0];
@@ -1752,7 +1752,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return amountbase.ToString();
@@ -1767,7 +1767,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotZakat(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal attendanceDeduction = 0;
             decimal penguranganzakat = 0;
             decimal potzakat = 0;
@@ -1853,7 +1853,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return potzakat.ToString();
@@ -1867,7 +1867,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetAmountBaseDankes(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal amountbase = 0;
             string[] infoTypeCode = new string[0];
 
@@ -1946,7 +1946,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return amountbase.ToString();
@@ -1960,7 +1960,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotDankes(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal attendanceDeduction = 0;
             decimal potdankes = 0;
             double rate = 0.04;
@@ -2010,7 +2010,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return potdankes.ToString();
@@ -2024,7 +2024,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetAmountBaseDankesKar(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal amountbase = 0;
             string[] infoTypeCode = new string[0];
 
@@ -2103,7 +2103,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return amountbase.ToString();
@@ -2116,7 +2116,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotDankesKar(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal attendanceDeduction = 0;
             decimal potdankes = 0;
             double rate = 0.04;
@@ -2164,7 +2164,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return potdankes.ToString();
@@ -2178,7 +2178,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetAmountBaseTelatBracket(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal amountbase = 0;
             string[] infoTypeCode = new string[0];
 
@@ -2258,7 +2258,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return amountbase.ToString();
@@ -2271,7 +2271,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetJamTelatBracket(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal totaltelat = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -2383,7 +2383,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return totaltelat.ToString();
@@ -2396,7 +2396,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetPotTelatBracket(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal pottelat = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -2525,7 +2525,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return pottelat.ToString();
@@ -2537,7 +2537,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetTotalAlpaTPK(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal totalalpa = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -2563,7 +2563,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return totalalpa.ToString();
@@ -2575,7 +2575,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
         /// </summary>
         public string GetTotalAlpaJasprod(Dictionary<string, object> personalData)
         {
-            string retVal = string.Empty;
+            string errorMessage = string.Empty;
             decimal totalalpa = 0;
 
             IDatabase database = DatabaseFactory.Create();
@@ -2601,7 +2601,7 @@ namespace SoldeVex.PriveBex.Implementation.Velvovio.Business.TMToPYVar1
             }
             catch (Exception exc)
             {
-                retVal = exc.Message;
+                errorMessage = exc.Message;
                 ((DbInstance)(database as DatabaseBase).Database).RollBackTransaction();
             }
             return totalalpa.ToString();
